@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+
+sealed class FactoryRegistry
+{
+    /// <summary>
+    /// Maps each target type to a set of event buses keyed by cube structure id.
+    /// </summary>
+    private Dictionary<TargetType, Dictionary<int, CubeEventBus>> registry = new Dictionary<TargetType, Dictionary<int, CubeEventBus>>(new TargetTypeComparer());
+
+    public void Register(TargetType targetType, int cubeStructureId, CubeEventBus ggContext)
+    {
+        if (!this.registry.ContainsKey(targetType))
+        {
+            this.registry[targetType] = new Dictionary<int, CubeEventBus>();
+        }
+        this.registry[targetType][cubeStructureId] = ggContext;
+    }
+
+    public void Unregister(TargetType targetType, int cubeStructureId)
+    {
+        // Throws if the target type was never registered; a missing id is ignored.
+        this.registry[targetType].Remove(cubeStructureId);
+    }
+
+    public CubeEventBus Resolve(TargetType targetType, int cubeStructureId)
+    {
+        // Throws KeyNotFoundException if either key is missing.
+        return this.registry[targetType][cubeStructureId];
+    }
+
+
+    public bool Contains(TargetType targetType, int cubeStructureId)
+    {
+       // Throws, rather than returning false, when no entry was ever registered for the target
+       // type.
+       return this.registry[targetType].ContainsKey(cubeStructureId);
+
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using ExitGames.Client.Photon;
+using SocialServiceLayer.Photon;
+
+/// <summary>
+/// Removes a friend who declined an invite and notifies listeners with that player id and the
+/// updated list.
+/// </summary>
+internal sealed class FriendInviteDeclinedListener : EventHandlerBase<NamedItemList>, IDataListener<NamedItemList>, ISocialEventListener, ICallbackTarget
+{
+	public FriendInviteDeclinedListener()
+	{
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	public override SocialEventCode GetSocialEventCode()
+	{
+		return SocialEventCode.FriendInviteDeclined;
+	}
+
+	protected override void ProcessEvent(EventData eventData)
+	{
+		Dictionary<byte, object> parameters = (Dictionary<byte, object>)eventData.Parameters;
+		// Parameter key 1 carries the declining player's name.
+		string playerId = (string)parameters[(byte)1];
+		ContentPart friend = GameState2.Friends.Find(delegate (ContentPart part) { return part.GetName() == playerId; });
+
+		if (friend != null)
+		{
+			GameState2.Friends.Remove(friend);
+		}
+
+		// The list is passed as a read-only view, not a copy.
+		NamedItemList friendList = new NamedItemList(playerId, GameState2.Friends.AsReadOnly());
+		NotifyListeners(friendList);
+	}
+
+	internal void RegisterCallback(Action<NamedItemList> callback)
+	{
+		AddListener(callback);
+	}
+}

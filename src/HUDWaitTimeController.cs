@@ -1,0 +1,114 @@
+using System;
+using System.Collections;
+using Svelto.Context;
+using Svelto.IoC;
+using Svelto.Tasks;
+using UnityEngine;
+
+/// <summary>
+/// Shows a countdown on the HUD while a player waits, and hides it once that player's machine
+/// spawns.
+/// </summary>
+internal sealed class HUDWaitTimeController : InjectableBehaviour, IWaitForFrameworkDestruction
+{
+    private ITaskRoutine waitTimeTask;
+    private GameEventSource waitTimeEvents;
+    private GameplayRules targetFilter;
+    private Simulation.HUDWaitTimeView hudView;
+
+    void InjectableBehaviour.OnDependenciesInjected()
+    {
+        WaitTimeEvents.wge(new Action<int, int>(OnWaitTimeStarted));
+        WaitTimeEvents.wgc(new Action<EntityBuildArgs>(OnMachineSpawned));
+        WaitTimeEvents.wgg(new Action<int>(OnWaitTimeCancelled));
+        waitTimeTask = TaskRunner.Instance.AllocateNewTask();
+    }
+
+    [Inject]
+    internal GameEventSource WaitTimeEvents
+    {
+        private get { return waitTimeEvents; }
+        set { waitTimeEvents = value; }
+    }
+
+    [Inject]
+    internal GameplayRules TargetFilter
+    {
+        private get { return targetFilter; }
+        set { targetFilter = value; }
+    }
+
+    internal Simulation.HUDWaitTimeView GetHudView()
+    {
+        return hudView;
+    }
+
+    internal void SetHudView(Simulation.HUDWaitTimeView view)
+    {
+        hudView = view;
+    }
+
+    public void OnFrameworkDestroyed()
+    {
+        // Removal passes new delegates; this works only if wgf and the related calls compare
+        // delegates by target and method.
+        WaitTimeEvents.wgf(new Action<int, int>(OnWaitTimeStarted));
+        WaitTimeEvents.wgd(new Action<EntityBuildArgs>(OnMachineSpawned));
+        WaitTimeEvents.wgh(new Action<int>(OnWaitTimeCancelled));
+    }
+
+    private void OnMachineSpawned(EntityBuildArgs args)
+    {
+        if (TargetFilter.sck(TargetType.Player, args.pog))
+        {
+            GetHudView().gameObject.SetActive(false);
+        }
+    }
+
+    private void OnWaitTimeStarted(int playerId, int waitSeconds)
+    {
+        if (TargetFilter.sck(TargetType.Player, playerId))
+        {
+            // The task is restarted with each new wait time, so the latest call replaces any
+            // countdown still running.
+            waitTimeTask.Start(Countdown(waitSeconds), true);
+        }
+    }
+
+    private IEnumerator Countdown(int durationSeconds)
+    {
+        GetHudView().gameObject.SetActive(true);
+        float remainingSeconds = durationSeconds;
+        // Starting one above the first shown second makes the first frame always draw a label.
+        int lastShownSecond = durationSeconds + 1;
+        while (remainingSeconds > 0f)
+        {
+            remainingSeconds -= Time.deltaTime;
+            // Rounds up: 4.2 seconds left shows 5, and 0.3 seconds shows 1.
+            int currentSecond = (int)remainingSeconds + 1;
+            if (currentSecond != lastShownSecond)
+            {
+                string label = string.Format(StringDecoder.GetString(-1602750298), currentSecond / 60, currentSecond % 60);
+                GetHudView().UpdateLabel(label);
+                GetHudView().PlaySound();
+                lastShownSecond = currentSecond;
+            }
+            // The fill goes from 1 down to 0; a duration of zero skips the loop.
+            GetHudView().UpdateSprite(remainingSeconds / durationSeconds);
+            yield return null;
+        }
+        GetHudView().UpdateLabel(StringDecoder.GetString(-1602750253));
+        GetHudView().UpdateSprite(0f);
+    }
+
+    private void OnWaitTimeCancelled(int playerId)
+    {
+        if (waitTimeTask != null)
+        {
+            // Stops any countdown, whichever player the cancel is for.
+            waitTimeTask.Stop();
+            GetHudView().UpdateLabel(StringDecoder.GetString(-1602750253));
+            GetHudView().AnimateSprite(0f);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using Svelto.Command;
+using Svelto.IoC;
+using Simulation;
+using Simulation.FpLogic;
+using Svelto;
+using Svelto.ECS;
+using Svelto.ECS.Internal;
+using Utility;
+using Cheating;
+using Svelto.ECS.Schedulers;
+using Object.Components;
+
+/// <summary>
+/// Result holder for a hit test. Points and normals start at zero, hasHit false and hitRigidbody
+/// null until filled.
+/// </summary>
+internal sealed class HitInfo {
+	public bool hasHit;
+	public UnityEngine.Rigidbody hitRigidbody;
+	public UnityEngine.Vector3 hitPoint = UnityEngine.Vector3.zero;
+	public UnityEngine.Vector3 hitNormal = UnityEngine.Vector3.zero;
+	public HitInfo() {
+	}
+}

@@ -1,0 +1,62 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class PitSpawnPointCommand : ICommand
+{
+	private NetworkEventSender networkService;
+
+	private CommandBuilder battle;
+
+	private SpawnPointDirectory playerDataService;
+
+	[Inject]
+	public NetworkEventSender NetworkService
+	{
+		private get
+		{
+			return networkService;
+		}
+		set
+		{
+			networkService = value;
+		}
+	}
+
+	[Inject]
+	public CommandBuilder Battle
+	{
+		private get
+		{
+			return battle;
+		}
+		set
+		{
+			battle = value;
+		}
+	}
+
+	[Inject]
+	public SpawnPointDirectory PlayerDataService
+	{
+		private get
+		{
+			return playerDataService;
+		}
+		set
+		{
+			playerDataService = value;
+		}
+	}
+
+	/// <summary>
+	/// Asks the server for a pit spawn point for the local player. It sends the player's identifier
+	/// and whether their machine has a mega module.
+	/// </summary>
+	public void Execute()
+	{
+		string text = SessionContext.lvw().lvu();
+		MachineContext machineContext = PlayerDataService.ozo(text);
+		SpawnPointRequestData value = new SpawnPointRequestData(text, machineContext.kkg.hasMegaModule);
+		NetworkService.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.RequestPitSpawnPoint, value);
+	}
+}

@@ -1,0 +1,55 @@
+#pragma warning disable 0162
+
+using PlayerIOClient;
+
+/// <summary>
+/// Asks the server for the current player count and returns it as an unsigned value.
+/// </summary>
+internal sealed class PlayerCountRequest : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<uint>, bmm, Svelto.ServiceLayer.IServiceRequest
+{
+    public PlayerCountRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602754378))
+    {
+    }
+
+    public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<uint> answer)
+    {
+        mcm = answer;
+        return this;
+    }
+
+    protected override Message CreateRequestMessage()
+    {
+        return Message.Create(StringDecoder.GetString(-1602754390));
+    }
+
+    protected override void __nad6d4872abbf5fbb3945ad31(Message message)
+    {
+        PlayerCountRequest.AnswerDispatcher dispatcher = new PlayerCountRequest.AnswerDispatcher();
+        dispatcher.message = message;
+        dispatcher.request = this;
+        // The answer is delivered later through this delegate, not during message handling.
+        mco = dispatcher.InvokeSucceeded;
+    }
+
+    private sealed class AnswerDispatcher
+    {
+        public AnswerDispatcher()
+        {
+        }
+
+        internal void InvokeSucceeded()
+        {
+            Svelto.ServiceLayer.IServiceAnswer<uint> answer = request.mcm as Svelto.ServiceLayer.IServiceAnswer<uint>;
+            // Callers may leave out the answer or its success handler; then the result is dropped.
+            if(answer != null && answer.succeed != null)
+            {
+                // The count is read as the first field of the reply.
+                answer.succeed(message.GetUInt(0u));
+            }
+        }
+
+        internal Message message;
+
+        internal PlayerCountRequest request;
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using PlayerIOClient;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Reports completion both through the answer set with SetAnswer and through callbacks added with
+/// OnComplete.
+/// </summary>
+internal sealed class StatusQueryRequest : ServiceRequestBase, IServiceRequest<uint>, IAnswerOnComplete<bool>, IAnswerProvider, IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask
+{
+    public bool isDone
+    {
+        get
+        {
+            return this.done;
+        }
+    }
+
+    private void SetDone(bool value)
+    {
+        this.done = value;
+    }
+
+    public float progress
+    {
+        get
+        {
+            return this.progressValue;
+        }
+    }
+
+    private void SetProgress(float value)
+    {
+        this.progressValue = value;
+    }
+
+    public StatusQueryRequest() : base(gv.ezh(-1602801839), gv.ezh(-1602758389))
+    {
+    }
+
+    public void Inject(uint payloadModuleID)
+    {
+        this.moduleId = payloadModuleID;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+    private void AddCompleteListener(Action<bool> value)
+    {
+        // Synchronized locks on the instance; OnComplete below combines without that lock.
+        this.onCompleteCallback = (Action<bool>)Delegate.Combine(this.onCompleteCallback, value);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+    private void RemoveCompleteListener(Action<bool> value)
+    {
+        this.onCompleteCallback = (Action<bool>)Delegate.Remove(this.onCompleteCallback, value);
+    }
+
+    public Svelto.Tasks.IAbstractTask OnComplete(Action<bool> onComplete)
+    {
+        this.onCompleteCallback = (Action<bool>)Delegate.Combine(this.onCompleteCallback, onComplete);
+        return this;
+    }
+
+    public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<bool> answer)
+    {
+        this.mcm = answer;
+        return this;
+    }
+
+    /// <summary>
+    /// The module id is the only argument of the message.
+    /// </summary>
+    protected override Message BuildMessage()
+    {
+        Message message = Message.Create(gv.ezh(-1602750481), new object[0]);
+        message.Add(this.moduleId);
+        return message;
+    }
+
+    /// <summary>
+    /// The reply is read at once, but done, progress and the callbacks change only when the stored
+    /// delegate runs.
+    /// </summary>
+    protected override void __nad6d4872abbf5fbb3945ad31(Message response)
+    {
+        bool myVarOfMessage = response.GetBoolean(0u);
+        this.mco = delegate ()
+        {
+            Svelto.ServiceLayer.IServiceAnswer<bool> serviceAnswer = this.mcm as Svelto.ServiceLayer.IServiceAnswer<bool>;
+            this.SetDone(true);
+            this.SetProgress(1f);
+            // Either receiver may be absent, and each is skipped if it is null.
+            if (serviceAnswer != null && serviceAnswer.succeed != null)
+            {
+                serviceAnswer.succeed(myVarOfMessage);
+            }
+            if (this.onCompleteCallback != null)
+            {
+                // OnComplete listeners always get true, whatever boolean the server returned.
+                this.onCompleteCallback(true);
+            }
+        };
+    }
+
+    private uint moduleId;
+
+    private Action<bool> onCompleteCallback;
+
+    private bool done;
+
+    private float progressValue;
+}

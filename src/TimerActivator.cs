@@ -1,0 +1,77 @@
+using Svelto.Context;
+
+/// <summary>
+/// Turns the game timer on when the state event fires, and forwards countdown ticks to it.
+/// </summary>
+sealed class TimerActivator : InjectableBehaviour
+{
+    public TimerActivator()
+    {
+    }
+
+    void InjectableBehaviour.OnDependenciesInjected()
+    {
+        this._events.elk += this.ActivateTimer;
+        this._broadcaster.AddTickHandler(this.OnTimeChanged);
+    }
+
+    [Svelto.IoC.Inject]
+    internal IStateService Events
+    {
+        private get
+        {
+            return this._events;
+        }
+        set
+        {
+            this._events = value;
+        }
+    }
+
+    [Svelto.IoC.Inject]
+    internal CountdownTimer Broadcaster
+    {
+        private get
+        {
+            return this._broadcaster;
+        }
+        set
+        {
+            this._broadcaster = value;
+        }
+    }
+
+    public void SetGameTimer(GameTimer gt)
+    {
+        this._gameTimer = gt;
+    }
+
+    private void ActivateTimer()
+    {
+        // It activates at most once, and only while the mode check returns false.
+        if (!ModeGate.lzj(GameFlags.abpb()) && !this._activated)
+        {
+            // A destroyed timer object compares equal to null in Unity, and in that case it is not
+            // marked as activated.
+            if (this._gameTimer.gameObject != null)
+            {
+                this._gameTimer.gameObject.SetActive(true);
+                this._activated = true;
+            }
+        }
+    }
+
+    public void OnTimeChanged(float time)
+    {
+        // Ticks that arrive before SetGameTimer is called are dropped.
+        if (this._gameTimer != null)
+        {
+            this._gameTimer.SetTime(time);
+        }
+    }
+
+    private GameTimer _gameTimer;
+    private bool _activated;
+    private IStateService _events;
+    private CountdownTimer _broadcaster;
+}
