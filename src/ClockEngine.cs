@@ -4,7 +4,7 @@ using Svelto.IoC;
 using System;
 using System.Runtime.CompilerServices;
 
-sealed class ClockEngine : InjectableBehaviour, IWaitForFrameworkDestruction
+sealed class ClockEngine : IInjectionListener, IWaitForFrameworkDestruction
 {
     private FrameEventQueue _frameEvents = new FrameEventQueue();
     private TimedActionQueue _timedActions = new TimedActionQueue();
@@ -101,7 +101,7 @@ sealed class ClockEngine : InjectableBehaviour, IWaitForFrameworkDestruction
     /// Default timing values. RecalculateElapsed is registered with the scheduler here and removed
     /// again when the framework is destroyed.
     /// </summary>
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         Scheduler.AddListener(RecalculateElapsed);
         SetPauseDuration(300);

@@ -1,5 +1,4 @@
 using System;
-using Svelto.Utilities;
 using Utility;
 
 /// <summary>

@@ -3,13 +3,13 @@ using Svelto.Context;
 /// <summary>
 /// Turns the game timer on when the state event fires, and forwards countdown ticks to it.
 /// </summary>
-sealed class TimerActivator : InjectableBehaviour
+sealed class TimerActivator : Svelto.IoC.IInjectionListener
 {
     public TimerActivator()
     {
     }
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void Svelto.IoC.IInjectionListener.OnDependenciesInjected()
     {
         this._events.elk += this.ActivateTimer;
         this._broadcaster.AddTickHandler(this.OnTimeChanged);

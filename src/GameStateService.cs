@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Holds whether the game has started and tells the elk listeners when it does.
+/// </summary>
+internal sealed class GameStateService : IStateService
+{
+    public event Action elk = () => { };
+
+    public void elr()
+    {
+        elk();
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Color.
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r, g, b, a;
+
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+        public static Color yellow { get { return new Color(1f, 0.92f, 0.016f); } }
+        public static Color green { get { return new Color(0f, 1f, 0f); } }
+        public static Color blue { get { return new Color(0f, 0f, 1f); } }
+    }
+}
