@@ -18,7 +18,7 @@ sealed class CubeBoundsCache
     /// </summary>
     public CubeBounds GetBounds(CubeEntity cubeTemp)
     {
-        CubeTypeID cubeType = cubeTemp.abam().cubeType;
+        CubeTypeID cubeType = cubeTemp.GetCubeData().cubeType;
         if (!this._boundsByType.ContainsKey(cubeType))
         {
             this.ComputeBounds(cubeType, cubeTemp);
@@ -46,10 +46,9 @@ sealed class CubeBoundsCache
 
     private void ComputeBounds(CubeTypeID key, CubeEntity cubeNoIDTemp)
     {
-        GameObject gameObject = Factory.__nff94aa55b1429c2312327514(cubeNoIDTemp.aazv);
+        GameObject gameObject = Factory.GetGameObject(cubeNoIDTemp.GridPosition);
         Collider[] componentsInChildren = gameObject.GetComponentsInChildren<Collider>();
-        // Starts from a default value, so the min and max also take in that starting value and not
-        // only the colliders.
+        // Starts empty, so only the colliders set the min and max.
         CubeBounds value = new CubeBounds();
         foreach (Collider coll in componentsInChildren)
         {
@@ -63,8 +62,8 @@ sealed class CubeBoundsCache
             }
         }
         // Subtracts the cube's grid position so the bounds are relative to the cube.
-        value.adgk -= cubeNoIDTemp.aazv;
-        value.adgl -= cubeNoIDTemp.aazv;
+        value.adgk -= cubeNoIDTemp.GridPosition;
+        value.adgl -= cubeNoIDTemp.GridPosition;
         // Undoes this cube's rotation so the cached bounds are shared by every orientation of the
         // type.
         Quaternion quaternion = Quaternion.Inverse(IPlayerEntry.oym(cubeNoIDTemp.aazz));

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Svelto.WeakEvents;
 
 internal static class CubeFaceExtensions
 {

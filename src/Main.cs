@@ -30,6 +30,7 @@ internal sealed class Main : MonoBehaviour
         TaskRunner.Instance.Runner = runner;
 
         BindFoundation();
+        BindBuilding();
     }
 
     void Start()
@@ -58,5 +59,25 @@ internal sealed class Main : MonoBehaviour
         timerObject.SetActive(false);
         _container.Build<TimerActivator>().SetGameTimer(timerObject.AddComponent<GameTimer>());
         _container.Build<ClockEngine>();
+    }
+
+    private void BindBuilding()
+    {
+        _container.Bind<CubeTypeProvider>().AsSingle<CubeTypeProvider>();
+        _container.Bind<ICubeCatalog>().AsSingle<CubeTypeProvider>();
+        // The machine being built in the garage.
+        _container.Bind<CubeEventBus>().AsSingle<CubeEventBus>();
+        _container.Bind<SlotCatalog>().AsSingle<SlotCatalog>();
+        _container.Bind<aev>().AsSingle<aev>();
+        _container.Bind<GarageModel>().AsSingle<GarageModel>();
+        _container.Bind<ProgressTracker>().AsSingle<ProgressTracker>();
+        _container.Bind<rp>().AsSingle<ProgressTracker>();
+        _container.Bind<WeaponCategoryTracker>().AsSingle<WeaponCategoryTracker>();
+        _container.Bind<CubeBoundsCache>().AsSingle<CubeBoundsCache>();
+        _container.Bind<MothershipPropController>().AsSingle<MothershipPropController>();
+
+        // The meters follow the cubes from the start.
+        _container.Build<ProgressTracker>();
+        _container.Build<WeaponCategoryTracker>();
     }
 }

@@ -24,15 +24,15 @@ internal sealed partial class ProgressTracker : rp, IWaitForFrameworkDestruction
 
     void IWaitForFrameworkInitialization.OnFrameworkInitialized()
     {
-        TargetEvents.__n6ce093588213d0abacf25bc9(OnCubeAdded);
-        TargetEvents.__neba7a8c2a176d215280a402f(OnCubeRemoved);
+        TargetEvents.AddCubePlacedListener(OnCubeAdded);
+        TargetEvents.AddCubeDeletedListener(OnCubeRemoved);
         TimeEvents.mvb(OnTimeEvent);
     }
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        TargetEvents.__nec0d92eecb911f2e05260bb8(OnCubeAdded);
-        TargetEvents.__n321cde4903e69f96bb139fdc(OnCubeRemoved);
+        TargetEvents.RemoveCubePlacedListener(OnCubeAdded);
+        TargetEvents.RemoveCubeDeletedListener(OnCubeRemoved);
         TimeEvents.mvc(OnTimeEvent);
     }
 
@@ -73,7 +73,7 @@ internal sealed partial class ProgressTracker : rp, IWaitForFrameworkDestruction
 
     private void AddCubeTotals(CubeEntity cube)
     {
-        CubeTypeID cubeType = cube.abam().cubeType;
+        CubeTypeID cubeType = cube.GetCubeData().cubeType;
         float cubeValue = CubeCatalog.uqx(cubeType);
         uint cubeUnits = CubeCatalog.uqy(cubeType);
         totalValue += cubeValue;
@@ -85,7 +85,7 @@ internal sealed partial class ProgressTracker : rp, IWaitForFrameworkDestruction
 
     private void OnCubeRemoved(CubeEntity cube)
     {
-        CubeTypeID cubeType = cube.abam().cubeType;
+        CubeTypeID cubeType = cube.GetCubeData().cubeType;
         float cubeValue = CubeCatalog.uqx(cubeType);
         uint cubeUnits = CubeCatalog.uqy(cubeType);
         totalValue -= cubeValue;

@@ -163,7 +163,7 @@ internal sealed partial class WeaponCategoryTracker : IWaitForFrameworkInitializ
 			bool flag = cubeTypesToIsBasic[cubeType];
 			if (weaponCategory != 0 && !flag)
 			{
-				GameObject gameObject = ViewFactory.GetGameObject(placedWeaponCube.instanceId);
+				GameObject gameObject = ViewFactory.GetGameObject(placedWeaponCube.GridPosition);
 				if (gameObject != null)
 				{
 					gameObject.GetComponent<CubeColorUpdater>().isWrongWeaponType = weaponCategory != currentWeaponCategory;

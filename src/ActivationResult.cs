@@ -1,0 +1,5 @@
+internal enum ActivationResult
+{
+    None,
+    Success
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// A cell of a machine's cube grid.
+/// </summary>
+internal struct Byte3
+{
+    public byte x;
+    public byte y;
+    public byte z;
+
+    public Byte3(byte x, byte y, byte z)
+    {
+        this.x = x;
+        this.y = y;
+        this.z = z;
+    }
+}

@@ -1,0 +1,5 @@
+internal enum CubeCategory
+{
+    Chassis,
+    Hardware
+}

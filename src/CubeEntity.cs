@@ -1,0 +1,22 @@
+/// <summary>
+/// One cube of a machine: its type data, its grid cell (which names it within the machine) and
+/// its orientation (one of the 24, see IPlayerEntry.oym).
+/// </summary>
+internal sealed class CubeEntity
+{
+    public Byte3 GridPosition;
+    public byte aazz;
+    private readonly PersistentCubeData cubeData;
+
+    public CubeEntity(PersistentCubeData cubeData, Byte3 gridPosition, byte rotation)
+    {
+        this.cubeData = cubeData;
+        GridPosition = gridPosition;
+        aazz = rotation;
+    }
+
+    public PersistentCubeData GetCubeData()
+    {
+        return cubeData;
+    }
+}

@@ -1,0 +1,9 @@
+internal enum CubeFace
+{
+    Up,
+    Down,
+    Front,
+    Back,
+    Left,
+    Right
+}

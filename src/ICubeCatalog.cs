@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+internal interface ICubeCatalog
+{
+    CubeTypeData CubeTypeDataOf(CubeTypeID cubeType);
+
+    IEnumerable<CubeTypeData> GetAllCubeTypeData();
+}

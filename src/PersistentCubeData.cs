@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// What every cube of one type shares: its price and CPU load, its categories and its face rules.
+/// </summary>
+internal sealed class PersistentCubeData
+{
+    public CubeTypeID cubeType;
+    public float cost;
+    public uint cpu;
+    public CubeCategory category;
+    public WeaponCategory weaponCategory;
+    /// <summary>
+    /// A basic weapon never counts towards the machine's weapon category.
+    /// </summary>
+    public bool isBasic;
+    public CubeFaceSet selectableFaces;
+    public CubeFaceSet occludingFaces;
+    public CubeFaceSet placementFaces;
+    public List<ConnectionPoint> connectionPoints = new List<ConnectionPoint>();
+}
