@@ -26,19 +26,19 @@ sealed class ArrayElementAccessor : MemberAccessor {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override System.Object GetValue() {
+    public override System.Object GetBoxedValue() {
         // Array.GetValue with a long index throws if the index is outside the array's bounds, or
         // if the array has more than one dimension.
         return this.array.GetValue(this.index);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override void SetValue(System.Object value) {
+    public override void SetBoxedValue(System.Object value) {
         this.array.SetValue(value, this.index);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override ValueKind Kind() {
+    public override ValueKind GetValueKind() {
         return ValueKind.ArrayElement;
     }
 
@@ -47,8 +47,8 @@ sealed class ArrayElementAccessor : MemberAccessor {
     /// ArgumentOutOfRangeException.
     /// </summary>
     public override CloneableValue CopyFrom(CloneableValue orig) {
-        this.ldk(orig.ldj());
-        ValueKind kind = orig.Kind();
+        this.SetName(orig.GetName());
+        ValueKind kind = orig.GetValueKind();
         if (kind == ValueKind.ArrayElement) {
             ArrayElementAccessor actual = (ArrayElementAccessor)orig;
             this.SetArray(actual.GetArray());
@@ -66,7 +66,7 @@ sealed class ArrayElementAccessor : MemberAccessor {
         result.SetArray(this.array);
         result.SetIndex(this.index);
         result.hvs(this.hvr());
-        result.ldk(this.ldj());
+        result.SetName(this.GetName());
         return result;
     }
 

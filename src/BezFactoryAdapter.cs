@@ -1,8 +1,6 @@
 using Svelto.DataStructures;
 using Svelto.Factories;
 using Svelto.IoC;
-using Svelto.ECS;
-using Svelto.ECS.Reactive;
 
 /// <summary>
 /// Each Create returns a new DefaultBez bound to Binding, so Binding must be injected before the

@@ -9,13 +9,13 @@ using UnityEngine;
 /// Each tick it counts down the component's timer and destroys tracked objects whose recorded time
 /// is old enough.
 /// </summary>
-sealed class ExpiringObjectEngine : InjectableBehaviour, IEngine, ITickable
+sealed class ExpiringObjectEngine : IInjectionListener, IEngine, ITickable
 {
     public ExpiringObjectEngine()
     {
     }
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         Notifier.AddListener(RegisterObject);
     }

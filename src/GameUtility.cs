@@ -1,4 +1,3 @@
-using StateEntries;
 using System;
 using System.Collections.Generic;
 using Svelto.DataStructures;

@@ -2,14 +2,8 @@ using UnityEngine;
 using Svelto.Command;
 using Svelto.IoC;
 using Simulation;
-using Simulation.FpLogic;
 using Svelto;
-using Svelto.ECS;
-using Svelto.ECS.Internal;
 using Utility;
-using Cheating;
-using Svelto.ECS.Schedulers;
-using Object.Components;
 
 /// <summary>
 /// Result holder for a hit test. Points and normals start at zero, hasHit false and hitRigidbody

@@ -1,4 +1,5 @@
 using Svelto.Context;
+using Svelto.ES.Legacy;
 using Svelto.IoC;
 using Svelto.Tasks;
 using Svelto.Ticker;
@@ -30,6 +31,7 @@ internal sealed class Main : MonoBehaviour
         TaskRunner.Instance.Runner = runner;
 
         BindFoundation();
+        BindUtilities();
     }
 
     void Start()
@@ -58,5 +60,27 @@ internal sealed class Main : MonoBehaviour
         timerObject.SetActive(false);
         _container.Build<TimerActivator>().SetGameTimer(timerObject.AddComponent<GameTimer>());
         _container.Build<ClockEngine>();
+    }
+
+    private void BindUtilities()
+    {
+        _container.Bind<GameObjectNotifier>().AsSingle<GameObjectNotifier>();
+        _container.Bind<GameObjectPool>().AsSingle<GameObjectPool>();
+        _container.Bind<TimeSource>().AsSingle<TimeSource>();
+        _container.Bind<ExpiringObjectEngine>().AsSingle<ExpiringObjectEngine>();
+        _container.Bind<ServiceContainer>().AsSingle<ServiceContainer>();
+        _container.Bind<IContextProvider>().AsSingle<ServiceFactory>();
+        _container.Bind<gk>().AsSingle<gk>();
+        _container.Bind<bfn>().AsSingle<ControllerFactory>();
+        _container.Bind<ServiceBinding>().AsSingle<ServiceBinding>();
+        _container.Bind<IBezProvider>().AsSingle<BezFactoryAdapter>();
+
+        // Objects announced through the GameObjectNotifier are destroyed once they are this old.
+        const float expiringObjectLifetime = 5f;
+        EnginesRoot enginesRoot = new EnginesRoot();
+        ExpiringObjectEngine expiringObjects = _container.Build<ExpiringObjectEngine>();
+        enginesRoot.AddEngine(expiringObjects);
+        enginesRoot.AddComponent(new ExpiryComponent(expiringObjectLifetime));
+        _ticker.Add(expiringObjects);
     }
 }

@@ -4,17 +4,17 @@ internal sealed class PointerValue : CloneableValue
 {
 	private IntPtr pointer;
 
-	public override object GetValue()
+	public override object GetBoxedValue()
 	{
 		return GetPointer();
 	}
 
-	public override void SetValue(object value)
+	public override void SetBoxedValue(object value)
 	{
 		SetPointer((IntPtr)value);
 	}
 
-	public override ValueKind GetValueType()
+	public override ValueKind GetValueKind()
 	{
 		return ValueKind.GDCPointer;
 	}
@@ -23,7 +23,7 @@ internal sealed class PointerValue : CloneableValue
 	{
 		PointerValue obj = new PointerValue();
 		obj.SetPointer(pointer);
-		obj.ldk(ldj());
+		obj.SetName(GetName());
 		return obj;
 	}
 
@@ -33,47 +33,47 @@ internal sealed class PointerValue : CloneableValue
 	/// </summary>
 	public override CloneableValue CopyFrom(CloneableValue a)
 	{
-		ldk(a.ldj());
-		switch (a.GetValueType())
+		SetName(a.GetName());
+		switch (a.GetValueKind())
 		{
 		case ValueKind.GDCPointer:
 			SetPointer(((PointerValue)a).GetPointer());
 			break;
-		case ValueKind.Int:
-			SetPointer((IntPtr)(int)((SByteValue)a).siv());
+		case ValueKind.SByte:
+			SetPointer((IntPtr)(int)((SByteValue)a).GetSByteValue());
 			break;
-		case ValueKind.UInt:
+		case ValueKind.Short:
 			SetPointer((IntPtr)(int)((ShortValue)a).GetShortValue());
 			break;
-		case ValueKind.String:
-			SetPointer((IntPtr)((IntValue)a).sel());
+		case ValueKind.Int:
+			SetPointer((IntPtr)((IntValue)a).GetIntValue());
 			break;
-		case ValueKind.Bool:
-			SetPointer((IntPtr)(int)((UShortValue)a).nwi());
-			break;
-		case ValueKind.Float:
-			SetPointer((IntPtr)(int)((LongValue)a).qbz());
+		case ValueKind.UShort:
+			SetPointer((IntPtr)(int)((UShortValue)a).GetUShortValue());
 			break;
 		case ValueKind.Long:
-			SetPointer((IntPtr)(long)((ULongValue)a).isg());
-			break;
-		case ValueKind.ByteArray:
-			SetPointer((IntPtr)((UIntValue)a).vlw());
+			SetPointer((IntPtr)(int)((LongValue)a).GetLongValue());
 			break;
 		case ValueKind.ULong:
-			SetPointer((IntPtr)(long)((FloatValue)a).zjx());
+			SetPointer((IntPtr)(long)((ULongValue)a).GetULongValue());
+			break;
+		case ValueKind.UInt:
+			SetPointer((IntPtr)((UIntValue)a).GetUIntValue());
+			break;
+		case ValueKind.Float:
+			SetPointer((IntPtr)(long)((FloatValue)a).GetFloatValue());
+			break;
+		case ValueKind.String:
+			SetPointer((IntPtr)((StringValue)a).GetParsedValue());
 			break;
 		case ValueKind.Double:
-			SetPointer((IntPtr)((StringValue)a).mks());
+			SetPointer((IntPtr)(long)((DoubleValue)a).GetDoubleValue());
 			break;
-		case ValueKind.Byte:
-			SetPointer((IntPtr)(long)((DoubleValue)a).rlk());
-			break;
-		case ValueKind.Date:
+		case ValueKind.Object:
 			// Converted through Convert.ToInt64, so the object must be convertible to a long.
 			SetPointer(new IntPtr(Convert.ToInt64(((ObjectValue)a).pbg())));
 			break;
-		case ValueKind.Null:
+		case ValueKind.Numeric:
 			SetPointer((IntPtr)(long)((NumericValueComponent)a).GetValue());
 			break;
 		case ValueKind.DObject:

@@ -69,14 +69,14 @@ sealed class ShortValue : CloneableValue
     {
         ShortValue result = new ShortValue();
         result.SetShortValue(value);
-        result.ldk(ldj());
+        result.SetName(GetName());
         return result;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override ValueKind Kind()
+    public override ValueKind GetValueKind()
     {
-        return ValueKind.Int16;
+        return ValueKind.Short;
     }
 
     /// <summary>
@@ -85,79 +85,79 @@ sealed class ShortValue : CloneableValue
     /// </summary>
     public override CloneableValue CopyFrom(CloneableValue orig)
     {
-        ldk(orig.ldj());
+        SetName(orig.GetName());
         ValueKind kind;
-        kind = orig.Kind();
+        kind = orig.GetValueKind();
         switch (kind)
         {
-            case ValueKind.Boolean:
+            case ValueKind.Byte:
                 {
                     SetShortValue(System.Convert.ToByte(((ByteValue)orig).pqq()));
                     break;
                 }
-            case ValueKind.Byte:
+            case ValueKind.SByte:
                 {
-                    SetShortValue(((SByteValue)orig).siv());
+                    SetShortValue(((SByteValue)orig).GetSByteValue());
                     break;
                 }
-            case ValueKind.Char:
+            case ValueKind.UShort:
                 {
-                    SetShortValue(((UShortValue)orig).nwi());
+                    SetShortValue((short)((UShortValue)orig).GetUShortValue());
                     break;
                 }
-            case ValueKind.Int16:
+            case ValueKind.Short:
                 {
                     SetShortValue(((ShortValue)orig).GetShortValue());
                     break;
                 }
-            case ValueKind.Int32:
+            case ValueKind.Int:
                 {
-                    SetShortValue((short)((IntValue)orig).sel());
+                    SetShortValue((short)((IntValue)orig).GetIntValue());
                     break;
                 }
-            case ValueKind.Int64:
+            case ValueKind.UInt:
                 {
-                    SetShortValue((short)((UIntValue)orig).vlw());
+                    SetShortValue((short)((UIntValue)orig).GetUIntValue());
                     break;
                 }
-            case ValueKind.IntPtr:
+            case ValueKind.Object:
                 {
                     SetShortValue(System.Convert.ToInt16(((ObjectValue)orig).pbg()));
                     break;
                 }
-            case ValueKind.SByte:
+            case ValueKind.Long:
                 {
-                    SetShortValue((short)((LongValue)orig).qbz());
+                    SetShortValue((short)((LongValue)orig).GetLongValue());
                     break;
                 }
-            case ValueKind.Single:
+            case ValueKind.ULong:
                 {
-                    SetShortValue((short)((ULongValue)orig).isg());
+                    SetShortValue((short)((ULongValue)orig).GetULongValue());
                     break;
                 }
-            case ValueKind.Double:
+            case ValueKind.Float:
                 {
-                    SetShortValue((short)((FloatValue)orig).zjx());
+                    SetShortValue((short)((FloatValue)orig).GetFloatValue());
                     break;
                 }
-            case ValueKind.UInt16:
+            case ValueKind.Numeric:
                 {
                     SetShortValue((short)((NumericValueComponent)orig).GetValue());
                     break;
                 }
-            case ValueKind.UInt32:
+            case ValueKind.Double:
                 {
-                    SetShortValue((short)((DoubleValue)orig).rlk());
+                    SetShortValue((short)((DoubleValue)orig).GetDoubleValue());
                     break;
                 }
-            case ValueKind.UInt64:
+            case ValueKind.GDCPointer:
                 {
                     SetShortValue((short)(int)((PointerValue)orig).GetPointer());
                     break;
                 }
-            case ValueKind.UIntPtr:
+            case ValueKind.String:
                 {
-                    SetShortValue(System.Convert.ToInt16(((StringValue)orig).mks()));
+                    SetShortValue(System.Convert.ToInt16(((StringValue)orig).GetParsedValue()));
                     break;
                 }
             default:

@@ -1,0 +1,15 @@
+/// <summary>
+/// The byte kind of the value model.
+/// </summary>
+internal sealed class ByteValue : PlainValue<byte>
+{
+    public byte pqq()
+    {
+        return value;
+    }
+
+    public override ValueKind GetValueKind()
+    {
+        return ValueKind.Byte;
+    }
+}

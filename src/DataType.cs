@@ -1,0 +1,6 @@
+/// <summary>
+/// The data type a FieldDescriptor records for its field.
+/// </summary>
+internal enum DataType
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kinds of DescriptorBase.
+/// </summary>
+internal enum DescriptorKind
+{
+    Field
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Creates the IBezUnit instances (BezFactoryAdapter).
+/// </summary>
+internal interface IBezProvider : FactoryBase<IBezUnit>
+{
+}

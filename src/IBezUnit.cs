@@ -1,0 +1,6 @@
+/// <summary>
+/// What a BezFactoryAdapter creates.
+/// </summary>
+internal interface IBezUnit
+{
+}

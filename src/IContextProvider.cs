@@ -1,0 +1,6 @@
+/// <summary>
+/// Creates the service instances (ServiceFactory).
+/// </summary>
+internal interface IContextProvider : FactoryBase<ServiceInstance>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Where a NamedEntry's value comes from.
+/// </summary>
+internal enum NamedValueSource
+{
+}

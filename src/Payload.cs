@@ -1,0 +1,6 @@
+/// <summary>
+/// The content a VersionTag carries.
+/// </summary>
+internal sealed class Payload
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One player of a Roster.
+/// </summary>
+internal sealed class PlayerEntry
+{
+}

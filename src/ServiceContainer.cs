@@ -1,0 +1,6 @@
+/// <summary>
+/// The context that ServiceFactory hands each service instance it creates.
+/// </summary>
+internal sealed class ServiceContainer
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What a ServiceFactory creates.
+/// </summary>
+internal abstract class ServiceInstance
+{
+}

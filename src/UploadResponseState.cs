@@ -1,0 +1,6 @@
+/// <summary>
+/// The state an UploadResponse reports.
+/// </summary>
+internal enum UploadResponseState
+{
+}

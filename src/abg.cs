@@ -1,0 +1,6 @@
+/// <summary>
+/// What a ControllerFactory creates.
+/// </summary>
+internal interface abg
+{
+}

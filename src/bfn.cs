@@ -1,0 +1,6 @@
+/// <summary>
+/// Creates the abg instances (ControllerFactory).
+/// </summary>
+internal interface bfn : FactoryBase<abg>
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Listener of a bool that changes.
+/// </summary>
+internal interface cdd
+{
+    void OnBoolChanged(bool value);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The data provider that ControllerFactory hands each controller it creates.
+/// </summary>
+internal sealed class gk
+{
+}

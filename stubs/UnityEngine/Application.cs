@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Application: what the player knows of where it runs. Here no web page
+// holds the player, so the URL is empty unless the host or a test sets it.
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static string absoluteURL { get; set; } = string.Empty;
+        public static bool isWebPlayer { get; set; }
+    }
+}
