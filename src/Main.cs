@@ -1,4 +1,5 @@
 using Svelto.Context;
+using Svelto.ES.Legacy;
 using Svelto.IoC;
 using Svelto.Tasks;
 using Svelto.Ticker;
@@ -14,6 +15,7 @@ internal sealed class Main : MonoBehaviour
     private readonly ContextNotifier _notifier = new ContextNotifier();
     private IContainer _container;
     private TickerService _ticker;
+    private EnginesRoot _enginesRoot;
 
     internal IContainer container
     {
@@ -28,9 +30,11 @@ internal sealed class Main : MonoBehaviour
         CoroutineRunner runner = new CoroutineRunner();
         _container.Bind<IRunner>().AsInstance(runner);
         TaskRunner.Instance.Runner = runner;
+        _enginesRoot = new EnginesRoot();
 
         BindFoundation();
         BindBuilding();
+        BindUtilities();
     }
 
     void Start()
@@ -79,5 +83,26 @@ internal sealed class Main : MonoBehaviour
         // The meters follow the cubes from the start.
         _container.Build<ProgressTracker>();
         _container.Build<WeaponCategoryTracker>();
+    }
+
+    private void BindUtilities()
+    {
+        _container.Bind<GameObjectNotifier>().AsSingle<GameObjectNotifier>();
+        _container.Bind<GameObjectPool>().AsSingle<GameObjectPool>();
+        _container.Bind<TimeSource>().AsSingle<TimeSource>();
+        _container.Bind<ExpiringObjectEngine>().AsSingle<ExpiringObjectEngine>();
+        _container.Bind<ServiceContainer>().AsSingle<ServiceContainer>();
+        _container.Bind<IContextProvider>().AsSingle<ServiceFactory>();
+        _container.Bind<gk>().AsSingle<gk>();
+        _container.Bind<bfn>().AsSingle<ControllerFactory>();
+        _container.Bind<ServiceBinding>().AsSingle<ServiceBinding>();
+        _container.Bind<IBezProvider>().AsSingle<BezFactoryAdapter>();
+
+        // Objects announced through the GameObjectNotifier are destroyed once they are this old.
+        const float expiringObjectLifetime = 5f;
+        ExpiringObjectEngine expiringObjects = _container.Build<ExpiringObjectEngine>();
+        _enginesRoot.AddEngine(expiringObjects);
+        _enginesRoot.AddComponent(new ExpiryComponent(expiringObjectLifetime));
+        _ticker.Add(expiringObjects);
     }
 }
