@@ -8,25 +8,25 @@ internal sealed class BareOperationRequest : ServerCallRequest, fk, Svelto.Servi
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n63b1453dcfa783d14cecaf25()
+    protected override byte GetOperationCode()
     {
         return 37;
     }
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer answer)
     {
-        ize = answer;
+        answerHandler = answer;
         return this;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest;
         // The parameter dictionary is empty rather than null, so Parameters is always present.
         operationRequest = new ExitGames.Client.Photon.OperationRequest()
         {
             Parameters = new System.Collections.Generic.Dictionary<byte, object>(),
-            OperationCode = __n63b1453dcfa783d14cecaf25()
+            OperationCode = GetOperationCode()
         };
         return operationRequest;
     }

@@ -58,7 +58,7 @@ internal sealed class EacPhotonPeer : ClientPeerBase
 	}
 
 	[SpecialName]
-	protected override int __n92710da5a4d1e52dafd94950()
+	protected override int SendQueueSize()
 	{
 		return 200;
 	}
@@ -135,17 +135,17 @@ internal sealed class EacPhotonPeer : ClientPeerBase
 		{
 			throw new Exception(StringDecoder.GetString(-1602753502));
 		}
-		// Codes 11 and 12 clear fmv, set fnf and report an exception through fob, then still reach
+		// Codes 11 and 12 clear IsConnectionStarted, set fnf and report an exception through fob, then still reach
 		// the base handler.
 		if (_operationResponse.ReturnCode == 11)
 		{
-			fmv = false;
+			IsConnectionStarted = false;
 			fnf = true;
 			fob(new LocalizedException(StringTableBase<StringTable>.Instance.GetString(StringDecoder.GetString(-1602753395))));
 		}
 		else if (_operationResponse.ReturnCode == 12)
 		{
-			fmv = false;
+			IsConnectionStarted = false;
 			fnf = true;
 			fob(new ValidateEACException(_operationResponse.DebugMessage));
 		}

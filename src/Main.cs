@@ -1,5 +1,6 @@
 using Svelto.Context;
 using Svelto.IoC;
+using Svelto.ServiceLayer;
 using Svelto.Tasks;
 using Svelto.Ticker;
 using UnityEngine;
@@ -30,6 +31,7 @@ internal sealed class Main : MonoBehaviour
         TaskRunner.Instance.Runner = runner;
 
         BindFoundation();
+        BindNetwork();
     }
 
     void Start()
@@ -58,5 +60,19 @@ internal sealed class Main : MonoBehaviour
         timerObject.SetActive(false);
         _container.Build<TimerActivator>().SetGameTimer(timerObject.AddComponent<GameTimer>());
         _container.Build<ClockEngine>();
+    }
+
+    private void BindNetwork()
+    {
+        ServiceRelationRegistry requestFactory = new ServiceRelationRegistry();
+        requestFactory.AddRelation<fk, BareOperationRequest>();
+        _container.Bind<IServiceRequestFactory>().AsInstance(requestFactory);
+
+        _container.Bind<IListenerFactory>().AsSingle<ListenerFactory>();
+        // The lobby peer's events reach the listeners added here; the dispatcher lets go of the
+        // peer when the context is destroyed.
+        LobbyEventDispatcher lobbyEvents = new LobbyEventDispatcher(_container.Build<IListenerFactory>(), NetworkConnector.GetInstance().GetConnection());
+        _container.Inject(lobbyEvents);
+        _container.Bind<IEventSubscriber>().AsInstance(lobbyEvents);
     }
 }

@@ -27,7 +27,7 @@ internal sealed class NetworkConnector : ConnectionManagerBase
 
 	public void Disconnect()
 	{
-		lbd.Disconnect();
+		_peer.Disconnect();
 	}
 	
 	/// <summary>
@@ -36,11 +36,11 @@ internal sealed class NetworkConnector : ConnectionManagerBase
 	/// </summary>
 	public void Connect(Action<ConnectedPeer> OnGetConnectRequestSucceed, Action<Exception> OnGetConnectRequestFailed)
 	{
-		if (lbd == null)
+		if (_peer == null)
 		{
-			lbd = new PhotonLobbyClient(SessionContext.lvw().lvu());
+			_peer = new PhotonLobbyClient(SessionContext.GetInstance().GetDataCenter());
 		}
-		lbd.fnt(OnGetConnectRequestSucceed, OnGetConnectRequestFailed);
+		_peer.Connect(OnGetConnectRequestSucceed, OnGetConnectRequestFailed);
 	}
 
 	/// <summary>
@@ -49,10 +49,10 @@ internal sealed class NetworkConnector : ConnectionManagerBase
 	/// </summary>
 	public ClientPeerBase GetConnection()
 	{
-		if (lbd == null)
+		if (_peer == null)
 		{
-			lbd = new PhotonLobbyClient(SessionContext.lvw().lvu());
+			_peer = new PhotonLobbyClient(SessionContext.GetInstance().GetDataCenter());
 		}
-		return lbd as PhotonLobbyClient;
+		return _peer as PhotonLobbyClient;
 	}
 }

@@ -8,31 +8,31 @@ internal sealed class PhotonLobbyClient : ClientPeerBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string GameServerName()
+    protected override string GetAppName()
     {
         return StringDecoder.GetString(-1602797944);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string VoiceServerName()
+    protected override string GetServerAddress()
     {
         return StringDecoder.GetString(-1602875107);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string LobbyName()
+    protected override string GetLobbyName()
     {
         return StringDecoder.GetString(-1602875075);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string MasterServerName()
+    protected override string GetVersion()
     {
         return StringDecoder.GetString(-1602801619);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int ReconnectAttempts()
+    protected override int GetMaxRetries()
     {
         // The base peer gets 50 reconnect attempts, a queue limit of 200 and a disconnect timeout
         // of 30000 ms, which is 30 s.
@@ -40,63 +40,63 @@ internal sealed class PhotonLobbyClient : ClientPeerBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int OutgoingQueueLimit()
+    protected override int GetMaxQueueSize()
     {
         return 200;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int DisconnectTimeout()
+    protected override int GetTimeoutMs()
     {
         return 30000;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int __n92710da5a4d1e52dafd94950()
+    protected override int SendQueueSize()
     {
         return 200;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int ChannelCount()
+    protected override int GetRetryCount()
     {
         return 1;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int RetryCount()
+    protected override int GetConnectAttempts()
     {
         return 5;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int PingIntervalMs()
+    protected override int GetUpdateIntervalMs()
     {
         // Pings go every 500 ms and keep-alive every 10000 ms, which is 10 s.
         return 500;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte EncryptionMode()
+    protected override byte GetChannelId()
     {
         // Encryption is off, and mode 0 and IsEncrypted false must agree.
         return 0;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override bool IsEncrypted()
+    protected override bool IsEncryptionEnabled()
     {
         return false;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte SendBufferSize()
+    protected override byte GetPriority()
     {
         return 50;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int KeepAliveMs()
+    protected override int GetDisconnectTimeoutMs()
     {
         return 10000;
     }

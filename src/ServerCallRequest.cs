@@ -11,7 +11,7 @@ internal abstract class ServerCallRequest : PhotonCommandRequest<ServerCallResul
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 0;
 	}

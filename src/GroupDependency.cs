@@ -1,0 +1,6 @@
+/// <summary>
+/// What GroupServiceRequest is made with, in ServiceRelationRegistry.
+/// </summary>
+internal sealed class GroupDependency
+{
+}

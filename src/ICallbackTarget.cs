@@ -1,0 +1,6 @@
+/// <summary>
+/// A listener that can be removed again.
+/// </summary>
+internal interface ICallbackTarget
+{
+}

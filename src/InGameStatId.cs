@@ -1,0 +1,7 @@
+/// <summary>
+/// The stats a player gathers in a match.
+/// </summary>
+internal enum InGameStatId
+{
+    Score
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What InviteServiceRequest is made with, in ServiceRelationRegistry.
+/// </summary>
+internal sealed class InviteDependency
+{
+}

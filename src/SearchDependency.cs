@@ -1,0 +1,6 @@
+/// <summary>
+/// What SearchServiceRequest is made with, in ServiceRelationRegistry.
+/// </summary>
+internal sealed class SearchDependency
+{
+}

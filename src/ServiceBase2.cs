@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the callback holders.
+/// </summary>
+internal abstract class ServiceBase2
+{
+}

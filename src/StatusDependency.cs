@@ -1,0 +1,6 @@
+/// <summary>
+/// What StatusServiceRequest is made with, in ServiceRelationRegistry.
+/// </summary>
+internal sealed class StatusDependency
+{
+}

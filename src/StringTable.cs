@@ -1,0 +1,6 @@
+/// <summary>
+/// The game's main text table.
+/// </summary>
+internal sealed class StringTable : StringTableBase<StringTable>
+{
+}

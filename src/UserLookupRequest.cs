@@ -1,0 +1,6 @@
+/// <summary>
+/// Registered in ServiceRelationRegistry; nothing in this part sends it.
+/// </summary>
+internal interface UserLookupRequest
+{
+}

@@ -1,0 +1,80 @@
+// Stand-in for a Photon game server, in process: it accepts the peers that connect, answers each
+// operation with the response registered for its code (none registered: a failing return code),
+// pushes events to connected peers and records what it received. It holds no game data: the host
+// and the tests register the answers.
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon
+{
+    public static class PhotonServer
+    {
+        /// <summary>The return code of an operation that has no registered answer.</summary>
+        public const short NoAnswerReturnCode = -1;
+
+        static readonly List<PhotonPeer> peers = new List<PhotonPeer>();
+        static readonly Dictionary<byte, OperationResponse> answers = new Dictionary<byte, OperationResponse>();
+
+        /// <summary>Operations received, in order.</summary>
+        public static readonly List<OperationRequest> Received = new List<OperationRequest>();
+
+        /// <summary>The custom data each connecting peer sent, in order.</summary>
+        public static readonly List<object> ConnectData = new List<object>();
+
+        /// <summary>When false, connecting peers are refused.</summary>
+        public static bool AcceptsConnections = true;
+
+        public static void Answer(byte operationCode, OperationResponse response)
+        {
+            answers[operationCode] = response;
+        }
+
+        /// <summary>Sends the event to every connected peer.</summary>
+        public static void Push(EventData eventData)
+        {
+            foreach (PhotonPeer peer in peers)
+                peer.Deliver(() => peer.Listener.OnEvent(eventData));
+        }
+
+        /// <summary>Drops every peer and forgets answers and records.</summary>
+        public static void Reset()
+        {
+            foreach (PhotonPeer peer in peers.ToArray()) peer.Dropped();
+            peers.Clear();
+            answers.Clear();
+            Received.Clear();
+            ConnectData.Clear();
+            AcceptsConnections = true;
+        }
+
+        internal static void Connect(PhotonPeer peer, string serverAddress, string applicationName, object customData)
+        {
+            ConnectData.Add(customData);
+            if (AcceptsConnections) peers.Add(peer);
+            peer.Accepted(AcceptsConnections);
+        }
+
+        internal static void Drop(PhotonPeer peer)
+        {
+            peers.Remove(peer);
+        }
+
+        internal static void Receive(PhotonPeer peer, OperationRequest request)
+        {
+            Received.Add(request);
+            OperationResponse registered;
+            OperationResponse response = new OperationResponse { OperationCode = request.OperationCode };
+            if (answers.TryGetValue(request.OperationCode, out registered))
+            {
+                response.ReturnCode = registered.ReturnCode;
+                response.DebugMessage = registered.DebugMessage;
+                response.Parameters = new Dictionary<byte, object>(registered.Parameters);
+            }
+            else
+            {
+                response.ReturnCode = NoAnswerReturnCode;
+                response.DebugMessage = "No answer is registered for operation " + request.OperationCode;
+            }
+            peer.Deliver(() => peer.Listener.OnOperationResponse(response));
+        }
+    }
+}
