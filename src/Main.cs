@@ -1,6 +1,7 @@
 using Svelto.Context;
 using Svelto.ES.Legacy;
 using Svelto.IoC;
+using Svelto.ServiceLayer;
 using Svelto.Tasks;
 using Svelto.Ticker;
 using UnityEngine;
@@ -35,6 +36,7 @@ internal sealed class Main : MonoBehaviour
         BindFoundation();
         BindBuilding();
         BindUtilities();
+        BindNetwork();
     }
 
     void Start()
@@ -104,5 +106,19 @@ internal sealed class Main : MonoBehaviour
         _enginesRoot.AddEngine(expiringObjects);
         _enginesRoot.AddComponent(new ExpiryComponent(expiringObjectLifetime));
         _ticker.Add(expiringObjects);
+    }
+
+    private void BindNetwork()
+    {
+        ServiceRelationRegistry requestFactory = new ServiceRelationRegistry();
+        requestFactory.AddRelation<fk, BareOperationRequest>();
+        _container.Bind<IServiceRequestFactory>().AsInstance(requestFactory);
+
+        _container.Bind<IListenerFactory>().AsSingle<ListenerFactory>();
+        // The lobby peer's events reach the listeners added here; the dispatcher lets go of the
+        // peer when the context is destroyed.
+        LobbyEventDispatcher lobbyEvents = new LobbyEventDispatcher(_container.Build<IListenerFactory>(), NetworkConnector.GetInstance().GetConnection());
+        _container.Inject(lobbyEvents);
+        _container.Bind<IEventSubscriber>().AsInstance(lobbyEvents);
     }
 }
