@@ -1,7 +1,7 @@
 /// <summary>
 /// Service request that sends _message as parameter 1 under operation 5.
 /// </summary>
-internal sealed class ChannelListRequest : BaseAnswerOnDone<System.Collections.Generic.IList<ContentPart>>, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.IList<ContentPart>>, IChannelListRequest, Svelto.ServiceLayer.IServiceRequest
+internal sealed class ChannelListRequest : PhotonCommandRequest<System.Collections.Generic.IList<ContentPart>>, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.IList<ContentPart>>, IChannelListRequest, Svelto.ServiceLayer.IServiceRequest
 {
     string _message;
 
@@ -22,7 +22,7 @@ internal sealed class ChannelListRequest : BaseAnswerOnDone<System.Collections.G
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<System.Collections.Generic.IList<ContentPart>> answer)
     {
-        _answer = answer;
+        answerHandler = answer;
         return this;
     }
 
@@ -41,7 +41,7 @@ internal sealed class ChannelListRequest : BaseAnswerOnDone<System.Collections.G
     /// first part named _message is removed from that list, so this state change is permanent. The
     /// returned read-only view still tracks later changes to the list.
     /// </summary>
-    protected override System.Collections.Generic.IList<ContentPart> ParseAnswer(ExitGames.Client.Photon.OperationResponse operationResponse)
+    protected override System.Collections.Generic.IList<ContentPart> ParseResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
     {
         ContentPart contentPart = GameState2.ContentParts.Find(new System.Predicate<ContentPart>(MatchesName));
         if (contentPart != null)

@@ -1,4 +1,4 @@
-internal sealed class CurrentPlayerRequest : bth<PlatoonState>, Svelto.ServiceLayer.IAnswerOnComplete<PlatoonState>, bbh, Svelto.ServiceLayer.IServiceRequest
+internal sealed class CurrentPlayerRequest : PhotonCommandRequest<PlatoonState>, Svelto.ServiceLayer.IAnswerOnComplete<PlatoonState>, bbh, Svelto.ServiceLayer.IServiceRequest
 {
     private string _platoonId;
 
@@ -6,18 +6,18 @@ internal sealed class CurrentPlayerRequest : bth<PlatoonState>, Svelto.ServiceLa
     {
         // The party id is captured at construction, so the response clears only the party that was
         // current then.
-        _platoonId = GameState2.igy.idr();
+        _platoonId = GameState2.platoonState.idr();
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n63b1453dcfa783d14cecaf25()
+    protected override byte GetOperationCode()
     {
         return 13;
     }
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<PlatoonState> answer)
     {
-        ize = answer;
+        answerHandler = answer;
         return this;
     }
 
@@ -25,17 +25,17 @@ internal sealed class CurrentPlayerRequest : bth<PlatoonState>, Svelto.ServiceLa
     {
         // The party is reset only when idx() is true and the id is unchanged, so a different party
         // joined in the meantime is kept.
-        if (GameState2.igy.idx() && GameState2.igy.idr() == _platoonId)
+        if (GameState2.platoonState.idx() && GameState2.platoonState.idr() == _platoonId)
         {
-            GameState2.igy = new PlatoonState();
+            GameState2.platoonState = new PlatoonState();
         }
         // Returning a clone means callers cannot alter the shared party state.
-        return (PlatoonState)GameState2.igy.Clone();
+        return (PlatoonState)GameState2.platoonState.Clone();
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         // Operation 13 is sent without parameters.
-        return new ExitGames.Client.Photon.OperationRequest() { OperationCode = __n63b1453dcfa783d14cecaf25() };
+        return new ExitGames.Client.Photon.OperationRequest() { OperationCode = GetOperationCode() };
     }
 }

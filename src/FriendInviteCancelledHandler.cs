@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-internal sealed class FriendInviteCancelledHandler : EventHandlerBase<NamedItemList>, IDataListener<NamedItemList>, IEventSource, ICallbackTarget
+internal sealed class FriendInviteCancelledHandler : CallbackBase<NamedItemList>, IDataListener<NamedItemList>, IEventSource, ICallbackTarget
 {
     public FriendInviteCancelledHandler()
     {
@@ -9,30 +9,30 @@ internal sealed class FriendInviteCancelledHandler : EventHandlerBase<NamedItemL
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override SocialServiceLayer.Photon.SocialEventCode GetEventCode()
+    public override int GetEventCode()
     {
-        return SocialServiceLayer.Photon.SocialEventCode.FriendInviteCancelled;
+        return (int)SocialServiceLayer.Photon.SocialEventCode.FriendInviteCancelled;
     }
 
     /// <summary>
     /// Parameter 1 holds the name of the invite being cancelled.
     /// </summary>
-    protected override void __nad6d4872abbf5fbb3945ad31(ExitGames.Client.Photon.EventData eventData)
+    protected override void ProcessEvent(ExitGames.Client.Photon.EventData eventData)
     {
         string text = (string)eventData.Parameters[(byte)1];
         // Find returns only the first match, so a duplicate name leaves later entries in the list.
-        ContentPart cap = GameState2.igw.Find((ContentPart e) => e.adpg() == text);
+        ContentPart cap = GameState2.ContentParts.Find((ContentPart e) => e.GetName() == text);
         if (cap != null)
         {
-            GameState2.igw.Remove(cap);
+            GameState2.ContentParts.Remove(cap);
         }
         // The event still fires when nothing was removed, carrying the name and the current list.
-        NamedItemList obj = new NamedItemList(text, GameState2.igw.AsReadOnly());
-        this.tjq(obj);
+        NamedItemList obj = new NamedItemList(text, GameState2.ContentParts.AsReadOnly());
+        this.RaiseCallback(obj);
     }
 
     internal void AddCallback(Action<NamedItemList> callback)
     {
-        this.tjp(callback);
+        this.SetCallback(callback);
     }
 }

@@ -8,16 +8,16 @@ using SocialServiceLayer.Photon;
 /// Removes a friend who declined an invite and notifies listeners with that player id and the
 /// updated list.
 /// </summary>
-internal sealed class FriendInviteDeclinedListener : EventHandlerBase<NamedItemList>, IDataListener<NamedItemList>, ISocialEventListener, ICallbackTarget
+internal sealed class FriendInviteDeclinedListener : CallbackBase<NamedItemList>, IDataListener<NamedItemList>, ISocialEventListener, ICallbackTarget
 {
 	public FriendInviteDeclinedListener()
 	{
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public override SocialEventCode GetSocialEventCode()
+	public override int GetEventCode()
 	{
-		return SocialEventCode.FriendInviteDeclined;
+		return (int)SocialEventCode.FriendInviteDeclined;
 	}
 
 	protected override void ProcessEvent(EventData eventData)
@@ -25,20 +25,20 @@ internal sealed class FriendInviteDeclinedListener : EventHandlerBase<NamedItemL
 		Dictionary<byte, object> parameters = (Dictionary<byte, object>)eventData.Parameters;
 		// Parameter key 1 carries the declining player's name.
 		string playerId = (string)parameters[(byte)1];
-		ContentPart friend = GameState2.Friends.Find(delegate (ContentPart part) { return part.GetName() == playerId; });
+		ContentPart friend = GameState2.ContentParts.Find(delegate (ContentPart part) { return part.GetName() == playerId; });
 
 		if (friend != null)
 		{
-			GameState2.Friends.Remove(friend);
+			GameState2.ContentParts.Remove(friend);
 		}
 
 		// The list is passed as a read-only view, not a copy.
-		NamedItemList friendList = new NamedItemList(playerId, GameState2.Friends.AsReadOnly());
-		NotifyListeners(friendList);
+		NamedItemList friendList = new NamedItemList(playerId, GameState2.ContentParts.AsReadOnly());
+		RaiseCallback(friendList);
 	}
 
 	internal void RegisterCallback(Action<NamedItemList> callback)
 	{
-		AddListener(callback);
+		SetCallback(callback);
 	}
 }

@@ -6,14 +6,14 @@ using Svelto.ServiceLayer;
 /// Operation code 16 sends the injected key under parameter 14. On success, the key is stored
 /// locally and a clone of the platoon state is returned.
 /// </summary>
-internal sealed class ItemKeyRequest : PhotonRequest<PlatoonState>, IServiceRequest<string>, IAnswerOnComplete<PlatoonState>, IItemKeyRequest
+internal sealed class ItemKeyRequest : PhotonCommandRequest<PlatoonState>, IServiceRequest<string>, IAnswerOnComplete<PlatoonState>, IItemKeyRequest
 {
 	public ItemKeyRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602871623), 0)
 	{
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	protected override byte RequestCode()
+	protected override byte GetOperationCode()
 	{
 		return 16;
 	}
@@ -28,7 +28,7 @@ internal sealed class ItemKeyRequest : PhotonRequest<PlatoonState>, IServiceRequ
 	/// </summary>
 	public IServiceRequest SetAnswer(IServiceAnswer<PlatoonState> serviceAnswer)
 	{
-		answer = serviceAnswer;
+		answerHandler = serviceAnswer;
 
 		return this;
 	}
@@ -36,15 +36,15 @@ internal sealed class ItemKeyRequest : PhotonRequest<PlatoonState>, IServiceRequ
 	protected override PlatoonState ParseResponse(ExitGames.Client.Photon.OperationResponse response)
 	{
 		// Cloning keeps callers from holding the shared platoon state.
-		GameState2.Platoon.SetItemKey(itemKey);
+		GameState2.platoonState.SetItemKey(itemKey);
 
-		return (PlatoonState)GameState2.Platoon.Clone();
+		return (PlatoonState)GameState2.platoonState.Clone();
 	}
 
 	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
 	{
 		ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
-		request.OperationCode = RequestCode();
+		request.OperationCode = GetOperationCode();
 		request.Parameters = new Dictionary<byte, object>();
 		request.Parameters[(byte)14] = itemKey;
 

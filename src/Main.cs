@@ -37,6 +37,7 @@ internal sealed class Main : MonoBehaviour
         BindBuilding();
         BindUtilities();
         BindNetwork();
+        BindSocial();
     }
 
     void Start()
@@ -120,5 +121,35 @@ internal sealed class Main : MonoBehaviour
         LobbyEventDispatcher lobbyEvents = new LobbyEventDispatcher(_container.Build<IListenerFactory>(), NetworkConnector.GetInstance().GetConnection());
         _container.Inject(lobbyEvents);
         _container.Bind<IEventSubscriber>().AsInstance(lobbyEvents);
+    }
+
+    private void BindSocial()
+    {
+        ServiceRequestFactory requests = (ServiceRequestFactory)_container.Build<IServiceRequestFactory>();
+        requests.AddRelation<fi, RemoveFriendRequest, string>();
+        requests.AddRelation<IChannelListRequest, ChannelListRequest, string>();
+        requests.AddRelation<IRequestMarker, RemoveItemRequest, string>();
+        requests.AddRelation<azq, PlatoonLoadRequest, string>();
+        requests.AddRelation<bbh, CurrentPlayerRequest>();
+        requests.AddRelation<IItemKeyRequest, ItemKeyRequest, string>();
+
+        _container.Bind<AppEventHub>().AsSingle<AppEventHub>();
+        _container.Bind<BuildQueueMonitor>().AsSingle<BuildQueueMonitor>();
+        _container.Bind<GameService>().AsSingle<GameService>();
+        _container.Bind<PlatoonInviteController>().AsSingle<PlatoonInviteController>();
+        _ticker.Add(_container.Build<PlatoonInviteController>());
+
+        // The social requests go through the lobby peer, and so do the social events. A platoon
+        // change reaches the queue monitor; the friend list has no view in this part, so its
+        // listeners call nothing until a view hands them its callback.
+        IEventSubscriber socialEvents = _container.Build<IEventSubscriber>();
+        BuildQueueMonitor queueMonitor = _container.Build<BuildQueueMonitor>();
+        System.Action<NamedItemList> noView = delegate { };
+        _container.Bind<FriendInviteEventHandler>().AsInstance(socialEvents.AddListener<FriendInviteEventHandler, NamedItemList>(noView));
+        _container.Bind<FriendInviteCancelledHandler>().AsInstance(socialEvents.AddListener<FriendInviteCancelledHandler, NamedItemList>(noView));
+        _container.Bind<FriendInviteDeclinedListener>().AsInstance(socialEvents.AddListener<FriendInviteDeclinedListener, NamedItemList>(noView));
+        _container.Bind<PlatoonKickedEventListener>().AsInstance(socialEvents.AddListener<PlatoonKickedEventListener, PlatoonState>(queueMonitor.RefreshFromQueue));
+        _container.Bind<PlatoonMemberStatusEventHandler>().AsInstance(socialEvents.AddListener<PlatoonMemberStatusEventHandler, PlatoonState>(queueMonitor.RefreshFromQueue));
+        _container.Bind<SocialEventHandler>().AsInstance(socialEvents.AddListener<SocialEventHandler, PlatoonState>(queueMonitor.RefreshFromQueue));
     }
 }

@@ -4,27 +4,27 @@ using System;
 /// <summary>
 /// Handles the kick-from-platoon social event by resetting the local platoon state.
 /// </summary>
-internal sealed class PlatoonKickedEventListener : EventHandlerBase<PlatoonState>, IDataListener<PlatoonState>, IEventRequest, ICallbackTarget
+internal sealed class PlatoonKickedEventListener : CallbackBase<PlatoonState>, IDataListener<PlatoonState>, IEventRequest, ICallbackTarget
 {
     public PlatoonKickedEventListener()
     {
     }
 
-    public override SocialEventCode GetEventCode()
+    public override int GetEventCode()
     {
-        return SocialEventCode.KickedFromPlatoon;
+        return (int)SocialEventCode.KickedFromPlatoon;
     }
 
-    protected override void ReceivedEvent(ExitGames.Client.Photon.EventData eventData)
+    protected override void ProcessEvent(ExitGames.Client.Photon.EventData eventData)
     {
         // The global state is replaced with an empty platoon, and listeners get a clone rather
         // than the shared instance.
         GameState2.platoonState = new PlatoonState();
-        SetCompleteResponse((PlatoonState)GameState2.platoonState.Clone());
+        RaiseCallback((PlatoonState)GameState2.platoonState.Clone());
     }
 
     internal void DispatchKickedEvent(Action<PlatoonState> action)
     {
-        CachedRequest(action);
+        SetCallback(action);
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class PlatoonLoadRequest : bth<bvd>, IServiceRequest<string>, IAnswerOnComplete<bvd>, azq, IServiceRequest
+internal sealed class PlatoonLoadRequest : PhotonCommandRequest<bvd>, IServiceRequest<string>, IAnswerOnComplete<bvd>, azq, IServiceRequest
 {
 	private string playerId;
 
@@ -11,7 +11,7 @@ internal sealed class PlatoonLoadRequest : bth<bvd>, IServiceRequest<string>, IA
 	{
 	}
 
-	protected override byte __n63b1453dcfa783d14cecaf25()
+	protected override byte GetOperationCode()
 	{
 		return 11;
 	}
@@ -23,7 +23,7 @@ internal sealed class PlatoonLoadRequest : bth<bvd>, IServiceRequest<string>, IA
 
 	public IServiceRequest SetAnswer(IServiceAnswer<bvd> onAnswer)
 	{
-		ize = onAnswer;
+		answerHandler = onAnswer;
 		return this;
 	}
 
@@ -40,19 +40,19 @@ internal sealed class PlatoonLoadRequest : bth<bvd>, IServiceRequest<string>, IA
 		QueueItem.le[] array2 = (QueueItem.le[])response.Parameters[18];
 		string adminID = (string)response.Parameters[14];
 		// Replaces the shared platoon state outright, then removes this platoon's id from igz.
-		GameState2.igy = new PlatoonState(tag, platoonId, adminID);
+		GameState2.platoonState = new PlatoonState(tag, platoonId, adminID);
 		for (num = 0; num < array.Length; num++)
 		{
-			GameState2.igy.idz(new QueueItem(array[num], array2[num]));
+			GameState2.platoonState.idz(new QueueItem(array[num], array2[num]));
 		}
 		GameState2.igz.Remove(platoonId);
-		return new bvd((PlatoonState)GameState2.igy.Clone(), GameState2.igz.ToArray());
+		return new bvd((PlatoonState)GameState2.platoonState.Clone(), GameState2.igz.ToArray());
 	}
 
 	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
-		operationRequest.OperationCode = __n63b1453dcfa783d14cecaf25();
+		operationRequest.OperationCode = GetOperationCode();
 		operationRequest.Parameters = new Dictionary<byte, object>();
 		// The player id goes under key 17, the same key the response uses for the platoon id.
 		operationRequest.Parameters[17] = playerId;

@@ -1,8 +1,8 @@
 /// <summary>
 /// Asks the server to drop one friend, then removes that friend from the cached list in
-/// GameState2.igw and returns a read-only view of that list.
+/// GameState2.ContentParts and returns a read-only view of that list.
 /// </summary>
-internal sealed class RemoveFriendRequest : bth<System.Collections.Generic.IList<ContentPart>>, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.IList<ContentPart>>, fi, Svelto.ServiceLayer.IServiceRequest
+internal sealed class RemoveFriendRequest : PhotonCommandRequest<System.Collections.Generic.IList<ContentPart>>, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.IList<ContentPart>>, fi, Svelto.ServiceLayer.IServiceRequest
 {
     private string _friendName;
 
@@ -11,13 +11,13 @@ internal sealed class RemoveFriendRequest : bth<System.Collections.Generic.IList
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n63b1453dcfa783d14cecaf25()
+    protected override byte GetOperationCode()
     {
         return 3;
     }
 
     /// <summary>
-    /// Call this before the request is sent, because BuildOperationRequest and MatchesFriend both
+    /// Call this before the request is sent, because CreateOperationRequest and MatchesFriend both
     /// read this name.
     /// </summary>
     public void Inject(string friendName)
@@ -27,15 +27,15 @@ internal sealed class RemoveFriendRequest : bth<System.Collections.Generic.IList
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<System.Collections.Generic.IList<ContentPart>> answer)
     {
-        ize = answer;
+        answerHandler = answer;
         return this;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest;
         operationRequest = new ExitGames.Client.Photon.OperationRequest();
-        operationRequest.OperationCode = __n63b1453dcfa783d14cecaf25();
+        operationRequest.OperationCode = GetOperationCode();
         System.Collections.Generic.Dictionary<byte, object> dictionary;
         dictionary = new System.Collections.Generic.Dictionary<byte, object>();
         // Parameter key 1 carries the friend name.
@@ -49,22 +49,22 @@ internal sealed class RemoveFriendRequest : bth<System.Collections.Generic.IList
         ContentPart capPlayerDetail;
         // Find returns only the first entry with a matching name, so a duplicate entry would stay.
         // If no entry matches, the error is only logged and the list is left as it is.
-        capPlayerDetail = GameState2.igw.Find(MatchesFriend);
+        capPlayerDetail = GameState2.ContentParts.Find(MatchesFriend);
         if (capPlayerDetail != null)
         {
-            GameState2.igw.Remove(capPlayerDetail);
+            GameState2.ContentParts.Remove(capPlayerDetail);
         }
         else
         {
             Utility.Console.LogError(StringDecoder.GetString(-1602871701));
         }
-        // AsReadOnly wraps the live list, so later changes to igw show through it.
-        return GameState2.igw.AsReadOnly();
+        // AsReadOnly wraps the live list, so later changes to ContentParts show through it.
+        return GameState2.ContentParts.AsReadOnly();
     }
 
     private bool MatchesFriend(ContentPart friend)
     {
         // This is ordinal string equality, so the match is case-sensitive.
-        return friend.adpg() == _friendName;
+        return friend.GetName() == _friendName;
     }
 }

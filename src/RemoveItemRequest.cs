@@ -1,19 +1,18 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
-using Svelto.ServiceLayer.Photon;
 using Svelto.Tasks;
 
 /// <summary>
 /// Photon request that removes one stored item by id. Its result carries that id and the remaining
 /// stored items.
 /// </summary>
-internal sealed class RemoveItemRequest : bth<StoredItemsResult>, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<StoredItemsResult>, IRequestMarker, Svelto.ServiceLayer.IServiceRequest {
+internal sealed class RemoveItemRequest : PhotonCommandRequest<StoredItemsResult>, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<StoredItemsResult>, IRequestMarker, Svelto.ServiceLayer.IServiceRequest {
 	private string itemId;
 	public RemoveItemRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602872264), 0) {
 	}
 
-	protected override byte __n63b1453dcfa783d14cecaf25() {
+	protected override byte GetOperationCode() {
 		return 12;
 	}
 
@@ -22,7 +21,7 @@ internal sealed class RemoveItemRequest : bth<StoredItemsResult>, Svelto.Service
 	}
 
 	public IServiceRequest SetAnswer(IServiceAnswer<StoredItemsResult> answer) {
-		this.ize = answer;
+		this.answerHandler = answer;
 		return this;
 	}
 
@@ -36,7 +35,7 @@ internal sealed class RemoveItemRequest : bth<StoredItemsResult>, Svelto.Service
 
 	protected override OperationRequest CreateOperationRequest() {
 		OperationRequest request = new OperationRequest();
-		request.OperationCode = this.__n63b1453dcfa783d14cecaf25();
+		request.OperationCode = this.GetOperationCode();
 		request.Parameters = new Dictionary<byte, object>();
 		// The item id travels under parameter key 17 with operation code 12.
 		request.Parameters[17] = this.itemId;

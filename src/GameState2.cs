@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The social state this client caches between server calls; the social events and requests
+/// change it in place.
+/// </summary>
+internal static class GameState2
+{
+    /// <summary>
+    /// The friend list with its invites.
+    /// </summary>
+    public static List<ContentPart> ContentParts = new List<ContentPart>();
+
+    public static PlatoonState platoonState = new PlatoonState();
+
+    /// <summary>
+    /// The ids of the platoons whose invites are still open.
+    /// </summary>
+    public static List<string> igz = new List<string>();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The kicked-from-platoon listener.
+/// </summary>
+internal interface IEventRequest
+{
+}

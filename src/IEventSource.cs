@@ -1,0 +1,6 @@
+/// <summary>
+/// The friend-invite-cancelled listener.
+/// </summary>
+internal interface IEventSource
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The platoon-member-left listener.
+/// </summary>
+internal interface IPlatoonEventSource
+{
+}

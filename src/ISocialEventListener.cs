@@ -1,0 +1,6 @@
+/// <summary>
+/// The friend-invite-declined listener.
+/// </summary>
+internal interface ISocialEventListener
+{
+}

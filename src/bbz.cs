@@ -1,0 +1,6 @@
+/// <summary>
+/// The friend-invite-received listener.
+/// </summary>
+internal interface bbz
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a friend list entry stands.
+/// </summary>
+internal enum bck
+{
+    InviteReceived,
+    InvitePending
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The platoon-member-status listener.
+/// </summary>
+internal interface bqq
+{
+}
