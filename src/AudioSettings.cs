@@ -4,7 +4,7 @@ using Svelto.DataStructures;
 using Svelto.IoC;
 using UnityEngine;
 
-internal sealed class AudioSettings : InjectableBehaviour
+internal sealed class AudioSettings : IInjectionListener
 {
     public AudioSettings()
     {
@@ -17,18 +17,18 @@ internal sealed class AudioSettings : InjectableBehaviour
 		this.volumeChanged = AudioSettings.emptyHandler;
     }
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         // Volumes default to 0.5; the toggles keep their field defaults unless a saved key exists.
-        this.musicVolume = PlayerPrefs.GetFloat(gv.ezh(-1602768503), 0.5f);
-        this.sfxVolume = PlayerPrefs.GetFloat(gv.ezh(-1602768477), 0.5f);
-        if (PlayerPrefs.HasKey(gv.ezh(-1602768419)))
+        this.musicVolume = PlayerPrefs.GetFloat(StringDecoder.GetString(-1602768503), 0.5f);
+        this.sfxVolume = PlayerPrefs.GetFloat(StringDecoder.GetString(-1602768477), 0.5f);
+        if (PlayerPrefs.HasKey(StringDecoder.GetString(-1602768419)))
         {
-            this.firstToggle = (PlayerPrefs.GetInt(gv.ezh(-1602768419)) == 1);
+            this.firstToggle = (PlayerPrefs.GetInt(StringDecoder.GetString(-1602768419)) == 1);
         }
-        if (PlayerPrefs.HasKey(gv.ezh(-1602768440)))
+        if (PlayerPrefs.HasKey(StringDecoder.GetString(-1602768440)))
         {
-            this.secondToggle = (PlayerPrefs.GetInt(gv.ezh(-1602768440)) == 1);
+            this.secondToggle = (PlayerPrefs.GetInt(StringDecoder.GetString(-1602768440)) == 1);
         }
     }
 
@@ -79,10 +79,10 @@ internal sealed class AudioSettings : InjectableBehaviour
     /// </summary>
     public void Save()
     {
-        PlayerPrefs.SetFloat(gv.ezh(-1602768503), this.musicVolume);
-        PlayerPrefs.SetFloat(gv.ezh(-1602768477), this.sfxVolume);
-        PlayerPrefs.SetInt(gv.ezh(-1602768419), this.firstToggle ? 1 : 0);
-        PlayerPrefs.SetInt(gv.ezh(-1602768440), this.secondToggle ? 1 : 0);
+        PlayerPrefs.SetFloat(StringDecoder.GetString(-1602768503), this.musicVolume);
+        PlayerPrefs.SetFloat(StringDecoder.GetString(-1602768477), this.sfxVolume);
+        PlayerPrefs.SetInt(StringDecoder.GetString(-1602768419), this.firstToggle ? 1 : 0);
+        PlayerPrefs.SetInt(StringDecoder.GetString(-1602768440), this.secondToggle ? 1 : 0);
     }
 
     private static void IgnoreVolumeChange(float music, float sfx, bool first)

@@ -5,6 +5,11 @@ internal static class GameFlags
 {
     private static GameModeType _mode = GameModeType.Normal;
 
+    /// <summary>
+    /// True while the player is in the simulation rather than the workshop.
+    /// </summary>
+    public static bool IsSimulation { get; set; }
+
     public static GameModeType abpb()
     {
         return _mode;

@@ -4,7 +4,7 @@ using Svelto.Context;
 /// <summary>
 /// Keeps the Fabric audio language in step with the localization language.
 /// </summary>
-sealed class LanguageSync : InjectableBehaviour, IWaitForFrameworkDestruction
+sealed class LanguageSync : Svelto.IoC.IInjectionListener, IWaitForFrameworkDestruction
 {
     public LanguageSync()
     {

@@ -35,6 +35,7 @@ internal sealed class Main : MonoBehaviour
         BindFoundation();
         BindBuilding();
         BindUtilities();
+        BindScreens();
     }
 
     void Start()
@@ -104,5 +105,51 @@ internal sealed class Main : MonoBehaviour
         _enginesRoot.AddEngine(expiringObjects);
         _enginesRoot.AddComponent(new ExpiryComponent(expiringObjectLifetime));
         _ticker.Add(expiringObjects);
+    }
+
+    private void BindScreens()
+    {
+        _container.Bind<CommandBuilder>().AsSingle<CommandBuilder>();
+        _container.Bind<ScreenRouter>().AsSingle<ScreenRouter>();
+        _container.Bind<IScreenRouter>().AsSingle<ScreenRouter>();
+        _container.Bind<FactoryRegistry>().AsSingle<FactoryRegistry>();
+        _container.Bind<GameRules>().AsSingle<GameRules>();
+        _container.Bind<GameplayRules>().AsSingle<GameplayRules>();
+        _container.Bind<ITeleportCooldownController>().AsSingle<TeleportCooldownController>();
+        _container.Bind<WorldSwitcher>().AsSingle<WorldSwitcher>();
+        _container.Bind<IDispatchWorldSwitching>().AsSingle<WorldSwitcher>();
+        // The test-mode pause menu: abort goes back to the workshop, teleport restarts the run.
+        _container.Bind<IAbortMissionActionRequest>().AsSingle<ReturnToWorkshopCommand>();
+        _container.Bind<ITeleportRequest>().AsSingle<RestartSimulationCommand>();
+        _container.Bind<PauseMenuController2>().AsSingle<PauseMenuController2>();
+        _container.Bind<IPauseMenuController>().AsSingle<PauseMenuController2>();
+        _container.Bind<PremiumScreenComponent>().AsSingle<PremiumScreenComponent>();
+        _container.Bind<Preferences>().AsSingle<Preferences>();
+        _container.Bind<SessionStore>().AsSingle<SessionStore>();
+        _container.Bind<Mothership.RoboData>().AsSingle<Mothership.RoboData>();
+        _container.Bind<RobotStatusProvider>().AsSingle<RobotStatusProvider>();
+        _container.Bind<AudioSettings>().AsSingle<AudioSettings>();
+        _container.Bind<LanguageSync>().AsSingle<LanguageSync>();
+
+        // The panels start hidden; the router opens them through their screens.
+        GameObject lobbyButton = new GameObject("ReturnToLobbyButton");
+        lobbyButton.SetActive(false);
+        _container.Bind<ReturnToLobbyButtonController>().AsInstance(lobbyButton.AddComponent<ReturnToLobbyButtonController>());
+        GameObject pauseMenu = new GameObject("PauseMenu");
+        pauseMenu.SetActive(false);
+        GameObject buyPremium = new GameObject("BuyPremium");
+        buyPremium.SetActive(false);
+
+        ScreenRouter router = _container.Build<ScreenRouter>();
+        _enginesRoot.AddEngine(router);
+        PauseMenuController2 pauseMenuController = _container.Build<PauseMenuController2>();
+        pauseMenuController.SetWidget(pauseMenu.AddComponent<PauseMenuWidgetSimulation>());
+        _enginesRoot.AddComponent(pauseMenuController);
+        PremiumScreenComponent premiumScreen = _container.Build<PremiumScreenComponent>();
+        premiumScreen.view = buyPremium.AddComponent<BuyPremiumView>();
+        _enginesRoot.AddComponent(premiumScreen);
+
+        // The audio language follows the UI language from the start.
+        _container.Build<LanguageSync>();
     }
 }

@@ -7,19 +7,19 @@ using Mothership;
 /// <summary>
 /// Switches the hangar prop on and off and tracks whether it is active.
 /// </summary>
-internal sealed class MothershipPropController : um
+internal sealed class MothershipPropController : ToggleBase
 {
     public void __n5fbcd2b9151f710df66a159a(MothershipPropActivator activator)
     {
         propActivator = activator;
     }
 
-    public bool IsActivated()
+    public bool IsEnabled()
     {
         return isActivated;
     }
 
-    public ActivationResult __n070acfa4874ccaed3599d309()
+    public ActivationResult Activate()
     {
         SetMothershipActive(true);
         // When the model reports the flag, two calls run and the flag is then cleared so this
@@ -34,7 +34,7 @@ internal sealed class MothershipPropController : um
         return ActivationResult.Success;
     }
 
-    public bool ExitMothershipState()
+    public bool Deactivate()
     {
         SetMothershipActive(false);
         isActivated = false;

@@ -49,7 +49,7 @@ internal sealed class PauseMenuController2 : ScreenController, IPauseMenuControl
         _scoreboard = widget;
     }
 
-    public GuiScreens GetScreenType()
+    public GuiScreens GetGuiScreen()
     {
         return GuiScreens.PauseMenu;
     }
@@ -80,7 +80,7 @@ internal sealed class PauseMenuController2 : ScreenController, IPauseMenuControl
     /// <summary>
     /// The widget must be set first; both open and close dereference it without a null check.
     /// </summary>
-    public ActivationResult OpenMenu()
+    public ActivationResult Show()
     {
         _scoreboard.Show(PauseMenuWidgetSimulation.MenuType.TestMode);
         _changedStateAction();
@@ -89,14 +89,14 @@ internal sealed class PauseMenuController2 : ScreenController, IPauseMenuControl
         return ActivationResult.None;
     }
 
-    public bool CloseMenu()
+    public bool Close()
     {
         _scoreboard.Hide();
         PlayerControl.ToggleActive(false);
         return true;
     }
 
-    public bool IsMenuOpen()
+    public bool IsOpen()
     {
         if (_scoreboard == null)
             return false;
@@ -131,14 +131,14 @@ internal sealed class PauseMenuController2 : ScreenController, IPauseMenuControl
     {
         Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
         CommandBuilder.Build<IAbortMissionActionRequest>().Inject(true).Execute();
-        ScreenManager.RequestGuiScreenChange(GuiScreens.None, GuiInputType.Toggle);
+        ScreenManager.CloseCurrentScreenAndSwitchTo(GuiScreens.None, GuiInputType.Toggle);
         ScreenManager.RequestShortCutChange(ShortCutMode.NoKeyboardInputAllowed);
     }
 
     private void Resume()
     {
         Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-        ScreenManager.RequestGuiScreenChange(GuiScreens.None, GuiInputType.Toggle);
+        ScreenManager.CloseCurrentScreenAndSwitchTo(GuiScreens.None, GuiInputType.Toggle);
     }
 
     /// <summary>
@@ -154,7 +154,7 @@ internal sealed class PauseMenuController2 : ScreenController, IPauseMenuControl
             ITeleportRequest teleportRequest = CommandBuilder.Build<ITeleportRequest>();
             teleportRequest.Execute();
         }
-        ScreenManager.RequestGuiScreenChange(GuiScreens.None, GuiInputType.Toggle);
+        ScreenManager.CloseCurrentScreenAndSwitchTo(GuiScreens.None, GuiInputType.Toggle);
 
         TaskRunner.Instance.Run(StartTeleportCooldown(), true);
     }

@@ -32,7 +32,7 @@ internal sealed class PremiumScreenComponent : ScreenController, IComponent
         onShowChanged -= value;
     }
 
-    public GuiScreens GetScreen()
+    public GuiScreens GetGuiScreen()
     {
         return GuiScreens.BuyPremium;
     }

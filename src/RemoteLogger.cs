@@ -6,7 +6,7 @@ using System.Net;
 using System.Linq;
 using System.Collections.Generic;
 using log4net.Core;
-using RoboCraft.MiniJSON;
+using MiniJSON;
 
 internal static class RemoteLogger
 {
@@ -15,14 +15,14 @@ internal static class RemoteLogger
         // Any failure in setup is caught and logged locally, leaving remote logging off.
         try
         {
-            RemoteLogger.logger = LogManager.GetLogger(gv.ezh(-1602759676) + gv.ezh(-1602759672));
+            RemoteLogger.logger = LogManager.GetLogger(StringDecoder.GetString(-1602759676) + StringDecoder.GetString(-1602759672));
             RemoteLogger.appender = new UdpAppender();
-            RemoteLogger.layout = new PatternLayout(gv.ezh(-1602759622));
+            RemoteLogger.layout = new PatternLayout(StringDecoder.GetString(-1602759622));
             RemoteLogger.layout.ActivateOptions();
             RemoteLogger.appender.Layout = RemoteLogger.layout;
             string text;
             int num = 0;
-            if (!SettingsLookup.TryGetSetting<string>(gv.ezh(-1602797764), out text))
+            if (!SettingsLookup.TryGetSetting<string>(StringDecoder.GetString(-1602797764), out text))
             {
             }
             // Only a host:port setting turns the logger on; any other value leaves it silently
@@ -48,7 +48,7 @@ internal static class RemoteLogger
         }
         catch
         {
-            Utility.Console.LogError(gv.ezh(-1602759561));
+            Utility.Console.LogError(StringDecoder.GetString(-1602759561));
         }
     }
 
@@ -60,17 +60,17 @@ internal static class RemoteLogger
             // A message containing '[' is sent without the data block.
             if (!message.Contains('['))
             {
-                text = gv.ezh(-1602790778);
+                text = StringDecoder.GetString(-1602790778);
                 if (data is null)
                 {
                     // A new dictionary is made per call, so the context entry does not leak into
                     // later calls.
                     data = new Dictionary<string, string>();
                 }
-                data[gv.ezh(-1602759523)] = context;
-                text = FastConcatUtility.FastConcat(text, Json.Serialize(data), gv.ezh(-1602790724));
+                data[StringDecoder.GetString(-1602759523)] = context;
+                text = FastConcatUtility.FastConcat(text, Json.Serialize(data), StringDecoder.GetString(-1602790724));
             }
-            RemoteLogger.logger.Error(FastConcatUtility.FastConcat(message, gv.ezh(-1602810258), text, gv.ezh(-1602759537), stackTrace));
+            RemoteLogger.logger.Error(FastConcatUtility.FastConcat(message, StringDecoder.GetString(-1602810258), text, StringDecoder.GetString(-1602759537), stackTrace));
         }
     }
 
@@ -81,17 +81,17 @@ internal static class RemoteLogger
             string text = string.Empty;
             if (!message.Contains('['))
             {
-                text = gv.ezh(-1602790778);
+                text = StringDecoder.GetString(-1602790778);
                 if (data is null)
                 {
                     // The shared static dictionary is written to here, so the context stays in it
                     // between calls and concurrent calls may race.
                     data = RemoteLogger.defaultData;
                 }
-                data[gv.ezh(-1602759523)] = context;
-                text = FastConcatUtility.FastConcat(text, Json.Serialize(data), gv.ezh(-1602790724));
+                data[StringDecoder.GetString(-1602759523)] = context;
+                text = FastConcatUtility.FastConcat(text, Json.Serialize(data), StringDecoder.GetString(-1602790724));
             }
-            RemoteLogger.logger.Error(FastConcatUtility.FastConcat(message, gv.ezh(-1602810258), text, gv.ezh(-1602759537), stackTrace));
+            RemoteLogger.logger.Error(FastConcatUtility.FastConcat(message, StringDecoder.GetString(-1602810258), text, StringDecoder.GetString(-1602759537), stackTrace));
         }
     }
 

@@ -195,21 +195,21 @@ public class BuildingTests
         prop.gameObject.SetActive(false);
         List<uint> loads = new List<uint>();
         main.Get<aev>().mvb(loads.Add);
-        Assert.Throws<NullReferenceException>(() => mothership.__n070acfa4874ccaed3599d309());
+        Assert.Throws<NullReferenceException>(() => mothership.Activate());
 
         mothership.__n5fbcd2b9151f710df66a159a(prop);
         garage.dwm(true);
-        Assert.Equal(ActivationResult.Success, mothership.__n070acfa4874ccaed3599d309());
+        Assert.Equal(ActivationResult.Success, mothership.Activate());
         Assert.True(prop.gameObject.activeSelf);
-        Assert.True(mothership.IsActivated());
+        Assert.True(mothership.IsEnabled());
         Assert.Single(loads);
         Assert.False(garage.dwl());
 
-        mothership.__n070acfa4874ccaed3599d309();
+        mothership.Activate();
         Assert.Single(loads);
-        Assert.True(mothership.ExitMothershipState());
+        Assert.True(mothership.Deactivate());
         Assert.False(prop.gameObject.activeSelf);
-        Assert.False(mothership.IsActivated());
+        Assert.False(mothership.IsEnabled());
     }
 
     static bool IsTinted(CubeEventBus cubes, CubeEntity cube)

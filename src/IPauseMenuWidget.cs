@@ -1,0 +1,6 @@
+/// <summary>
+/// The view of the pause menu.
+/// </summary>
+internal interface IPauseMenuWidget
+{
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Opens the GUI screens: one screen is current at a time, and the shortcut mode says which keys
+/// work meanwhile.
+/// </summary>
+internal interface IScreenRouter
+{
+    void CloseCurrentScreenAndSwitchTo(GuiScreens screen, GuiInputType inputType);
+
+    void RequestShortCutChange(ShortCutMode mode);
+
+    GuiScreens GetCurrentScreen();
+}
