@@ -1,5 +1,5 @@
 /// <summary>
-/// The game's main text table.
+/// The game's localized strings.
 /// </summary>
 internal sealed class StringTable : StringTableBase<StringTable>
 {

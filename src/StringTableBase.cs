@@ -1,8 +1,8 @@
 /// <summary>
-/// A table of texts in the player's language, one instance per table type. No language file is
-/// loaded here, so a key gives itself back.
+/// A table of localized strings, one instance per table type; a key with no text in the UI
+/// language reads as itself.
 /// </summary>
-internal abstract class StringTableBase<T> where T : StringTableBase<T>, new()
+internal class StringTableBase<T> where T : StringTableBase<T>, new()
 {
     private static T _instance;
 
@@ -11,15 +11,13 @@ internal abstract class StringTableBase<T> where T : StringTableBase<T>, new()
         get
         {
             if (_instance == null)
-            {
                 _instance = new T();
-            }
             return _instance;
         }
     }
 
     public string GetString(string key)
     {
-        return key;
+        return Localization.Get(key);
     }
 }
