@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal sealed class ChatNameValidator : InjectableBehaviour
+internal sealed class ChatNameValidator : IInjectionListener
 {
 	[Inject]
 	internal IServiceRequestFactory RequestFactory { get; private set; }
@@ -21,7 +21,7 @@ internal sealed class ChatNameValidator : InjectableBehaviour
 	/// Registers the add and remove chat commands, then loads the current name list once; until it
 	/// arrives, names is empty.
 	/// </summary>
-	void InjectableBehaviour.OnDependenciesInjected()
+	void IInjectionListener.OnDependenciesInjected()
 	{
 		this.CommandRegistry.adkc(StringDecoder.GetString(-1602786657), CommandBinder.cac.cad.Chat, StringDecoder.GetString(-1602786685), new Func<string, bool>(this.TryAddName));
 		this.CommandRegistry.adkc(StringDecoder.GetString(-1602786629), CommandBinder.cac.cad.Chat, StringDecoder.GetString(-1602786643), new Func<string, bool>(this.TryRemoveName));
@@ -61,7 +61,7 @@ internal sealed class ChatNameValidator : InjectableBehaviour
 			' '
 		})[0];
 		// Comparison ignores case so a player cannot add their own name in another casing.
-		if (text.ToLower() == SessionContext.lvw().lvu().ToLower())
+		if (text.ToLower() == SessionContext.GetInstance().GetDataCenter().ToLower())
 		{
 			this.CommandRegistry.adke(StringDecoder.GetString(-1602786621));
 			return true;
@@ -89,9 +89,9 @@ internal sealed class ChatNameValidator : InjectableBehaviour
 	private void OnAddNameFailed(ServiceBehaviour error)
 	{
 		// Assumes every failure here is a ChatErrorBehaviour; any other type makes chatError null
-		// and yno() throws.
+		// and GetReasonCode() throws.
 		ChatErrorBehaviour chatError = error as ChatErrorBehaviour;
-		if (chatError.yno() == ChatReasonCode.STR_CHAT_REASON_USER_DOES_NOT_EXIST)
+		if (chatError.GetReasonCode() == ChatReasonCode.STR_CHAT_REASON_USER_DOES_NOT_EXIST)
 		{
 			this.Notifications.swf(StringDecoder.GetString(-1602786526));
 		}

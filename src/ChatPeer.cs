@@ -279,49 +279,49 @@ internal sealed class ChatPeer : ClientPeerBase, IChatView {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int MaxQueueSize()
+    protected override int GetMaxQueueSize()
     {
         return 200;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ServerAddress()
+    protected override string GetServerAddress()
     {
         return StringDecoder.GetString(-1602801604);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ApplicationName()
+    protected override string GetVersion()
     {
         return StringDecoder.GetString(-1602801619);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int ProtocolVersion()
+    protected override int GetRetryCount()
     {
         return 2;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte DefaultChannelId()
+    protected override byte GetChannelId()
     {
         return 0;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int ConnectTimeoutMs()
+    protected override int GetDisconnectTimeoutMs()
     {
         return 10000;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override bool IsSecure()
+    protected override bool IsEncryptionEnabled()
     {
         return false;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte MaxPayloadSize()
+    protected override byte GetPriority()
     {
         return 50;
     }
@@ -333,37 +333,37 @@ internal sealed class ChatPeer : ClientPeerBase, IChatView {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int RequestTimeoutMs()
+    protected override int GetTimeoutMs()
     {
         return 30000;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int ReconnectDelaySeconds()
+    protected override int GetConnectAttempts()
     {
         return 5;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int HeartbeatIntervalMs()
+    protected override int GetUpdateIntervalMs()
     {
         return 2000;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ClientVersion()
+    protected override string GetLobbyName()
     {
         return StringDecoder.GetString(-1602801582);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ChatAppId()
+    protected override string GetAppName()
     {
         return StringDecoder.GetString(-1602801590);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int MaxHistoryPerChannel()
+    protected override int GetMaxRetries()
     {
         return 100;
     }
@@ -384,7 +384,7 @@ internal sealed class ChatPeer : ClientPeerBase, IChatView {
             IChatEventListener chatEventListener = weakRef.Target;
             if (chatEventListener != null)
             {
-                chatEventListener.ReceiveChatMessages(chatMessage, this);
+                chatEventListener.OnMessageReceived(chatMessage, this);
             }
             else
             {
@@ -429,7 +429,7 @@ internal sealed class ChatPeer : ClientPeerBase, IChatView {
             IChatEventListener chatEventListener = keyValuePair.Value.Target;
             if (chatEventListener != null)
             {
-                chatEventListener.ReceiveChatMessages(chatMessage, this);
+                chatEventListener.OnMessageReceived(chatMessage, this);
             }
             else
             {

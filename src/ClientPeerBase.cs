@@ -20,6 +20,10 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
     private PeerServiceBehaviour _service;
     private int _connectAttempts;
     private bool _ready;
+    private Action _onConnecting;
+    private Action _onDisconnected;
+    private Action _onFailure;
+    private Action _onClosed;
 
     /// <summary>
     /// True while a connection attempt runs.
@@ -31,6 +35,11 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
     /// next Connect starts over.
     /// </summary>
     protected bool fnf;
+
+    /// <summary>
+    /// Callbacks waiting for the connection; each runs once, when the peer is next ready.
+    /// </summary>
+    protected Action ConnectedCallbacks;
 
     protected ClientPeerBase(string name, ConnectionProtocol protocol) : base(protocol)
     {
@@ -76,6 +85,57 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
         {
             StartConnection();
         }
+    }
+
+    /// <summary>
+    /// Starts connecting unless an attempt is under way; ConnectedCallbacks hear when it is done.
+    /// </summary>
+    protected void Connect()
+    {
+        if (!IsConnectionStarted || PeerState == PeerStateValue.Disconnected)
+        {
+            StartConnection();
+        }
+    }
+
+    /// <summary>
+    /// Closes the connection and forgets its state, so the next Connect starts over.
+    /// </summary>
+    protected void ResetConnection()
+    {
+        _ready = false;
+        fnf = false;
+        IsConnectionStarted = false;
+        Disconnect();
+        if (_onClosed != null)
+            _onClosed();
+    }
+
+    /// <summary>
+    /// Runs after the peer lost its connection and told its subscribers.
+    /// </summary>
+    protected virtual void HandleDisconnect()
+    {
+    }
+
+    protected void RegisterConnectingHandler(Action handler)
+    {
+        _onConnecting += handler;
+    }
+
+    protected void RegisterDisconnectedHandler(Action handler)
+    {
+        _onDisconnected += handler;
+    }
+
+    protected void RegisterFailureHandler(Action handler)
+    {
+        _onFailure += handler;
+    }
+
+    protected void RegisterClosedHandler(Action handler)
+    {
+        _onClosed += handler;
     }
 
     public void AddSubscriber(IEventDispatcher subscriber)
@@ -208,6 +268,10 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
         _onConnectFailed = null;
         if (onConnected != null)
             onConnected(this);
+        Action connectedCallbacks = ConnectedCallbacks;
+        ConnectedCallbacks = null;
+        if (connectedCallbacks != null)
+            connectedCallbacks();
         foreach (IEventDispatcher subscriber in _subscribers.ToArray())
         {
             subscriber.InvokeReady();
@@ -225,6 +289,8 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
         _onConnectFailed = null;
         if (onFailed != null)
             onFailed(exception);
+        if (_onFailure != null)
+            _onFailure();
     }
 
     private void StartConnection()
@@ -235,6 +301,8 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
         fnf = false;
         _ready = false;
         _connectAttempts = 0;
+        if (_onConnecting != null)
+            _onConnecting();
         // Photon hands on what came in only when serviced; Unity runs the service from Update.
         if (_service == null)
         {
@@ -265,6 +333,9 @@ internal abstract class ClientPeerBase : LoadBalancingPeer, IPhotonPeerListener,
         {
             subscriber.InvokeClosed();
         }
+        if (_onDisconnected != null)
+            _onDisconnected();
+        HandleDisconnect();
     }
 
     private void FailPendingRequests(Exception exception)

@@ -1,4 +1,3 @@
-using Rewired;
 using Svelto.IoC;
 using UnityEngine;
 using System.Collections.Generic;
@@ -11,18 +10,18 @@ internal static class LocalizationKeys
     static LocalizationKeys()
     {
         Dictionary<LabelKey, string> dictionary = new Dictionary<LabelKey, string>();
-        dictionary.Add((LabelKey)0, gv.ezh(-1602784526));
-        dictionary.Add((LabelKey)1, gv.ezh(-1602784539));
-        dictionary.Add((LabelKey)2, gv.ezh(-1602784492));
-        dictionary.Add((LabelKey)3, gv.ezh(-1602784505));
-        dictionary.Add((LabelKey)4, gv.ezh(-1602784458));
+        dictionary.Add((LabelKey)0, StringDecoder.GetString(-1602784526));
+        dictionary.Add((LabelKey)1, StringDecoder.GetString(-1602784539));
+        dictionary.Add((LabelKey)2, StringDecoder.GetString(-1602784492));
+        dictionary.Add((LabelKey)3, StringDecoder.GetString(-1602784505));
+        dictionary.Add((LabelKey)4, StringDecoder.GetString(-1602784458));
         LocalizationKeys.primaryLabels = dictionary;
         dictionary = new Dictionary<LabelKey, string>();
-        dictionary.Add((LabelKey)0, gv.ezh(-1602810810));
-        dictionary.Add((LabelKey)1, gv.ezh(-1602784455));
-        dictionary.Add((LabelKey)2, gv.ezh(-1602784479));
-        dictionary.Add((LabelKey)3, gv.ezh(-1602810762));
-        dictionary.Add((LabelKey)4, gv.ezh(-1602784471));
+        dictionary.Add((LabelKey)0, StringDecoder.GetString(-1602810810));
+        dictionary.Add((LabelKey)1, StringDecoder.GetString(-1602784455));
+        dictionary.Add((LabelKey)2, StringDecoder.GetString(-1602784479));
+        dictionary.Add((LabelKey)3, StringDecoder.GetString(-1602810762));
+        dictionary.Add((LabelKey)4, StringDecoder.GetString(-1602784471));
         LocalizationKeys.secondaryLabels = dictionary;
     }
 

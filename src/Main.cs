@@ -37,6 +37,7 @@ internal sealed class Main : MonoBehaviour
         BindBuilding();
         BindUtilities();
         BindNetwork();
+        BindChat();
     }
 
     void Start()
@@ -120,5 +121,14 @@ internal sealed class Main : MonoBehaviour
         LobbyEventDispatcher lobbyEvents = new LobbyEventDispatcher(_container.Build<IListenerFactory>(), NetworkConnector.GetInstance().GetConnection());
         _container.Inject(lobbyEvents);
         _container.Bind<IEventSubscriber>().AsInstance(lobbyEvents);
+    }
+
+    private void BindChat()
+    {
+        // The request factory is also the service context the chat's users see.
+        _container.Bind<ServiceHub>().AsInstance((ServiceHub)_container.Build<IServiceRequestFactory>());
+        _container.Bind<ChatChannel>().AsSingle<ChatChannel>();
+        _container.Bind<CommandBinder>().AsSingle<CommandBinder>();
+        _container.Bind<PlayerProfileLocator>().AsSingle<PlayerProfileLocator>();
     }
 }

@@ -5,17 +5,17 @@ using Svelto.DataStructures;
 /// Stores the latest messages of one named channel and forwards each message to a listener held by
 /// a weak reference.
 /// </summary>
-internal sealed class MessageChannel : ke
+internal sealed class MessageChannel : IChatEventListener
 {
     private const int MaxStoredMessages = 30;
 
     private string channelName;
-    private ali peer;
-    private WeakReference<ke> listener;
-    private ada.adb owner;
+    private IChatView peer;
+    private WeakReference<IChatEventListener> listener;
+    private ChatChannel.ChannelType owner;
     private Queue<bek> messages = new Queue<bek>();
 
-    public MessageChannel(ali peer, string channelName, ada.adb owner)
+    public MessageChannel(IChatView peer, string channelName, ChatChannel.ChannelType owner)
     {
         this.peer = peer;
         this.channelName = channelName;
@@ -23,12 +23,12 @@ internal sealed class MessageChannel : ke
         this.peer.AddListener(channelName, this);
     }
 
-    internal ada.adb GetOwner()
+    internal ChatChannel.ChannelType GetOwner()
     {
         return owner;
     }
 
-    private void SetOwner(ada.adb value)
+    private void SetOwner(ChatChannel.ChannelType value)
     {
         owner = value;
     }
@@ -44,7 +44,7 @@ internal sealed class MessageChannel : ke
         if (listener != null)
         {
             // The reference is weak, so Target can be null once the listener has been collected.
-            ke target = listener.Target;
+            IChatEventListener target = listener.Target;
             target.OnMessageReceived(message, this);
         }
     }
@@ -70,13 +70,13 @@ internal sealed class MessageChannel : ke
     /// <summary>
     /// The argument is ignored; any call clears the single listener.
     /// </summary>
-    public void RemoveListener(ke channelListener)
+    public void RemoveListener(IChatEventListener channelListener)
     {
         listener = null;
     }
 
-    public void AddListener(ke channelListener)
+    public void AddListener(IChatEventListener channelListener)
     {
-        listener = new WeakReference<ke>(channelListener);
+        listener = new WeakReference<IChatEventListener>(channelListener);
     }
 }

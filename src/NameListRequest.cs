@@ -1,6 +1,8 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// Registered in ServiceRelationRegistry; nothing in this part sends it.
+/// Loads the player's name list from the chat server.
 /// </summary>
-internal interface NameListRequest
+internal interface NameListRequest : Svelto.ServiceLayer.IAnswerOnComplete<IList<string>>
 {
 }

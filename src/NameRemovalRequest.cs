@@ -1,6 +1,6 @@
 /// <summary>
-/// Registered in ServiceRelationRegistry; nothing in this part sends it.
+/// Removes a name from the player's name list on the chat server.
 /// </summary>
-internal interface NameRemovalRequest
+internal interface NameRemovalRequest : Svelto.ServiceLayer.IAnswerOnComplete<NameListAnswer>
 {
 }

@@ -25,42 +25,42 @@ internal sealed class ServerConnectionSingleton : ConnectionManagerBase
     public void Connect(System.Action<ConnectedPeer> onSuccess, System.Action<System.Exception> onFailure)
     {
         // The peer is created on first use by whichever of the three entry points runs first.
-        if ((object)lbd == null)
+        if ((object)_peer == null)
         {
-            lbd = new ChatPeer(SessionContext.lvw().lvu());
+            _peer = new ChatPeer(SessionContext.GetInstance().GetDataCenter());
         }
-        lbd.fnt(onSuccess, onFailure);
+        _peer.Connect(onSuccess, onFailure);
     }
 
     public ChatPeer GetConnection()
     {
-        if ((object)lbd == null)
+        if ((object)_peer == null)
         {
-            lbd = new ChatPeer(SessionContext.lvw().lvu());
+            _peer = new ChatPeer(SessionContext.GetInstance().GetDataCenter());
         }
-        return (object)lbd as ChatPeer;
+        return (object)_peer as ChatPeer;
     }
 
     public void WhenConnected(System.Action<ChatPeer> onConnected)
     {
         System.Action<ChatPeer> callback;
         callback = onConnected;
-        if ((object)lbd == null)
+        if ((object)_peer == null)
         {
-            lbd = new ChatPeer(SessionContext.lvw().lvu());
+            _peer = new ChatPeer(SessionContext.GetInstance().GetDataCenter());
         }
         // If the peer is already connected, the callback runs at once. Otherwise it is handed to
-        // foa to run later.
-        if (lbd.fnq())
+        // AddConnectedCallback to run later.
+        if (_peer.IsConnected())
         {
-            callback((object)lbd as ChatPeer);
+            callback((object)_peer as ChatPeer);
         }
         else
         {
-            // The delegate reads lbd when it runs, not when it is registered.
-            lbd.foa(delegate
+            // The delegate reads _peer when it runs, not when it is registered.
+            (_peer as ChatPeer).AddConnectedCallback(delegate
             {
-                callback((object)lbd as ChatPeer);
+                callback((object)_peer as ChatPeer);
             });
         }
     }

@@ -26,4 +26,12 @@ internal sealed class SessionContext
     {
         return _dataCenter;
     }
+
+    /// <summary>
+    /// Set by the session's start; the chat peer is named after it.
+    /// </summary>
+    public void SetDataCenter(string dataCenter)
+    {
+        _dataCenter = dataCenter;
+    }
 }

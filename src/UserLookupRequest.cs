@@ -1,6 +1,6 @@
 /// <summary>
-/// Registered in ServiceRelationRegistry; nothing in this part sends it.
+/// Looks a player up by name on the chat server and adds the name to the player's name list.
 /// </summary>
-internal interface UserLookupRequest
+internal interface UserLookupRequest : Svelto.ServiceLayer.IAnswerOnComplete<NameListAnswer>
 {
 }

@@ -2,6 +2,7 @@
 // operation with the response registered for its code (none registered: a failing return code),
 // pushes events to connected peers and records what it received. It holds no game data: the host
 // and the tests register the answers.
+using System;
 using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon
@@ -12,7 +13,7 @@ namespace ExitGames.Client.Photon
         public const short NoAnswerReturnCode = -1;
 
         static readonly List<PhotonPeer> peers = new List<PhotonPeer>();
-        static readonly Dictionary<byte, OperationResponse> answers = new Dictionary<byte, OperationResponse>();
+        static readonly Dictionary<byte, Func<OperationRequest, OperationResponse>> answers = new Dictionary<byte, Func<OperationRequest, OperationResponse>>();
 
         /// <summary>Operations received, in order.</summary>
         public static readonly List<OperationRequest> Received = new List<OperationRequest>();
@@ -25,7 +26,13 @@ namespace ExitGames.Client.Photon
 
         public static void Answer(byte operationCode, OperationResponse response)
         {
-            answers[operationCode] = response;
+            answers[operationCode] = request => response;
+        }
+
+        /// <summary>Answers each operation of this code with what respond makes of it (a reply that echoes the request's id).</summary>
+        public static void Answer(byte operationCode, Func<OperationRequest, OperationResponse> respond)
+        {
+            answers[operationCode] = respond;
         }
 
         /// <summary>Sends the event to every connected peer.</summary>
@@ -61,10 +68,11 @@ namespace ExitGames.Client.Photon
         internal static void Receive(PhotonPeer peer, OperationRequest request)
         {
             Received.Add(request);
-            OperationResponse registered;
+            Func<OperationRequest, OperationResponse> respond;
             OperationResponse response = new OperationResponse { OperationCode = request.OperationCode };
-            if (answers.TryGetValue(request.OperationCode, out registered))
+            if (answers.TryGetValue(request.OperationCode, out respond))
             {
+                OperationResponse registered = respond(request);
                 response.ReturnCode = registered.ReturnCode;
                 response.DebugMessage = registered.DebugMessage;
                 response.Parameters = new Dictionary<byte, object>(registered.Parameters);
