@@ -39,6 +39,7 @@ internal sealed class Main : MonoBehaviour
         BindNetwork();
         BindSocial();
         BindScreens();
+        BindChat();
     }
 
     void Start()
@@ -198,5 +199,14 @@ internal sealed class Main : MonoBehaviour
 
         // The audio language follows the UI language from the start.
         _container.Build<LanguageSync>();
+    }
+
+    private void BindChat()
+    {
+        // The request factory is also the service context the chat's users see.
+        _container.Bind<ServiceHub>().AsInstance((ServiceHub)_container.Build<IServiceRequestFactory>());
+        _container.Bind<ChatChannel>().AsSingle<ChatChannel>();
+        _container.Bind<CommandBinder>().AsSingle<CommandBinder>();
+        _container.Bind<PlayerProfileLocator>().AsSingle<PlayerProfileLocator>();
     }
 }
