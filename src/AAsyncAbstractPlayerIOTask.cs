@@ -5,24 +5,35 @@ using Svelto.ServiceLayer;
 using UnityEngine;
 
 /// <summary>
-/// Base of the PlayerIO tasks: Execute sends the request message over the session's PlayerIO
-/// connection and hands the reply of the same type to AddResult. If the connection drops first, or
-/// no reply comes within the timeout (milliseconds, none when 0), the answer's failed callback gets
-/// the task's name and error message.
+/// Base of the PlayerIO requests and tasks: Execute sends the request message over the session's
+/// PlayerIO connection, opening it on first use, and hands the reply of the same type to
+/// ProcessResponse; the answer it leaves in responseCallback runs right after. If the connection
+/// drops first, or no reply comes within the timeout (milliseconds, none when 0), the answer's
+/// failed callback gets the request's error title and body.
 /// </summary>
-internal abstract class AAsyncAbstractPlayerIOTask
+internal abstract class AAsyncAbstractPlayerIOTask : IServiceRequest
 {
+    // The session's room; the room server takes any game, user and room id.
+    private const string GameId = "game";
+    private const string RoomId = "lobby";
+
     /// <summary>
-    /// The session's PlayerIO connection, opened when the player signs in.
+    /// The session's PlayerIO connection, opened by the first request.
     /// </summary>
     internal static PlayerIoConnection Connection { get; set; }
 
     protected IServiceAnswer answerHandler;
 
+    /// <summary>
+    /// Set by ProcessResponse; delivers the parsed answer once the reply has been read.
+    /// </summary>
+    protected Action responseCallback;
+
     private readonly string _name;
     private readonly string _errorMessage;
     private readonly int _timeout;
     private string _awaitedType;
+    private PlayerIoConnection _connection;
 
     protected AAsyncAbstractPlayerIOTask(string name, string errorMessage) : this(name, errorMessage, 0)
     {
@@ -41,15 +52,21 @@ internal abstract class AAsyncAbstractPlayerIOTask
 
     protected abstract Message CreateRequestMessage();
 
-    protected abstract void AddResult(Message message);
+    protected abstract void ProcessResponse(Message message);
 
-    public void Execute()
+    public virtual void Execute()
     {
+        if (Connection == null || !Connection.IsConnected())
+        {
+            Client client = PlayerIO.Connect(GameId, Environment.UserName);
+            Connection = new PlayerIoConnection(client.CreateJoinRoom(RoomId), client);
+        }
+        _connection = Connection;
         Message request = CreateRequestMessage();
         _awaitedType = request.Type;
-        Connection.AddMessageHandler(OnMessage);
-        Connection.AddDisconnectHandler(OnDisconnect);
-        Connection.Send(request);
+        _connection.AddMessageHandler(OnMessage);
+        _connection.AddDisconnectHandler(OnDisconnect);
+        _connection.Send(request);
         if (_awaitedType != null && _timeout > 0)
         {
             TaskRunner.Instance.Run(WaitForReply(Time.time + _timeout / 1000f), true);
@@ -61,7 +78,11 @@ internal abstract class AAsyncAbstractPlayerIOTask
         if (_awaitedType == null || message.Type != _awaitedType)
             return;
         StopWaiting();
-        AddResult(message);
+        ProcessResponse(message);
+        if (responseCallback != null)
+        {
+            responseCallback();
+        }
     }
 
     private void OnDisconnect(object sender, string reason)
@@ -86,8 +107,8 @@ internal abstract class AAsyncAbstractPlayerIOTask
     private void StopWaiting()
     {
         _awaitedType = null;
-        Connection.RemoveMessageHandler(OnMessage);
-        Connection.RemoveDisconnectHandler(OnDisconnect);
+        _connection.RemoveMessageHandler(OnMessage);
+        _connection.RemoveDisconnectHandler(OnDisconnect);
     }
 
     private void Fail(Exception exception)

@@ -4,7 +4,7 @@ using PlayerIOClient;
 /// <summary>
 /// Fetches the account display options and passes them to the answer handler set through SetAnswer.
 /// </summary>
-internal sealed class AccountInfoRequest : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<DisplayOptions>, IAccountInfoRequest, Svelto.ServiceLayer.IServiceRequest
+internal sealed class AccountInfoRequest : AAsyncAbstractPlayerIOTask, Svelto.ServiceLayer.IAnswerOnComplete<DisplayOptions>, IAccountInfoRequest, Svelto.ServiceLayer.IServiceRequest
 {
     public AccountInfoRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602752068))
     {
@@ -16,7 +16,7 @@ internal sealed class AccountInfoRequest : ServiceRequestBase, Svelto.ServiceLay
         return this;
     }
 
-    protected override Message CreateMessage()
+    protected override Message CreateRequestMessage()
     {
         return Message.Create(StringDecoder.GetString(-1602752037), new object[0]);
     }

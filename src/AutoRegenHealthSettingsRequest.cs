@@ -3,7 +3,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Fetches the auto-regeneration health settings once over Photon and caches them in GameState.
 /// </summary>
-internal sealed class AutoRegenHealthSettingsRequest : ServiceRequestBase2<AutoRegenHealthSettingsData>, Svelto.ServiceLayer.IAnswerOnComplete<AutoRegenHealthSettingsData>, IAutoRegenHealthRequest, IServiceRequest
+internal sealed class AutoRegenHealthSettingsRequest : PhotonCommandRequest<AutoRegenHealthSettingsData>, Svelto.ServiceLayer.IAnswerOnComplete<AutoRegenHealthSettingsData>, IAutoRegenHealthRequest, IServiceRequest
 {
     public AutoRegenHealthSettingsRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602757828), 0)
     {
@@ -54,7 +54,7 @@ internal sealed class AutoRegenHealthSettingsRequest : ServiceRequestBase2<AutoR
     /// Parameter 37 must be present and must hold a byte array, otherwise the lookup or the cast
     /// throws.
     /// </summary>
-    protected override AutoRegenHealthSettingsData ParseSettings(ExitGames.Client.Photon.OperationResponse A_0)
+    protected override AutoRegenHealthSettingsData ParseResponse(ExitGames.Client.Photon.OperationResponse A_0)
     {
         // The parsed settings are stored in the cache before they are returned.
         AutoRegenHealthSettingsData autoRegenHealthSettingsData = new AutoRegenHealthSettingsData((byte[])A_0.Parameters[(byte)37]);

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// Sends the requested currency amounts and stores the returned balances in GameState before
 /// answering.
 /// </summary>
-sealed class FetchBalanceRequest : ServiceRequestBase, IAnswerOnComplete<BalanceAnswer>, IServiceRequest<Dictionary<uint, uint>>, IServiceRequestMarker {
+sealed class FetchBalanceRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<BalanceAnswer>, IServiceRequest<Dictionary<uint, uint>>, IServiceRequestMarker {
     public FetchBalanceRequest()
         : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602753247)) { }
 
@@ -16,13 +16,13 @@ sealed class FetchBalanceRequest : ServiceRequestBase, IAnswerOnComplete<Balance
         this.requestedAmounts = new Dictionary<uint, uint>(amounts);
     }
     public IServiceRequest SetAnswer(IServiceAnswer<BalanceAnswer> answer) {
-        this.mcm = answer;
+        this.answerHandler = answer;
         return this;
     }
 
 
     Dictionary<uint, uint> requestedAmounts;
-    protected override Message BuildRequestMessage() {
+    protected override Message CreateRequestMessage() {
         var message = Message.Create(StringDecoder.GetString(-1602753202));
         // Layout: entry count, then one key and value pair per entry.
         message.Add((uint) this.requestedAmounts.Keys.Count);
@@ -30,7 +30,7 @@ sealed class FetchBalanceRequest : ServiceRequestBase, IAnswerOnComplete<Balance
             message.Add(new object[] { pair.Key, pair.Value });
         } return message;
     }
-    protected override void __nad6d4872abbf5fbb3945ad31(Message response) {
+    protected override void ProcessResponse(Message response) {
         Balance balance = new Balance();
         balance.softCurrency = response.GetUInt(0);
         balance.hardCurrency = response.GetUInt(1);
@@ -52,8 +52,8 @@ sealed class FetchBalanceRequest : ServiceRequestBase, IAnswerOnComplete<Balance
             GameState.admb[key] = value;
             receivedAmounts[key] = value;
         }
-        this.mco = delegate {
-            IServiceAnswer<BalanceAnswer> answer = this.mcm as IServiceAnswer<BalanceAnswer>;
+        this.responseCallback = delegate {
+            IServiceAnswer<BalanceAnswer> answer = this.answerHandler as IServiceAnswer<BalanceAnswer>;
 
             if (answer != null && answer.succeed != null) {
                 // The answer gets fresh copies, so the receiver cannot alter what was stored in

@@ -5,13 +5,13 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Sends operation code 44 with the id from kgz() as an int under key 48.
 /// </summary>
-internal sealed class FetchPlayerIdRequest : ServiceRequestBase2<PlayerIdData>, Svelto.ServiceLayer.IAnswerOnComplete<PlayerIdData>, Svelto.ServiceLayer.IServiceRequest<PlayerIdData>, IPlayerIdRequest, Svelto.ServiceLayer.IServiceRequest
+internal sealed class FetchPlayerIdRequest : PhotonCommandRequest<PlayerIdData>, Svelto.ServiceLayer.IAnswerOnComplete<PlayerIdData>, Svelto.ServiceLayer.IServiceRequest<PlayerIdData>, IPlayerIdRequest, Svelto.ServiceLayer.IServiceRequest
 {
 	public FetchPlayerIdRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602755791), 0)
 	{
 	}
 	
-	protected override byte __n63b1453dcfa783d14cecaf25()
+	protected override byte GetOperationCode()
 	{
 		return 44;
 	}
@@ -23,7 +23,7 @@ internal sealed class FetchPlayerIdRequest : ServiceRequestBase2<PlayerIdData>, 
 
 	public IServiceRequest SetAnswer(IServiceAnswer<PlayerIdData> serviceAnswer)
 	{
-		this.ize = serviceAnswer;
+		this.answerHandler = serviceAnswer;
 		return this;
 	}
 
@@ -38,7 +38,7 @@ internal sealed class FetchPlayerIdRequest : ServiceRequestBase2<PlayerIdData>, 
 					Convert.ToInt32(this.value.kgz())
 				}
 			},
-			OperationCode = this.__n63b1453dcfa783d14cecaf25()
+			OperationCode = this.GetOperationCode()
 		};
 	}
 

@@ -7,7 +7,7 @@ using Svelto.Tasks;
 /// Fetches fusion-tower settings once and caches them in GameState. Every answer gets its own deep
 /// copy of the data.
 /// </summary>
-internal sealed class FusionTowersTask : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<FusionTowersData>, IFusionTowersRequest, IServiceRequest, IAbstractTask, ITask
+internal sealed class FusionTowersTask : AAsyncAbstractPlayerIOTask, Svelto.ServiceLayer.IAnswerOnComplete<FusionTowersData>, IFusionTowersRequest, IServiceRequest, IAbstractTask, ITask
 {
     public FusionTowersTask() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602869303))
     {
@@ -72,7 +72,7 @@ internal sealed class FusionTowersTask : ServiceRequestBase, Svelto.ServiceLayer
         }
     }
 
-    protected override PlayerIOClient.Message CreateMessage()
+    protected override PlayerIOClient.Message CreateRequestMessage()
     {
         return PlayerIOClient.Message.Create(StringDecoder.GetString(-1602871274), new object[0]);
     }

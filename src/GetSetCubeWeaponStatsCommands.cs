@@ -1,6 +1,5 @@
 using PlayerIOClient;
 using Svelto.ServiceLayer;
-using Svelto.ServiceLayer.Action;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
@@ -12,23 +11,23 @@ using Svelto.Tasks;
 /// Asks the server for five integers and hands them to the answer as one comma-joined string, for
 /// example "3,0,7,1,2".
 /// </summary>
-sealed class CodeStringRequest : ServiceRequestBase, IServiceRequestHandle, IAnswerOnComplete<string>
+sealed class CodeStringRequest : AAsyncAbstractPlayerIOTask, IServiceRequestHandle, IAnswerOnComplete<string>
 {
 	public CodeStringRequest () : base ("Inventory", "GetCubeWeaponShotMaterialIndex")
 	{}
 
 	public IServiceRequest SetAnswer (IServiceAnswer<string> a)
 	{
-		_answer = a;
+		answerHandler = a;
 		return this;
 	}
 
-	protected override Message BuildMessage ()
+	protected override Message CreateRequestMessage ()
 	{
 		return PlayerIOClient.Message.Create ("GetCubeWeaponShotMaterialIndex");
 	}
 
-	protected override void ExtractMessage (PlayerIOClient.Message message)
+	protected override void ProcessResponse (PlayerIOClient.Message message)
 	{
 		string result = string.Empty;
 		result += message.GetInt (0) + ",";
@@ -37,11 +36,11 @@ sealed class CodeStringRequest : ServiceRequestBase, IServiceRequestHandle, IAns
 		result += message.GetInt (3) + ",";
 		result += message.GetInt (4);
 		
-		// The answer is deferred into _onComplete, so succeed fires only when the base class runs
+		// The answer is deferred into responseCallback, so succeed fires only when the base class runs
 		// the completion, not during extraction.
-		_onComplete = () => 
+		responseCallback = () => 
 			{
-				IServiceAnswer<string> answer = _answer as IServiceAnswer<string>;
+				IServiceAnswer<string> answer = answerHandler as IServiceAnswer<string>;
 				if (answer != null && answer.succeed != null)
 					answer.succeed(result);
 			};
@@ -55,7 +54,7 @@ sealed class CodeStringRequest : ServiceRequestBase, IServiceRequestHandle, IAns
 /// Loads the per-cube weapon stats once per session and caches them in
 /// GameState.cubeWeaponSettingsList; later runs answer straight from the cache.
 /// </summary>
-sealed class CubeTypeCatalogRequest : ServiceRequestBase, IAnswerOnComplete<Dictionary<CubeTypeID, CubeTypeStats>>, IProgressTask, ITask
+sealed class CubeTypeCatalogRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<Dictionary<CubeTypeID, CubeTypeStats>>, IProgressTask, ITask
 {
 	private Action<bool> _done;
 	
@@ -94,7 +93,7 @@ sealed class CubeTypeCatalogRequest : ServiceRequestBase, IAnswerOnComplete<Dict
 	
 	public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer)
 	{
-		_answer = answer;
+		answerHandler = answer;
 		return this;
 	}
 	
@@ -110,18 +109,18 @@ sealed class CubeTypeCatalogRequest : ServiceRequestBase, IAnswerOnComplete<Dict
         }
         else
         {
-            IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer = _answer as IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>;
+            IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer = answerHandler as IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>;
             answer.succeed(GameState.cubeWeaponSettingsList);
             ExecuteTask();
         }
 	}
 
-	protected override Message BuildMessage()
+	protected override Message CreateRequestMessage()
 	{
 		return PlayerIOClient.Message.Create("GetSettings");
 	}
 	
-	protected override void ExtractMessage(Message response)
+	protected override void ProcessResponse(Message response)
 	{
 		UnityEngine.Debug.Log ("CubeWeaponSettingsTask - receiving data");
 
@@ -168,10 +167,10 @@ sealed class CubeTypeCatalogRequest : ServiceRequestBase, IAnswerOnComplete<Dict
 		// gets the cached path.
 		GameState.cubeWeaponSettingsList = dictionary;
 
-		_onComplete =
+		responseCallback =
 			() =>
 			{
-				IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer = _answer as IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>;
+				IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer = answerHandler as IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>;
 				if (answer != null && answer.succeed != null)
 					answer.succeed(dictionary);
 			};

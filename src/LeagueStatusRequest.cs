@@ -7,7 +7,7 @@ using Svelto.Tasks;
 /// Asks the server for the validity of an entity by its database id and reports the boolean result,
 /// then marks itself complete.
 /// </summary>
-sealed class LeagueStatusRequest:ServiceRequestBase,IServiceRequest<uint>,IAnswerOnComplete<bool>,IRequestAnswer,IServiceRequest,IAbstractTask,ITask
+sealed class LeagueStatusRequest:AAsyncAbstractPlayerIOTask,IServiceRequest<uint>,IAnswerOnComplete<bool>,IRequestAnswer,IServiceRequest,IAbstractTask,ITask
 {
   uint entityDbId;
   bool done;
@@ -41,22 +41,22 @@ sealed class LeagueStatusRequest:ServiceRequestBase,IServiceRequest<uint>,IAnswe
   }
   public IServiceRequest SetAnswer(IServiceAnswer<bool> answer)
   {
-    mcm=answer;
+    answerHandler=answer;
     return this;
   }
-  protected override Message BuildMessage()
+  protected override Message CreateRequestMessage()
   {
     Message message=Message.Create(StringDecoder.GetString(-1602754532),new object[0]);
     message.Add(entityDbId);
     return message;
   }
-  protected override void __nad6d4872abbf5fbb3945ad31(Message message)
+  protected override void ProcessResponse(Message message)
   {
     bool entityValidity=message.GetBoolean(0U);
-    // Only stored here. The answer and completion callbacks run when the base class invokes mco.
-    mco=delegate
+    // Only stored here. The answer and completion callbacks run when the base class invokes responseCallback.
+    responseCallback=delegate
     {
-      IServiceAnswer<bool> serviceAnswer=mcm as IServiceAnswer<bool>;
+      IServiceAnswer<bool> serviceAnswer=answerHandler as IServiceAnswer<bool>;
       SetDone(true);
       SetProgress(1.0f);
       if (serviceAnswer!=null && serviceAnswer.succeed!=null)

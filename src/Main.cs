@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Svelto.Context;
 using Svelto.ES.Legacy;
 using Svelto.IoC;
@@ -37,6 +38,7 @@ internal sealed class Main : MonoBehaviour
         BindBuilding();
         BindUtilities();
         BindNetwork();
+        BindRequests();
     }
 
     void Start()
@@ -120,5 +122,52 @@ internal sealed class Main : MonoBehaviour
         LobbyEventDispatcher lobbyEvents = new LobbyEventDispatcher(_container.Build<IListenerFactory>(), NetworkConnector.GetInstance().GetConnection());
         _container.Inject(lobbyEvents);
         _container.Bind<IEventSubscriber>().AsInstance(lobbyEvents);
+    }
+
+    private void BindRequests()
+    {
+        ServiceRelationRegistry requests = (ServiceRelationRegistry)_container.Build<IServiceRequestFactory>();
+        // PlayerIO requests.
+        requests.AddRelation<IAccountInfoRequest, AccountInfoRequest>();
+        requests.AddRelation<IServiceRequestMarker, FetchBalanceRequest, Dictionary<uint, uint>>();
+        requests.AddRelation<IRequestFlag, GetCachedStatsRequest>();
+        requests.AddRelation<IServiceRequestHandle, CodeStringRequest>();
+        requests.AddRelation<IProgressTask, CubeTypeCatalogRequest>();
+        requests.AddRelation<IFusionTowersRequest, FusionTowersTask>();
+        requests.AddRelation<IRoomInfoRequest, RoomInfoRequest>();
+        requests.AddRelation<IMessageRequest, RetrieveStatusRequest>();
+        requests.AddRelation<IQualityLevelsRequest, QualityLevelsRequest>();
+        requests.AddRelation<bmm, PlayerCountRequest>();
+        requests.AddRelation<TotalRpRequest, PlayerIdRequest>();
+        requests.AddRelation<PlayerIoServiceRequest, PlayerIoServiceRequest>();
+        requests.AddRelation<IRequestOptions, ValidateSessionRequest, SessionCredentials>();
+        requests.AddRelation<IRequestHandler, ValueSubmitRequest, float>();
+        requests.AddRelation<IRequestAnswer, LeagueStatusRequest, uint>();
+        requests.AddRelation<IAnswerProvider, StatusQueryRequest, uint>();
+        requests.AddRelation<CreateMatchRequest, CreateMatchRequest, CreateMatchParameters>();
+        requests.AddRelation<ProfileRequest, ProfileRequest>();
+        // Photon requests.
+        requests.AddRelation<IAutoRegenHealthRequest, AutoRegenHealthSettingsRequest>();
+        requests.AddRelation<IPlayerIdRequest, FetchPlayerIdRequest, PlayerIdData>();
+        requests.AddRelation<bjt, RatingRequest>();
+        requests.AddRelation<IIdInjectable, UIntServiceRequest, uint>();
+        requests.AddRelation<IRequestInjectable, PlayerDataRequest, Dictionary<string, object>>();
+        // Requests answered on this machine.
+        requests.AddRelation<IFetchRequest, DictionaryFetchTask>();
+        requests.AddRelation<ServiceTaskBase, ConstantStringRequest>();
+        requests.AddRelation<LoadTextureRequest, LoadTextureRequest, TextureRequest>();
+
+        _container.Bind<bho>().AsSingle<bho>();
+        _container.Bind<buz>().AsSingle<ValueStatusNotifier>();
+        _container.Bind<ITotalRPEarned>().AsSingle<TotalRpEarnedService>();
+        _container.Bind<ProfileLoader>().AsSingle<ProfileLoader>();
+        _container.Bind<RequestSender>().AsSingle<RequestSender>();
+        _container.Bind<CreateMatchRequester>().AsSingle<CreateMatchRequester>();
+        _container.Bind<ElapsedTimer>().AsSingle<ElapsedTimer>();
+
+        // These load their values from the server as soon as they are built.
+        _container.Build<buz>();
+        _container.Build<ITotalRPEarned>();
+        _container.Build<ProfileLoader>();
     }
 }

@@ -5,7 +5,7 @@ using PlayerIOClient;
 /// <summary>
 /// Asks the server for the current player count and returns it as an unsigned value.
 /// </summary>
-internal sealed class PlayerCountRequest : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<uint>, bmm, Svelto.ServiceLayer.IServiceRequest
+internal sealed class PlayerCountRequest : AAsyncAbstractPlayerIOTask, Svelto.ServiceLayer.IAnswerOnComplete<uint>, bmm, Svelto.ServiceLayer.IServiceRequest
 {
     public PlayerCountRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602754378))
     {
@@ -13,7 +13,7 @@ internal sealed class PlayerCountRequest : ServiceRequestBase, Svelto.ServiceLay
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<uint> answer)
     {
-        mcm = answer;
+        answerHandler = answer;
         return this;
     }
 
@@ -22,13 +22,13 @@ internal sealed class PlayerCountRequest : ServiceRequestBase, Svelto.ServiceLay
         return Message.Create(StringDecoder.GetString(-1602754390));
     }
 
-    protected override void __nad6d4872abbf5fbb3945ad31(Message message)
+    protected override void ProcessResponse(Message message)
     {
         PlayerCountRequest.AnswerDispatcher dispatcher = new PlayerCountRequest.AnswerDispatcher();
         dispatcher.message = message;
         dispatcher.request = this;
         // The answer is delivered later through this delegate, not during message handling.
-        mco = dispatcher.InvokeSucceeded;
+        responseCallback = dispatcher.InvokeSucceeded;
     }
 
     private sealed class AnswerDispatcher
@@ -39,7 +39,7 @@ internal sealed class PlayerCountRequest : ServiceRequestBase, Svelto.ServiceLay
 
         internal void InvokeSucceeded()
         {
-            Svelto.ServiceLayer.IServiceAnswer<uint> answer = request.mcm as Svelto.ServiceLayer.IServiceAnswer<uint>;
+            Svelto.ServiceLayer.IServiceAnswer<uint> answer = request.answerHandler as Svelto.ServiceLayer.IServiceAnswer<uint>;
             // Callers may leave out the answer or its success handler; then the result is dropped.
             if(answer != null && answer.succeed != null)
             {

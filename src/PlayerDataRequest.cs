@@ -30,7 +30,7 @@ internal sealed class PlayerDataRequest : ServiceRequestBase3, IServiceRequest<D
 
 	public IServiceRequest SetAnswer(IServiceAnswer ans)
 	{
-		answer = ans;
+		answerHandler = ans;
 		return this;
 	}
 
@@ -47,7 +47,7 @@ internal sealed class PlayerDataRequest : ServiceRequestBase3, IServiceRequest<D
 		base.Execute();
 	}
 
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		Dictionary<byte, object> dictionary = new Dictionary<byte, object>();

@@ -1,7 +1,7 @@
 /// <summary>
 /// Requests a single unsigned id from the server and hands it back as a one-element array.
 /// </summary>
-internal sealed class PlayerIdRequest : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<uint[]>, IAnswerProvider2, Svelto.ServiceLayer.IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask {
+internal sealed class PlayerIdRequest : AAsyncAbstractPlayerIOTask, Svelto.ServiceLayer.IAnswerOnComplete<uint[]>, TotalRpRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask {
     private System.Action<bool> onComplete;
     private bool done;
     private float progressValue;
@@ -24,14 +24,14 @@ internal sealed class PlayerIdRequest : ServiceRequestBase, Svelto.ServiceLayer.
     private void SetProgress(float value) {
         progressValue = value;
     }
-    protected override PlayerIOClient.Message CreateMessage() {
+    protected override PlayerIOClient.Message CreateRequestMessage() {
         return PlayerIOClient.Message.Create(StringDecoder.GetString(-1602751422), new object[0]);
     }
     /// <summary>
     /// The reply is not delivered at once; completion is stored and run later through the base
     /// class.
     /// </summary>
-    protected override void __nad6d4872abbf5fbb3945ad31(PlayerIOClient.Message message) {
+    protected override void ProcessResponse(PlayerIOClient.Message message) {
         result[0] = message.GetUInt(0u);
         ScheduleCompletion();
     }
@@ -40,16 +40,16 @@ internal sealed class PlayerIdRequest : ServiceRequestBase, Svelto.ServiceLayer.
         return this;
     }
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<uint[]> answer) {
-        mcm = answer;
+        answerHandler = answer;
         return this;
     }
     private void ScheduleCompletion() {
         // The answer's success callback is run before the OnComplete listeners, and only if it and
         // its succeed delegate are set.
-        mco = () => {
+        responseCallback = () => {
             SetDone(true);
             SetProgress(1f);
-            Svelto.ServiceLayer.IServiceAnswer<uint[]> answer = mcm as Svelto.ServiceLayer.IServiceAnswer<uint[]>;
+            Svelto.ServiceLayer.IServiceAnswer<uint[]> answer = answerHandler as Svelto.ServiceLayer.IServiceAnswer<uint[]>;
             if (answer != null && answer.succeed != null) {
                 answer.succeed.Invoke(result);
             }

@@ -24,6 +24,11 @@ internal sealed class PlayerIoConnection
         _client = client;
     }
 
+    public bool IsConnected()
+    {
+        return _connection != null && _connection.Connected;
+    }
+
     public void AddMessageHandler(MessageReceivedEventHandler handler)
     {
         _connection.AddOnMessage(handler);

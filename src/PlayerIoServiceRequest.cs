@@ -1,10 +1,9 @@
-using Svelto.Tasks.Enumerators;
 using PlayerIOClient;
 
 /// <summary>
 /// Requests a new machine registration and answers with its id, object limit and full flag.
 /// </summary>
-internal sealed class PlayerIoServiceRequest : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<MachineLoginInfo>
+internal sealed class PlayerIoServiceRequest : AAsyncAbstractPlayerIOTask, Svelto.ServiceLayer.IAnswerOnComplete<MachineLoginInfo>
 {
     public PlayerIoServiceRequest() : base("MachineEntrance", "RegisterNewMachine")
     {
@@ -17,18 +16,18 @@ internal sealed class PlayerIoServiceRequest : ServiceRequestBase, Svelto.Servic
     /// </summary>
     new public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<MachineLoginInfo> answer)
     {
-        this._answer = answer;
+        this.answerHandler = answer;
         return this;
     }
 
-    protected override Message BuildMessage()
+    protected override Message CreateRequestMessage()
     {
         Message m = Message.Create("Login");
 
         return m;
     }
 
-    protected override void OnProcessAnswer(Message message)
+    protected override void ProcessResponse(Message message)
     {
         // Fields are read by position: id, limit, full flag; reordering breaks parsing.
         uint index = 0;
@@ -42,9 +41,9 @@ internal sealed class PlayerIoServiceRequest : ServiceRequestBase, Svelto.Servic
           
         // The answer is deferred into a delegate rather than invoked here, so the callback runs
         // wherever the base class calls it.
-        _infoToAnswerTo = delegate
+        responseCallback = delegate
         {
-            Svelto.ServiceLayer.IServiceAnswer<MachineLoginInfo> answer = _answer as Svelto.ServiceLayer.IServiceAnswer<MachineLoginInfo>;
+            Svelto.ServiceLayer.IServiceAnswer<MachineLoginInfo> answer = answerHandler as Svelto.ServiceLayer.IServiceAnswer<MachineLoginInfo>;
 
             if (answer != null && answer.succeed != null)
                 answer.succeed.Invoke(machineLoginInfo);

@@ -5,14 +5,14 @@ using Svelto.ServiceLayer;
 /// Requests the profile once dependencies are injected. The result stays null until the request
 /// succeeds.
 /// </summary>
-internal sealed class ProfileLoader : InjectableBehaviour
+internal sealed class ProfileLoader : IInjectionListener
 {
     private ProfileResponse _response;
 
     [Inject]
     public IServiceRequestFactory RequestFactory { private get; set; }
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         IServiceRequest profileRequest = RequestFactory.Create<ProfileRequest>().SetAnswer(new ServiceAnswer<ProfileResponse>(Success, Failure));
         profileRequest.Execute();

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// A service that fetches quality levels from the server.
 /// </summary>
-internal sealed class QualityLevelsRequest : ServiceRequestBase, IAnswerOnComplete<QualityLevelsData>, IQualityLevelsRequest
+internal sealed class QualityLevelsRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<QualityLevelsData>, IQualityLevelsRequest
 {
 	public QualityLevelsRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602751175))
 	{
@@ -17,7 +17,7 @@ internal sealed class QualityLevelsRequest : ServiceRequestBase, IAnswerOnComple
 	/// </summary>
 	public IServiceRequest SetAnswer(IServiceAnswer<QualityLevelsData> serviceAnswer)
 	{
-		answer = serviceAnswer;
+		answerHandler = serviceAnswer;
 
 		return this;
 	}
@@ -31,9 +31,9 @@ internal sealed class QualityLevelsRequest : ServiceRequestBase, IAnswerOnComple
 	{
 		QualityLevelsData result = ParseQualityLevels(message);
 
-		onComplete = delegate
+		responseCallback = delegate
 		{
-			IServiceAnswer<QualityLevelsData> qualityAnswer = answer as IServiceAnswer<QualityLevelsData>;
+			IServiceAnswer<QualityLevelsData> qualityAnswer = answerHandler as IServiceAnswer<QualityLevelsData>;
 
 			if (qualityAnswer != null && qualityAnswer.succeed != null)
 			{

@@ -59,7 +59,7 @@ internal sealed class RatingRequest : PhotonServiceRequest, IAnswerOnComplete<gd
 
         public IServiceRequest SetAnswer(IServiceAnswer<gd> a)
         {
-            FailedAnswer = a;
+            answerHandler = a;
             return this;
         }
 
@@ -68,7 +68,7 @@ internal sealed class RatingRequest : PhotonServiceRequest, IAnswerOnComplete<gd
             return 34;
         }
 
-        protected override OperationRequest CreateRequest()
+        protected override OperationRequest CreateOperationRequest()
         {
             return new OperationRequest
             {
@@ -87,7 +87,7 @@ internal sealed class RatingRequest : PhotonServiceRequest, IAnswerOnComplete<gd
             }
             else
             {
-                var answer = FailedAnswer as IServiceAnswer<gd>;
+                var answer = answerHandler as IServiceAnswer<gd>;
                 if (answer != null && answer.succeed != null)
                 {
                     answer.succeed(new gd(GameState.adnf));
@@ -108,7 +108,7 @@ internal sealed class RatingRequest : PhotonServiceRequest, IAnswerOnComplete<gd
             // The version is cached before the answer runs, so later Execute calls skip the
             // server.
             GameState.adnf = new gd(num);
-            var serviceAnswer = FailedAnswer as IServiceAnswer<gd>;
+            var serviceAnswer = answerHandler as IServiceAnswer<gd>;
             // The success callback is deferred through OnSuccess rather than invoked here; it
             // wraps the cached value in a new gd each time.
             OnSuccess = delegate

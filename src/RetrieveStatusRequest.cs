@@ -1,7 +1,7 @@
 using PlayerIOClient;
 using Svelto.ServiceLayer;
 
-internal sealed class RetrieveStatusRequest : ServiceRequestBase, IAnswerOnComplete<StatusFlags>, IMessageRequest, IServiceRequest
+internal sealed class RetrieveStatusRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<StatusFlags>, IMessageRequest, IServiceRequest
 {
     public RetrieveStatusRequest() : base(StringDecoder.GetString(-1602801839), StringDecoder.GetString(-1602752174))
     {
@@ -9,11 +9,11 @@ internal sealed class RetrieveStatusRequest : ServiceRequestBase, IAnswerOnCompl
 
     public IServiceRequest SetAnswer(IServiceAnswer<StatusFlags> answer)
     {
-        this.answer = answer;
+        this.answerHandler = answer;
         return this;
     }
 
-    protected override Message CreateMessage()
+    protected override Message CreateRequestMessage()
     {
         Message message = Message.Create(StringDecoder.GetString(-1602752142), new object[0]);
         return message;
@@ -24,7 +24,7 @@ internal sealed class RetrieveStatusRequest : ServiceRequestBase, IAnswerOnCompl
     /// the server message. The answer is invoked only when the request completes, and only if a
     /// success callback exists.
     /// </summary>
-    protected override void HandleResponse(Message message)
+    protected override void ProcessResponse(Message message)
     {
         uint num = 0;
 
@@ -34,9 +34,9 @@ internal sealed class RetrieveStatusRequest : ServiceRequestBase, IAnswerOnCompl
 
         StatusFlags result = new StatusFlags(isActive, expiresIn, wasJustActivated);
 
-        _complete = delegate ()
+        responseCallback = delegate ()
         {
-            IServiceAnswer<StatusFlags> completedAnswer = answer as IServiceAnswer<StatusFlags>;
+            IServiceAnswer<StatusFlags> completedAnswer = answerHandler as IServiceAnswer<StatusFlags>;
             if (completedAnswer != null && completedAnswer.succeed != null)
             {
                 completedAnswer.succeed(result);

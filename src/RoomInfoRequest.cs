@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// The response is read strictly in order: four uints, a game mode, two booleans, then a double.
 /// The reading order must match the server layout.
 /// </summary>
-internal sealed class RoomInfoRequest : ServiceRequestBase, IAnswerOnComplete<RoomInfo>, IRoomInfoRequest
+internal sealed class RoomInfoRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<RoomInfo>, IRoomInfoRequest
 {
 	public RoomInfoRequest() : base(StringDecoder.GetString(-1602801839), StringDecoder.GetString(-1602753880))
 	{
@@ -16,7 +16,7 @@ internal sealed class RoomInfoRequest : ServiceRequestBase, IAnswerOnComplete<Ro
 	/// </summary>
 	public IServiceRequest SetAnswer(IServiceAnswer<RoomInfo> serviceAnswer)
 	{
-		answer = serviceAnswer;
+		answerHandler = serviceAnswer;
 
 		return this;
 	}
@@ -43,9 +43,9 @@ internal sealed class RoomInfoRequest : ServiceRequestBase, IAnswerOnComplete<Ro
 
 		// The answer fires later through onComplete rather than during parsing, and only if a
 		// success callback is set.
-		onComplete = delegate
+		responseCallback = delegate
 		{
-			IServiceAnswer<RoomInfo> roomAnswer = answer as IServiceAnswer<RoomInfo>;
+			IServiceAnswer<RoomInfo> roomAnswer = answerHandler as IServiceAnswer<RoomInfo>;
 
 			if (roomAnswer != null && roomAnswer.succeed != null)
 			{

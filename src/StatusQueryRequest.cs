@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// Reports completion both through the answer set with SetAnswer and through callbacks added with
 /// OnComplete.
 /// </summary>
-internal sealed class StatusQueryRequest : ServiceRequestBase, IServiceRequest<uint>, IAnswerOnComplete<bool>, IAnswerProvider, IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask
+internal sealed class StatusQueryRequest : AAsyncAbstractPlayerIOTask, IServiceRequest<uint>, IAnswerOnComplete<bool>, IAnswerProvider, IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask
 {
     public bool isDone
     {
@@ -34,7 +34,7 @@ internal sealed class StatusQueryRequest : ServiceRequestBase, IServiceRequest<u
         this.progressValue = value;
     }
 
-    public StatusQueryRequest() : base(gv.ezh(-1602801839), gv.ezh(-1602758389))
+    public StatusQueryRequest() : base(StringDecoder.GetString(-1602801839), StringDecoder.GetString(-1602758389))
     {
     }
 
@@ -64,16 +64,16 @@ internal sealed class StatusQueryRequest : ServiceRequestBase, IServiceRequest<u
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<bool> answer)
     {
-        this.mcm = answer;
+        this.answerHandler = answer;
         return this;
     }
 
     /// <summary>
     /// The module id is the only argument of the message.
     /// </summary>
-    protected override Message BuildMessage()
+    protected override Message CreateRequestMessage()
     {
-        Message message = Message.Create(gv.ezh(-1602750481), new object[0]);
+        Message message = Message.Create(StringDecoder.GetString(-1602750481), new object[0]);
         message.Add(this.moduleId);
         return message;
     }
@@ -82,12 +82,12 @@ internal sealed class StatusQueryRequest : ServiceRequestBase, IServiceRequest<u
     /// The reply is read at once, but done, progress and the callbacks change only when the stored
     /// delegate runs.
     /// </summary>
-    protected override void __nad6d4872abbf5fbb3945ad31(Message response)
+    protected override void ProcessResponse(Message response)
     {
         bool myVarOfMessage = response.GetBoolean(0u);
-        this.mco = delegate ()
+        this.responseCallback = delegate ()
         {
-            Svelto.ServiceLayer.IServiceAnswer<bool> serviceAnswer = this.mcm as Svelto.ServiceLayer.IServiceAnswer<bool>;
+            Svelto.ServiceLayer.IServiceAnswer<bool> serviceAnswer = this.answerHandler as Svelto.ServiceLayer.IServiceAnswer<bool>;
             this.SetDone(true);
             this.SetProgress(1f);
             // Either receiver may be absent, and each is skipped if it is null.

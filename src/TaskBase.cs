@@ -54,7 +54,7 @@ internal abstract class TaskBase : AAsyncAbstractPlayerIOTask, IAbstractTask, IT
         return this;
     }
 
-    protected override void AddResult(Message message)
+    protected override void ProcessResponse(Message message)
     {
         HandleComplete();
     }

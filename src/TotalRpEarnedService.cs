@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// Loads the total research points once after injection and notifies listeners when the value
 /// arrives or changes.
 /// </summary>
-sealed class TotalRpEarnedService:InjectableBehaviour,ITotalRPEarned
+sealed class TotalRpEarnedService:IInjectionListener,ITotalRPEarned
 {
   uint[] totalRpEarned;
   [Inject]
@@ -18,7 +18,7 @@ sealed class TotalRpEarnedService:InjectableBehaviour,ITotalRPEarned
   IServiceRequestFactory requestFactory;
   Action<uint> action=(u) => {};
   Action<uint> onChanged=(u) => {};
-  void InjectableBehaviour.OnDependenciesInjected()
+  void IInjectionListener.OnDependenciesInjected()
   {
     Retrieve();
   }

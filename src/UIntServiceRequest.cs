@@ -3,7 +3,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Sends one uint id with operation 39 and reads a uint back.
 /// </summary>
-internal sealed class UIntServiceRequest : ServiceRequestBase2<uint>, IIdInjectable, IServiceRequest<uint>, IAnswerOnComplete<uint>, IServiceRequest
+internal sealed class UIntServiceRequest : PhotonCommandRequest<uint>, IIdInjectable, IServiceRequest<uint>, IAnswerOnComplete<uint>, IServiceRequest
 {
     private uint id;
     public UIntServiceRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602757859), 0)

@@ -1,13 +1,12 @@
 using System;
 using PlayerIOClient;
-using Svelto.ServiceLayer.PlayerIo;
 using Svelto.Tasks;
 
 /// <summary>
 /// Player.IO request that sends the session credentials and the client build, and answers whether
 /// the server accepted them.
 /// </summary>
-internal sealed class ValidateSessionRequest : ServiceRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<bool>, Svelto.ServiceLayer.IServiceRequest<SessionCredentials>, IRequestOptions, Svelto.ServiceLayer.IServiceRequest, IAbstractTask, ITask {
+internal sealed class ValidateSessionRequest : AAsyncAbstractPlayerIOTask, Svelto.ServiceLayer.IAnswerOnComplete<bool>, Svelto.ServiceLayer.IServiceRequest<SessionCredentials>, IRequestOptions, Svelto.ServiceLayer.IServiceRequest, IAbstractTask, ITask {
 	private SessionCredentials credentials;
 	private System.Action<bool> onComplete;
 	private bool done;
@@ -59,11 +58,11 @@ internal sealed class ValidateSessionRequest : ServiceRequestBase, Svelto.Servic
 	}
 
 	public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<bool> answer) {
-		this.mcm = answer;
+		this.answerHandler = answer;
 		return this;
 	}
 
-	protected override Message BuildRequestMessage() {
+	protected override Message CreateRequestMessage() {
 		// The server reads the fields in this order: upf, upg, then the build.
 		Message message = Message.Create(StringDecoder.GetString(-1602750544), new object[0]);
 		message.Add(this.credentials.upf);
@@ -73,14 +72,14 @@ internal sealed class ValidateSessionRequest : ServiceRequestBase, Svelto.Servic
 	}
 
 	/// <summary>
-	/// Only the first boolean is read. The completion work is stored in mco rather than run here.
+	/// Only the first boolean is read. The completion work is stored in responseCallback rather than run here.
 	/// OnComplete callbacks get true even when isValid is false; true means finished, not valid.
 	/// </summary>
-	protected override void __nad6d4872abbf5fbb3945ad31(Message response) {
+	protected override void ProcessResponse(Message response) {
 		uint index = 0u;
 		bool isValid = response.GetBoolean(index++);
-		this.mco = delegate() {
-			Svelto.ServiceLayer.IServiceAnswer<bool> answer = this.mcm as Svelto.ServiceLayer.IServiceAnswer<bool>;
+		this.responseCallback = delegate() {
+			Svelto.ServiceLayer.IServiceAnswer<bool> answer = this.answerHandler as Svelto.ServiceLayer.IServiceAnswer<bool>;
 			this.SetDone(true);
 			this.SetProgress(1f);
 			if (answer != null && answer.succeed != null) {

@@ -2,7 +2,7 @@ using System;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal sealed class ValueStatusNotifier : InjectableBehaviour, buz
+internal sealed class ValueStatusNotifier : IInjectionListener, buz
 {
 	private uint value;
 
@@ -47,7 +47,7 @@ internal sealed class ValueStatusNotifier : InjectableBehaviour, buz
 	/// Requests the value as soon as dependencies arrive. Listeners added later miss this first
 	/// notification unless they call RefreshValue.
 	/// </summary>
-	void InjectableBehaviour.OnDependenciesInjected()
+	void IInjectionListener.OnDependenciesInjected()
 	{
 		IServiceRequest serviceRequest = ServiceRequestFactory.Create<bmm>().SetAnswer(new ServiceAnswer<uint>(OnValueReceived, OnRequestFailed));
 		serviceRequest.Execute();

@@ -4,9 +4,9 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// The server reply is ignored; success is reported as true once any response arrives.
 /// </summary>
-internal sealed class ValueSubmitRequest : ServiceRequestBase, IAnswerOnComplete<bool>, IServiceRequest<float>, IRequestHandler, IServiceRequest
+internal sealed class ValueSubmitRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<bool>, IServiceRequest<float>, IRequestHandler, IServiceRequest
 {
-    public ValueSubmitRequest() : base(gv.ezh(-1602800032), gv.ezh(-1602752295))
+    public ValueSubmitRequest() : base(StringDecoder.GetString(-1602800032), StringDecoder.GetString(-1602752295))
     {
     }
 
@@ -17,23 +17,23 @@ internal sealed class ValueSubmitRequest : ServiceRequestBase, IAnswerOnComplete
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<bool> answer)
     {
-        this.mcm = answer;
+        this.answerHandler = answer;
         return this;
     }
 
-    protected override Message BuildMessage()
+    protected override Message CreateRequestMessage()
     {
-        Message message = Message.Create(gv.ezh(-1602752284), new object[0]);
+        Message message = Message.Create(StringDecoder.GetString(-1602752284), new object[0]);
         // Sent as a float, the single argument of the message.
         message.Add(this.computePower);
         return message;
     }
 
-    protected override void __nad6d4872abbf5fbb3945ad31(Message response)
+    protected override void ProcessResponse(Message response)
     {
-        this.mco = delegate ()
+        this.responseCallback = delegate ()
         {
-            Svelto.ServiceLayer.IServiceAnswer<bool> serviceAnswer = this.mcm as Svelto.ServiceLayer.IServiceAnswer<bool>;
+            Svelto.ServiceLayer.IServiceAnswer<bool> serviceAnswer = this.answerHandler as Svelto.ServiceLayer.IServiceAnswer<bool>;
             if (serviceAnswer != null && serviceAnswer.succeed != null)
             {
                 serviceAnswer.succeed(true);

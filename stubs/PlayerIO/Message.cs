@@ -27,10 +27,17 @@ namespace PlayerIOClient
             fields.Add(value);
         }
 
+        /// <summary>Adds each value as a field of its own.</summary>
+        public void Add(object[] values)
+        {
+            foreach (object value in values) fields.Add(value);
+        }
+
         // Unboxing throws InvalidCastException when the field holds another type.
         public string GetString(uint index) { return (string)fields[(int)index]; }
         public int GetInt(uint index) { return (int)fields[(int)index]; }
         public uint GetUInt(uint index) { return (uint)fields[(int)index]; }
+        public float GetFloat(uint index) { return (float)fields[(int)index]; }
         public long GetLong(uint index) { return (long)fields[(int)index]; }
         public double GetDouble(uint index) { return (double)fields[(int)index]; }
         public bool GetBoolean(uint index) { return (bool)fields[(int)index]; }

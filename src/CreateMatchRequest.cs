@@ -1,0 +1,41 @@
+using PlayerIOClient;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Asks the server to create a match with three options and answers whether it was created.
+/// </summary>
+internal sealed class CreateMatchRequest : AAsyncAbstractPlayerIOTask, IServiceRequest<CreateMatchParameters>, IAnswerOnComplete<bool>
+{
+    private CreateMatchParameters _parameters;
+
+    public CreateMatchRequest() : base(StringDecoder.GetString(-1602801839), StringDecoder.GetString(-1602758389))
+    {
+    }
+
+    public void Inject(CreateMatchParameters parameters)
+    {
+        _parameters = parameters;
+    }
+
+    public IServiceRequest SetAnswer(IServiceAnswer<bool> answer)
+    {
+        answerHandler = answer;
+        return this;
+    }
+
+    protected override Message CreateRequestMessage()
+    {
+        return Message.Create("CreateMatch", _parameters.firstOption, _parameters.secondOption, _parameters.thirdOption);
+    }
+
+    protected override void ProcessResponse(Message message)
+    {
+        bool created = message.GetBoolean(0);
+        responseCallback = delegate
+        {
+            IServiceAnswer<bool> answer = answerHandler as IServiceAnswer<bool>;
+            if (answer != null && answer.succeed != null)
+                answer.succeed(created);
+        };
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the service requests that answer without a server.
+/// </summary>
+internal abstract class ServiceBase
+{
+}
