@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The social state this client caches between server calls; the social events and requests
-/// change it in place.
+/// Shared state cached between server calls; the social events and requests change it in place,
+/// and the lobby requests publish to it.
 /// </summary>
 internal static class GameState2
 {
@@ -17,4 +17,9 @@ internal static class GameState2
     /// The ids of the platoons whose invites are still open.
     /// </summary>
     public static List<string> igz = new List<string>();
+
+    /// <summary>
+    /// The player data last sent to the game server.
+    /// </summary>
+    public static Dictionary<string, object> callbackParameters;
 }
