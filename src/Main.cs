@@ -210,6 +210,8 @@ internal sealed class Main : MonoBehaviour
         _container.Bind<ChatChannel>().AsSingle<ChatChannel>();
         _container.Bind<CommandBinder>().AsSingle<CommandBinder>();
         _container.Bind<PlayerProfileLocator>().AsSingle<PlayerProfileLocator>();
+        _container.Bind<ChatNameValidator>().AsSingle<ChatNameValidator>();
+        _container.Build<ChatNameValidator>();
     }
 
     private void BindRequests()

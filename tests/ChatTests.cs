@@ -235,4 +235,37 @@ public class ChatTests
         Assert.Equal(ChatReasonCode.STR_CHAT_REASON_USER_DOES_NOT_EXIST, chatError.GetReasonCode());
         Assert.Equal("no such user", chatError.exceptionThrown.Message);
     }
+
+    [Fact]
+    public void ChatNameValidatorLoadsAddsRemovesAndReportsAnUnknownUser()
+    {
+        PhotonServer.Reset();
+        SessionContext.GetInstance().SetDataCenter("Alice");
+        PhotonServer.Answer(8, new OperationResponse { Parameters = { { 18, new[] { "Bob" } } } });
+        Main main = MainContext.Start();
+        FrameLoop.Run(3);
+        ChatNameValidator names = main.Get<ChatNameValidator>();
+        Assert.True(names.IsNameTaken("Bob"));
+        Heard heard = new Heard();
+        main.Get<ChatChannel>().AddListener(heard);
+        CommandBinder commands = main.Get<CommandBinder>();
+        string add = "/" + StringDecoder.GetString(-1602786657), remove = "/" + StringDecoder.GetString(-1602786629);
+
+        PhotonServer.Answer(9, new OperationResponse { Parameters = { { 17, true }, { 18, new[] { "Bob", "Carol" } } } });
+        Assert.True(commands.RunChatCommand(add + " Carol extra"));
+        FrameLoop.Run(1);
+        Assert.True(names.IsNameTaken("Carol"));
+        Assert.Equal(StringDecoder.GetString(-1602786552), heard.entries[0].text);
+
+        PhotonServer.Answer(9, new OperationResponse { ReturnCode = (short)ChatReasonCode.STR_CHAT_REASON_USER_DOES_NOT_EXIST });
+        commands.RunChatCommand(add + " Nobody");
+        FrameLoop.Run(1);
+        Assert.Equal(StringDecoder.GetString(-1602786526), heard.entries[1].text);
+
+        PhotonServer.Answer(10, new OperationResponse { Parameters = { { 17, true }, { 18, new[] { "Carol" } } } });
+        commands.RunChatCommand(remove + " Bob");
+        FrameLoop.Run(1);
+        Assert.False(names.IsNameTaken("Bob"));
+        Assert.Equal(StringDecoder.GetString(-1602786450), heard.entries[2].text);
+    }
 }
