@@ -26,14 +26,14 @@ static class CompoundBodyBuilder
         Transform bodyTransform = bodyObject.transform;
         bodyTransform.parent = parent;
         CompoundBody body = new CompoundBody(transforms, bodyObject.transform.parent.gameObject);
-        body.adaq = bodyObject.AddComponent<Rigidbody>();
+        body.Root = bodyObject.AddComponent<Rigidbody>();
         // The body starts kinematic, so the physics engine does not move it until that is switched
         // off.
-        body.adaq.useGravity = true;
-        body.adaq.isKinematic = true;
+        body.Root.useGravity = true;
+        body.Root.isKinematic = true;
         bodyObject.AddComponent<InactiveTerrainDetector>();
         // Mass is set before the cubes are reparented; reparenting does not change the mass.
-        SetupRigidbody(body.adaq, cubes, eventBus);
+        SetupRigidbody(body.Root, cubes, eventBus);
         return body;
     }
 
@@ -83,7 +83,7 @@ static class CompoundBodyBuilder
         for (int i = cubes.Count - 1; i >= 0; i--)
         {
             CubeEntity cube = cubes[i];
-            GameObject cubeObject = eventBus.__nff94aa55b1429c2312327514(cube.aazv);
+            GameObject cubeObject = eventBus.GetGameObject(cube.GridPosition);
             // Objects that are being reused keep their current parent.
             if (!IsReused(cube))
             {
@@ -94,6 +94,6 @@ static class CompoundBodyBuilder
 
     private static bool IsReused(CubeEntity cube)
     {
-        return cube.abam().isGoReused;
+        return cube.GetCubeData().isGoReused;
     }
 }

@@ -55,26 +55,26 @@ internal sealed class ControlStateMessage : SerializablePayload
     }
 
     /// <summary>
-    /// Bits are 1 acyb, 2 acyc, 4 Flags.hda, 8 acyd, 16/32 horizontal plus/minus, 64/128 acya
+    /// Bits are 1 button1, 2 button2, 4 Flags.IsMirrored, 8 button3, 16/32 horizontal plus/minus, 64/128 vertical
     /// plus/minus. Only the sign of an axis survives: 0.3 decodes as 1, and 0 sets neither bit.
     /// </summary>
     private byte EncodeInput()
     {
         byte b;
         b = 0;
-        if (Motion.acyb)
+        if (Motion.button1)
         {
             b |= 1;
         }
-        if (Motion.acyc)
+        if (Motion.button2)
         {
             b |= 2;
         }
-        if (Flags.hda)
+        if (Flags.IsMirrored)
         {
             b |= 4;
         }
-        if (Motion.acyd)
+        if (Motion.button3)
         {
             b |= 8;
         }
@@ -86,11 +86,11 @@ internal sealed class ControlStateMessage : SerializablePayload
         {
             b |= 32;
         }
-        if (Motion.acya > 0f)
+        if (Motion.verticalInput > 0f)
         {
             b |= 64;
         }
-        else if (Motion.acya < 0f)
+        else if (Motion.verticalInput < 0f)
         {
             b |= 128;
         }
@@ -104,19 +104,19 @@ internal sealed class ControlStateMessage : SerializablePayload
         Flags = new nh();
         if ((input & 1) != 0)
         {
-            Motion.acyb = true;
+            Motion.button1 = true;
         }
         if ((input & 2) != 0)
         {
-            Motion.acyc = true;
+            Motion.button2 = true;
         }
         if ((input & 4) != 0)
         {
-            Flags.hda = true;
+            Flags.IsMirrored = true;
         }
         if ((input & 8) != 0)
         {
-            Motion.acyd = true;
+            Motion.button3 = true;
         }
         if ((input & 16) != 0)
         {
@@ -128,11 +128,11 @@ internal sealed class ControlStateMessage : SerializablePayload
         }
         if ((input & 64) != 0)
         {
-            Motion.acya = 1f;
+            Motion.verticalInput = 1f;
         }
         else if ((input & 128) != 0)
         {
-            Motion.acya = -1f;
+            Motion.verticalInput = -1f;
         }
     }
 }

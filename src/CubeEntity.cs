@@ -6,6 +6,10 @@ internal sealed class CubeEntity
 {
     public Byte3 GridPosition;
     public byte aazz;
+    /// <summary>
+    /// The cube's mass; a body built from cubes weighs their sum.
+    /// </summary>
+    public float aazi;
     private readonly PersistentCubeData cubeData;
 
     public CubeEntity(PersistentCubeData cubeData, Byte3 gridPosition, byte rotation)

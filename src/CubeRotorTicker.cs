@@ -131,8 +131,8 @@ internal sealed class CubeRotorTicker : ITickable
             float graphicsEffectDistance = e.graphics.effectDistance;
             // Casts both down and up the rotor axis, so an upside-down rotor still finds the
             // ground.
-            bool flag = Physics.Raycast(from, to, out RaycastHit downHit, graphicsEffectDistance, LayerIds.iyp);
-            bool until = Physics.Raycast(from, -to, out RaycastHit hitInfo, graphicsEffectDistance, LayerIds.iyp);
+            bool flag = Physics.Raycast(from, to, out RaycastHit downHit, graphicsEffectDistance, LayerIds.GroundMask);
+            bool until = Physics.Raycast(from, -to, out RaycastHit hitInfo, graphicsEffectDistance, LayerIds.GroundMask);
             RaycastHit raycastHit = downHit;
             if (flag || until)
             {

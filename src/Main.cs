@@ -40,6 +40,7 @@ internal sealed class Main : MonoBehaviour
         BindSocial();
         BindScreens();
         BindChat();
+        BindMachines();
     }
 
     void Start()
@@ -208,5 +209,28 @@ internal sealed class Main : MonoBehaviour
         _container.Bind<ChatChannel>().AsSingle<ChatChannel>();
         _container.Bind<CommandBinder>().AsSingle<CommandBinder>();
         _container.Bind<PlayerProfileLocator>().AsSingle<PlayerProfileLocator>();
+    }
+
+    private void BindMachines()
+    {
+        // The objects the machine parts build by prefab name; the altimeter's HUD is one of them.
+        Svelto.Factories.GameObjectFactory prefabs = new Svelto.Factories.GameObjectFactory();
+        GameObject altimeterHud = new GameObject(StringDecoder.GetString(-1602811750));
+        altimeterHud.SetActive(false);
+        altimeterHud.AddComponent<UILabel>();
+        altimeterHud.AddComponent<AltimeterHud>();
+        prefabs.RegisterPrefab(altimeterHud);
+        _container.Bind<Svelto.Factories.IGameObjectFactory>().AsInstance(prefabs);
+
+        // The local machine's action gate: the alignment rectifier tells it when it runs, and the
+        // engines that start actions get it as a component.
+        _container.Bind<AlignmentRectifierComponent>().AsSingle<AlignmentRectifierComponent>();
+        _container.Bind<IAlignmentListener>().AsSingle<AlignmentRectifierComponent>();
+        _container.Bind<IAlignmentState>().AsSingle<AlignmentRectifierComponent>();
+        _enginesRoot.AddComponent(_container.Build<AlignmentRectifierComponent>());
+
+        // Checks every tick that the bodies handed to it keep their centre of mass.
+        _container.Bind<Simulation.RigidbodyCOMTracker>().AsSingle<Simulation.RigidbodyCOMTracker>();
+        _ticker.Add(_container.Build<Simulation.RigidbodyCOMTracker>());
     }
 }

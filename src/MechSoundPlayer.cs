@@ -198,7 +198,7 @@ internal sealed class MechSoundPlayer {
             if (leg.T == null) {
                 continue;
             }
-            moving |= !legData.ole || graphics.tjs && !graphics.tjt;
+            moving |= !legData.ole || graphics.isStepping && !graphics.hasLanded;
             firstTrigger |= legData.old;
             secondTrigger |= legData.olz() && graphics.tjw;
             secondaryLoop |= legData.oll;

@@ -14,6 +14,10 @@ internal sealed class PersistentCubeData
     /// A basic weapon never counts towards the machine's weapon category.
     /// </summary>
     public bool isBasic;
+    /// <summary>
+    /// A cube whose object is reused keeps its parent when a body is built around it.
+    /// </summary>
+    public bool isGoReused;
     public CubeFaceSet selectableFaces;
     public CubeFaceSet occludingFaces;
     public CubeFaceSet placementFaces;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Approximates a sphere collider as a box. The full size is 2 × radius × lossy scale, rotated,
-/// taken as absolute values and scaled by 0.6. For example, radius 0.5 at scale 1 gives half
-/// extents of 0.6.
+/// taken as absolute values and scaled by 0.6. For example, radius 0.5 at scale 1 gives a size
+/// of 0.6.
 /// </summary>
 sealed class SphereColliderBounds:ColliderBounds
 {
@@ -16,8 +16,7 @@ sealed class SphereColliderBounds:ColliderBounds
     transform=cCol.GetComponent<Transform>();
     Transform cubeTransform=GameUtility.GetCubeTransformInParents(transform);
     Vector3 localScale=transform.lossyScale;
-    // Diameter. Multiplying it by 0.6 yields the half extent, which is slightly larger than the
-    // radius.
+    // Diameter. Multiplying it by 0.6 yields the size, which is slightly larger than the radius.
     float num=2.0f*sphereCollider.radius;
     Vector3 zero=Vector3.zero;
     for (int i=0;i<3;i++)
@@ -32,11 +31,11 @@ sealed class SphereColliderBounds:ColliderBounds
     SetHalfExtents(zero*0.6f);
     SetOffset(transform.position-cubeTransform.position);
   }
-  public Vector3 GetHalfExtents()
+  public Vector3 Size()
   {
     return halfExtents;
   }
-  public Vector3 GetOffset()
+  public Vector3 Center()
   {
     return offset;
   }

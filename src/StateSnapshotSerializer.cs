@@ -21,7 +21,7 @@ internal sealed class StateSnapshotSerializer : SerializablePayload
     public void AddEntry(ControlStateMessage A_0)
     {
         // One entry per mode; a later message for the same mode replaces the earlier one.
-        this.entries[A_0.Mode] = new StateSnapshotSerializer.EntryState(A_0.Motion.DirectionX, A_0.Motion.DirectionY, A_0.Motion.IsActive, A_0.Motion.IsLocked, A_0.Motion.IsHidden, A_0.Flags.IsMirrored);
+        this.entries[A_0.Mode] = new StateSnapshotSerializer.EntryState(A_0.Motion.horizontalInput, A_0.Motion.verticalInput, A_0.Motion.button1, A_0.Motion.button2, A_0.Motion.button3, A_0.Flags.IsMirrored);
     }
 
     public override byte[] Serialize()

@@ -91,6 +91,13 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) Rotate(eulers);
+            else rotation = Quaternion.Euler(eulers) * rotation;
+        }
 
         public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
         public void LookAt(Transform target) { LookAt(target.position); }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The chassis an AI-driven machine is built with.
+/// </summary>
+internal sealed class MachineAI
+{
+}
