@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Svelto.Factories;
-using Svelto.Factories.UnityExtension;
 using Svelto.IoC;
 
 internal abstract class CubeFactoryBase : ICubeFactory

@@ -18,9 +18,14 @@ internal static class GameState
     public static Dictionary<uint, uint> admb;
 
     /// <summary>
-    /// The selected player id.
+    /// The current garage slot, as the server last gave it.
     /// </summary>
     public static uint[] adln;
+
+    /// <summary>
+    /// The garage slots by slot id.
+    /// </summary>
+    public static Dictionary<uint, GarageSlotData> adlo = new Dictionary<uint, GarageSlotData>();
 
     public static PlayerRankData admv;
 

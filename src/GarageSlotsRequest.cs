@@ -11,7 +11,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 /// <summary>
 /// Loads the player's garage slots and rebuilds the slot cache in GameState.adlo from the reply.
 /// </summary>
-internal sealed class GarageSlotsRequest : ServiceRequestBase2<GarageSlotsResponse>, IAnswerOnComplete<GarageSlotsResponse>, ayq
+internal sealed class GarageSlotsRequest : PhotonCommandRequest<GarageSlotsResponse>, IAnswerOnComplete<GarageSlotsResponse>, ayq
     {
         private Action<bool> _onComplete;
         private bool _isDone;
@@ -57,7 +57,7 @@ internal sealed class GarageSlotsRequest : ServiceRequestBase2<GarageSlotsRespon
 
         public IServiceRequest SetAnswer(IServiceAnswer<GarageSlotsResponse> a)
         {
-            ize = a;
+            answerHandler = a;
             return this;
         }
 

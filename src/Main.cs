@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Svelto.Context;
 using Svelto.ES.Legacy;
+using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
@@ -42,6 +43,7 @@ internal sealed class Main : MonoBehaviour
         BindScreens();
         BindChat();
         BindRequests();
+        BindGarage();
     }
 
     void Start()
@@ -259,5 +261,34 @@ internal sealed class Main : MonoBehaviour
         _container.Build<buz>();
         _container.Build<ITotalRPEarned>();
         _container.Build<ProfileLoader>();
+    }
+
+    private void BindGarage()
+    {
+        ServiceRelationRegistry requests = (ServiceRelationRegistry)_container.Build<IServiceRequestFactory>();
+        requests.AddRelation<ayq, GarageSlotsRequest>();
+        requests.AddRelation<RenameSlotRequest, SetPlayerNameRequest, PlayerNameData>();
+
+        _container.Bind<IGameObjectFactory>().AsInstance(new GameObjectFactory());
+        // Chairs and the cube launcher join the engines root as the mothership puts them in place.
+        _container.Bind<EnginesRoot>().AsInstance(_enginesRoot);
+
+        // The garage screen with its new-slot button, as the scene holds them; it starts hidden.
+        const uint newGarageSlotPrice = 1500;
+        GameObject garage = new GameObject("GarageView");
+        garage.SetActive(false);
+        Mothership.GarageView garageView = garage.AddComponent<Mothership.GarageView>();
+        _container.Inject(garageView);
+        garageView.newGaragePrice = newGarageSlotPrice;
+        garageView.newGarageButton = new GameObject("NewGarageButton").AddComponent<NewGarageButton>();
+        garageView.newGarageButton.transform.parent = garage.transform;
+        garageView.newGarageButton.newGaragePriceLabel = new[] { garageView.newGarageButton.gameObject.AddComponent<UILabel>() };
+        _container.Bind<Mothership.GarageView>().AsInstance(garageView);
+        _container.Bind<GarageSlotController>().AsInstance(new GarageSlotController(garageView, _container));
+
+        ChairProximityEngine chairProximity = new ChairProximityEngine(_container.Build<IGameObjectFactory>());
+        _container.Inject(chairProximity);
+        _enginesRoot.AddEngine(chairProximity);
+        _ticker.Add(chairProximity);
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Svelto.ServiceLayer;
 
-internal sealed class SetPlayerNameRequest : ServiceRequestBase2<string>, Svelto.ServiceLayer.IAnswerOnComplete<string>, RenameSlotRequest, Svelto.ServiceLayer.IServiceRequest<PlayerNameData>, Svelto.ServiceLayer.IServiceRequest
+internal sealed class SetPlayerNameRequest : PhotonCommandRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<string>, RenameSlotRequest, Svelto.ServiceLayer.IServiceRequest<PlayerNameData>, Svelto.ServiceLayer.IServiceRequest
 {
 	/// <summary>
 	/// Both requests in this namespace pass the same two decoded strings and 0 to the base,
@@ -12,7 +12,7 @@ internal sealed class SetPlayerNameRequest : ServiceRequestBase2<string>, Svelto
 	{
 	}
 
-	protected override byte __n63b1453dcfa783d14cecaf25()
+	protected override byte GetOperationCode()
 	{
 		return 46;
 	}
@@ -24,7 +24,7 @@ internal sealed class SetPlayerNameRequest : ServiceRequestBase2<string>, Svelto
 
 	public IServiceRequest SetAnswer(IServiceAnswer<string> serviceAnswer)
 	{
-		this.ize = serviceAnswer;
+		this.answerHandler = serviceAnswer;
 		return this;
 	}
 
@@ -47,7 +47,7 @@ internal sealed class SetPlayerNameRequest : ServiceRequestBase2<string>, Svelto
 					this.playerName.czh
 				}
 			},
-			OperationCode = this.__n63b1453dcfa783d14cecaf25()
+			OperationCode = this.GetOperationCode()
 		};
 	}
 

@@ -1,4 +1,5 @@
-// Stand-in for Svelto.Factories (outside framework): builds game objects by prefab name.
+// Stand-in for Svelto.Factories (outside framework): builds game objects by prefab name or from a
+// prefab.
 using UnityEngine;
 
 namespace Svelto.Factories
@@ -6,5 +7,7 @@ namespace Svelto.Factories
     public interface IGameObjectFactory
     {
         GameObject Build(string prefabName);
+
+        GameObject Build(GameObject prefab);
     }
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// What the session keeps of one garage slot: its name, robot class and unique id.
+/// </summary>
+internal sealed class GarageSlotData
+{
+    public string name;
+    public RobotClass roboclass;
+    public UniqueSlotIdentifier uniqueId;
+}
