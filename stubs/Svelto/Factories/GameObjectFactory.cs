@@ -1,5 +1,6 @@
 // Stand-in for Svelto.Factories' game object factory (outside framework): builds an active copy
-// of the prefab registered under a name, or a blank placeholder of that name when none is.
+// of the prefab registered under a name, or a blank placeholder of that name when none is; a
+// prefab given as an object is copied.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,6 +24,11 @@ namespace Svelto.Factories
             copy.name = prefabName;
             copy.SetActive(true);
             return copy;
+        }
+
+        public GameObject Build(GameObject prefab)
+        {
+            return Object.Instantiate(prefab);
         }
     }
 }
