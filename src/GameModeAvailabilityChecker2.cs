@@ -2,17 +2,10 @@ using UnityEngine;
 using Svelto.Command;
 using Svelto.IoC;
 using Simulation;
-using Simulation.FpLogic;
 using Svelto;
-using Svelto.ECS;
-using Svelto.ECS.Internal;
 using Utility;
-using Cheating;
-using Svelto.ECS.Schedulers;
-using Object.Components;
 using Svelto.Context;
 using Svelto.ServiceLayer;
-using Svelto.WeakEvents;
 
 internal sealed class GameModeAvailabilityChecker2 {
 	private RobotStatusProvider statusProvider;

@@ -1,6 +1,6 @@
 /// <summary>
 /// Opens the GUI screens: one screen is current at a time, and the shortcut mode says which keys
-/// work meanwhile.
+/// work meanwhile. It also shows the loading screen behind them.
 /// </summary>
 internal interface IScreenRouter
 {
@@ -9,4 +9,6 @@ internal interface IScreenRouter
     void RequestShortCutChange(ShortCutMode mode);
 
     GuiScreens GetCurrentScreen();
+
+    void SetVisible(bool visible);
 }

@@ -127,7 +127,7 @@ sealed class LeagueScreenController:ScreenController,IWaitForFrameworkInitializa
   {
     screen=leagueScreen;
   }
-  public bool IsVisible()
+  public bool IsOpen()
   {
     return screen.IsActive();
   }
@@ -136,7 +136,7 @@ sealed class LeagueScreenController:ScreenController,IWaitForFrameworkInitializa
     screen.Show();
     return default(ActivationResult);
   }
-  public bool HideScreen()
+  public bool Close()
   {
     screen.Hide();
     return true;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Svelto.Context;
 using Svelto.ES.Legacy;
+using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
@@ -42,6 +43,7 @@ internal sealed class Main : MonoBehaviour
         BindScreens();
         BindChat();
         BindRequests();
+        BindDialogs();
     }
 
     void Start()
@@ -259,5 +261,49 @@ internal sealed class Main : MonoBehaviour
         _container.Build<buz>();
         _container.Build<ITotalRPEarned>();
         _container.Build<ProfileLoader>();
+    }
+
+    private void BindDialogs()
+    {
+        ServiceRelationRegistry requests = (ServiceRelationRegistry)_container.Build<IServiceRequestFactory>();
+        requests.AddRelation<IStartupMessageRequest, StartupMessageRequest>();
+        requests.AddRelation<LeagueDataRequest, LeagueDataRequest>();
+        _container.Bind<ServiceRequestFactory>().AsInstance(requests);
+
+        // Dialogues are built from their prefabs: the error dialogue shows its header, body and
+        // OK-button labels.
+        GameObject errorDialogue = Panel("GenericErrorDialogue", "Header", "Body", "OkButton");
+        errorDialogue.AddComponent<GenericErrorDialogue>();
+        GameObjectFactory prefabs = new GameObjectFactory();
+        prefabs.RegisterPrefab(errorDialogue, StringDecoder.GetString(-1602796963));
+        _container.Bind<IGameObjectFactory>().AsInstance(prefabs);
+
+        _container.Bind<CubeCounter>().AsSingle<CubeCounter>();
+        _container.Bind<ISessionFactory>().AsSingle<SessionFactory>();
+        _container.Bind<StartupErrorHandler>().AsSingle<StartupErrorHandler>();
+        _container.Bind<LeagueChangeNotifier>().AsSingle<LeagueChangeNotifier>();
+        _container.Bind<ILeagueChangeNotifier>().AsSingle<LeagueChangeNotifier>();
+        _container.Bind<LeagueScreenController>().AsSingle<LeagueScreenController>();
+        _container.Bind<GameModeAvailabilityChecker2>().AsSingle<GameModeAvailabilityChecker2>();
+
+        // The loading screen is off once the game has loaded; a startup error turns it back on.
+        _container.Build<ScreenRouter>().loadingScreen = Panel("LoadingScreen");
+        LeagueScreenController leagueScreen = _container.Build<LeagueScreenController>();
+        leagueScreen.SetScreen(Panel("LeagueScreen", "League", "Stars", "NotPlayedYet").AddComponent<LeagueScreen>());
+        _enginesRoot.AddComponent(leagueScreen);
+        // Startup errors are heard from the start.
+        _container.Build<StartupErrorHandler>();
+    }
+
+    /// <summary>
+    /// A hidden panel with a label for each part named.
+    /// </summary>
+    private static GameObject Panel(string name, params string[] labels)
+    {
+        GameObject panel = new GameObject(name);
+        panel.SetActive(false);
+        foreach (string label in labels)
+            new GameObject(label).AddComponent<UILabel>().transform.SetParent(panel.transform, false);
+        return panel;
     }
 }

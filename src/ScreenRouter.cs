@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Svelto.ES.Legacy;
+using UnityEngine;
 
 /// <summary>
 /// The screen router: an engine that holds every ScreenController component added to the engines
@@ -11,6 +12,11 @@ internal sealed class ScreenRouter : IScreenRouter, IEngine
     private readonly Dictionary<GuiScreens, ScreenController> _screens = new Dictionary<GuiScreens, ScreenController>();
     private ScreenController _current;
     private ShortCutMode _shortCutMode = ShortCutMode.AllShortCuts;
+
+    /// <summary>
+    /// The loading screen's panel.
+    /// </summary>
+    internal GameObject loadingScreen;
 
     public Type[] AcceptedComponents()
     {
@@ -67,6 +73,11 @@ internal sealed class ScreenRouter : IScreenRouter, IEngine
     public GuiScreens GetCurrentScreen()
     {
         return _current == null ? GuiScreens.None : _current.GetGuiScreen();
+    }
+
+    public void SetVisible(bool visible)
+    {
+        loadingScreen.SetActive(visible);
     }
 
     public ShortCutMode GetShortCutMode()

@@ -5,39 +5,18 @@ using Svelto.IoC;
 using System.Collections.Generic;
 using Svelto;
 using Svelto.Command.Dispatcher;
-using Svelto.ES.AdvancedCriteria;
 using Svelto.Context;
-using Svelto.ECS;
-using Svelto.ECS.Generic;
-using Svelto.ECS.Nodes;
-using Svelto.ECS.Extensions.Unity;
-using Svelto.ECS.NodeTaskPriorities;
-using Svelto.ECS.Simple;
 using Svelto.ES;
-using Svelto.ECS.Parcels;
 using Svelto.Tasks;
-using Svelto.Tasks.Steps;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using System.Security.Cryptography;
 using LitJson;
 
-using GUI;
-using namespace0;
-using GUI.LoggingSystem;
-using SharedGui;
-using GUI.Dialogues;
-using DG.Tweening;
 using System.IO;
-using GUI.LocalizationSystem;
-using GUI.Actions;
-using GUI.EventsSystem;
-using GUI.InputMappingSystem;
 using Utility;
 using PlayerIOClient;
-using Svelto.WeakEvents;
 using Svelto.ServiceLayer;
-using Svelto.ServiceLayer.PlayerIo;
 
 /// <summary>
 /// Shows a generic error dialogue for the code in ErrorContext, blocks keyboard shortcuts while it
@@ -104,7 +83,7 @@ internal sealed class ShowErrorDialogueCommand : Svelto.Command.IInjectableComma
 	public void Execute() {
 		ShowErrorDialogueCommand.DialogueCloser closer = new ShowErrorDialogueCommand.DialogueCloser();
 		closer.owner = this;
-		this.UiController.qde();
+		this.UiController.Reset();
 		// Header and body keys are the error code's name plus a fixed suffix each, so every code
 		// needs both entries in the string table.
 		Utility.Console.Log(StringDecoder.GetString(-1602797008) + StringTableBase<StringTable>.Instance.GetString(this.errorContext.eoa.ToString() + ErrorTextKeys.vjd));
@@ -116,7 +95,7 @@ internal sealed class ShowErrorDialogueCommand : Svelto.Command.IInjectableComma
 		// this dialogue.
 		this.errorData.onOkClicked += closer.Close;
 		// Keyboard input is blocked before the dialogue opens; DialogueCloser.Close restores it.
-		this.ShortcutController.abej(ShortCutMode.NoKeyboardInputAllowed);
+		this.ShortcutController.RequestShortCutChange(ShortCutMode.NoKeyboardInputAllowed);
 		closer.dialogue.Open(this.errorData);
 		// The report is sent after the dialogue is shown and is not waited on.
 		this.ReportError();
@@ -171,7 +150,7 @@ internal sealed class ShowErrorDialogueCommand : Svelto.Command.IInjectableComma
 
 		internal void Close() {
 			this.dialogue.Close();
-			this.owner.ShortcutController.abem(global::GuiScreens.None, GuiInputType.Toggle);
+			this.owner.ShortcutController.CloseCurrentScreenAndSwitchTo(global::GuiScreens.None, GuiInputType.Toggle);
 			UnityEngine.Object.Destroy(this.dialogue.gameObject);
 		}
 	}

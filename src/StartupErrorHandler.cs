@@ -22,7 +22,7 @@ internal sealed class StartupErrorHandler : IWaitForFrameworkDestruction, IWaitF
 	{
 		session = SessionFactory.Create();
 
-		(session as IEventSubscriber).Subscribe<ErrorMessageEvent, string>(OnErrorReceived);
+		(session as IEventSubscriber).AddListener<ErrorMessageEvent, string>(OnErrorReceived);
 
 		RequestFactory.Create<IStartupMessageRequest>().SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<StartupMessage>((StartupMessage message) =>
 		{
@@ -76,7 +76,7 @@ internal sealed class StartupErrorHandler : IWaitForFrameworkDestruction, IWaitF
 	}
 
 	[Svelto.IoC.Inject]
-	public IRequestFactory RequestFactory
+	public Svelto.ServiceLayer.IServiceRequestFactory RequestFactory
 	{
 		private get
 		{
@@ -140,5 +140,5 @@ internal sealed class StartupErrorHandler : IWaitForFrameworkDestruction, IWaitF
 	private Svelto.Factories.IGameObjectFactory gameObjectFactory;
 	private IScreenRouter loadingScreen;
 	private ISessionFactory sessionFactory;
-	private IRequestFactory requestFactory;
+	private Svelto.ServiceLayer.IServiceRequestFactory requestFactory;
 }

@@ -195,13 +195,15 @@ public class PlayerIORequestTests
         Reply(Type(-1602754390), 9u);
         playerCount.RefreshValue();
         Assert.Equal(new[] { 9u }, players);
-        Assert.Equal(4, PlayerIOServer.Received.Count);
+        // With the startup message and the league data.
+        Assert.Equal(6, PlayerIOServer.Received.Count);
     }
 
     [Fact]
     public void ServicesBuiltByMainShowTheErrorWindowWhenTheServerDoesNotAnswer()
     {
         PlayerIOServer.Reset();
+        Reply("GetStartupMessage", "");
         Main main = MainContext.Start();
 
         Assert.Null(main.Get<ProfileLoader>().GetLoadedProfile());

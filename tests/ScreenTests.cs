@@ -1,7 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.LoadBalancing;
 using Fabric;
+using PlayerIOClient;
+using Svelto.Factories;
 using UnityEngine;
 using Xunit;
 
@@ -183,5 +188,125 @@ public class ScreenTests
         Assert.True(toggle.Deactivate());
         Assert.False(toggle.IsEnabled());
         Assert.Equal(new[] { "on", "off" }, popup.calls);
+    }
+
+    static Main StartWithReply(string type, params object[] fields)
+    {
+        PlayerIOServer.Reset();
+        PlayerIOServer.Answer(type, Message.Create(type, fields));
+        return MainContext.Start();
+    }
+
+    static Main StartConnected()
+    {
+        Main main = MainContext.Start();
+        PhotonServer.Reset();
+        PhotonServer.Answer(OperationCode.JoinGame, new OperationResponse());
+        NetworkConnector.GetInstance().Connect(peer => { }, e => throw e);
+        FrameLoop.Run(2);
+        return main;
+    }
+
+    static string[] Labels(Component panel)
+    {
+        return panel.GetComponentsInChildren<UILabel>(true).Select(label => label.text).ToArray();
+    }
+
+    [Fact]
+    public void LeagueScreenShowsTheLeagueDataOfTheServerReplyAndLaterChanges()
+    {
+        Main main = StartWithReply("GetLeagueData", 4u, 12u, true);
+        ScreenRouter router = main.Get<ScreenRouter>();
+        Assert.True(main.Get<LeagueScreenController>().IsReady());
+
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.LeagueScreen, GuiInputType.Toggle);
+        LeagueScreen screen = UnityEngine.Object.FindObjectOfType<LeagueScreen>();
+        Assert.Equal(new[] { "4", "12", "" }, Labels(screen));
+        Assert.False(screen.transform.GetChild(2).gameObject.activeSelf);
+        Assert.Equal(ShortCutMode.OnlyGUINoSwitching, router.GetShortCutMode());
+
+        main.Get<LeagueChangeNotifier>().PlayerStarsChanged(13);
+        Assert.Equal("13", Labels(screen)[1]);
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.LeagueScreen, GuiInputType.Toggle);
+        Assert.False(screen.IsActive());
+    }
+
+    [Fact]
+    public void WithoutAReplyTheLeagueScreenStaysNotReadyAndShowsOnlyChanges()
+    {
+        PlayerIOServer.Reset();
+        Main main = MainContext.Start();
+        Assert.False(main.Get<LeagueScreenController>().IsReady());
+        main.Get<LeagueChangeNotifier>().PlayerLeagueChanged(2);
+        main.Get<ScreenRouter>().CloseCurrentScreenAndSwitchTo(GuiScreens.LeagueScreen, GuiInputType.Show);
+        Assert.Equal(new[] { "2", "", "" }, Labels(UnityEngine.Object.FindObjectOfType<LeagueScreen>()));
+    }
+
+    [Fact]
+    public void ErrorDialogueShowsTheCodesTextsBlocksShortcutsAndItsOkLeavesTheLobby()
+    {
+        Main main = StartConnected();
+        ScreenRouter router = main.Get<ScreenRouter>();
+        Localization.Set(Localization.language, new Dictionary<string, string> { { "7_header", "Lost" }, { "7_body", "The connection was lost" } });
+        main.Get<CommandBuilder>().Build<ShowErrorDialogueCommand>().WithDialogueFactory(main.Get<IGameObjectFactory>())
+            .Inject(new ErrorContext(7)).Execute();
+
+        GenericErrorDialogue dialogue = UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>();
+        Assert.Equal(new[] { "Lost", "The connection was lost", StringDecoder.GetString(-1602810691) }, Labels(dialogue));
+        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, router.GetShortCutMode());
+
+        dialogue.OnOkClicked();
+        Assert.False(NetworkConnector.GetInstance().GetConnection().IsConnected());
+        Assert.True(dialogue == null);
+        Assert.Equal(ShortCutMode.AllShortCuts, router.GetShortCutMode());
+        Localization.Set(Localization.language, new Dictionary<string, string>());
+    }
+
+    [Fact]
+    public void StartupErrorShowsTheDialogueOverTheLoadingScreenAndItsOkRestartsTheGame()
+    {
+        Main main = StartWithReply("GetStartupMessage", "Servers are down");
+        GenericErrorDialogue dialogue = UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>();
+        Assert.Equal(new[] { StringDecoder.GetString(-1602774467), "Servers are down", StringDecoder.GetString(-1602811865) }, Labels(dialogue));
+        Assert.NotNull(GameObject.Find("LoadingScreen"));
+        Assert.True(StartupErrorHandler.IsReady());
+
+        dialogue.OnOkClicked();
+        Assert.True(main == null && dialogue == null);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<Main>());
+    }
+
+    [Fact]
+    public void AnErrorTheLobbyPushesOpensADialogueUntilTheSessionCloses()
+    {
+        Main main = StartConnected();
+        EventData error = new EventData { Code = 6, Parameters = { { 1, "Kicked" } } };
+        PhotonServer.Push(error);
+        FrameLoop.RunFrame();
+        Assert.Equal("Kicked", Labels(UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>())[1]);
+
+        UnityEngine.Object.Destroy(main.gameObject);
+        PhotonServer.Push(error);
+        FrameLoop.RunFrame();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<GenericErrorDialogue>());
+    }
+
+    [Fact]
+    public void ModeCheckerReportsCpuTooLowOnlyForTheMegabotPreferenceWithoutTheSessionFlag()
+    {
+        Main main = MainContext.Start();
+        GameModeAvailabilityChecker2 checker = main.Get<GameModeAvailabilityChecker2>();
+        Assert.Equal(GameModeAvailabilityState.Enabled, checker.GetAvailability());
+
+        // Nothing in this part loads the preferences and session flags yet.
+        Set(main.Get<Preferences>(), "_ksb");
+        Assert.Equal(GameModeAvailabilityState.MegabotCpuTooLow, checker.GetAvailability());
+        Set(main.Get<SessionStore>(), "_secondFlag");
+        Assert.Equal(GameModeAvailabilityState.Enabled, checker.GetAvailability());
+    }
+
+    static void Set(object target, string flag)
+    {
+        target.GetType().GetField(flag, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, true);
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Asks the server for its startup message.
+/// </summary>
+internal interface IStartupMessageRequest : Svelto.ServiceLayer.IAnswerOnComplete<StartupMessage>
+{
+}
