@@ -3,5 +3,8 @@
 /// </summary>
 internal enum AudioFabricGameEvents
 {
-    UIButtonSelect
+    UIButtonSelect,
+    ToolTipAppear,
+    ToolTipDisappear,
+    RespawnCountdownTick
 }

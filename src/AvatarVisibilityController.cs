@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Hides and restores the hider avatars and the pair of objects given by the registry.
 /// </summary>
-internal sealed class AvatarVisibilityController : InjectableBehaviour
+internal sealed class AvatarVisibilityController : IInjectionListener
 {
 	private GameObject _primaryObject;
 	private GameObject _secondaryObject;
@@ -22,7 +22,7 @@ internal sealed class AvatarVisibilityController : InjectableBehaviour
 		SetAvatarHiders(new List<AvatarHider>());
 	}
 
-	void InjectableBehaviour.OnDependenciesInjected()
+	void IInjectionListener.OnDependenciesInjected()
 	{
 		AvatarRegistry.AddPairHandler((primary, secondary) =>
 		{

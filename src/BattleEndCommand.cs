@@ -107,7 +107,7 @@ internal sealed class BattleEndCommand : ICommand
 	{
 		GameStateService.SetResult(GameStateResult.Lost);
 		HudService.exv(false);
-		AudioService.qde();
+		AudioService.Reset();
 		GameObject gameObject = GameObjectFactory.Build(StringDecoder.GetString(-1602876221));
 		EventManager.Instance.PostEvent(StringDecoder.GetString(-1602784645), EventAction.PlaySound);
 		// The GameObject built here must have an Animation component, or the coroutine fails on
@@ -124,6 +124,6 @@ internal sealed class BattleEndCommand : ICommand
 		{
 			yield return null;
 		}
-		GuiService.abem(GuiScreens.BattleStatsScreen, GuiInputType.Show);
+		GuiService.CloseCurrentScreenAndSwitchTo(GuiScreens.BattleStatsScreen, GuiInputType.Show);
 	}
 }

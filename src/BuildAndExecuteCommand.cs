@@ -20,7 +20,7 @@ internal sealed class BuildAndExecuteCommand : IInjectableCommand<object>, Svelt
     /// </summary>
     public void Execute()
     {
-        BuildRequest buildRequest = new BuildRequest(_payload.engineShid, _payload.GetMoneyChange(), 1u, BuildTier.Shark);
+        BuildRequest buildRequest = new BuildRequest(_payload.Tag, _payload.GetMoneyChange(), 1u, BuildTier.Shark);
         CommandFactory.Build<BuildCommand>().Inject(ref buildRequest).Execute();
     }
 }

@@ -14,7 +14,7 @@ internal sealed class BuildRequestCommand : IInjectableCommand<object>, Svelto.C
 	public void Execute()
 	{
 		// The quantity is always 1 and the tier is always FallDamage.
-		BuildRequest data = new BuildRequest(this.payload.Tag, this.payload.lvl(), 1u, BuildTier.FallDamage);
+		BuildRequest data = new BuildRequest(this.payload.Tag, this.payload.GetMoneyChange(), 1u, BuildTier.FallDamage);
 		this.Factory.Build<BuildCommand>().Inject(ref data).Execute();
 	}
 

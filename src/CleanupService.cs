@@ -16,4 +16,12 @@ internal sealed class CleanupService
     {
         _listeners -= listener;
     }
+
+    /// <summary>
+    /// Resets the round state: every listener is told.
+    /// </summary>
+    public void uho()
+    {
+        _listeners();
+    }
 }

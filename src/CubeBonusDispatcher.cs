@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// Tallies destroyed cubes per player and cube type, sending the totals to the server at most every
 /// 5 seconds of ticks after the first kill.
 /// </summary>
-internal sealed class CubeBonusDispatcher : InjectableBehaviour, ITickable
+internal sealed class CubeBonusDispatcher : IInjectionListener, ITickable
 {
 	const float DISPATCH_FREQUENCY = 5;
 
@@ -17,7 +17,7 @@ internal sealed class CubeBonusDispatcher : InjectableBehaviour, ITickable
 
 	Dictionary<int, Dictionary<uint, uint>> _bonusDictionary = new Dictionary<int, Dictionary<uint, uint>>();
 
-	void InjectableBehaviour.OnDependenciesInjected()
+	void IInjectionListener.OnDependenciesInjected()
 	{
 		WorldSwitching.OnWorldIsSwitching.Add(FlushOnWorldSwitching());
 	}
@@ -49,7 +49,7 @@ internal sealed class CubeBonusDispatcher : InjectableBehaviour, ITickable
 				_bonusDictionary.Add(playerId, playerData);
 			}
 
-			uint cubeType = cube.GetDamageablePart().cubeType.ID;
+			uint cubeType = cube.GetCubeData().cubeType.ID;
 			if (!playerData.ContainsKey(cubeType))
 				playerData.Add(cubeType, 0);
 
@@ -57,7 +57,7 @@ internal sealed class CubeBonusDispatcher : InjectableBehaviour, ITickable
 
 			// The returned bonus is for this call only; the tally kept for sending holds counts,
 			// not bonus values.
-			uint sum = CubeTypes.GetBonus(cube.GetDamageablePart().cubeType);
+			uint sum = CubeTypes.GetBonus(cube.GetCubeData().cubeType);
 			totalSum += sum;
 			_dispatchableCubesDamagedCalled = true;
 		}

@@ -42,6 +42,14 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         return cubeTypes[cubeType].cubeData.cpu;
     }
 
+    /// <summary>
+    /// The bonus for destroying a cube of the type: its CPU load.
+    /// </summary>
+    public uint GetBonus(CubeTypeID cubeType)
+    {
+        return uqy(cubeType);
+    }
+
     private void Add(uint id, float cost, uint cpu, CubeCategory category, WeaponCategory weapon, bool isBasic,
                      int cellsX, int cellsY, int cellsZ, string selectable, string occluding, string placement, string connections)
     {

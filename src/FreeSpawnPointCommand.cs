@@ -35,7 +35,7 @@ internal class FreeSpawnPointCommand : IInjectableCommand<object>, Svelto.Comman
 
 	protected virtual void SendFreeSpawnPoint(int _supplierId, PlayerDeathEvent obj)
 	{
-		EventBus.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.FreeSpawnPoint, _supplierId, obj);
+		EventBus.SendPayloadToPlayer(NetworkEvents.NetworkEvent.FreeSpawnPoint, _supplierId, obj);
 	}
 
 	private void GenerateNetworkSpawnPoint()

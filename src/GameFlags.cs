@@ -10,6 +10,11 @@ internal static class GameFlags
     /// </summary>
     public static bool IsSimulation { get; set; }
 
+    /// <summary>
+    /// True when this program is the game server rather than a client.
+    /// </summary>
+    public static bool isServer { get; set; }
+
     public static GameModeType abpb()
     {
         return _mode;

@@ -11,4 +11,13 @@ internal sealed class GameStateService : IStateService
     {
         elk();
     }
+
+    /// <summary>
+    /// The game starts when the server's countdown reaches zero.
+    /// </summary>
+    public void elt(float secondsToStart)
+    {
+        if (secondsToStart <= 0f)
+            elr();
+    }
 }

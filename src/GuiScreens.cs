@@ -5,5 +5,6 @@ internal enum GuiScreens
 {
     None,
     PauseMenu,
-    BuyPremium
+    BuyPremium,
+    BattleStatsScreen
 }

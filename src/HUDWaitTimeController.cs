@@ -9,17 +9,17 @@ using UnityEngine;
 /// Shows a countdown on the HUD while a player waits, and hides it once that player's machine
 /// spawns.
 /// </summary>
-internal sealed class HUDWaitTimeController : InjectableBehaviour, IWaitForFrameworkDestruction
+internal sealed class HUDWaitTimeController : IInjectionListener, IWaitForFrameworkDestruction
 {
     private ITaskRoutine waitTimeTask;
     private GameEventSource waitTimeEvents;
     private GameplayRules targetFilter;
     private Simulation.HUDWaitTimeView hudView;
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         WaitTimeEvents.wge(new Action<int, int>(OnWaitTimeStarted));
-        WaitTimeEvents.wgc(new Action<EntityBuildArgs>(OnMachineSpawned));
+        WaitTimeEvents.AddEntityBuiltListener(new Action<EntityBuildArgs>(OnMachineSpawned));
         WaitTimeEvents.wgg(new Action<int>(OnWaitTimeCancelled));
         waitTimeTask = TaskRunner.Instance.AllocateNewTask();
     }
@@ -53,13 +53,13 @@ internal sealed class HUDWaitTimeController : InjectableBehaviour, IWaitForFrame
         // Removal passes new delegates; this works only if wgf and the related calls compare
         // delegates by target and method.
         WaitTimeEvents.wgf(new Action<int, int>(OnWaitTimeStarted));
-        WaitTimeEvents.wgd(new Action<EntityBuildArgs>(OnMachineSpawned));
+        WaitTimeEvents.RemoveEntityBuiltListener(new Action<EntityBuildArgs>(OnMachineSpawned));
         WaitTimeEvents.wgh(new Action<int>(OnWaitTimeCancelled));
     }
 
     private void OnMachineSpawned(EntityBuildArgs args)
     {
-        if (TargetFilter.sck(TargetType.Player, args.pog))
+        if (TargetFilter.IsLocalPlayer(TargetType.Player, args.playerId))
         {
             GetHudView().gameObject.SetActive(false);
         }
@@ -67,7 +67,7 @@ internal sealed class HUDWaitTimeController : InjectableBehaviour, IWaitForFrame
 
     private void OnWaitTimeStarted(int playerId, int waitSeconds)
     {
-        if (TargetFilter.sck(TargetType.Player, playerId))
+        if (TargetFilter.IsLocalPlayer(TargetType.Player, playerId))
         {
             // The task is restarted with each new wait time, so the latest call replaces any
             // countdown still running.

@@ -1,11 +1,14 @@
 using System;
 
 /// <summary>
-/// The round's state: elr() marks the game as started and raises elk for whoever waits for it.
+/// The round's state: elr() marks the game as started and raises elk for whoever waits for it;
+/// elt() passes on the server's countdown to the start.
 /// </summary>
 internal interface IStateService
 {
     event Action elk;
 
     void elr();
+
+    void elt(float secondsToStart);
 }

@@ -1,7 +1,7 @@
 using Svelto.Context;
 using Svelto.IoC;
 
-internal sealed class KillBonusListener : InjectableBehaviour, IWaitForFrameworkDestruction
+internal sealed class KillBonusListener : IInjectionListener, IWaitForFrameworkDestruction
 {
 	private CubeDestructionService crosshairService;
 
@@ -67,7 +67,7 @@ internal sealed class KillBonusListener : InjectableBehaviour, IWaitForFramework
 	/// Subscribes in OnDependenciesInjected and unsubscribes on framework destruction with the same
 	/// method group, so the handler is removed cleanly.
 	/// </summary>
-	void InjectableBehaviour.OnDependenciesInjected()
+	void IInjectionListener.OnDependenciesInjected()
 	{
 		CrosshairService.kxt(OnKill);
 	}
@@ -82,7 +82,7 @@ internal sealed class KillBonusListener : InjectableBehaviour, IWaitForFramework
 	/// </summary>
 	private void OnKill(int attackerId, int targetId)
 	{
-		if (PlayerService.sck(TargetType.Player, attackerId))
+		if (PlayerService.IsLocalPlayer(TargetType.Player, attackerId))
 		{
 			SendKillBonus(targetId);
 		}
@@ -94,8 +94,8 @@ internal sealed class KillBonusListener : InjectableBehaviour, IWaitForFramework
 	/// </summary>
 	private void SendKillBonus(int a)
 	{
-		BuildRequest value = new BuildRequest(a, PlayerService.scg(), 1u, BuildTier.DeathProcessor);
+		BuildRequest value = new BuildRequest(a, PlayerService.GetLocalPlayerId(), 1u, BuildTier.DeathProcessor);
 		BattleService.Build<BuildCommand>().Inject(ref value).Execute();
-		NetworkService.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.KillBonusRequest, new ByteValueMessage(a));
+		NetworkService.SendEvent(NetworkEvents.NetworkEvent.KillBonusRequest, new ByteValueMessage(a));
 	}
 }

@@ -242,7 +242,7 @@ internal sealed partial class LeagueBadgeTracker : Svelto.Context.IWaitForFramew
         {
             // _forceStart is unsigned, so a destroy with no matching counted create wraps around
             // to a very large value instead of going negative.
-            if (cube.GetCube().GetSpec().isALeagueBadge) _forceStart--;
+            if (cube.GetPlacedCube().GetCubeData().isALeagueBadge) _forceStart--;
         });
 
         ForceStartEquipLeagueFlow();
@@ -258,12 +258,12 @@ internal sealed partial class LeagueBadgeTracker : Svelto.Context.IWaitForFramew
 
     void BuildAndCountLeagueBadge(Byte3 pos, CubeEventArgs cube)
     {
-        BuildAndCountLeagueBadge(cube.GetCube());
+        BuildAndCountLeagueBadge(cube.GetPlacedCube());
     }
 
     void BuildAndCountLeagueBadge(CubeEntity cube)
     {
-        if (cube.GetSpec().isALeagueBadge) _forceStart++;
+        if (cube.GetCubeData().isALeagueBadge) _forceStart++;
     }
 }
 

@@ -1,4 +1,5 @@
 using Svelto.Context;
+using Svelto.Factories;
 using Svelto.ES.Legacy;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
@@ -39,6 +40,7 @@ internal sealed class Main : MonoBehaviour
         BindNetwork();
         BindSocial();
         BindScreens();
+        BindBattleNetwork();
     }
 
     void Start()
@@ -198,5 +200,114 @@ internal sealed class Main : MonoBehaviour
 
         // The audio language follows the UI language from the start.
         _container.Build<LanguageSync>();
+    }
+
+    private void BindBattleNetwork()
+    {
+        _container.Bind<NetworkEventDispatcher2>().AsSingle<NetworkEventDispatcher2>();
+        _container.Bind<NetworkEventBinder>().AsSingle<NetworkEventBinder>();
+        _container.Bind<NetworkEventDispatcher>().AsSingle<NetworkEventBinder>();
+        _container.Bind<MachineSyncReceiver>().AsSingle<MachineSyncReceiver>();
+        _container.Bind<TargetLookupTable>().AsSingle<TargetLookupTable>();
+        _container.Bind<RigidbodyRegistry>().AsSingle<RigidbodyRegistry>();
+        _container.Bind<IRigidbodyProvider>().AsSingle<RigidbodyRegistry>();
+        _container.Bind<GameEventSource>().AsSingle<GameEventSource>();
+        _container.Bind<CubeDestructionService>().AsSingle<CubeDestructionService>();
+        _container.Bind<BroadcastHub>().AsSingle<BroadcastHub>();
+        _container.Bind<PlayerEventSink>().AsSingle<PlayerEventSink>();
+        _container.Bind<WeaponEventHub>().AsSingle<WeaponEventHub>();
+        _container.Bind<GameResultState>().AsSingle<GameResultState>();
+        _container.Bind<CubeCounter>().AsSingle<CubeCounter>();
+        _container.Bind<CubeService>().AsSingle<CubeService>();
+        _container.Bind<CommandDispatcher2>().AsSingle<CommandDispatcher2>();
+        _container.Bind<ICubeCommandHandler>().AsSingle<CommandDispatcher2>();
+        _container.Bind<ActionPresenter>().AsSingle<ActionPresenter>();
+        _container.Bind<TransferService>().AsSingle<TransferService>();
+        _container.Bind<EffectsDispatcher>().AsSingle<EffectsDispatcher>();
+        _container.Bind<awz>().AsSingle<awz>();
+        _container.Bind<atr>().AsSingle<atr>();
+        _container.Bind<PlayerLevelAdvancementController>().AsSingle<PlayerLevelAdvancementController>();
+        _container.Bind<IPlayerLevelAdvancementController>().AsSingle<PlayerLevelAdvancementController>();
+        _container.Bind<SpawnPointDirectory>().AsSingle<SpawnPointDirectory>();
+        _container.Bind<SpawnPointStore>().AsSingle<SpawnPointStore>();
+        _container.Bind<EntryRegistry>().AsSingle<EntryRegistry>();
+        _container.Bind<PlayerNameRegistry>().AsSingle<PlayerNameRegistry>();
+        _container.Bind<GhostCubeEvents>().AsSingle<GhostCubeEvents>();
+        _container.Bind<LeagueBadgeTracker>().AsSingle<LeagueBadgeTracker>();
+        _container.Bind<AvatarVisibilityController>().AsSingle<AvatarVisibilityController>();
+        _container.Bind<HUDWaitTimeController>().AsSingle<HUDWaitTimeController>();
+        _container.Bind<PlayerStatusController>().AsSingle<PlayerStatusController>();
+        _container.Bind<KillBonusListener>().AsSingle<KillBonusListener>();
+        _container.Bind<CubeBonusDispatcher>().AsSingle<CubeBonusDispatcher>();
+        // The round tracker asks the lobby server for the round info when its context starts, so
+        // it is built with the battle, not with Main.
+        _container.Bind<RoundStateTracker>().AsSingle<RoundStateTracker>();
+        ((ServiceRequestFactory)_container.Build<IServiceRequestFactory>()).AddRelation<RoundRequest, RoundRequest>();
+
+        // Prefabs the battle builds by name: the defeat banner plays its animation before the
+        // stats screen opens.
+        GameObjectFactory prefabs = new GameObjectFactory();
+        GameObject defeat = new GameObject(StringDecoder.GetString(-1602876221));
+        defeat.AddComponent<Animation>().clipLength = 2f;
+        prefabs.RegisterPrefab(defeat);
+        _container.Bind<IGameObjectFactory>().AsInstance(prefabs);
+
+        // The connection to the game server: the client sends and receives through the
+        // NetworkView of one scene object; the transport's connection news reach the connection
+        // event bus through the status handler.
+        GameObject network = new GameObject("BattleNetwork");
+        network.AddComponent<NetworkView>();
+        _container.Bind<NetworkEventSender>().AsInstance(network.AddComponent<NetworkEventSender>());
+        NetworkEventDispatcher2 connectionEvents = _container.Build<NetworkEventDispatcher2>();
+        _container.Bind<IConnectionStatusHandlerClient>().AsInstance(new ConnectionStatusHandler(connectionEvents));
+        NetworkConnectionClient connection = new NetworkConnectionClient();
+        connection.SetEventBus(connectionEvents);
+        _container.Bind<INetworkConnectionClient>().AsInstance(connection);
+        _container.Inject(network.AddComponent<NetworkEventReceiver>());
+        _container.Inject(network.AddComponent<NetworkMachineSyncUnityClient>());
+
+        // Every event the server starts runs its command with the payload rebuilt from its bytes.
+        CommandBuilder commands = _container.Build<CommandBuilder>();
+        NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
+        binder.BindCommand<SpawnPointRequestData>(NetworkEvents.NetworkEvent.RequestSpawnPoint, commands.Build<FreeSpawnPointCommand>());
+        binder.BindCommand<SpawnPointRequestData>(NetworkEvents.NetworkEvent.RequestPitSpawnPoint, commands.Build<FreeSpawnPointCommand>());
+        binder.BindCommand<PlayerDeathEvent>(NetworkEvents.NetworkEvent.FreeSpawnPoint, commands.Build<PlayerTargetCommand>());
+        binder.BindCommand<PlayerDeathPayload>(NetworkEvents.NetworkEvent.PlayerDied, commands.Build<PlayerDeathCommand>());
+        binder.BindCommand<bgl>(NetworkEvents.NetworkEvent.PlayerXpGranted, commands.Build<PlayerXpGrantCommand>());
+        binder.BindCommand<ElementMessage>(NetworkEvents.NetworkEvent.RoundStart, commands.Build<InitializeSceneCommand>());
+        binder.BindCommand<ElementMessage>(NetworkEvents.NetworkEvent.ProcessMessage, commands.Build<ProcessMessageCommand>());
+        binder.BindCommand<ElementMessage>(NetworkEvents.NetworkEvent.GameOver, commands.Build<GameOverCommand>());
+        binder.BindCommand<CubeCommandData>(NetworkEvents.NetworkEvent.GameWon, commands.Build<GameWonCommand>());
+        binder.BindCommand<SerializablePayload>(NetworkEvents.NetworkEvent.GameLost, commands.Build<BattleEndCommand>());
+        binder.BindCommand<ByteValueData>(NetworkEvents.NetworkEvent.BuildMatch, commands.Build<BuildMatchCommand>());
+        binder.BindCommand<SpawnRequest>(NetworkEvents.NetworkEvent.InGameStats, commands.Build<ApplyEffectsCommand>());
+        binder.BindCommand<RotationPacket>(NetworkEvents.NetworkEvent.PlayerRotation, commands.Build<TransferCommand>());
+        binder.BindCommand<ConditionState>(NetworkEvents.NetworkEvent.CubeAction, commands.Build<CubeActionCommand>());
+        binder.BindCommand<CubeCommandData>(NetworkEvents.NetworkEvent.DispatchCube, commands.Build<DispatchCubeCommand>());
+        binder.BindCommand<CubeCommandData>(NetworkEvents.NetworkEvent.ServiceDispatch, commands.Build<ServiceDispatchCommand>());
+        binder.BindCommand<CommandPayload>(NetworkEvents.NetworkEvent.BuildRequest, commands.Build<BuildRequestCommand>());
+        binder.BindCommand<CommandPayload>(NetworkEvents.NetworkEvent.BuildAndExecute, commands.Build<BuildAndExecuteCommand>());
+
+        // The HUD's respawn wait and the end screen start hidden.
+        GameObject waitTime = new GameObject("HUDWaitTime");
+        waitTime.SetActive(false);
+        Simulation.HUDWaitTimeView waitTimeView = waitTime.AddComponent<Simulation.HUDWaitTimeView>();
+        waitTimeView.label = waitTime.AddComponent<UILabel>();
+        _container.Build<HUDWaitTimeController>().SetHudView(waitTimeView);
+        GameObject battleStats = new GameObject("BattleStats");
+        battleStats.SetActive(false);
+        _enginesRoot.AddComponent(new BattleStatsScreen(battleStats));
+        GameObject playerList = new GameObject("PitPlayerList");
+        playerList.SetActive(false);
+        Simulation.LobbyPlayerListViewSimulationPit playerListView = playerList.AddComponent<Simulation.LobbyPlayerListViewSimulationPit>();
+        _container.Inject(playerListView);
+        _container.Bind<Simulation.LobbyPlayerListViewSimulationPit>().AsInstance(playerListView);
+
+        // The listeners follow their events from the start.
+        _container.Build<PlayerStatusController>();
+        _container.Build<KillBonusListener>();
+        _ticker.Add(_container.Build<CubeBonusDispatcher>());
+        _container.Build<LeagueBadgeTracker>();
+        _container.Build<AvatarVisibilityController>();
     }
 }

@@ -38,8 +38,8 @@ using UnityEngine;
 
             // Both the server and room connecting events are raised before the connect call, so
             // listeners see them even if the connect then fails.
-            GetEventBus().EntityExists<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectingToServer);
-            GetEventBus().EntityExists<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectingToRoom);
+            GetEventBus().Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectingToServer);
+            GetEventBus().Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectingToRoom);
 
             Utility.Console.Log("Connecting to " + ip + " " + port);
 
@@ -59,9 +59,9 @@ using UnityEngine;
 
             // The room events come before the server event, and all are raised before the actual
             // disconnect.
-            GetEventBus().EntityExists<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectingFromRoom);
-            GetEventBus().EntityExists<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectedFromRoom);
-            GetEventBus().EntityExists<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectingFromServer);
+            GetEventBus().Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectingFromRoom);
+            GetEventBus().Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectedFromRoom);
+            GetEventBus().Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectingFromServer);
 
             Utility.Console.Log("Disconnecting Nat");
 

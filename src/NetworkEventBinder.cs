@@ -55,7 +55,7 @@ internal sealed class NetworkEventBinder : NetworkEventDispatcher
 	/// Every send path serializes the payload and hands the sender only the event and the bytes;
 	/// the target arguments are not passed on.
 	/// </summary>
-	public void SendPayloadToPlayer(NetworkEvents.NetworkEvent networkEvent, int playerId, SerializablePayload payload)
+	public override void SendPayloadToPlayer(NetworkEvents.NetworkEvent networkEvent, int playerId, SerializablePayload payload)
 	{
 		byte[] data = payload.Serialize();
 		NetworkSender.Send(networkEvent, 0, data);

@@ -14,6 +14,7 @@ internal sealed class PersistentCubeData
     /// A basic weapon never counts towards the machine's weapon category.
     /// </summary>
     public bool isBasic;
+    public bool isALeagueBadge;
     public CubeFaceSet selectableFaces;
     public CubeFaceSet occludingFaces;
     public CubeFaceSet placementFaces;

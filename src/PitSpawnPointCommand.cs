@@ -54,9 +54,9 @@ internal sealed class PitSpawnPointCommand : ICommand
 	/// </summary>
 	public void Execute()
 	{
-		string text = SessionContext.lvw().lvu();
+		string text = SessionContext.GetInstance().GetDataCenter();
 		MachineContext machineContext = PlayerDataService.ozo(text);
 		SpawnPointRequestData value = new SpawnPointRequestData(text, machineContext.kkg.hasMegaModule);
-		NetworkService.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.RequestPitSpawnPoint, value);
+		NetworkService.SendEvent(NetworkEvents.NetworkEvent.RequestPitSpawnPoint, value);
 	}
 }

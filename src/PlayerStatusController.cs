@@ -10,7 +10,7 @@ using UnityEngine;
 /// Raises tooltip state changes for the local player: hidden when its entity is built, shown a few
 /// seconds after it is destroyed or the game resets.
 /// </summary>
-internal class PlayerStatusController : GameBehaviour, InjectableBehaviour, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
+internal class PlayerStatusController : GameBehaviour, IInjectionListener, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
 {
 	private event Action<int, bool>		pPlayerSelectionChanged;
 
@@ -34,7 +34,7 @@ internal class PlayerStatusController : GameBehaviour, InjectableBehaviour, IWai
 	[Inject]
 	internal            EntryRegistry                PlayerStatus                            { private get; set; }
 
-	void InjectableBehaviour.OnDependenciesInjected()
+	void IInjectionListener.OnDependenciesInjected()
 	{
 		EventBus.AddPlayerDestroyedListener(OnPlayerDestroyed);
 		PlayerEvents.AddEntityBuiltListener(OnEntityBuilt);

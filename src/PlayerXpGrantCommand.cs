@@ -90,7 +90,7 @@ internal sealed class PlayerXpGrantCommand : Svelto.Command.IInjectableCommand<o
         // The record gets the base xfe value before any bonus.
         XpRecordService.szg(_resultData.xey(), _resultData.xfe());
         // XP is credited only when sck holds for this player.
-        if (TargetStateService.sck(TargetType.Player, _resultData.xey()))
+        if (TargetStateService.IsLocalPlayer(TargetType.Player, _resultData.xey()))
         {
             uint gainedXp;
             gainedXp = _resultData.xfe();

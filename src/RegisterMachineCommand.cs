@@ -26,7 +26,7 @@ internal sealed class RegisterMachineCommand : IInjectableCommand<object>
 
     public void Execute()
     {
-        EventDispatcher.DispatchToNetwork(NetworkEvents.NetworkEvent.RegisterNewMachine, _registerMachineData);
+        EventDispatcher.SendEvent(NetworkEvents.NetworkEvent.RegisterNewMachine, _registerMachineData);
         Utility.Console.Log(StringDecoder.GetString(-1602757295));
     }
 }

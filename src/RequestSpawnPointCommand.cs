@@ -53,12 +53,12 @@ sealed class RequestSpawnPointCommand : ICommand
 
     public void Execute()
     {
-        string shipToDisplay = SessionContext.lvw().lvu();
+        string shipToDisplay = SessionContext.GetInstance().GetDataCenter();
         // Assumes the directory holds an entry for the displayed ship, because the next line reads
         // from it without a null check.
         MachineContext shipToDisplayGarageData = Directory.ozo(shipToDisplay);
         SpawnPointRequestData serverEvent = new SpawnPointRequestData(shipToDisplay, shipToDisplayGarageData.kkg.hasMegaModule);
-        Sender.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.RequestSpawnPoint, serverEvent);
+        Sender.SendEvent(NetworkEvents.NetworkEvent.RequestSpawnPoint, serverEvent);
     }
 
     private NetworkEventSender _sender;

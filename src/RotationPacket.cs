@@ -1,5 +1,3 @@
-using Svelto.Utilities;
-
 /// <summary>
 /// Three-byte packet: tool index, yaw and pitch each squeezed into one byte, so angles lose
 /// precision on the wire.

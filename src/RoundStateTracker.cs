@@ -2,7 +2,7 @@
 /// Counts player and opponent destructions for the current round and logs a progress percentage
 /// when a round-progress broadcast arrives.
 /// </summary>
-internal sealed class RoundStateTracker : InjectableBehaviour, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Context.IWaitForFrameworkInitialization {
+internal sealed class RoundStateTracker : Svelto.IoC.IInjectionListener, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Context.IWaitForFrameworkInitialization {
     private int playerScore;
     private int opponentScore;
     private int currentRound;
@@ -35,7 +35,7 @@ internal sealed class RoundStateTracker : InjectableBehaviour, Svelto.Context.IW
     /// Every subscription added here has a matching removal in OnFrameworkDestroyed; keep the two
     /// lists in step.
     /// </summary>
-    void InjectableBehaviour.OnDependenciesInjected() {
+    void Svelto.IoC.IInjectionListener.OnDependenciesInjected() {
         EventHub.kyh(new System.Action(OnOpponentScored));
         EventHub.kxt(new System.Action<int, int>(OnDestructionEvent));
         Broadcasts.ext(new System.Action<bool>(ReportRoundProgress));
@@ -121,9 +121,9 @@ internal sealed class RoundStateTracker : InjectableBehaviour, Svelto.Context.IW
     /// first id is, it counts for the opponent; neither counts nothing.
     /// </summary>
     private void OnDestructionEvent(int firstId, int secondId) {
-        if (Targets.sck(TargetType.Player, secondId)) {
+        if (Targets.IsLocalPlayer(TargetType.Player, secondId)) {
             playerScore++;
-        } else if (Targets.sck(TargetType.Player, firstId)) {
+        } else if (Targets.IsLocalPlayer(TargetType.Player, firstId)) {
             opponentScore++;
         }
     }

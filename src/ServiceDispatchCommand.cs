@@ -34,7 +34,7 @@ internal sealed class ServiceDispatchCommand : IInjectableCommand<object>, Svelt
 
 	public void Execute()
 	{
-		Dispatcher.Handle(commandData.command);
+		Dispatcher.Dispatch(commandData.Id);
 	}
 
 	private CubeCommandData commandData;

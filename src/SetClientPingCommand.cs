@@ -23,7 +23,7 @@ internal sealed class SetClientPingCommand : Svelto.Command.IInjectableCommand<o
 	/// </summary>
 	public void Execute()
 	{
-		this.Network.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.SetClientPing, this.value.Variant, this.value);
+		this.Network.SendPayloadToPlayer(NetworkEvents.NetworkEvent.SetClientPing, this.value.Variant, this.value);
 	}
 	
 	private MachineStatus value;

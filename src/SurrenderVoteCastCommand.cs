@@ -15,7 +15,7 @@ internal sealed class SurrenderVoteCastCommand : IInjectableCommand<bool>, IComm
 	public void Execute()
 	{
 		VoteCastEvent obj = new VoteCastEvent(this.vote);
-		this.Dispatcher.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.SurrenderVoteCast, obj);
+		this.Dispatcher.SendEvent(NetworkEvents.NetworkEvent.SurrenderVoteCast, obj);
 	}
 
 	[Inject]

@@ -33,7 +33,7 @@ sealed class TransferCommand : IInjectableCommand<object>, IInjectableCommand, I
 
     public void Execute()
     {
-        Service.dzm(_packet.aara, _packet.Yaw);
+        Service.dzm(_packet.toolIndex, _packet.Yaw);
     }
 
     private TransferService _service;

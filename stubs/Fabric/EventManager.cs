@@ -16,5 +16,10 @@ namespace Fabric
             PostedEvents.Add(eventName);
             return true;
         }
+
+        public bool PostEvent(string eventName, EventAction action)
+        {
+            return PostEvent(eventName);
+        }
     }
 }

@@ -1,0 +1,57 @@
+using System;
+
+/// <summary>
+/// Battle events about the players' machines: a machine was built, and a dead player's respawn
+/// wait started (with its length in seconds) or was cancelled.
+/// </summary>
+internal sealed class GameEventSource
+{
+    private Action<EntityBuildArgs> _entityBuilt = delegate { };
+    private Action<int, int> _waitTimeStarted = delegate { };
+    private Action<int> _waitTimeCancelled = delegate { };
+
+    public void AddEntityBuiltListener(Action<EntityBuildArgs> listener)
+    {
+        _entityBuilt += listener;
+    }
+
+    public void RemoveEntityBuiltListener(Action<EntityBuildArgs> listener)
+    {
+        _entityBuilt -= listener;
+    }
+
+    public void wge(Action<int, int> listener)
+    {
+        _waitTimeStarted += listener;
+    }
+
+    public void wgf(Action<int, int> listener)
+    {
+        _waitTimeStarted -= listener;
+    }
+
+    public void wgg(Action<int> listener)
+    {
+        _waitTimeCancelled += listener;
+    }
+
+    public void wgh(Action<int> listener)
+    {
+        _waitTimeCancelled -= listener;
+    }
+
+    public void RaiseEntityBuilt(EntityBuildArgs args)
+    {
+        _entityBuilt(args);
+    }
+
+    public void RaiseWaitTimeStarted(int playerId, int waitSeconds)
+    {
+        _waitTimeStarted(playerId, waitSeconds);
+    }
+
+    public void RaiseWaitTimeCancelled(int playerId)
+    {
+        _waitTimeCancelled(playerId);
+    }
+}
