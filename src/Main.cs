@@ -239,8 +239,9 @@ internal sealed class Main : MonoBehaviour
         _container.Bind<PlayerStatusController>().AsSingle<PlayerStatusController>();
         _container.Bind<KillBonusListener>().AsSingle<KillBonusListener>();
         _container.Bind<CubeBonusDispatcher>().AsSingle<CubeBonusDispatcher>();
-        // The round tracker asks the lobby server for the round info when its context starts, so
-        // it is built with the battle, not with Main.
+        // The round tracker asks the lobby server for the round info when its context starts: it
+        // belongs to the battle's own context, which this part does not hold, so it is bound here
+        // and not built with Main.
         _container.Bind<RoundStateTracker>().AsSingle<RoundStateTracker>();
         ((ServiceRequestFactory)_container.Build<IServiceRequestFactory>()).AddRelation<RoundRequest, RoundRequest>();
 

@@ -212,6 +212,56 @@ public class BuildingTests
         Assert.False(mothership.IsEnabled());
     }
 
+    [Fact]
+    public void AvatarsHideAndComeBackWithThePairTheGhostCubeEventsGave()
+    {
+        Main main = MainContext.Start();
+        AvatarVisibilityController avatars = main.Get<AvatarVisibilityController>();
+        GameObject avatar = new GameObject("Avatar");
+        avatar.SetActive(false);
+        AvatarHider hider = avatar.AddComponent<AvatarHider>();
+        hider.cameraTransform = new GameObject("Camera").transform;
+        hider.cameraTransform.localPosition = new Vector3(0f, 2f, -3f);
+        avatar.SetActive(true);
+        avatars.GetAvatarHiders().Add(hider);
+        GameObject line = new GameObject("DetourLine");
+        GameObject target = new GameObject("Target");
+        line.SetActive(false);
+        GhostCubeEvents ghost = main.Get<GhostCubeEvents>();
+        ghost.Target = target;
+        ghost.RaisePairEvent(line);
+
+        hider.cameraTransform.localPosition = Vector3.zero;
+        avatars.HideAvatars();
+        Assert.False(avatar.activeSelf);
+        Assert.False(target.activeSelf);
+        Assert.Equal(new Vector3(0f, 2f, -3f), hider.cameraTransform.localPosition);
+
+        // The first object gets its own state back; the second always comes back on.
+        avatars.ShowAvatars();
+        Assert.True(avatar.activeSelf);
+        Assert.False(line.activeSelf);
+        Assert.True(target.activeSelf);
+    }
+
+    [Fact]
+    public void LeagueBadgesOnTheMachineAreCountedAsTheyComeAndGo()
+    {
+        Main main = MainContext.Start();
+        PersistentCubeData badge = new PersistentCubeData { cubeType = new CubeTypeID(90), isALeagueBadge = true };
+        CubeEventBus cubes = main.Get<CubeEventBus>();
+        LeagueBadgeTracker tracker = main.Get<LeagueBadgeTracker>();
+        Assert.False(tracker.HasLeagueBadges());
+
+        cubes.AddCube(new CubeEntity(badge, new Byte3(0, 0, 0), 0), null);
+        main.Get<SlotCatalog>().PlaceCube(Cube, new Byte3(1, 0, 0), 0);
+        Assert.True(tracker.HasLeagueBadges());
+        cubes.RemoveCube(new Byte3(1, 0, 0));
+        Assert.True(tracker.HasLeagueBadges());
+        cubes.RemoveCube(new Byte3(0, 0, 0));
+        Assert.False(tracker.HasLeagueBadges());
+    }
+
     static bool IsTinted(CubeEventBus cubes, CubeEntity cube)
     {
         return cubes.GetGameObject(cube.GridPosition).GetComponent<CubeColorUpdater>().isWrongWeaponType;
