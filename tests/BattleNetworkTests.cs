@@ -185,13 +185,11 @@ public class BattleNetworkTests
         Assert.Equal(new[] { Me, 9 }, pairs);
         Assert.True(GameObject.Find("HUDWaitTime") != null);
 
-        // A new machine id that is the player's left child raises no index pair change; the new
-        // life's initialisation puts the target back in play before the death takes it out again.
+        // A new machine id that is the player's left child raises no index pair change.
         main.Get<RigidbodyRegistry>().Register(TargetType.Player, 9, body);
-        main.Get<GameRules>().EnableTarget(TargetType.Player, Me);
         Push(NetworkEvent.PlayerDied, new PlayerDeathPayload(Me, 2 * Me));
         Assert.Equal(2, pairs.Count);
-        Assert.True(main.Get<GameRules>().IsTargetDisabled(TargetType.Player, Me));
+        Assert.Equal(2 * Me, main.Get<TargetLookupTable>().GetValue(TargetType.Player, Me));
     }
 
     [Fact]
