@@ -1,9 +1,20 @@
 /// <summary>
-/// Counts the cubes of the round; a won or lost round and an error dialogue start it over.
+/// Counts the cubes destroyed in the battle; a won or lost battle and an error dialogue start
+/// the count again.
 /// </summary>
 internal sealed class CubeCounter
 {
     private int _count;
+
+    public void Add(int cubes)
+    {
+        _count += cubes;
+    }
+
+    public int GetCount()
+    {
+        return _count;
+    }
 
     public void Reset()
     {

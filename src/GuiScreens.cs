@@ -6,5 +6,6 @@ internal enum GuiScreens
     None,
     PauseMenu,
     BuyPremium,
-    LeagueScreen
+    LeagueScreen,
+    BattleStatsScreen
 }

@@ -18,6 +18,7 @@ internal sealed class PersistentCubeData
     /// A cube whose object is reused keeps its parent when a body is built around it.
     /// </summary>
     public bool isGoReused;
+    public bool isALeagueBadge;
     public CubeFaceSet selectableFaces;
     public CubeFaceSet occludingFaces;
     public CubeFaceSet placementFaces;

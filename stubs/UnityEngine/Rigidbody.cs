@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rigidbody: a plain holder that marks an object as a physics body (no
-// simulation runs).
+// simulation runs). Its pose is its object's; its velocities are what was set.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -7,13 +7,27 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public float mass = 1f;
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+
         /// <summary>In the body's own space; nothing computes it here, so it stays where it is set.</summary>
-        public Vector3 centerOfMass;
+        public Vector3 centerOfMass { get; set; }
+
+        public Vector3 worldCenterOfMass
+        {
+            get { return transform.TransformPoint(centerOfMass); }
+        }
 
         public Vector3 position
         {
             get { return transform.position; }
             set { transform.position = value; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return transform.rotation; }
+            set { transform.rotation = value; }
         }
     }
 }

@@ -10,9 +10,13 @@ namespace Svelto.Factories
     {
         readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-        /// <summary>Plays the asset database's part: the prefab is known by its object's name.</summary>
+        /// <summary>
+        /// Plays the asset database's part: the prefab is known by its object's name, and kept
+        /// inactive as an asset that does not run.
+        /// </summary>
         public void RegisterPrefab(GameObject prefab)
         {
+            prefab.SetActive(false);
             prefabs[prefab.name] = prefab;
         }
 
