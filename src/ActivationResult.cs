@@ -1,6 +1,6 @@
 /// <summary>
-/// What opening a screen or state did. CloseScreen: the screen handed off and closed itself;
-/// KeepScreenOpen: it stays open as it was.
+/// What opening a screen or state did. CloseScreen: it opened, and the screen that was open closes;
+/// KeepScreenOpen: it did not open, and the screen that was open stays open.
 /// </summary>
 internal enum ActivationResult
 {

@@ -5,11 +5,19 @@ using System;
 /// </summary>
 internal sealed class GameStateService : IStateService
 {
+    private bool _running;
+
     public event Action elk = () => { };
 
     public void elr()
     {
+        _running = true;
         elk();
+    }
+
+    public bool IsActive()
+    {
+        return _running;
     }
 
     /// <summary>

@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// The round's state: elr() marks the game as started and raises elk for whoever waits for it;
-/// elt() passes on the server's countdown to the start.
+/// elt() passes on the server's countdown to the start; IsActive() tells whether the game is
+/// running.
 /// </summary>
 internal interface IStateService
 {
@@ -11,4 +12,6 @@ internal interface IStateService
     void elr();
 
     void elt(float secondsToStart);
+
+    bool IsActive();
 }

@@ -48,6 +48,7 @@ internal sealed class Main : MonoBehaviour
         BindGarage();
         BindDialogs();
         BindBattleNetwork();
+        BindBattlePause();
     }
 
     void Start()
@@ -467,5 +468,37 @@ internal sealed class Main : MonoBehaviour
         _ticker.Add(_container.Build<CubeBonusDispatcher>());
         _container.Build<LeagueBadgeTracker>();
         _container.Build<AvatarVisibilityController>();
+    }
+
+    private void BindBattlePause()
+    {
+        _container.Bind<PitModeManager>().AsSingle<PitModeManager>();
+        // The battle's pause menu tells the quit signal's observers when the player leaves.
+        GameObservable quitSignal = new GameObservable();
+        _container.Bind<GameObservable>().AsInstance(quitSignal);
+        PauseMenuController battlePause = new PauseMenuController(quitSignal);
+        _container.Inject(battlePause);
+        _container.Bind<PauseMenuController>().AsInstance(battlePause);
+        GameObject pauseMenu = new GameObject("BattlePauseMenu");
+        pauseMenu.SetActive(false);
+        battlePause.SetWidget(pauseMenu.AddComponent<PauseMenuWidgetSimulation>());
+
+        // The battle's pause menu is the router's while the client is on a game server; the
+        // test-mode pause menu is the router's otherwise.
+        PauseMenuController2 testPause = _container.Build<PauseMenuController2>();
+        NetworkEventDispatcher2 connectionEvents = _container.Build<NetworkEventDispatcher2>();
+        connectionEvents.AddListener(NetworkEvents.NetworkEvent.OnConnectingToServer, delegate
+        {
+            _enginesRoot.RemoveComponent(testPause);
+            _enginesRoot.AddComponent(battlePause);
+        });
+        System.Action<object> leave = delegate
+        {
+            _enginesRoot.RemoveComponent(battlePause);
+            _enginesRoot.AddComponent(testPause);
+        };
+        connectionEvents.AddListener(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, leave);
+        connectionEvents.AddListener(NetworkEvents.NetworkEvent.OnConnectionLost, leave);
+        connectionEvents.AddListener(NetworkEvents.NetworkEvent.OnDisconnectedFromServer, leave);
     }
 }

@@ -130,11 +130,11 @@ internal sealed class PauseMenuController : ScreenController, IPauseMenuControll
     {
     }
 
-    public ActivationResult OpenScreen()
+    public ActivationResult Show()
     {
         // Pit mode opens only when teleport rules are active and the local player is not disabled;
         // otherwise the screen stays open unchanged.
-        if (TeleportRules.IsActive() && !TargetPermissions.IsTargetDisabled(TargetType.Player, PlayerDataProvider.GetPlayerId()))
+        if (TeleportRules.IsActive() && !TargetPermissions.IsTargetDisabled(TargetType.Player, PlayerDataProvider.GetLocalPlayerId()))
         {
             _widget.Show(PauseMenuWidgetSimulation.MenuType.PitMode);
             // Listeners hear a close because this screen hands off to the widget and closes
@@ -147,13 +147,13 @@ internal sealed class PauseMenuController : ScreenController, IPauseMenuControll
         return ActivationResult.KeepScreenOpen;
     }
 
-    public bool HideWidget()
+    public bool Close()
     {
         _widget.Hide();
         return true;
     }
 
-    public bool IsWidgetActive()
+    public bool IsOpen()
     {
         // The widget is injected late through SetPauseWidget, so it may still be null here.
         if (_widget == null)

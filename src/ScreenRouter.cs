@@ -33,36 +33,42 @@ internal sealed class ScreenRouter : IScreenRouter, IEngine
     {
         ScreenController screen = (ScreenController)component;
         _screens.Remove(screen.GetGuiScreen());
+        // A screen that leaves while open is closed.
         if (_current == screen)
-            _current = null;
+            CloseCurrentScreenAndSwitchTo(GuiScreens.None, GuiInputType.Show);
     }
 
     /// <summary>
-    /// Closes the current screen, then opens the asked one (None opens nothing). A Toggle request
-    /// for a screen that is already open only closes it. A screen whose Show answers CloseScreen
-    /// has handed off and does not become current.
+    /// Opens the asked screen and closes the one that was open (None only closes). A Toggle request
+    /// for a screen that is already open only closes it. A screen whose Show answers KeepScreenOpen
+    /// did not open, and the screen that was open stays open.
     /// </summary>
     public void CloseCurrentScreenAndSwitchTo(GuiScreens screen, GuiInputType inputType)
     {
         // Throws for a screen that was never added.
         ScreenController next = screen == GuiScreens.None ? null : _screens[screen];
+        ScreenController previous = _current;
         bool toggleOff = next != null && inputType == GuiInputType.Toggle && next.IsOpen();
 
-        if (_current != null)
-            _current.Close();
-        _current = null;
+        if (next == null || toggleOff || previous == next)
+        {
+            if (previous != null)
+                previous.Close();
+            previous = null;
+            _current = null;
+            _shortCutMode = ShortCutMode.AllShortCuts;
+        }
         if (toggleOff && next.IsOpen())
             next.Close();
-        _shortCutMode = ShortCutMode.AllShortCuts;
-
         if (next == null || toggleOff)
             return;
 
-        if (next.Show() != ActivationResult.CloseScreen)
-        {
-            _current = next;
-            _shortCutMode = next.GetShortCutMode();
-        }
+        if (next.Show() == ActivationResult.KeepScreenOpen)
+            return;
+        if (previous != null)
+            previous.Close();
+        _current = next;
+        _shortCutMode = next.GetShortCutMode();
     }
 
     public void RequestShortCutChange(ShortCutMode mode)

@@ -6,6 +6,7 @@ using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
 using Fabric;
 using PlayerIOClient;
+using Svelto.ServiceLayer;
 using Svelto.Factories;
 using UnityEngine;
 using Xunit;
@@ -308,5 +309,116 @@ public class ScreenTests
     static void Set(object target, string flag)
     {
         target.GetType().GetField(flag, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, true);
+    }
+
+    // Main with the client on the game server and its player known: the battle's pause menu is
+    // the router's.
+    static Main InBattle()
+    {
+        GameServer.Reset();
+        Main main = MainContext.Start();
+        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
+        main.Get<GameplayRules>().SetLocalPlayerId(3);
+        return main;
+    }
+
+    [Fact]
+    public void BattlePauseOpensInPitModeOnlyWhileTheGameRunsForALivePlayerAndResumeClosesIt()
+    {
+        Main main = InBattle();
+        ScreenRouter router = main.Get<ScreenRouter>();
+        PauseMenuController pause = main.Get<PauseMenuController>();
+        Func<bool> widgetShown = () => GameObject.Find("BattlePauseMenu") != null;
+        int opened = 0;
+        pause.AddCloseListener(() => opened++);
+
+        // Before the round starts the menu does not open.
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+        Assert.Equal(GuiScreens.None, router.GetCurrentScreen());
+        Assert.False(widgetShown());
+
+        GameServer.Send("ReceiveEventFromServer", (int)NetworkEvents.NetworkEvent.RoundStart, Convert.ToBase64String(new ElementMessage(0f).Serialize()));
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+        Assert.Equal(GuiScreens.PauseMenu, router.GetCurrentScreen());
+        Assert.Equal(PauseMenuWidgetSimulation.MenuType.PitMode, GameObject.Find("BattlePauseMenu").GetComponent<PauseMenuWidgetSimulation>().menuType);
+        Assert.Equal(1, opened);
+        Assert.Equal(ShortCutMode.OnlyEsc, router.GetShortCutMode());
+        Assert.False(main.Get<ReturnToLobbyButtonController>().gameObject.activeSelf);
+
+        int posted = EventManager.Instance.PostedEvents.Count;
+        pause.Clicked(ButtonType.Cancel);
+        Assert.Equal(GuiScreens.None, router.GetCurrentScreen());
+        Assert.False(widgetShown());
+        Assert.Equal("UIButtonSelect", EventManager.Instance.PostedEvents[posted]);
+
+        // A dead player's pause menu does not open, and the open screen stays open.
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.BattleStatsScreen, GuiInputType.Show);
+        main.Get<GameRules>().aefe(TargetType.Player, 3);
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+        Assert.Equal(GuiScreens.BattleStatsScreen, router.GetCurrentScreen());
+        Assert.False(widgetShown());
+        Assert.Equal(1, opened);
+    }
+
+    [Fact]
+    public void BattleQuitDisconnectsClosesAndTellsTheQuitSignalWhileALostConnectionIsReported()
+    {
+        Main main = InBattle();
+        ScreenRouter router = main.Get<ScreenRouter>();
+        Func<bool> widgetShown = () => GameObject.Find("BattlePauseMenu") != null;
+        int quits = 0;
+        main.Get<GameObservable>().Notify += () => quits++;
+        main.Get<IStateService>().elr();
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+        ServiceBehaviour shown = ErrorWindow.Shown;
+
+        main.Get<PauseMenuController>().Clicked(ButtonType.Confirm);
+        Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+        Assert.Equal(GuiScreens.None, router.GetCurrentScreen());
+        Assert.False(widgetShown());
+        Assert.Equal(1, quits);
+        // The player's own exit is no lost connection.
+        Assert.Same(shown, ErrorWindow.Shown);
+
+        // Off the game server the test-mode pause menu is the router's again.
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+        Assert.True(main.Get<PauseMenuController2>().IsOpen());
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.None, GuiInputType.Toggle);
+
+        // A dropped connection closes the open battle pause menu and is reported.
+        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
+        router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+        GameServer.DropClient();
+        Assert.NotSame(shown, ErrorWindow.Shown);
+        Assert.False(widgetShown());
+        Assert.Equal(GuiScreens.None, router.GetCurrentScreen());
+        Assert.Equal(1, quits);
+    }
+
+    [Fact]
+    public void BattleTeleportAsksForAHomeBaseSpawnPointAndLocksFurtherTeleportsForTwoAndAHalfSeconds()
+    {
+        Main main = InBattle();
+        main.Get<SpawnPointDirectory>().Register("ann", new MachineContext { kkg = new MachineInfo { hasMegaModule = true } });
+        SessionContext.GetInstance().SetDataCenter("ann");
+        main.Get<IStateService>().elr();
+        ScreenRouter router = main.Get<ScreenRouter>();
+        Func<int> teleport = () =>
+        {
+            router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
+            main.Get<PauseMenuController>().Clicked(ButtonType.Teleport);
+            Assert.Equal(GuiScreens.None, router.GetCurrentScreen());
+            return GameServer.Received.Count(c => c.Method == "ReceiveEventFromClient" && (int)c.Args[0] == (int)NetworkEvents.NetworkEvent.RequestSpawnPoint);
+        };
+
+        Assert.Equal(1, teleport());
+        Assert.Equal(new SpawnPointRequestData("ann", true).Serialize(), Convert.FromBase64String((string)GameServer.Received.Last().Args[2]));
+        FrameLoop.Run(120);
+        Assert.Equal(1, teleport());
+        // The second press holds the lock 2.5 s from when it was made.
+        FrameLoop.Run(122);
+        Assert.Equal(1, teleport());
+        FrameLoop.Run(130);
+        Assert.Equal(2, teleport());
     }
 }
