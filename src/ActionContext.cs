@@ -4,4 +4,18 @@
 /// </summary>
 internal abstract class ActionContext
 {
+    /// <summary>
+    /// The player who owns the weapon, and the targeting state of the machine it is on.
+    /// </summary>
+    protected int PlayerId;
+    protected MovementState OwnerMachine;
+
+    /// <summary>
+    /// The spawner hands the owner over once the machine's setup message names it.
+    /// </summary>
+    public void gcz(int ownerId, MovementState ownerMachine)
+    {
+        PlayerId = ownerId;
+        OwnerMachine = ownerMachine;
+    }
 }

@@ -456,7 +456,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         {
             return true;
         }
-        Vector3 machineSize = machine.kkg.MachineSize;
+        Vector3 machineSize = machine.Info.MachineSize;
         // The ray reaches half the machine's height plus the clearance, measured from the centre
         // of mass.
         float rayLength = groundClearance + machineSize.y * 0.5f;

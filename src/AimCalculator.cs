@@ -20,4 +20,13 @@ internal static class AimCalculator
         min = new Int3(bounds.min / CubeSize + Vector3.one * 0.5f);
         max = new Int3(bounds.max / CubeSize - Vector3.one * 0.5f);
     }
+
+    /// <summary>
+    /// The room left under a machine's lowest cube centre when it is put down: that many half
+    /// cubes, so 2 leaves the lowest cube's lower half and as much again of free fall.
+    /// </summary>
+    public static float GetGroundClearance(float halfCubes, TargetType targetType)
+    {
+        return halfCubes * CubeSize * 0.5f;
+    }
 }

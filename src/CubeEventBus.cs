@@ -6,7 +6,7 @@ using UnityEngine;
 /// The cubes of one machine by grid cell, with their objects, telling its listeners when a cube is
 /// created or destroyed.
 /// </summary>
-internal sealed class CubeEventBus
+internal class CubeEventBus
 {
     private readonly Dictionary<Byte3, CubeEventArgs> cells = new Dictionary<Byte3, CubeEventArgs>();
     private readonly Dictionary<Byte3, GameObject> views = new Dictionary<Byte3, GameObject>();

@@ -4,7 +4,10 @@ using UnityEngine;
 /// <summary>
 /// The cube types the garage knows, with their price and CPU load. Each type gets an inactive
 /// template object whose box collider spans the type's cells (from its own cell 0,0,0 towards +x,
-/// +y and +z) and which carries the colour updater.
+/// +y and +z) and which carries the colour updater; it is also the editor prefab, beside the
+/// simulation prefab a battle builds the type's cubes from: the same box and colour updater, with
+/// the model drawn by a child on the layer whose meshes are combined. Chassis cubes are drawn in
+/// batches.
 /// </summary>
 internal sealed class CubeTypeProvider : ICubeCatalog
 {
@@ -20,6 +23,8 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         Add(4, 25.5f, 12, CubeCategory.Hardware, WeaponCategory.LaserCannon, false, 1, 1, 2, "UDFBLR", "", "", "D");           // laser
         Add(5, 4f, 6, CubeCategory.Hardware, WeaponCategory.LaserCannon, true, 1, 1, 1, "UDFBLR", "", "", "D");                // starter laser
         Add(6, 40.25f, 20, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D");           // plasma launcher
+        // A movement part's simulation cube carries the part.
+        Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
     }
 
     public CubeTypeData CubeTypeDataOf(CubeTypeID cubeType)
@@ -50,7 +55,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         return uqy(cubeType);
     }
 
-    private void Add(uint id, float cost, uint cpu, CubeCategory category, WeaponCategory weapon, bool isBasic,
+    private CubeInstance Add(uint id, float cost, uint cpu, CubeCategory category, WeaponCategory weapon, bool isBasic,
                      int cellsX, int cellsY, int cellsZ, string selectable, string occluding, string placement, string connections)
     {
         PersistentCubeData data = new PersistentCubeData();
@@ -60,6 +65,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         data.category = category;
         data.weaponCategory = weapon;
         data.isBasic = isBasic;
+        data.isBatchable = category == CubeCategory.Chassis;
         data.selectableFaces = new CubeFaceSet(selectable);
         data.occludingFaces = new CubeFaceSet(occluding);
         data.placementFaces = new CubeFaceSet(placement);
@@ -76,10 +82,25 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         box.center = (cells - Vector3.one) * (AimCalculator.CubeSize * 0.5f);
         prefab.AddComponent<CubeColorUpdater>();
 
+        GameObject simulationCube = new GameObject(id.ToString());
+        simulationCube.SetActive(false);
+        BoxCollider simulationBox = simulationCube.AddComponent<BoxCollider>();
+        simulationBox.size = box.size;
+        simulationBox.center = box.center;
+        simulationCube.AddComponent<CubeColorUpdater>();
+        GameObject model = new GameObject("Model");
+        model.layer = LayerIds.newCombiner;
+        model.AddComponent<MeshRenderer>();
+        model.transform.SetParent(simulationCube.transform, false);
+        CubeInstance instance = prefab.AddComponent<CubeInstance>();
+        instance.simulationCube = simulationCube;
+        instance.editorCube = prefab;
+
         CubeTypeData typeData = new CubeTypeData();
         typeData.prefab = prefab;
         typeData.cubeData = data;
         cubeTypes.Add(data.cubeType, typeData);
+        return instance;
     }
 
     private static Vector3 FaceDirection(char face)

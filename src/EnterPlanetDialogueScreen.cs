@@ -117,7 +117,7 @@ internal sealed class EnterPlanetDialogueScreen : ScreenController, Svelto.ES.Le
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public GuiScreens GetScreen()
+    public GuiScreens GetGuiScreen()
     {
         return GuiScreens.EnterPlanetDialogue;
     }

@@ -2,11 +2,13 @@ using System;
 
 /// <summary>
 /// Battle events about the players' machines: a machine was built, and a dead player's respawn
-/// wait started (with its length in seconds) or was cancelled.
+/// wait started (with its length in seconds) or was cancelled. A front listener of the built
+/// event hears it before the others.
 /// </summary>
 internal sealed class GameEventSource
 {
     private Action<EntityBuildArgs> _entityBuilt = delegate { };
+    private Action<EntityBuildArgs> _entityBuiltFront = delegate { };
     private Action<int, int> _waitTimeStarted = delegate { };
     private Action<int> _waitTimeCancelled = delegate { };
 
@@ -18,6 +20,16 @@ internal sealed class GameEventSource
     public void RemoveEntityBuiltListener(Action<EntityBuildArgs> listener)
     {
         _entityBuilt -= listener;
+    }
+
+    public void AddFrontListener(Action<EntityBuildArgs> listener)
+    {
+        _entityBuiltFront += listener;
+    }
+
+    public void RemoveFrontListener(Action<EntityBuildArgs> listener)
+    {
+        _entityBuiltFront -= listener;
     }
 
     public void wge(Action<int, int> listener)
@@ -42,6 +54,7 @@ internal sealed class GameEventSource
 
     public void RaiseEntityBuilt(EntityBuildArgs args)
     {
+        _entityBuiltFront(args);
         _entityBuilt(args);
     }
 

@@ -1,6 +1,50 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
-/// Pool of reusable game objects, shared through the container.
+/// Pool of reusable game objects, shared through the container: objects wait inactive under a key
+/// (their prefab's name) until they are used, and come back when they are switched off again.
 /// </summary>
 internal sealed class GameObjectPool
 {
+    private readonly Dictionary<string, Stack<GameObject>> _pooled = new Dictionary<string, Stack<GameObject>>();
+
+    /// <summary>
+    /// A waiting object of the key, or a new one from create when none waits; the caller switches
+    /// it on. Objects destroyed while they waited are passed over.
+    /// </summary>
+    public GameObject Use(string key, Func<GameObject> create)
+    {
+        Stack<GameObject> pooled = Pooled(key);
+        while (pooled.Count > 0)
+        {
+            GameObject waiting = pooled.Pop();
+            if (waiting != null)
+                return waiting;
+        }
+        return create();
+    }
+
+    public void Preallocate(string key, int count, Func<GameObject> create)
+    {
+        for (int i = 0; i < count; i++)
+            Recycle(key, create());
+    }
+
+    public void Recycle(string key, GameObject used)
+    {
+        Pooled(key).Push(used);
+    }
+
+    private Stack<GameObject> Pooled(string key)
+    {
+        Stack<GameObject> pooled;
+        if (!_pooled.TryGetValue(key, out pooled))
+        {
+            pooled = new Stack<GameObject>();
+            _pooled[key] = pooled;
+        }
+        return pooled;
+    }
 }

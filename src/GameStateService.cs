@@ -6,10 +6,17 @@ using System;
 internal sealed class GameStateService : IStateService
 {
     public event Action elk = () => { };
+    private bool _started;
 
     public void elr()
     {
+        _started = true;
         elk();
+    }
+
+    public bool elp()
+    {
+        return _started;
     }
 
     /// <summary>

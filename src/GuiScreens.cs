@@ -7,5 +7,6 @@ internal enum GuiScreens
     PauseMenu,
     BuyPremium,
     LeagueScreen,
-    BattleStatsScreen
+    BattleStatsScreen,
+    EnterPlanetDialogue
 }

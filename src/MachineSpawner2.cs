@@ -13,7 +13,7 @@ using UnityEngine;
 /// load request to have answered first, or colouring reads an unset palette.
 /// </summary>
 internal sealed class MachineSpawner2 :
-    InjectableBehaviour, IWaitForFrameworkInitialization
+    IInjectionListener, IWaitForFrameworkInitialization
 {
     private ColorPaletteData _colorPalette;
     private ServiceBehaviour _serviceBehaviour;
@@ -95,6 +95,7 @@ internal sealed class MachineSpawner2 :
 
         var assembler = new MachineAssembler(CubeFactory, CubeCatalog, SpawnHelper, _cubeTypePrefabs, MovementPlanner);
         aiMachine.Registry = new CubeRegistry();
+        aiMachine.Info = new MachineInfo();
         aiMachine.Cubes = new FasterList<CubeEntity>();
         // Assembly fills Registry, Info and Cubes in place, so all three must exist before this
         // call.
@@ -111,9 +112,9 @@ internal sealed class MachineSpawner2 :
         while (em.MoveNext())
         {
             var ct = em.Current;
-            var cube = aiMachine.Registry.GetCube(ct.Id);
+            var cube = aiMachine.Registry.GetGameObject(ct.GridPosition);
             var t = cube.transform;
-            if (ct.GetRendererType().isBatchable)
+            if (ct.GetCubeData().isBatchable)
             {
                 batchableTransforms.Add(new AnchorBinding(t, ct));
             }
@@ -240,7 +241,7 @@ internal sealed class MachineSpawner2 :
     {
         // Batchable cubes only store a diffuse colour for the shared renderer; others get a
         // per-part updater with the full palette entry.
-        if (ct.GetRendererType().isBatchable)
+        if (ct.GetCubeData().isBatchable)
         {
             ct.Color = _colorPalette[ct.ColorIndex].diffuse;
         }

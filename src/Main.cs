@@ -48,6 +48,7 @@ internal sealed class Main : MonoBehaviour
         BindGarage();
         BindDialogs();
         BindBattleNetwork();
+        BindSpawning();
     }
 
     void Start()
@@ -467,5 +468,53 @@ internal sealed class Main : MonoBehaviour
         _ticker.Add(_container.Build<CubeBonusDispatcher>());
         _container.Build<LeagueBadgeTracker>();
         _container.Build<AvatarVisibilityController>();
+    }
+
+    private void BindSpawning()
+    {
+        ((ServiceRequestFactory)_container.Build<IServiceRequestFactory>()).AddRelation<ColorLoadRequest, ColorLoadRequest>();
+
+        _container.Bind<ICubeFactory>().AsSingle<SimulationCubeFactory>();
+        _container.Bind<IMonoBehaviourFactory>().AsInstance(new MonoBehaviourFactory(_container));
+        _container.Bind<MachineAssemblyService>().AsSingle<MachineAssemblyService>();
+        _container.Bind<CubeBinder>().AsSingle<CubeBinder>();
+        _container.Bind<MachineMover>().AsSingle<MachineMover>();
+        _container.Bind<MachineConfigurator>().AsSingle<MachineConfigurator>();
+        _container.Bind<MachineFactory>().AsSingle<MachineFactory>();
+        _container.Bind<GroundHeight>().AsSingle<GroundHeight>();
+        _container.Bind<GroundHeightProvider>().AsSingle<GroundHeightProvider>();
+        _container.Bind<TargetingTicker>().AsSingle<TargetingTicker>();
+        _container.Bind<MachineSpawner>().AsSingle<MachineSpawner>();
+        _container.Bind<MachineSpawner2>().AsSingle<MachineSpawner2>();
+        _container.Bind<Simulation.MachineSpawnEffect>().AsSingle<Simulation.MachineSpawnEffect>();
+
+        // Machines spawn in an effect from the pool, with its sound; the spawners ask for the
+        // colour palette as soon as they are built.
+        GameObject spawnEffect = new GameObject("MachineSpawnEffect");
+        spawnEffect.SetActive(false);
+        spawnEffect.AddComponent<SpawnEffectController>();
+        _container.Build<Simulation.MachineSpawnEffect>().Configure(spawnEffect, "MachineSpawn");
+        _container.Build<MachineSpawner>();
+        _container.Build<MachineSpawner2>();
+
+        // The mode picker: battle online, classic, pit and ranked, each with its button and the
+        // overlay that tells why it cannot be entered.
+        _container.Bind<GameModeAvailabilityChecker>().AsSingle<GameModeAvailabilityChecker>();
+        _container.Bind<bra>().AsSingle<bra>();
+        _container.Bind<ask>().AsSingle<ask>();
+        _container.Bind<bkq>().AsSingle<bkq>();
+        _container.Bind<EnterPlanetDialogueScreen>().AsSingle<EnterPlanetDialogueScreen>();
+        GameObject modePicker = new GameObject("EnterPlanetDialogue");
+        modePicker.SetActive(false);
+        foreach (string mode in new[] { "BattleOnline", "Classic", "Pit", "Ranked" })
+        {
+            GameObject modeObject = new GameObject(mode);
+            modeObject.transform.SetParent(modePicker.transform, false);
+            new GameObject("Button").AddComponent<UIButton>().transform.SetParent(modeObject.transform, false);
+            new GameObject("Disabled").AddComponent<UILabel>().transform.SetParent(modeObject.transform, false);
+        }
+        EnterPlanetDialogueScreen modePickerScreen = _container.Build<EnterPlanetDialogueScreen>();
+        modePickerScreen.SetDialogue(modePicker.AddComponent<Mothership.EnterPlanetDialogue>());
+        _enginesRoot.AddComponent(modePickerScreen);
     }
 }

@@ -19,6 +19,11 @@ internal sealed class PersistentCubeData
     /// </summary>
     public bool isGoReused;
     public bool isALeagueBadge;
+    /// <summary>
+    /// A batchable cube is drawn in one batch with the machine's other batchable cubes, in the
+    /// colour its entity holds, rather than by its own renderers.
+    /// </summary>
+    public bool isBatchable;
     public CubeFaceSet selectableFaces;
     public CubeFaceSet occludingFaces;
     public CubeFaceSet placementFaces;

@@ -56,7 +56,7 @@ internal sealed class PitSpawnPointCommand : ICommand
 	{
 		string text = SessionContext.GetInstance().GetDataCenter();
 		MachineContext machineContext = PlayerDataService.ozo(text);
-		SpawnPointRequestData value = new SpawnPointRequestData(text, machineContext.kkg.hasMegaModule);
+		SpawnPointRequestData value = new SpawnPointRequestData(text, machineContext.Info.hasMegaModule);
 		NetworkService.SendEvent(NetworkEvents.NetworkEvent.RequestPitSpawnPoint, value);
 	}
 }

@@ -57,7 +57,7 @@ sealed class RequestSpawnPointCommand : ICommand
         // Assumes the directory holds an entry for the displayed ship, because the next line reads
         // from it without a null check.
         MachineContext shipToDisplayGarageData = Directory.ozo(shipToDisplay);
-        SpawnPointRequestData serverEvent = new SpawnPointRequestData(shipToDisplay, shipToDisplayGarageData.kkg.hasMegaModule);
+        SpawnPointRequestData serverEvent = new SpawnPointRequestData(shipToDisplay, shipToDisplayGarageData.Info.hasMegaModule);
         Sender.SendEvent(NetworkEvents.NetworkEvent.RequestSpawnPoint, serverEvent);
     }
 

@@ -6,7 +6,7 @@ using Svelto.IoC;
 using Svelto.ServiceLayer;
 using UnityEngine;
 
-internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkInitialization
+internal sealed class MachineSpawner : IInjectionListener, IWaitForFrameworkInitialization
 {
     private ColorPaletteData                         colorPaletteInfo;
     private ServiceBehaviour                         exceptionService;
@@ -31,11 +31,11 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
     /// <summary>
     ///     Handles screen errors for colors etc.. if the Game Server can't find them.
     /// </summary>
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         // Weapon setup waits for the setup message rather than running at spawn time, because the
         // owner id arrives with that message.
-        ReadyNotifier.wfy(new Action<EntityBuildArgs>(HandleSetupMessage));
+        ReadyNotifier.AddEntityBuiltListener(new Action<EntityBuildArgs>(HandleSetupMessage));
         var service = ServiceRequests.Create<ColorLoadRequest>();
         service.SetAnswer(
             new ServiceAnswer<ColorPaletteData>(GetColourPaletteInfo_OnSuccess, f => exceptionService = f));
@@ -173,7 +173,7 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
 
     public void HandleSetupMessage(EntityBuildArgs args)
     {
-        InitialiseWeapons(args.pog, args.poj, args.pol);
+        InitialiseWeapons(args.playerId, args.machineInfo, args.pol);
     }
 
     /// <summary>
@@ -185,42 +185,42 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
                                    out CubeAssembly cubeAssembly, out CompoundBody machineBody)
     {
         var assembler = new MachineAssembler(CubeFactory, CubeCatalog, SkiInitializer, templatesCache, GroundHeightProvider);
-        context.kjw = new FasterList<CubeEntity>();
-        context.kke = ConstructionContext;
-        cubeAssembly = assembler.epi(context.kjv.aftt(), ConstructionContext, context.kkg, context.kjw, TargetType.Player);
+        context.Cubes = new FasterList<CubeEntity>();
+        context.Registry = ConstructionContext;
+        cubeAssembly = assembler.Assemble(context.Model.GetCubes(), ConstructionContext, context.Info, context.Cubes, TargetType.Player);
 
-        var totalCubesInMachine = context.kjw.Count;
+        var totalCubesInMachine = context.Cubes.Count;
 
-        context.kjx = new FasterList<Transform>(totalCubesInMachine);
+        context.Transforms = new FasterList<Transform>(totalCubesInMachine);
 
         var batchableSharedCubeInformation = new FasterList<AnchorBinding>(totalCubesInMachine);
-        context.kkh = new FasterList<Renderer>();
+        context.Renderers = new FasterList<Renderer>();
 
         PopulateBatchableSharedCubeData(context, batchableSharedCubeInformation, TargetType.Player);
 
         // Player layers are set before the body is built, so the compound body is created with its
         // final collider layers.
-        SetCubeLayers(context.kjx);
+        SetCubeLayers(context.Transforms);
 
-        machineBody = CreateMachineBody(context, context.kjx, context.kjw, spawnPosition, spawnRotation, context.kke, true,
+        machineBody = CreateMachineBody(context, context.Transforms, context.Cubes, spawnPosition, spawnRotation, context.Registry, true,
                                         TargetType.Player);
         // The 1.5 radius is smaller than the 4 used for the other machine kinds.
-        cubeAssembly.wdc.xim(LayerIds.ixr, 1.5f, machineBody.adaq.transform);
+        cubeAssembly.Weapons.Setup(LayerIds.ixr, 1.5f, machineBody.Root.transform);
 
-        var parent = machineBody.adaq.gameObject;
+        var parent = machineBody.Root.gameObject;
 
-        CreateTransformPivotsForCamera(parent.transform, context.kkg);
+        CreateTransformPivotsForCamera(parent.transform, context.Info);
         AddMachineScript(context, parent);
         EnableRigidbodyPhysics(parent);
 
-        var batchedMachinesObj = ButtonAssigner.kno(colorPaletteInfo, parent.transform,
+        var batchedMachinesObj = ButtonAssigner.Assign(colorPaletteInfo, parent.transform,
                                                     batchableSharedCubeInformation, TargetType.Player);
 
-        // Batched renderers are added after the per-cube renderers, so context.kkh ends up holding
+        // Batched renderers are added after the per-cube renderers, so context.Renderers ends up holding
         // both kinds.
-        context.kkh.AddRange(batchedMachinesObj.GetComponentsInChildren<Renderer>(true));
+        context.Renderers.AddRange(batchedMachinesObj.GetComponentsInChildren<Renderer>(true));
 
-        AssemblyService.sbe(context.kjx, machineBody, context.kkg, isLocal);
+        AssemblyService.sbe(context.Transforms, machineBody, context.Info, isLocal);
     }
 
     /// <summary>
@@ -231,104 +231,104 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
                              out CubeAssembly cubeAssembly, out CompoundBody machineBody)
     {
         var assembler = new MachineAssembler(CubeFactory, CubeCatalog, SkiInitializer, templatesCache, GroundHeightProvider);
-        context.kke = new CubeRegistry();
-        context.kjw = new FasterList<CubeEntity>();
-        cubeAssembly = assembler.epi(context.kjv.aftt(), context.kke, context.kkg, context.kjw, TargetType.Player);
+        context.Registry = new CubeRegistry();
+        context.Cubes = new FasterList<CubeEntity>();
+        cubeAssembly = assembler.Assemble(context.Model.GetCubes(), context.Registry, context.Info, context.Cubes, TargetType.Player);
 
-        var totalCubesInMachine = context.kjw.Count;
+        var totalCubesInMachine = context.Cubes.Count;
 
-        context.kjx = new FasterList<Transform>(totalCubesInMachine);
+        context.Transforms = new FasterList<Transform>(totalCubesInMachine);
 
         var batchableSharedCubeInformation = new FasterList<AnchorBinding>(totalCubesInMachine);
-        context.kkh = new FasterList<Renderer>();
+        context.Renderers = new FasterList<Renderer>();
 
         PopulateBatchableSharedCubeData(context, batchableSharedCubeInformation, TargetType.Player);
 
-        SetOpponentCubeLayers(context.kjx);
+        SetOpponentCubeLayers(context.Transforms);
 
-        machineBody = CreateMachineBody(context, context.kjx, context.kjw, spawnPosition, spawnRotation, context.kke, false,
+        machineBody = CreateMachineBody(context, context.Transforms, context.Cubes, spawnPosition, spawnRotation, context.Registry, false,
                                         TargetType.Player);
-        cubeAssembly.wdc.xim(LayerIds.ixt, 4f, machineBody.adaq.transform);
+        cubeAssembly.Weapons.Setup(LayerIds.machine, 4f, machineBody.Root.transform);
 
-        var parent = machineBody.adaq.gameObject;
+        var parent = machineBody.Root.gameObject;
 
-        CreateTransformPivotsForCamera(parent.transform, context.kkg);
-        ConfigureMachineRigidbody(machineBody.adaq);
+        CreateTransformPivotsForCamera(parent.transform, context.Info);
+        ConfigureMachineRigidbody(machineBody.Root);
         MachineComponentBuilder.AttachWeaponManagerSecondary(BehaviourAttacher, MonoBehaviourFactory, context, parent);
 
-        var batchedMachinesObj = ButtonAssigner.kno(colorPaletteInfo, parent.transform,
+        var batchedMachinesObj = ButtonAssigner.Assign(colorPaletteInfo, parent.transform,
                                                     batchableSharedCubeInformation, TargetType.Player);
 
-        context.kkh.AddRange(batchedMachinesObj.GetComponentsInChildren<Renderer>(true));
+        context.Renderers.AddRange(batchedMachinesObj.GetComponentsInChildren<Renderer>(true));
     }
 
     /// <summary>
-    /// A team base may be built from several bodies, so context.kjy is created fresh here and this
+    /// A team base may be built from several bodies, so context.Bodies is created fresh here and this
     /// machine's body is added to it.
     /// </summary>
     public void SpawnTeamBaseMachine(ref MachineContext context, Vector3 spawnPosition, Quaternion spawnRotation,
                                      out CubeAssembly cubeAssembly)
     {
         var assembler = new MachineAssembler(CubeFactory, CubeCatalog, SkiInitializer, templatesCache, GroundHeightProvider);
-        context.kke = new CubeRegistry();
-        context.kjw = new FasterList<CubeEntity>();
-        cubeAssembly = assembler.epi(context.kjv.aftt(), context.kke, context.kkg, context.kjw, TargetType.TeamBase);
+        context.Registry = new CubeRegistry();
+        context.Cubes = new FasterList<CubeEntity>();
+        cubeAssembly = assembler.Assemble(context.Model.GetCubes(), context.Registry, context.Info, context.Cubes, TargetType.TeamBase);
 
-        var totalCubesInMachine = context.kjw.Count;
+        var totalCubesInMachine = context.Cubes.Count;
 
-        context.kjx = new FasterList<Transform>(totalCubesInMachine);
+        context.Transforms = new FasterList<Transform>(totalCubesInMachine);
 
         var batchableSharedCubeInformation = new FasterList<AnchorBinding>(totalCubesInMachine);
-        context.kkh = new FasterList<Renderer>();
+        context.Renderers = new FasterList<Renderer>();
 
         PopulateBatchableSharedCubeData(context, batchableSharedCubeInformation, TargetType.TeamBase);
 
-        SetTeamBaseCubeLayers(context.kjx);
+        SetTeamBaseCubeLayers(context.Transforms);
 
-        context.kjy = new List<CompoundBody>();
+        context.Bodies = new List<CompoundBody>();
 
-        var newMachine = CreateMachineBody(context, context.kjx, context.kjw, spawnPosition, spawnRotation, context.kke, false,
+        var newMachine = CreateMachineBody(context, context.Transforms, context.Cubes, spawnPosition, spawnRotation, context.Registry, false,
                                            TargetType.TeamBase);
-        context.kjy.Add(newMachine);
-        cubeAssembly.wdc.xim(LayerIds.iyi, 4f, newMachine.adaq.transform);
+        context.Bodies.Add(newMachine);
+        cubeAssembly.Weapons.Setup(LayerIds.iyi, 4f, newMachine.Root.transform);
 
-        ButtonAssigner.kno(colorPaletteInfo, newMachine.adaq.transform, batchableSharedCubeInformation, TargetType.TeamBase);
+        ButtonAssigner.Assign(colorPaletteInfo, newMachine.Root.transform, batchableSharedCubeInformation, TargetType.TeamBase);
 
-        SetParentOfBarrelChildren(newMachine.adar);
+        SetParentOfBarrelChildren(newMachine.CompoundCollider);
     }
 
     /// <summary>
-    /// The tower is placed at the world origin. It adds to context.kjy without creating it, so a
+    /// The tower is placed at the world origin. It adds to context.Bodies without creating it, so a
     /// team base spawn, or some other caller, must have created that list first.
     /// </summary>
     public void SpawnFusionTower(ref MachineContext context, out CubeAssembly cubeAssembly, out CompoundBody machineBody)
     {
         var assembler = new MachineAssembler(CubeFactory, CubeCatalog, SkiInitializer, templatesCache, GroundHeightProvider);
-        context.kke = new CubeRegistry();
-        context.kjw = new FasterList<CubeEntity>();
-        cubeAssembly = assembler.epi(context.kjv.aftt(), context.kke, context.kkg, context.kjw, TargetType.FusionTower);
+        context.Registry = new CubeRegistry();
+        context.Cubes = new FasterList<CubeEntity>();
+        cubeAssembly = assembler.Assemble(context.Model.GetCubes(), context.Registry, context.Info, context.Cubes, TargetType.FusionTower);
 
-        var totalCubesInMachine = context.kjw.Count;
+        var totalCubesInMachine = context.Cubes.Count;
 
-        context.kjx = new FasterList<Transform>(totalCubesInMachine);
+        context.Transforms = new FasterList<Transform>(totalCubesInMachine);
 
         var batchableSharedCubeInformation = new FasterList<AnchorBinding>(totalCubesInMachine);
-        context.kkh = new FasterList<Renderer>();
+        context.Renderers = new FasterList<Renderer>();
 
         PopulateBatchableSharedCubeData(context, batchableSharedCubeInformation, TargetType.FusionTower);
 
-        SetFusionTowerCubeLayers(context.kjx);
+        SetFusionTowerCubeLayers(context.Transforms);
 
-        machineBody = CreateMachineBody(context, context.kjx, context.kjw, Vector3.zero, Quaternion.identity, context.kke, false,
+        machineBody = CreateMachineBody(context, context.Transforms, context.Cubes, Vector3.zero, Quaternion.identity, context.Registry, false,
                                         TargetType.FusionTower);
-        context.kjy.Add(machineBody);
-        cubeAssembly.wdc.xim(LayerIds.iyk, 4f, machineBody.adaq.transform);
+        context.Bodies.Add(machineBody);
+        cubeAssembly.Weapons.Setup(LayerIds.iyk, 4f, machineBody.Root.transform);
 
-        ButtonAssigner.kno(colorPaletteInfo, machineBody.adaq.transform, batchableSharedCubeInformation, TargetType.FusionTower);
+        ButtonAssigner.Assign(colorPaletteInfo, machineBody.Root.transform, batchableSharedCubeInformation, TargetType.FusionTower);
 
         // Transforms on the iyb layer are moved up to become direct children of the machine
         // object.
-        SetParentOfBarrelChildren(machineBody.adar);
+        SetParentOfBarrelChildren(machineBody.CompoundCollider);
     }
 
     private void AddMachineScript(MachineContext context, GameObject machine)
@@ -348,16 +348,16 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
                 var tf = transformsEnumerator.Current;
                 var childTransforms = tf.GetComponentsInChildren<Transform>();
 
-                // Only children still on the ixs layer are moved to ixq; any other layers they
+                // Only children still on the newCombiner layer are moved to machineInvisible; any other layers they
                 // already have are kept.
                 foreach (var childTransform in childTransforms)
-                    if (childTransform.gameObject.layer == LayerIds.ixs)
-                        childTransform.gameObject.layer = LayerIds.ixq;
+                    if (childTransform.gameObject.layer == LayerIds.newCombiner)
+                        childTransform.gameObject.layer = LayerIds.machineInvisible;
 
                 var childColliders = tf.GetComponentsInChildren<Collider>();
 
                 foreach (var collider in childColliders)
-                    if (collider.gameObject.layer != LayerIds.iyh)
+                    if (collider.gameObject.layer != LayerIds.machineCenter)
                         collider.gameObject.layer = LayerIds.ixr;
             }
         }
@@ -422,8 +422,8 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
                 var childColliders = tf.GetComponentsInChildren<Collider>();
 
                 foreach (var collider in childColliders)
-                    if (collider.gameObject.layer != LayerIds.iyh)
-                        collider.gameObject.layer = LayerIds.ixt;
+                    if (collider.gameObject.layer != LayerIds.machineCenter)
+                        collider.gameObject.layer = LayerIds.machine;
             }
         }
         finally
@@ -446,13 +446,13 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
             var childTransforms = tf.GetComponentsInChildren<Transform>();
 
             foreach (var childTransform in childTransforms)
-                if (childTransform.gameObject.layer == LayerIds.ixs)
+                if (childTransform.gameObject.layer == LayerIds.newCombiner)
                     childTransform.gameObject.layer = LayerIds.iyi;
 
             var childColliders = tf.GetComponentsInChildren<Collider>();
 
             foreach (var collider in childColliders)
-                if (collider.gameObject.layer != LayerIds.iyh)
+                if (collider.gameObject.layer != LayerIds.machineCenter)
                     collider.gameObject.layer = LayerIds.iyi;
         }
     }
@@ -478,13 +478,13 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
             var childTransforms = tf.GetComponentsInChildren<Transform>();
 
             foreach (var childTransform in childTransforms)
-                if (childTransform.gameObject.layer == LayerIds.ixs)
+                if (childTransform.gameObject.layer == LayerIds.newCombiner)
                     childTransform.gameObject.layer = LayerIds.iyk;
 
             var childColliders = tf.GetComponentsInChildren<Collider>();
 
             foreach (var collider in childColliders)
-                if (collider.gameObject.layer != LayerIds.iyh)
+                if (collider.gameObject.layer != LayerIds.machineCenter)
                     collider.gameObject.layer = LayerIds.iyk;
         }
     }
@@ -492,24 +492,24 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
     private void PopulateBatchableSharedCubeData(MachineContext context, FasterList<AnchorBinding> batchableCubeInfo,
                                                  TargetType spawnBehaviour)
     {
-        var cubeEvents              = context.kke;
-        var simulationFeeds         = context.kjw;
-        var cubesInMachineTransform = context.kjx;
-        var machineRenderers        = context.kkh;
+        var cubeEvents              = context.Registry;
+        var simulationFeeds         = context.Cubes;
+        var cubesInMachineTransform = context.Transforms;
+        var machineRenderers        = context.Renderers;
 
-        // This fills context.kjx and the batch list, which later steps read, so it must run after
-        // the assembler has filled context.kjw and before the layer pass and body creation.
+        // This fills context.Transforms and the batch list, which later steps read, so it must run after
+        // the assembler has filled context.Cubes and before the layer pass and body creation.
         for (var i = simulationFeeds.Count - 1; i >= 0; --i)
         {
             var simulationFeed  = simulationFeeds[i];
             // Cubes are visited from the last list entry to the first, so transforms, batch
             // entries and renderers are added in reverse build order.
-            var buildGameObject = cubeEvents.__nff94aa55b1429c2312327514(simulationFeed.aazv);
+            var buildGameObject = cubeEvents.GetGameObject(simulationFeed.GridPosition);
             var cubeTransform   = buildGameObject.transform;
 
-            // Batchable cubes are left for ButtonAssigner.kno to combine; only non-batchable cubes
-            // put their own renderers into context.kkh straight away.
-            if (simulationFeed.abam().isBatchable == true)
+            // Batchable cubes are left for ButtonAssigner.Assign to combine; only non-batchable cubes
+            // put their own renderers into context.Renderers straight away.
+            if (simulationFeed.GetCubeData().isBatchable == true)
                 batchableCubeInfo.Add(new AnchorBinding(cubeTransform, simulationFeed));
             else
                 machineRenderers.AddRange(buildGameObject.GetComponentsInChildren<Renderer>(true));
@@ -522,15 +522,15 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
 
     private void SetBatchedMachineData(GameObject cubeGameObject, CubeEntity simulationFeed, TargetType spawnBehaviour)
     {
-        if (simulationFeed.abam().isBatchable == true)
-            simulationFeed.abab = (Color)colorPaletteInfo[simulationFeed.abag].diffuse;
+        if (simulationFeed.GetCubeData().isBatchable == true)
+            simulationFeed.Color = (Color)colorPaletteInfo[simulationFeed.ColorIndex].diffuse;
         else
             // change the color only if the blocks are player blocks. Workbenches and mirror are not supposed to change
             // color otherwise.
             if (spawnBehaviour == TargetType.Player)
             {
                 var machinePartColorUpdater = cubeGameObject.AddComponent<Simulation.MachinePartColorUpdater>();
-                machinePartColorUpdater.Initialize(colorPaletteInfo[simulationFeed.abag]);
+                machinePartColorUpdater.Initialize(colorPaletteInfo[simulationFeed.ColorIndex]);
             }
     }
 
@@ -539,22 +539,22 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
         // With skipConfiguration set, the owner id is applied only to the weapons below and to
         // context.kkf; the configurator is not run.
         if (!skipConfiguration)
-            Configurator.__n67ae3c914475c98d623427e2(context.kjw, ownerId);
+            Configurator.__n67ae3c914475c98d623427e2(context.Cubes, ownerId);
 
-        for (var i = context.kjw.Count - 1; i >= 0; i--)
+        for (var i = context.Cubes.Count - 1; i >= 0; i--)
         {
-            var cube           = context.kjw[i];
-            var weaponCategory = cube.abam().weaponCategory;
+            var cube           = context.Cubes[i];
+            var weaponCategory = cube.GetCubeData().weaponCategory;
 
             // Cubes with no weapon category, and TeslaRam cubes, are never given an owner. A cube
             // whose object has no BaseWeapon is also skipped.
             if (weaponCategory != WeaponCategory.None && weaponCategory != WeaponCategory.TeslaRam)
             {
-                var cubeTransform = context.kke.__nff94aa55b1429c2312327514(cube.aazv).transform;
+                var cubeTransform = context.Registry.GetGameObject(cube.GridPosition).transform;
                 var baseWeapon    = cubeTransform.GetComponent<BaseWeapon>();
 
                 if (baseWeapon != null)
-                    baseWeapon.weapon.gcz(ownerId, context.kki);
+                    baseWeapon.weapon.gcz(ownerId, context.Weapons);
             }
         }
 
@@ -568,12 +568,12 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
                                            Quaternion spawnRotation, CubeEventBus cubeEvents, bool initialise,
                                            TargetType spawnBehaviour)
     {
-        var machineOrigin = context.kkg.MachineCenter;
+        var machineOrigin = context.Info.MachineCenter;
 
         // The origin is moved from the machine centre down to the bottom of its bounds. For
         // example, a centre at y = 3 with a height of 4 gives y = 1, so spawnPosition lines up
         // with the machine's underside.
-        var centerY = machineOrigin.y - context.kkg.MachineSize.y * 0.5f;
+        var centerY = machineOrigin.y - context.Info.MachineSize.y * 0.5f;
 
         machineOrigin.y = centerY;
 
@@ -585,7 +585,7 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
                                                                MonoBehaviourFactory, cubeEvents, spawnBehaviour);
 
         // The initialise flag is true only on the player path.
-        TrackInitializer.vsd(newMachine.adaq, cubeEvents, initialise);
+        TrackInitializer.Attach(newMachine.Root, cubeEvents, initialise);
 
         return newMachine;
     }
@@ -600,10 +600,10 @@ internal sealed class MachineSpawner : InjectableBehaviour, IWaitForFrameworkIni
         skiRemoteManager.InitialiseMachineSkis(rigidbody, Ticker);
 
         var shieldTracker = new ShieldTracker();
-        shieldTracker.__n5c8c6c47696db45e862b8dad(rigidbody, Ticker);
+        shieldTracker.Inject(rigidbody, Ticker);
 
         var groundContactSetup = new GroundContactSetup();
-        groundContactSetup.__n5c8c6c47696db45e862b8dad(rigidbody, GroundHeight.GetGroundHeight(), Ticker);
+        groundContactSetup.Inject(rigidbody, GroundHeight.GetGroundHeight(), Ticker);
     }
 
     private void GetColourPaletteInfo_OnSuccess(ColorPaletteData data)

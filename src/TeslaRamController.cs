@@ -100,7 +100,7 @@ internal sealed class TeslaRamController : ny
 
     private bool canHit = true;
 
-    private int ramLayer = LayerIds.ixt;
+    private int ramLayer = LayerIds.machine;
 
     /// <summary>
     /// Impact effects spawned on each touched object, keyed by that object so they can be moved
@@ -280,7 +280,7 @@ internal sealed class TeslaRamController : ny
             // continuous detection keeps fast rams from passing through thin parts.
             body.constraints = RigidbodyConstraints.FreezeAll;
             body.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
-            ramLayer = isLocalPlayer ? LayerIds.ixr : LayerIds.ixt;
+            ramLayer = isLocalPlayer ? LayerIds.ixr : LayerIds.machine;
             ram.gameObject.layer = ramLayer;
         }
         gridPosition = new Byte3(AimCalculator.twc(ramTransform.parent.localPosition, TargetType.Player));
@@ -462,8 +462,8 @@ internal sealed class TeslaRamController : ny
     {
         // Enabled blades sit on the ram layer, disabled ones on the other layer; the previous
         // blade gets the opposite layer so only the top blade's pair of colliders can collide.
-        int currentLayer = enabled ? ramLayer : LayerIds.iyh;
-        int previousLayer = !enabled ? ramLayer : LayerIds.iyh;
+        int currentLayer = enabled ? ramLayer : LayerIds.machineCenter;
+        int previousLayer = !enabled ? ramLayer : LayerIds.machineCenter;
         if(isLocalPlayer || isAiControlled)
         {
             // Each blade owns two colliders, at 2*index and 2*index+1.

@@ -27,6 +27,15 @@ public class BattleNetworkTests
         return main;
     }
 
+    // The built event of a player's machine: one body, nothing to draw.
+    static EntityBuildArgs Built(int player)
+    {
+        CompoundBody body = new CompoundBody(new FasterList<Transform>(), new GameObject("machine"));
+        body.Root = body.CompoundCollider.AddComponent<Rigidbody>();
+        MachineContext machine = new MachineContext { Info = new MachineInfo(), Cubes = new FasterList<CubeEntity>(), Renderers = new FasterList<Renderer>(), Bodies = new List<CompoundBody> { body } };
+        return new EntityBuildArgs(player, machine, false);
+    }
+
     static void Push(NetworkEvent networkEvent, SerializablePayload payload)
     {
         GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
@@ -127,7 +136,7 @@ public class BattleNetworkTests
     public void ASpawnPointIsRequestedAnsweredByTheHostAndReachesThePlayer()
     {
         Main main = Connected();
-        main.Get<SpawnPointDirectory>().Register("ann", new MachineContext { kkg = new MachineInfo { hasMegaModule = true } });
+        main.Get<SpawnPointDirectory>().Register("ann", new MachineContext { Info = new MachineInfo { hasMegaModule = true } });
 
         SessionContext.GetInstance().SetDataCenter("ann");
         main.Get<CommandBuilder>().Build<RequestSpawnPointCommand>().Execute();
@@ -318,9 +327,9 @@ public class BattleNetworkTests
         events.RaiseWaitTimeCancelled(8);
         FrameLoop.Run(20);
         Assert.Equal(0f, view.fillAmount);
-        events.RaiseEntityBuilt(new EntityBuildArgs(8));
+        events.RaiseEntityBuilt(Built(8));
         Assert.True(view.gameObject.activeSelf);
-        events.RaiseEntityBuilt(new EntityBuildArgs(Me));
+        events.RaiseEntityBuilt(Built(Me));
         Assert.False(view.gameObject.activeSelf);
     }
 
@@ -332,9 +341,10 @@ public class BattleNetworkTests
         main.Get<PlayerStatusController>().AddTooltipListener((player, shown) => tooltips.Add(player + ":" + shown));
         CubeDestructionService destruction = main.Get<CubeDestructionService>();
 
-        main.Get<GameEventSource>().RaiseEntityBuilt(new EntityBuildArgs(Me));
+        int posted = EventManager.Instance.PostedEvents.Count;
+        main.Get<GameEventSource>().RaiseEntityBuilt(Built(Me));
         Assert.Equal(new[] { Me + ":False" }, tooltips);
-        Assert.Equal("ToolTipDisappear", EventManager.Instance.PostedEvents.Last());
+        Assert.Contains("ToolTipDisappear", EventManager.Instance.PostedEvents.Skip(posted));
 
         // The subject is the target when it is still registered, else the local player.
         destruction.RaisePlayerDestroyed(8, 9);

@@ -183,6 +183,7 @@ public class PlayerIORequestTests
         Reply(Type(-1602751422), 40u);
         Reply("GetProfile", "pilot");
         Reply(Type(-1602754390), 7u);
+        Reply("GetColorPalette", 0u);
         Main main = MainContext.Start();
 
         Assert.Equal("pilot", main.Get<ProfileLoader>().GetLoadedProfile().name);
@@ -195,8 +196,8 @@ public class PlayerIORequestTests
         Reply(Type(-1602754390), 9u);
         playerCount.RefreshValue();
         Assert.Equal(new[] { 9u }, players);
-        // With the startup message and the league data.
-        Assert.Equal(6, PlayerIOServer.Received.Count);
+        // With the startup message, the league data and the two spawners' colour palettes.
+        Assert.Equal(8, PlayerIOServer.Received.Count);
     }
 
     [Fact]
@@ -204,6 +205,7 @@ public class PlayerIORequestTests
     {
         PlayerIOServer.Reset();
         Reply("GetStartupMessage", "");
+        Reply("GetColorPalette", 0u);
         Main main = MainContext.Start();
 
         Assert.Null(main.Get<ProfileLoader>().GetLoadedProfile());

@@ -305,6 +305,39 @@ public class ScreenTests
         Assert.Equal(GameModeAvailabilityState.Enabled, checker.GetAvailability());
     }
 
+    // The reason a mode of the picker gives for being closed; null while it is open.
+    static string Reason(GameObject picker, int mode)
+    {
+        Transform modeObject = picker.transform.GetChild(mode);
+        Assert.Equal(!modeObject.GetChild(1).gameObject.activeSelf, modeObject.GetChild(0).GetComponent<UIButton>().isEnabled);
+        return modeObject.GetChild(1).gameObject.activeSelf ? modeObject.GetChild(1).GetComponent<UILabel>().text : null;
+    }
+
+    [Fact]
+    public void TheModePickerShowsEachModesAvailabilityFromItsChecker()
+    {
+        Main main = MainContext.Start();
+        // A megabot at ranking 2.
+        typeof(Mothership.RoboData).GetField("_rank", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(main.Get<Mothership.RoboData>(), 2);
+        Set(main.Get<Preferences>(), "_ksb");
+        GameObject picker = null;
+        List<string> whileShowing = new List<string>();
+        main.Get<EnterPlanetDialogueScreen>().AddShowCallback(() =>
+        {
+            picker = GameObject.Find("EnterPlanetDialogue");
+            for (int mode = 0; mode < 4; mode++)
+                whileShowing.Add(Reason(picker, mode));
+        });
+
+        main.Get<IScreenRouter>().CloseCurrentScreenAndSwitchTo(GuiScreens.EnterPlanetDialogue, GuiInputType.Show);
+
+        // Every mode shows locked until its checker answers: battle online keeps megabots out,
+        // classic opens at ranking 1, pit at 2, ranked at 3.
+        Assert.Equal(new[] { "MegabotCpuTooLow", "RankingTooLowLocked", "RankingTooLowLocked", "RankingTooLowLocked" }, whileShowing);
+        Assert.Equal(new[] { "MegabotNotAllowed", null, null, "RankingTooLowLocked" }, Enumerable.Range(0, 4).Select(mode => Reason(picker, mode)));
+        Assert.Equal(GuiScreens.EnterPlanetDialogue, main.Get<IScreenRouter>().GetCurrentScreen());
+    }
+
     static void Set(object target, string flag)
     {
         target.GetType().GetField(flag, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, true);

@@ -19,7 +19,7 @@ namespace Simulation
 
         void IInjectionListener.OnDependenciesInjected()
         {
-            Dispatcher.AddListener(OnMachineSpawnedSignal);
+            Dispatcher.AddEntityBuiltListener(OnMachineSpawnedSignal);
             Dispatcher.AddFrontListener(OnMachineSpawnedSignal);
         }
 
@@ -28,17 +28,17 @@ namespace Simulation
         /// </summary>
         void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
         {
-            Dispatcher.RemoveListener(OnMachineSpawnedSignal);
+            Dispatcher.RemoveEntityBuiltListener(OnMachineSpawnedSignal);
             Dispatcher.RemoveFrontListener(OnMachineSpawnedSignal);
         }
 
         void OnMachineSpawnedSignal(EntityBuildArgs machineEvent)
         {
             // Assumes at least one rigidbody ref; the first one sets the effect position.
-            var localRigidBody = machineEvent.machineInfo.rigidBodyRefs[0].rigidbody;
-            var localMachineInfo = machineEvent.machineInfo.localMachineInfo;
+            var localRigidBody = machineEvent.machineInfo.Bodies[0].Root;
+            var localMachineInfo = machineEvent.machineInfo.Info;
 
-            StubalizeRenderers(false, machineEvent.machineInfo.rendererRefs);
+            StubalizeRenderers(false, machineEvent.machineInfo.Renderers);
             // Pool key is the prefab name, the same key Configure preallocates under.
             var go = EffectPool.Use(_spawnEffect.name, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(EffectPool, _spawnEffect, true, true));
             go.SetActive(true);
@@ -49,7 +49,7 @@ namespace Simulation
             var machineSize = localMachineInfo.MachineSize.magnitude;
             spawnEffectController.StartSpawnEffect(machineSize, () =>
             {
-                StubalizeRenderers(true, machineEvent.machineInfo.rendererRefs);
+                StubalizeRenderers(true, machineEvent.machineInfo.Renderers);
             });
 
             // The effect object is passed with the sound, so the sound is tied to the spawn

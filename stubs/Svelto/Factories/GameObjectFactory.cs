@@ -1,6 +1,6 @@
 // Stand-in for Svelto.Factories' game object factory (outside framework): builds an active copy
 // of the prefab registered under a name, or a blank placeholder of that name when none is; a
-// prefab given as an object is copied.
+// prefab given as an object is copied, active too (prefabs here wait inactive as assets).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,7 +32,9 @@ namespace Svelto.Factories
 
         public GameObject Build(GameObject prefab)
         {
-            return Object.Instantiate(prefab);
+            GameObject copy = Object.Instantiate(prefab);
+            copy.SetActive(true);
+            return copy;
         }
     }
 }

@@ -1,0 +1,53 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+/// <summary>
+/// Puts a spawned machine into the battle: its player's record joins the machine's team, the
+/// machine is found by its player's name (the spawn point directory), and by its player id for
+/// hits (the factory registry has its cubes, the rigidbody registry its body, the target lookup
+/// table maps the player to the machine); then the machine-built event goes out.
+/// </summary>
+internal sealed class MachineStartCommand : ICommand
+{
+    private int _playerId;
+    private int _team;
+    private string _name;
+    private MachineContext _machine;
+
+    [Inject]
+    internal SpawnPointDirectory Machines { private get; set; }
+
+    [Inject]
+    internal FactoryRegistry Cubes { private get; set; }
+
+    [Inject]
+    internal RigidbodyRegistry Bodies { private get; set; }
+
+    [Inject]
+    internal TargetLookupTable Targets { private get; set; }
+
+    [Inject]
+    internal GameEventSource MachineEvents { private get; set; }
+
+    public MachineStartCommand Setup(int playerId, int team, string name, MachineContext machine)
+    {
+        _playerId = playerId;
+        _team = team;
+        _name = name;
+        _machine = machine;
+        return this;
+    }
+
+    /// <summary>
+    /// The player's record must have been added to the ImpactContext under the name.
+    /// </summary>
+    public void Execute()
+    {
+        ImpactContext.xpx()[_name].team = _team;
+        Machines.Register(_name, _machine);
+        Cubes.Register(TargetType.Player, _playerId, _machine.Registry);
+        Bodies.Register(TargetType.Player, _playerId, _machine.Bodies[0].Root);
+        Targets.AddToGroup(TargetType.Player, _playerId, _playerId);
+        MachineEvents.RaiseEntityBuilt(new EntityBuildArgs(_playerId, _machine, false));
+    }
+}
