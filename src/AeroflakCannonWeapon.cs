@@ -167,7 +167,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
     {
         // Targets near the ground get the impact effect; airborne targets get the larger
         // explosion.
-        Rigidbody rigidbody = gbx().qyp(targetType, targetId);
+        Rigidbody rigidbody = gbx().GetRigidbody(targetType, targetId);
         if (IsGrounded(rigidbody, targetType))
         {
             PlaySuccessfulImpact(position);
@@ -228,7 +228,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     private bool IsElectroplateHit(int targetId, Byte3 gridPosition, TargetType targetType)
     {
-        CubeEventBus cubes = gbz().ouj(targetType, targetId);
+        CubeEventBus cubes = gbz().Resolve(targetType, targetId);
         CubeEntity cube = BoundsUtility.uir(gridPosition, cubes);
         // A cube counts as electroplate only when it exists and its aazp is above zero.
         bool isElectroplate = cube != null && cube.aazp > 0;
@@ -250,7 +250,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         Vector3 position = castResult.qbl;
         Vector3 normal = castResult.qbm;
         TargetType targetType = castResult.qbj;
-        Rigidbody rigidbody = gbx().qyp(targetType, castResult.qbk);
+        Rigidbody rigidbody = gbx().GetRigidbody(targetType, castResult.qbk);
         // Any direct damage is reported through SendDamage; the plain hit event is sent only on a
         // miss.
         List<BeamHit> directHits = CollectDirectHits(castResult, cubes, rigidbody);
@@ -329,8 +329,8 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         hits.Clear();
         foreach (PlasmaCannonWeapon.HitTarget target in targets)
         {
-            CubeEventBus cubes = gbz().ouj(targetType, target.targetId);
-            Rigidbody rigidbody = gbx().qyp(targetType, target.targetId);
+            CubeEventBus cubes = gbz().Resolve(targetType, target.targetId);
+            Rigidbody rigidbody = gbx().GetRigidbody(targetType, target.targetId);
             Dictionary<CubeEntity, int> damagedCubes = gcj().las(target.Target, Mathf.CeilToInt(fyz * damageMultiplier * target.damage), fyr.DamageRatioPassedToChasis, fyr.DamageRatioConducted, fyr.ProtoniumDamageScale, cubes, rigidbody, targetType);
             gcj().lav(target.targetId, damagedCubes, ref hits, targetType, cubes);
             UpdateHitCube(damagedCubes, targetType);
@@ -360,7 +360,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         if (damageHits.Count > 0)
         {
             BeamHit firstHit = damageHits[0];
-            Rigidbody rigidbody = gbx().qyp(targetType, firstHit.aasg);
+            Rigidbody rigidbody = gbx().GetRigidbody(targetType, firstHit.aasg);
             Vector3 hitCenter = AimCalculator.twh(firstHit.aash, rigidbody, targetType);
             // The direction points from the hit cube's centre toward the impact point.
             Vector3 hitDirection = position - hitCenter;
@@ -381,7 +381,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         {
             int targetId = pair.Key;
             TargetingUtility.sy targetInfo = pair.Value;
-            int playerId = gcf().jzc(targetType, targetId);
+            int playerId = gcf().GetSlot(targetType, targetId);
             // Targets for which scq returns true take no splash damage.
             if (!gcd().scq(targetType, playerId))
             {

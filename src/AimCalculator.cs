@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,5 +20,40 @@ internal static class AimCalculator
     {
         min = new Int3(bounds.min / CubeSize + Vector3.one * 0.5f);
         max = new Int3(bounds.max / CubeSize - Vector3.one * 0.5f);
+    }
+
+    /// <summary>
+    /// The centre of a cell in its machine's own space.
+    /// </summary>
+    public static Vector3 GetRelativePosition(Byte3 cell, TargetType targetType)
+    {
+        return new Vector3(cell.x, cell.y, cell.z) * CubeSize;
+    }
+
+    /// <summary>
+    /// The centre of a cell in the world, for a machine placed as the transform.
+    /// </summary>
+    public static Vector3 GetWorldPosition(Transform machine, Byte3 cell, TargetType targetType)
+    {
+        return machine.position + machine.rotation * GetRelativePosition(cell, targetType);
+    }
+
+    /// <summary>
+    /// The lowest and the highest corner of the box around the entries' cells, in their machine's
+    /// own space. No entries give an empty box at the origin.
+    /// </summary>
+    public static Vector3[] ArrangeBoundsPoints(IEnumerable<IPlayerEntry> entries, TargetType targetType)
+    {
+        Vector3 half = Vector3.one * (CubeSize * 0.5f);
+        Vector3[] points = new Vector3[2];
+        bool first = true;
+        foreach (IPlayerEntry entry in entries)
+        {
+            Vector3 centre = GetRelativePosition(entry.GetGridPosition(), targetType);
+            points[0] = first ? centre - half : Vector3.Min(points[0], centre - half);
+            points[1] = first ? centre + half : Vector3.Max(points[1], centre + half);
+            first = false;
+        }
+        return points;
     }
 }

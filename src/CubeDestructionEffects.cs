@@ -7,7 +7,7 @@ using Svelto.DataStructures;
 using Svelto.IoC;
 using UnityEngine;
 
-internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
+internal sealed partial class CubeDestructionEffects : IInjectionListener, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
 {
     private GameObject deadCubePrefabPlayer;
     private GameObject protoniumDestroy;
@@ -36,7 +36,7 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
     [Inject] internal IHitDamageApplier Load { private get; set; }
     [Inject] internal CubeDamageHandler CubeDamage { private get; set; }
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         // This handler is unsubscribed in OnFrameworkDestroyed, using a new delegate over the same
         // method.
@@ -199,7 +199,7 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
             foreach (CubeEntity cube in cubes)
             {
                 if (targetType != TargetType.TeamBase && targetType != TargetType.FusionTower &&
-                    cube.GetDefinition().category != CubeCategory.Chassis)
+                    cube.GetCubeData().category != CubeCategory.Chassis)
                 {
                     AddShrinkEffectUnit(cube, body, targetType);
                     continue;
@@ -261,7 +261,7 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
     {
         if (ctvc != null)
         {
-            CubeEntity ctvcBlockData = ctvc.GetChunkBlock(hit.chunkBlockIndex).GetBlock();
+            CubeEntity ctvcBlockData = ctvc.GetChunkBlock(hit.chunkBlockIndex).GetPlacedCube();
 
             // Blocks already destroyed are skipped, so repeated hits on a dead block in one batch
             // deal no further damage.
@@ -344,7 +344,7 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
             cubeCollectionOwnerID = cubeCollectionOwnerID,
             cubeShrinkableOwner = cubeShrinkableOwner,
             rigidBody = rigidBody,
-            playerState = TargetPositions.GetState(ctype, cubeCollectionOwnerID),
+            playerState = TargetPositions.GetMovementState(ctype, cubeCollectionOwnerID),
             parentTransform = rigidBody.transform.parent,
             ctvcBlocks = mCtvcBlocks,
             otherBlocks = mOtherBlocks,
@@ -466,12 +466,12 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
             for (; JJ < ctvcBlocks.Count; JJ++)
             {
                 CubeEventArgs ctvcBlock =
-                    cubeShrinkableOwnerCollection.GetChunkBlock(ctvcBlocks[JJ].chunkBlockIndex);
+                    cubeShrinkableOwnerCollection.GetChunkBlock(ctvcBlocks[JJ].GridPosition);
 
-                ctvcBlock.GetBlock().destroyedStage = 0;
-                ctvcBlock.GetBlock().shrinkStage = 0;
+                ctvcBlock.GetPlacedCube().destroyedStage = 0;
+                ctvcBlock.GetPlacedCube().shrinkStage = 0;
 
-                cubeShrinkableOwnerCollection.SetBlockHidden(ctvcBlock.GetBlock());
+                cubeShrinkableOwnerCollection.SetBlockHidden(ctvcBlock.GetPlacedCube());
 
                 if (ctvcBlock.GetBlockObject() != null)
                     ctvcBlock.GetBlockObject().SetActive(false);
@@ -502,7 +502,7 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
         blockDebris.SetActive(true);
         Transform blockDebrisTransform = blockDebris.transform;
         blockDebrisTransform.position = AimCalculator.GetWorldPosition
-            (transform, destroyedBlock.chunkBlockIndex, ctype);
+            (transform, destroyedBlock.GridPosition, ctype);
         ParticleSystem particleSys = blockDebris.GetComponent<ParticleSystem>();
         particleSys.Play();
     }
@@ -546,7 +546,7 @@ internal sealed partial class CubeDestructionEffects : InjectableBehaviour, IWai
         Transform blockDebrisTransform = blockDebris.transform;
         blockDebrisTransform.position =
             transform.position
-            + transform.rotation * AimCalculator.GetRelativePosition(destroyedBlock.chunkBlockIndex, ctype);
+            + transform.rotation * AimCalculator.GetRelativePosition(destroyedBlock.GridPosition, ctype);
     }
 
     float GetBlockDebrisPosScaleFactorFromPoolSize(float poolSize)

@@ -1,11 +1,18 @@
 using System;
+using System.Collections.Generic;
+using Svelto.DataStructures;
 
 /// <summary>
 /// Battle events about destruction: a kill (attacker, target), a player destroyed (the player, and
-/// the one it is then shown), a point for the opponents, and a reset of the round.
+/// the one it is then shown), a point for the opponents, a reset of the round, cubes destroyed on
+/// a target (its id, the cubes, and whether the target is finished) and a shooter's batch on a
+/// target.
 /// </summary>
-internal sealed class CubeDestructionService
+internal sealed class CubeDestructionService : IHitNotifier
 {
+    private readonly Dictionary<int, string> _players = new Dictionary<int, string>();
+    private Action<int, FasterList<CubeEntity>, bool> _cubesDestroyed = delegate { };
+    private Action<int, int, FasterList<CubeEntity>, FasterList<CubeEntity>, TargetType> _hit = delegate { };
     private Action<int, int> _kill = delegate { };
     private Action<int, int> _playerDestroyed = delegate { };
     private Action _opponentScored = delegate { };
@@ -69,5 +76,50 @@ internal sealed class CubeDestructionService
     public void RaiseReset()
     {
         _reset();
+    }
+
+    public void AddDamageListener(Action<int, FasterList<CubeEntity>, bool> listener)
+    {
+        _cubesDestroyed += listener;
+    }
+
+    public void RemoveDamageListener(Action<int, FasterList<CubeEntity>, bool> listener)
+    {
+        _cubesDestroyed -= listener;
+    }
+
+    public void AddHitListener(Action<int, int, FasterList<CubeEntity>, FasterList<CubeEntity>, TargetType> listener)
+    {
+        _hit += listener;
+    }
+
+    public void RemoveHitListener(Action<int, int, FasterList<CubeEntity>, FasterList<CubeEntity>, TargetType> listener)
+    {
+        _hit -= listener;
+    }
+
+    /// <summary>
+    /// From now on the cubes destroyed on this player's machine are reported.
+    /// </summary>
+    public void RegisterPlayer(int playerId, string name, FactoryRegistry machines)
+    {
+        _players[playerId] = name;
+    }
+
+    /// <summary>
+    /// Bases and towers are always reported, a player's machine once it is registered.
+    /// </summary>
+    public void OnCubesDestroyed(ref DestructionContext context)
+    {
+        if (context.ctype == TargetType.Player && !_players.ContainsKey(context.cubeCollectionOwnerID))
+        {
+            return;
+        }
+        _cubesDestroyed(context.cubeCollectionOwnerID, context.ctvcBlocks, context.isSelfShrink);
+    }
+
+    public void gij(int shooterId, int targetSlot, FasterList<CubeEntity> rebuiltCubes, FasterList<CubeEntity> changedCubes, TargetType shooterType)
+    {
+        _hit(shooterId, targetSlot, rebuiltCubes, changedCubes, shooterType);
     }
 }

@@ -1,8 +1,10 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// One cube of a machine: its type data, its grid cell (which names it within the machine) and
 /// its orientation (one of the 24, see IPlayerEntry.oym).
 /// </summary>
-internal sealed class CubeEntity
+internal sealed class CubeEntity : IPlayerEntry
 {
     public Byte3 GridPosition;
     public byte aazz;
@@ -11,16 +13,56 @@ internal sealed class CubeEntity
     /// </summary>
     public float aazi;
     private readonly PersistentCubeData cubeData;
+    /// <summary>
+    /// In battle: the hit points left (0 means destroyed), the hit points when whole (aazn), and
+    /// the hit points the batch of hits being handled has moved, cleared once every service has
+    /// seen the batch.
+    /// </summary>
+    public int destroyedStage;
+    public int aazn;
+    public int simulateDestroyStage;
+    public int shrinkStage;
+    public int aazo;
+    public int aazu;
+    private readonly HitVolume hitVolume = new HitVolume();
+    private readonly Dictionary<int, int> damageByShooter = new Dictionary<int, int>();
 
     public CubeEntity(PersistentCubeData cubeData, Byte3 gridPosition, byte rotation)
     {
         this.cubeData = cubeData;
         GridPosition = gridPosition;
         aazz = rotation;
+        destroyedStage = aazn = cubeData.health;
     }
 
     public PersistentCubeData GetCubeData()
     {
         return cubeData;
+    }
+
+    public Byte3 GetGridPosition()
+    {
+        return GridPosition;
+    }
+
+    public bool IsDestroyed()
+    {
+        return destroyedStage <= 0;
+    }
+
+    /// <summary>
+    /// The cube's place among its neighbours in the machine's structure.
+    /// </summary>
+    public HitVolume abao()
+    {
+        return hitVolume;
+    }
+
+    /// <summary>
+    /// The damage each shooter (by slot) has done to the cube in its current life.
+    /// </summary>
+    public Dictionary<int, int> GetSimulationData()
+    {
+        return damageByShooter;
     }
 }

@@ -35,7 +35,8 @@ internal sealed class CubeEventBus
     }
 
     /// <summary>
-    /// Every cube the machine holds now.
+    /// Every cube the machine holds now: a hidden (destroyed) cube keeps its cell but leaves this
+    /// set until it is restored.
     /// </summary>
     public HashSet<CubeEntity> GetReplacementBlocks()
     {
@@ -43,15 +44,42 @@ internal sealed class CubeEventBus
     }
 
     /// <summary>
-    /// A cell can hold one cube: adding to a filled cell throws.
+    /// A cell can hold one cube: adding to a filled cell throws. The cube is joined to the cubes
+    /// in the six cells beside it, and hangs from the one of them nearest the first cube.
     /// </summary>
     public void AddCube(CubeEntity cube, GameObject view)
     {
-        CubeEventArgs cell = new CubeEventArgs(cube);
+        CubeEventArgs cell = new CubeEventArgs(cube, view);
         cells.Add(cube.GridPosition, cell);
         views[cube.GridPosition] = view;
         cubes.Add(cube);
+        JoinNeighbours(cube);
         onCubeCreated(cube.GridPosition, cell);
+    }
+
+    /// <summary>
+    /// The filled cell at the grid position; an empty cell throws.
+    /// </summary>
+    public CubeEventArgs GetChunkBlock(Byte3 gridPosition)
+    {
+        return cells[gridPosition];
+    }
+
+    /// <summary>
+    /// Takes a destroyed cube out of the machine's cubes; its cell stays, so later hits still
+    /// find it.
+    /// </summary>
+    public void SetBlockHidden(CubeEntity cube)
+    {
+        cubes.Remove(cube);
+    }
+
+    /// <summary>
+    /// Puts a hidden cube back among the machine's cubes.
+    /// </summary>
+    public void __nb18431f49a0df3c93cbeddbb(CubeEntity cube)
+    {
+        cubes.Add(cube);
     }
 
     /// <summary>
@@ -65,5 +93,34 @@ internal sealed class CubeEventBus
         cubes.Remove(cell.GetPlacedCube());
         onCubeDestroyed(gridPosition, cell);
         return cell.GetPlacedCube();
+    }
+
+    private void JoinNeighbours(CubeEntity cube)
+    {
+        HitVolume volume = cube.abao();
+        HitVolume nearest = null;
+        Byte3 p = cube.GridPosition;
+        for (int i = 0; i < 6; i++)
+        {
+            int axis = i / 2;
+            int step = (i % 2 == 0) ? 1 : -1;
+            int x = p.x + (axis == 0 ? step : 0);
+            int y = p.y + (axis == 1 ? step : 0);
+            int z = p.z + (axis == 2 ? step : 0);
+            CubeEventArgs neighbour;
+            if (x < 0 || y < 0 || z < 0 || x > 255 || y > 255 || z > 255
+                || !cells.TryGetValue(new Byte3((byte)x, (byte)y, (byte)z), out neighbour))
+            {
+                continue;
+            }
+            HitVolume other = neighbour.GetPlacedCube().abao();
+            volume.uqd(other);
+            other.uqd(volume);
+            if (nearest == null || other.uqa() < nearest.uqa())
+            {
+                nearest = other;
+            }
+        }
+        volume.upz(nearest);
     }
 }

@@ -6,7 +6,7 @@ using Svelto.IoC;
 /// Maps each group id and cube grid position to an ItemView, and routes cube damage events to the
 /// matching view.
 /// </summary>
-internal sealed class EntityRegistry : InjectableBehaviour, IWaitForFrameworkDestruction
+internal sealed class EntityRegistry : IInjectionListener, IWaitForFrameworkDestruction
 {
     public EntityRegistry()
     {
@@ -30,7 +30,7 @@ internal sealed class EntityRegistry : InjectableBehaviour, IWaitForFrameworkDes
     /// The map is created here, so Register and the other members must not run before injection has
     /// completed.
     /// </summary>
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         this.itemsByGroup = new Dictionary<int, Dictionary<Byte3, ItemView>>();
         this.Dispatcher.AddDamageListener(this.OnCubeDamaged);

@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Battle events about the players' machines: a machine was built, and a dead player's respawn
-/// wait started (with its length in seconds) or was cancelled.
+/// wait started (with its length in seconds) or was cancelled; and messages by type.
 /// </summary>
 internal sealed class GameEventSource
 {
+    private readonly Dictionary<Type, Delegate> _messages = new Dictionary<Type, Delegate>();
     private Action<EntityBuildArgs> _entityBuilt = delegate { };
     private Action<int, int> _waitTimeStarted = delegate { };
     private Action<int> _waitTimeCancelled = delegate { };
@@ -53,5 +55,34 @@ internal sealed class GameEventSource
     public void RaiseWaitTimeCancelled(int playerId)
     {
         _waitTimeCancelled(playerId);
+    }
+
+    /// <summary>
+    /// Listeners of a message type hear every message of it published; a listener is removed by
+    /// an equal delegate (same method and target).
+    /// </summary>
+    public void Subscribe<T>(Action<T> listener)
+    {
+        Delegate listeners;
+        _messages.TryGetValue(typeof(T), out listeners);
+        _messages[typeof(T)] = Delegate.Combine(listeners, listener);
+    }
+
+    public void Unsubscribe<T>(Action<T> listener)
+    {
+        Delegate listeners;
+        if (_messages.TryGetValue(typeof(T), out listeners))
+        {
+            _messages[typeof(T)] = Delegate.Remove(listeners, listener);
+        }
+    }
+
+    public void Publish<T>(T message)
+    {
+        Delegate listeners;
+        if (_messages.TryGetValue(typeof(T), out listeners) && listeners != null)
+        {
+            ((Action<T>)listeners)(message);
+        }
     }
 }

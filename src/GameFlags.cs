@@ -19,4 +19,12 @@ internal static class GameFlags
     {
         return _mode;
     }
+
+    /// <summary>
+    /// True in a match with opponents, false in the test mode.
+    /// </summary>
+    public static bool abpf()
+    {
+        return _mode != GameModeType.TestMode;
+    }
 }

@@ -28,6 +28,14 @@ internal sealed class GameRules
     }
 
     /// <summary>
+    /// True while the target is in play.
+    /// </summary>
+    public bool Exists(TargetType targetType, int id)
+    {
+        return !IsTargetDisabled(targetType, id);
+    }
+
+    /// <summary>
     /// Levels count from 0; a match has one level unless the server sets more.
     /// </summary>
     public bool IsFinalLevel(TargetType targetType, int level)

@@ -1,11 +1,14 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The rules of play about the players of the match: which player is this client's, the level
-/// being played and how long a dead player waits to respawn.
+/// The rules of play about the players of the match: which player is this client's, the teams,
+/// the level being played and how long a dead player waits to respawn.
 /// </summary>
 internal sealed class GameplayRules
 {
     private const int RespawnWaitSeconds = 5;
 
+    private readonly Dictionary<KeyValuePair<TargetType, int>, int> _teams = new Dictionary<KeyValuePair<TargetType, int>, int>();
     private int _localPlayerId = -1;
     private int _currentLevel;
 
@@ -37,5 +40,19 @@ internal sealed class GameplayRules
     public int GetRespawnWaitSeconds()
     {
         return RespawnWaitSeconds;
+    }
+
+    public void SetTeam(TargetType targetType, int id, int team)
+    {
+        _teams[new KeyValuePair<TargetType, int>(targetType, id)] = team;
+    }
+
+    /// <summary>
+    /// -1 for a target on no team (neutral).
+    /// </summary>
+    public int GetTeam(TargetType targetType, int id)
+    {
+        int team;
+        return _teams.TryGetValue(new KeyValuePair<TargetType, int>(targetType, id), out team) ? team : -1;
     }
 }

@@ -3,6 +3,11 @@ using UnityEngine;
 internal interface IPlayerEntry
 {
     /// <summary>
+    /// The cell of the machine's grid the entry fills.
+    /// </summary>
+    Byte3 GetGridPosition();
+
+    /// <summary>
     /// The 24 cube orientations: index / 4 picks where the cube's top points (up, down, forward,
     /// back, right, left) and index % 4 the quarter turns about its own up axis.
     /// </summary>

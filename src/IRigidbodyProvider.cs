@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Finds the physics body of a target by its type and id (qyp).
+/// Finds the physics body of a target by its type and id.
 /// </summary>
 internal interface IRigidbodyProvider
 {
-    Rigidbody qyp(TargetType targetType, int id);
+    Rigidbody GetRigidbody(TargetType targetType, int id);
 }

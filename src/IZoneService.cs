@@ -132,7 +132,7 @@ internal sealed class IZoneService {
 		if (!shooterBlocked && !targetBlocked) {
 			try {
 				CubeEventBus eventBus = this.WeaponData.Resolve(targetType, hit.Count);
-				UnityEngine.Rigidbody targetBody = this.BodyProvider.qyp(targetType, hit.Count);
+				UnityEngine.Rigidbody targetBody = this.BodyProvider.GetRigidbody(targetType, hit.Count);
 				this.HandleWeaponFire(hit, isLocal, ref gridPosition, shooterId, ref offset, ref direction, eventBus, targetBody, targetType);
 			}
 			catch (System.Exception exception) {
@@ -215,7 +215,7 @@ internal sealed class IZoneService {
 				if (!this.IsMissing(weaponObject)) {
 					BaseWeapon baseWeapon = weaponObject.GetComponentInChildren<BaseWeapon>();
 					targetValue = this.PlayerIds.GetValue(targetType, targetId);
-					UnityEngine.Rigidbody targetBody = this.BodyProvider.qyp(targetType, targetValue);
+					UnityEngine.Rigidbody targetBody = this.BodyProvider.GetRigidbody(targetType, targetValue);
 					UnityEngine.Vector3 hitPosition = AimCalculator.twh(targetBody.transform, hitCubePosition, targetType);
 					UnityEngine.Vector3 targetPoint = hitPosition + offset;
 					CubeEventBus eventBus = this.WeaponData.Resolve(targetType, targetValue);

@@ -48,6 +48,7 @@ internal sealed class Main : MonoBehaviour
         BindGarage();
         BindDialogs();
         BindBattleNetwork();
+        BindDamage();
     }
 
     void Start()
@@ -467,5 +468,57 @@ internal sealed class Main : MonoBehaviour
         _ticker.Add(_container.Build<CubeBonusDispatcher>());
         _container.Build<LeagueBadgeTracker>();
         _container.Build<AvatarVisibilityController>();
+    }
+
+    private void BindDamage()
+    {
+        // The battle's targets by type and id: their bodies, movement states and places, their
+        // root objects, their hit points and their cubes that are not whole.
+        _container.Bind<IPlayerStateProvider>().AsSingle<RigidbodyRegistry>();
+        _container.Bind<IPlayerTransformProvider>().AsSingle<RigidbodyRegistry>();
+        _container.Bind<ArenaLayout>().AsSingle<ArenaLayout>();
+        _container.Bind<MachineHealthTracker>().AsSingle<MachineHealthTracker>();
+        _container.Bind<IHitDamageApplier>().AsSingle<MachineHealthTracker>();
+        _container.Bind<BeamHitService>().AsSingle<BeamHitService>();
+        _container.Bind<PositionMap>().AsSingle<PositionMap>();
+        _container.Bind<TargetBoundsTracker>().AsSingle<TargetBoundsTracker>();
+
+        // Hits on cubes: the damage, the cubes cut off, the bodies brought up to date on the next
+        // late tick, the effects and the reports.
+        _container.Bind<CubeDamageHandler>().AsSingle<CubeDamageHandler>();
+        _container.Bind<CubeCollector>().AsSingle<CubeCollector>();
+        _container.Bind<IHitResolver>().AsSingle<CenterOfMassResolver>();
+        _container.Bind<IHitNotifier>().AsSingle<CubeDestructionService>();
+        _container.Bind<TargetingTicker>().AsSingle<TargetingTicker>();
+        _container.Bind<ShotResolver>().AsSingle<ShotResolver>();
+        _container.Bind<EntityRegistry>().AsSingle<EntityRegistry>();
+        _container.Bind<CubeDestructionEffects>().AsSingle<CubeDestructionEffects>();
+        _ticker.Add(_container.Build<TargetingTicker>());
+        _container.Build<EntityRegistry>();
+
+        // The effects of destroyed cubes; their pools are filled when the framework starts.
+        DeadCubeEffectData deadCubeEffects = new DeadCubeEffectData();
+        deadCubeEffects.deadCubePrefabPlayer = EffectPrefab("DeadCubePlayer");
+        deadCubeEffects.protoniumDestroy = EffectPrefab("ProtoniumDestroy");
+        deadCubeEffects.protoniumDestroy_E = EffectPrefab("ProtoniumDestroyEnemy");
+        deadCubeEffects.protoniumDestroy_N = EffectPrefab("ProtoniumDestroyNeutral");
+        deadCubeEffects.debrisPrefabPlayer = EffectPrefab("DebrisPlayer");
+        PrefabRegistry prefabs = new PrefabRegistry();
+        prefabs.explosionPrefab = EffectPrefab("Explosion");
+        _container.Bind<PrefabRegistry>().AsInstance(prefabs);
+        _container.Build<CubeDestructionEffects>().LoadEffectPrefabs(deadCubeEffects);
+
+        // The crosshair's weapon state follows the local machine's active weapon manager.
+        _container.Bind<ScreenNavigator>().AsSingle<ScreenNavigator>();
+        _container.Bind<WeaponTargetTracker>().AsSingle<WeaponTargetTracker>();
+        _ticker.Add(_container.Build<WeaponTargetTracker>());
+    }
+
+    private static GameObject EffectPrefab(string name)
+    {
+        GameObject prefab = new GameObject(name);
+        prefab.SetActive(false);
+        prefab.AddComponent<ParticleSystem>();
+        return prefab;
     }
 }

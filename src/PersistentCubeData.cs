@@ -23,4 +23,8 @@ internal sealed class PersistentCubeData
     public CubeFaceSet occludingFaces;
     public CubeFaceSet placementFaces;
     public List<ConnectionPoint> connectionPoints = new List<ConnectionPoint>();
+    /// <summary>
+    /// The hit points of one cube of the type when whole.
+    /// </summary>
+    public int health = 1000;
 }

@@ -115,7 +115,7 @@ sealed class PlayerDeathCommand : IInjectableCommand<PlayerDeathPayload>, IComma
         int playerId = _payload.ute;
         int otherId = _payload.utd;
         int num = Lookup.GetValue(TargetType.Player, playerId);
-        Rigidbody rigidbody = Bodies.qyp(TargetType.Player, num);
+        Rigidbody rigidbody = Bodies.GetRigidbody(TargetType.Player, num);
         Vector3 worldCenterOfMass = rigidbody.worldCenterOfMass;
         Quaternion rotation = rigidbody.rotation;
         Vector3 velocity = rigidbody.velocity;

@@ -36,7 +36,7 @@ internal sealed class PlayerWeaponView
 		SetReady(_settingsManager.sck(TargetType.Player, GetPlayerIndex()));
 		SetFiring(_settingsManager.scq(TargetType.Player, GetPlayerIndex()));
 		SetRaycast(_weaponRaycastContainer.GetWeaponRaycast(weaponRaycast));
-		SetBody(_nanoVolt.qyp(TargetType.Player, weaponRaycast));
+		SetBody(_nanoVolt.GetRigidbody(TargetType.Player, weaponRaycast));
 	}
 
 	public int GetPlayerIndex()

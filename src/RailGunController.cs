@@ -75,7 +75,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
         _remoteRailState = fireTiming.remoteRailState;
         _teamsContainer = fireTiming.playerTeamsContainer;
         _rail_state = ChargeState.Idle;
-        _origRailgunAccuracyDecayTime = WeaponAccuracyCalculator.AccuracyDecayTime;
+        _origRailgunAccuracyDecayTime = WeaponAccuracyCalculator.RepeatFireWindow;
         _origRefireCooldown = GetFireDelay();
     }
 
@@ -192,7 +192,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
     {
         // Scales from the values captured at construction, so repeated level-ups do not compound.
         // Example: a base of 0.4 with a multiplier of 0.5 gives 0.2 however often it is applied.
-        WeaponAccuracyCalculator.AccuracyDecayTime = data.railgunAccuracyDecayTime * _origRailgunAccuracyDecayTime;
+        WeaponAccuracyCalculator.RepeatFireWindow = data.railgunAccuracyDecayTime * _origRailgunAccuracyDecayTime;
         SetFireDelay(_origRefireCooldown * data.railFireDelay);
     }
 

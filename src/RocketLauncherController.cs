@@ -233,8 +233,8 @@ sealed class RocketLauncherController : ActionContext
             for (int i = 0; i < targets.Count; i++)
             {
                 var target = targets[i];
-                CubeEventBus cubes = this.gbz().ouj(targetType, target.targetId);
-                Rigidbody body = this.gbx().qyp(targetType, target.targetId);
+                CubeEventBus cubes = this.gbz().Resolve(targetType, target.targetId);
+                Rigidbody body = this.gbx().GetRigidbody(targetType, target.targetId);
                 // Damage scales by the overclocker multiplier and the per-target falloff damage
                 // and is truncated to int, e.g. 40 * 1.5 * 0.9 = 54.
                 var damagedCubes = this.gcj().las(target.Target, (int)(this.fyz * this.damageMultiplier * target.damage), this.fyr.DamageRatioPassedToChasis, this.fyr.DamageRatioConducted, this.fyr.ProtoniumDamageScale, cubes, body, targetType);
@@ -247,7 +247,7 @@ sealed class RocketLauncherController : ActionContext
             {
                 this.gds(ref hits);
                 // The report is anchored on the first hit after gds has run on the list.
-                Rigidbody hitBody = this.gbx().qyp(targetType, hits[0].aasg);
+                Rigidbody hitBody = this.gbx().GetRigidbody(targetType, hits[0].aasg);
                 Vector3 hitPosition = AimCalculator.twh(hits[0].aash, hitBody, targetType);
                 Vector3 offset = impactPoint - hitPosition;
                 var report = new HitReport();
@@ -265,7 +265,7 @@ sealed class RocketLauncherController : ActionContext
         this.bestTargets.Clear(); bool targetFound = false;
         foreach (var hit in hits) {
             int targetId = hit.Key;
-            var ownerId = this.gcf().jzc(targetType, targetId);
+            var ownerId = this.gcf().GetSlot(targetType, targetId);
             var excluded = this.gcd().scq(targetType, ownerId);
             if (excluded) continue;
 
@@ -483,7 +483,7 @@ sealed class RocketLauncherController : ActionContext
     }
 
     private bool IsElectroplateHit(int machineId, Byte3 gridPosition, TargetType targetType) {
-        var cubes = this.gbz().ouj(targetType, machineId);
+        var cubes = this.gbz().Resolve(targetType, machineId);
         var cube = BoundsUtility.uir(gridPosition, cubes);
         // A cube counts as electroplated when it exists and its aazp is above zero; a grid
         // position with no cube gives false.

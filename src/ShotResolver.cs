@@ -103,7 +103,7 @@ sealed class ShotResolver
   }
 
   /// <summary>
-  /// Hits are grouped by consecutive runs of the same aasg value, so the list should be ordered by
+  /// Hits are grouped by consecutive runs of the same ownerID value, so the list should be ordered by
   /// machine; a machine that reappears later is handled as a separate run. An empty list still
   /// calls ApplyHits once with a null group, which returns false.
   /// </summary>
@@ -118,11 +118,11 @@ sealed class ShotResolver
     if (hits.Count>0)
     {
       BeamHit hit=hits[0];
-      machineId=hit.aasg;
+      machineId=hit.ownerID;
       if (TargetLookup.HasSlot(TargetType.Player, machineId))
       {
         int slot = TargetLookup.GetSlot(TargetType.Player, machineId);
-        if (EligibilityChecker.aeff(TargetType.Player,slot))
+        if (EligibilityChecker.Exists(TargetType.Player,slot))
         {
           machineCubes=HitboxGroupProvider.Resolve(TargetType.Player, machineId);
           CollectHit(machineCubes, hit);
@@ -133,7 +133,7 @@ sealed class ShotResolver
     for (int i=1;i<hits.Count;i++)
     {
       BeamHit hit=hits[i];
-      if (hit.aasg==machineId)
+      if (hit.ownerID==machineId)
       {
         CollectHit(machineCubes, hit);
       }
@@ -145,7 +145,7 @@ sealed class ShotResolver
         {
           result=true;
         }
-        machineId=hit.aasg;
+        machineId=hit.ownerID;
         // Stays null when the machine has no slot or fails the eligibility check, so later hits on
         // it are skipped and its run applies nothing.
         machineCubes=null;
@@ -154,7 +154,7 @@ sealed class ShotResolver
         if (TargetLookup.HasSlot(TargetType.Player, machineId))
         {
           int slot = TargetLookup.GetSlot(TargetType.Player, machineId);
-          if (EligibilityChecker.aeff(TargetType.Player, slot))
+          if (EligibilityChecker.Exists(TargetType.Player, slot))
           {
             machineCubes=HitboxGroupProvider.Resolve(TargetType.Player, machineId);
             CollectHit(machineCubes, hit);
@@ -170,16 +170,16 @@ sealed class ShotResolver
     return result;
   }
   /// <summary>
-  /// Sorts a filtered hit into destroyed or damaged, using whether aazt has reached aazn.
+  /// Sorts a filtered hit into destroyed or damaged, using whether simulateDestroyStage has reached aazn.
   /// </summary>
   void CollectHit(CubeEventBus machineCubes,BeamHit hit)
   {
     if (machineCubes!=null)
     {
-      CubeEntity item=machineCubes.__nd53feac67f6bc2bc75e57441(hit.aash).acph();
-      if (HitFilter.ifv(hit.aasg, item, hit.aasi))
+      CubeEntity item=machineCubes.GetChunkBlock(hit.chunkBlockIndex).GetPlacedCube();
+      if (HitFilter.ifv(hit.ownerID, item, hit.damage))
       {
-        if (item.aazt==item.aazn)
+        if (item.simulateDestroyStage==item.aazn)
         {
           destroyedCubes.Add(item);
         }
@@ -197,7 +197,7 @@ sealed class ShotResolver
   FasterList<CubeEntity> destroyedCubes=new FasterList<CubeEntity>(100);
   FasterList<CubeEntity> damagedCubes=new FasterList<CubeEntity>(100);
   /// <summary>
-  /// Returns the sck result for the machine's slot, or false when there is no cube group or no
+  /// Returns the IsLocalPlayer result for the machine's slot, or false when there is no cube group or no
   /// rigidbody.
   /// </summary>
   bool ApplyHits(int shooterId,int machineId,CubeEventBus machineCubes,TargetType shooterType)
@@ -206,13 +206,13 @@ sealed class ShotResolver
     {
       return false;
     }
-    Rigidbody rigidbody=RigidbodyProvider.qyp(TargetType.Player,machineId);
+    Rigidbody rigidbody=RigidbodyProvider.GetRigidbody(TargetType.Player,machineId);
     if (rigidbody==null)
     {
       return false;
     }
     int slot = TargetLookup.GetSlot(TargetType.Player, machineId);
-    bool flag=HitStateChecker.sck(TargetType.Player,slot);
+    bool flag=HitStateChecker.IsLocalPlayer(TargetType.Player,slot);
     // Runs before damage is applied, since reassignment can drop cubes from destroyedCubes that
     // have no free hit volume left.
     if (destroyedCubes.Count>0)
@@ -220,42 +220,42 @@ sealed class ShotResolver
       ReassignHitVolumes(destroyedCubes,machineCubes,machineId);
     }
     DamageApplier.lod(shooterId,shooterType,slot,destroyedCubes);
-    MovementState movementState=PlayerStateProvider.tpw(TargetType.Player,machineId);
+    MovementState movementState=PlayerStateProvider.GetMovementState(TargetType.Player,machineId);
     RigidbodyDynamics.QueueTargets(rigidbody,destroyedCubes,flag,movementState,TargetType.Player);
-    HitResolver.ibv(rigidbody,destroyedCubes,damagedCubes,machineId,TargetType.Player);
-    HitFilter.igc(destroyedCubes,damagedCubes,TargetType.Player,machineId);
+    HitResolver.Resolve(rigidbody,destroyedCubes,damagedCubes,machineId,TargetType.Player);
+    HitFilter.OnCubesHit(destroyedCubes,damagedCubes,TargetType.Player,machineId);
     HitNotifier.gij(shooterId,slot,destroyedCubes,damagedCubes,shooterType);
-    // aazt is zeroed after every consumer has seen this batch, so the next batch starts from zero.
+    // simulateDestroyStage is zeroed after every consumer has seen this batch, so the next batch starts from zero.
     for (int i=0;i<destroyedCubes.Count;i++)
     {
-      destroyedCubes[i].aazt=0;
+      destroyedCubes[i].simulateDestroyStage=0;
     }
     for (int i=0;i<damagedCubes.Count;i++)
     {
-      damagedCubes[i].aazt=0;
+      damagedCubes[i].simulateDestroyStage=0;
     }
     return flag;
   }
   /// <summary>
-  /// Restores every cube of the entity: aazm goes back to aazn and the other counters are cleared.
+  /// Restores every cube of the entity: destroyedStage goes back to aazn and the other counters are cleared.
   /// </summary>
   public void ResetHitState(TargetType type,int entityId)
   {
     CubeEventBus machineCubes=HitboxGroupProvider.Resolve(type,entityId);
-    HashSet<CubeEntity> hashSet = machineCubes.__na3fd843769ce6cafa2fd00fd();
+    HashSet<CubeEntity> hashSet = machineCubes.GetReplacementBlocks();
     HashSet<CubeEntity>.Enumerator enumerator=hashSet.GetEnumerator();
     while (enumerator.MoveNext())
     {
       CubeEntity current=enumerator.Current;
-      current.aazm=current.aazn;
+      current.destroyedStage=current.aazn;
       current.aazu=0;
-      current.aazt=0;
+      current.simulateDestroyStage=0;
       current.aazo=0;
       current.abao().upr=false;
     }
   }
   /// <summary>
-  /// Cubes with aazm at zero count as destroyed and the rest as damaged, and aazm is then reset to
+  /// Cubes with destroyedStage at zero count as destroyed and the rest as damaged, and destroyedStage is then reset to
   /// aazn for all of them. The returned list is the shared scratch list.
   /// </summary>
   internal FasterList<CubeEntity> ProcessHitSet(HashSet<CubeEntity> hitbox,TargetType type,int entityId)
@@ -268,7 +268,7 @@ sealed class ShotResolver
     while (enumerator.MoveNext())
     {
       item=enumerator.Current;
-      if (item.aazm==0)
+      if (item.destroyedStage==0)
       {
         destroyedCubes.Add(item);
       }
@@ -276,20 +276,20 @@ sealed class ShotResolver
       {
         damagedCubes.Add(item);
       }
-      item.aazm=item.aazn;
+      item.destroyedStage=item.aazn;
     }
-    Rigidbody rigidbody=RigidbodyProvider.qyp(type, entityId);
+    Rigidbody rigidbody=RigidbodyProvider.GetRigidbody(type, entityId);
     int slot = TargetLookup.GetSlot(type, entityId);
     // Always looks up the Player state, whatever the type argument is.
-    bool flag=HitStateChecker.sck(TargetType.Player, slot);
-    MovementState movementState=PlayerStateProvider.tpw(type,entityId);
+    bool flag=HitStateChecker.IsLocalPlayer(TargetType.Player, slot);
+    MovementState movementState=PlayerStateProvider.GetMovementState(type,entityId);
     if (destroyedCubes.Count>0)
     {
       ReassignHitVolumes(destroyedCubes,machineCubes,entityId);
       RigidbodyDynamics.ApplyTargets(rigidbody,destroyedCubes,flag,movementState,type);
     }
-    HitResolver.ibv(rigidbody,destroyedCubes,damagedCubes,entityId,type);
-    HitFilter.igc(destroyedCubes,damagedCubes,type,entityId);
+    HitResolver.Resolve(rigidbody,destroyedCubes,damagedCubes,entityId,type);
+    HitFilter.OnCubesHit(destroyedCubes,damagedCubes,type,entityId);
     return destroyedCubes;
   }
   /// <summary>
@@ -324,7 +324,7 @@ sealed class ShotResolver
         machineBlocks.__nb18431f49a0df3c93cbeddbb(cube);
         cube.abao().upz(volumes[num2]);
         cube.abao().upr=false;
-        GameObject gameObject=machineBlocks.__nff94aa55b1429c2312327514(cube.aazv);
+        GameObject gameObject=machineBlocks.GetGameObject(cube.GridPosition);
         if (gameObject!=null)
         {
           gameObject.SetActive(true);
@@ -335,8 +335,8 @@ sealed class ShotResolver
         // Collected here and removed after the loop, because removing items while looping over
         // localCubes would skip entries.
         orphanedCubes.Add(cube);
-        cube.aazm=0;
-        cube.aazt=0;
+        cube.destroyedStage=0;
+        cube.simulateDestroyStage=0;
       }
     }
     // Runs backwards so removal stays correct even though UnorderredRemove changes the order of

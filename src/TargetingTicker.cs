@@ -58,12 +58,12 @@ using Svelto.Ticker;
         /// </summary>
         public void ApplyPendingTargets(ref DestructionContext shotInfo)
         {
-            if (shotInfo.hsl.Count > 0)
+            if (shotInfo.ctvcBlocks.Count > 0)
             {
-                shotInfo.hsp.xik(shotInfo.hsl);
-                CompoundBodyBuilder.AdjustMass(shotInfo.hsq, shotInfo.hsl, null);
-                var mgrInfo = GetOrCreateEntry(shotInfo.hsq);
-                mgrInfo.Set(shotInfo.hsq, shotInfo.hsk, shotInfo.hsn, shotInfo.hsp);
+                shotInfo.playerState.xik(shotInfo.ctvcBlocks);
+                CompoundBodyBuilder.AdjustMass(shotInfo.rigidBody, shotInfo.ctvcBlocks, null);
+                var mgrInfo = GetOrCreateEntry(shotInfo.rigidBody);
+                mgrInfo.Set(shotInfo.rigidBody, shotInfo.ctype, shotInfo.isLocal, shotInfo.playerState);
             }
         }
 

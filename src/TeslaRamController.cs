@@ -421,7 +421,7 @@ internal sealed class TeslaRamController : ny
             selfDamage = ownCube.aazm / 10;
             CubeEventBus ownBus = registry.Resolve(TargetType.Player, machineId);
             List<BeamHit> selfHits = new List<BeamHit>();
-            Rigidbody ownRigidbody = rigidbodyProvider.qyp(TargetType.Player, machineId);
+            Rigidbody ownRigidbody = rigidbodyProvider.GetRigidbody(TargetType.Player, machineId);
             // Self-damage passes nothing to the chassis and conducts nothing to neighbouring
             // cubes.
             Dictionary<CubeEntity, int> selfDamagedCubes = damageHandler.las(ownCube, selfDamage, 0f, 0f, protoniumDamageScale, ownBus, ownRigidbody, TargetType.Player);
@@ -617,7 +617,7 @@ internal sealed class TeslaRamController : ny
     private void HitTarget(int targetId, Transform target, Vector3 point, Vector3 normal, TargetType targetType)
     {
         CubeEventBus targetBus = registry.Resolve(targetType, targetId);
-        Rigidbody targetRigidbody = rigidbodyProvider.qyp(targetType, targetId);
+        Rigidbody targetRigidbody = rigidbodyProvider.GetRigidbody(targetType, targetId);
         Vector3 direction;
         CubeEntity hitCube;
         // Aims from the contact point toward the target's centre of mass so the probe goes into

@@ -4,16 +4,9 @@ using Svelto.Command;
 using Svelto.IoC;
 using System.Collections.Generic;
 using Simulation;
-using Simulation.FpLogic;
 using Svelto;
-using Svelto.ECS;
-using Svelto.ECS.Internal;
 using Utility;
-using Cheating;
-using Svelto.ECS.Schedulers;
-using Object.Components;
 using Svelto.Context;
-using Svelto.ScheduleRunner;
 using Svelto.Ticker;
 
 /// <summary>
@@ -191,7 +184,7 @@ internal sealed class WeaponTargetTracker : IWaitForFrameworkDestruction, IWaitF
 
 	/// <summary>
 	/// True only when the raycast hit a rigidbody in range of every weapon and the owning player's
-	/// slot passes sck. The body's transform must have a parent.
+	/// slot passes IsLocalPlayer. The body's transform must have a parent.
 	/// </summary>
 	public bool CanFireAtTarget() {
 		if (this.weaponRaycast != null && this.weaponRaycast.hitSomething) {
@@ -200,7 +193,7 @@ internal sealed class WeaponTargetTracker : IWaitForFrameworkDestruction, IWaitF
 			if (hasBody && !this.IsTargetOutOfRange()) {
 				int playerId = this.Resolver.rcp(TargetType.Player, targetBody.transform.parent.gameObject);
 				int slot = this.PlayerIds.GetSlot(TargetType.Player, playerId);
-				return !this.StateChecker.sck(TargetType.Player, slot);
+				return !this.StateChecker.IsLocalPlayer(TargetType.Player, slot);
 			}
 		}
 		return false;

@@ -19,5 +19,10 @@ namespace Utility
         {
             UnityEngine.Debug.LogError(message);
         }
+
+        public static void LogException(System.Exception exception)
+        {
+            UnityEngine.Debug.LogException(exception);
+        }
     }
 }

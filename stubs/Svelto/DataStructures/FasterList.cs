@@ -8,6 +8,23 @@ namespace Svelto.DataStructures
         public FasterList() { }
         public FasterList(int capacity) : base(capacity) { }
         public FasterList(IEnumerable<T> items) : base(items) { }
+
+        /// <summary>Removes the item at the index by moving the last item into its place.</summary>
+        public void UnorderredRemoveAt(int index)
+        {
+            int last = Count - 1;
+            this[index] = this[last];
+            RemoveAt(last);
+        }
+
+        /// <summary>Removes the first equal item the same way; false when there is none.</summary>
+        public bool UnorderredRemove(T item)
+        {
+            int index = IndexOf(item);
+            if (index < 0) return false;
+            UnorderredRemoveAt(index);
+            return true;
+        }
     }
 
     public sealed class WeakReference<T> where T : class

@@ -1,0 +1,9 @@
+namespace Simulation
+{
+    /// <summary>
+    /// The weapon component of a rail gun cube.
+    /// </summary>
+    internal sealed class RailGun : BaseWeapon
+    {
+    }
+}
