@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 internal abstract class ActionContext
 {
+    /// <summary>
+    /// The player who owns the weapon, and the targeting state of the machine it is on.
+    /// </summary>
+    protected int PlayerId;
+    protected MovementState OwnerMachine;
     internal WeaponAccuracy weaponAccuracy = new WeaponAccuracy();
     /// <summary>
     /// Null until the weapon is given a trigger.
@@ -22,6 +27,15 @@ internal abstract class ActionContext
     protected ActionContext(BaseWeapon owner)
     {
         this.owner = owner;
+    }
+
+    /// <summary>
+    /// The spawner hands the owner over once the machine's setup message names it.
+    /// </summary>
+    public void gcz(int ownerId, MovementState ownerMachine)
+    {
+        PlayerId = ownerId;
+        OwnerMachine = ownerMachine;
     }
 
     /// <summary>

@@ -13,16 +13,6 @@ internal static class AimCalculator
     internal const float CubeSize = 0.5f;
 
     /// <summary>
-    /// The first and last cell a box covers. A cell counts when the box reaches more than halfway
-    /// into it, so a box smaller than a cell still gives the cell holding its centre.
-    /// </summary>
-    public static void twb(Bounds bounds, TargetType targetType, out Int3 min, out Int3 max)
-    {
-        min = new Int3(bounds.min / CubeSize + Vector3.one * 0.5f);
-        max = new Int3(bounds.max / CubeSize - Vector3.one * 0.5f);
-    }
-
-    /// <summary>
     /// The centre of a cell in its machine's own space.
     /// </summary>
     public static Vector3 GetRelativePosition(Byte3 cell, TargetType targetType)
@@ -55,5 +45,15 @@ internal static class AimCalculator
             first = false;
         }
         return points;
+    }
+
+    /// <summary>
+    /// The first and last cell a box covers. A cell counts when the box reaches more than halfway
+    /// into it, so a box smaller than a cell still gives the cell holding its centre.
+    /// </summary>
+    public static void twb(Bounds bounds, TargetType targetType, out Int3 min, out Int3 max)
+    {
+        min = new Int3(bounds.min / CubeSize + Vector3.one * 0.5f);
+        max = new Int3(bounds.max / CubeSize - Vector3.one * 0.5f);
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// One cube of a machine: its type data, its grid cell (which names it within the machine) and
 /// its orientation (one of the 24, see IPlayerEntry.oym).
@@ -25,7 +23,7 @@ internal sealed class CubeEntity : IPlayerEntry
     public int aazo;
     public int aazu;
     private readonly HitVolume hitVolume = new HitVolume();
-    private readonly Dictionary<int, int> damageByShooter = new Dictionary<int, int>();
+    private readonly System.Collections.Generic.Dictionary<int, int> damageByShooter = new System.Collections.Generic.Dictionary<int, int>();
 
     public CubeEntity(PersistentCubeData cubeData, Byte3 gridPosition, byte rotation)
     {
@@ -61,7 +59,7 @@ internal sealed class CubeEntity : IPlayerEntry
     /// <summary>
     /// The damage each shooter (by slot) has done to the cube in its current life.
     /// </summary>
-    public Dictionary<int, int> GetSimulationData()
+    public System.Collections.Generic.Dictionary<int, int> GetSimulationData()
     {
         return damageByShooter;
     }

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Battle events about the players' machines: a machine was built, and a dead player's respawn
-/// wait started (with its length in seconds) or was cancelled; and messages by type.
+/// wait started (with its length in seconds) or was cancelled.
 /// </summary>
 internal sealed class GameEventSource
 {
-    private readonly Dictionary<Type, Delegate> _messages = new Dictionary<Type, Delegate>();
     private Action<EntityBuildArgs> _entityBuilt = delegate { };
     private Action<int, int> _waitTimeStarted = delegate { };
     private Action<int> _waitTimeCancelled = delegate { };
+    private readonly Dictionary<Type, Delegate> _messages = new Dictionary<Type, Delegate>();
 
     public void AddEntityBuiltListener(Action<EntityBuildArgs> listener)
     {
@@ -58,8 +58,8 @@ internal sealed class GameEventSource
     }
 
     /// <summary>
-    /// Listeners of a message type hear every message of it published; a listener is removed by
-    /// an equal delegate (same method and target).
+    /// Messages by type: listeners of a type hear every message of it published; a listener is
+    /// removed by an equal delegate (same method and target).
     /// </summary>
     public void Subscribe<T>(Action<T> listener)
     {

@@ -4,6 +4,7 @@
 internal static class GameFlags
 {
     private static GameModeType _mode = GameModeType.Normal;
+    private static bool _abpf;
 
     /// <summary>
     /// True while the player is in the simulation rather than the workshop.
@@ -15,16 +16,17 @@ internal static class GameFlags
     /// </summary>
     public static bool isServer { get; set; }
 
-    public static GameModeType abpb()
-    {
-        return _mode;
-    }
-
     /// <summary>
-    /// True in a match with opponents, false in the test mode.
+    /// Chooses the layer of the machines that are neither the local player's nor a base or tower
+    /// (see LayerIds); nothing in this part turns it on.
     /// </summary>
     public static bool abpf()
     {
-        return _mode != GameModeType.TestMode;
+        return _abpf;
+    }
+
+    public static GameModeType abpb()
+    {
+        return _mode;
     }
 }

@@ -1,27 +1,32 @@
 using UnityEngine;
 
 /// <summary>
-/// Makes pooled copies of prefabs.
+/// Makes the copies a GameObjectPool hands out: each goes back to the pool, under its prefab's
+/// name, when it is switched off.
 /// </summary>
 internal static class GameObjectExtensions
 {
     /// <summary>
-    /// A copy of a particle effect prefab that can start switched off and goes back to the pool,
-    /// under the prefab's name, whenever it is switched off.
+    /// A copy of the prefab, inactive when startInactive is set (so it waits in the pool), and
+    /// kept across scene loads when persistent is set.
     /// </summary>
-    public static GameObject AddRecycleOnDisableForParticles(GameObjectPool pool, GameObject prefab, bool startInactive, bool recycle)
+    public static GameObject AddRecycleOnDisableForGameObject(GameObjectPool pool, GameObject prefab, bool startInactive, bool persistent)
     {
-        GameObject go = Object.Instantiate(prefab);
+        GameObject copy = Object.Instantiate(prefab);
+        copy.name = prefab.name;
         if (startInactive)
-        {
-            go.SetActive(false);
-        }
-        if (recycle)
-        {
-            RecycleOnDisable recycler = go.AddComponent<RecycleOnDisable>();
-            recycler.pool = pool;
-            recycler.key = prefab.name;
-        }
-        return go;
+            copy.SetActive(false);
+        if (persistent)
+            Object.DontDestroyOnLoad(copy);
+        copy.AddComponent<RecycleOnDisable>().Init(pool, prefab.name);
+        return copy;
+    }
+
+    /// <summary>
+    /// The same for a particle effect prefab.
+    /// </summary>
+    public static GameObject AddRecycleOnDisableForParticles(GameObjectPool pool, GameObject prefab, bool startInactive, bool persistent)
+    {
+        return AddRecycleOnDisableForGameObject(pool, prefab, startInactive, persistent);
     }
 }

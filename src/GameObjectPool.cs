@@ -3,60 +3,48 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Pool of reusable game objects, shared through the container: objects wait, inactive, under a
-/// key (their prefab's name) until they are used again.
+/// Pool of reusable game objects, shared through the container: objects wait inactive under a key
+/// (their prefab's name) until they are used, and come back when they are switched off again.
 /// </summary>
 internal sealed class GameObjectPool
 {
-    private readonly Dictionary<string, Stack<GameObject>> _waiting = new Dictionary<string, Stack<GameObject>>();
+    private readonly Dictionary<string, Stack<GameObject>> _pooled = new Dictionary<string, Stack<GameObject>>();
 
     /// <summary>
-    /// Makes count objects ahead of time, so using them later creates nothing.
-    /// </summary>
-    public void Preallocate(string key, int count, Func<GameObject> create)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            GameObject go = create();
-            go.SetActive(false);
-            Recycle(key, go);
-        }
-    }
-
-    /// <summary>
-    /// A waiting object under the key, or a new one when none waits; the caller activates it.
+    /// A waiting object of the key, or a new one from create when none waits; the caller switches
+    /// it on. Objects destroyed while they waited are passed over.
     /// </summary>
     public GameObject Use(string key, Func<GameObject> create)
     {
-        Stack<GameObject> waiting;
-        if (_waiting.TryGetValue(key, out waiting))
+        Stack<GameObject> pooled = Pooled(key);
+        while (pooled.Count > 0)
         {
-            while (waiting.Count > 0)
-            {
-                GameObject go = waiting.Pop();
-                if (go != null)
-                {
-                    return go;
-                }
-            }
+            GameObject waiting = pooled.Pop();
+            if (waiting != null)
+                return waiting;
         }
         return create();
     }
 
-    /// <summary>
-    /// Puts an object back under the key; one already waiting there is not added twice.
-    /// </summary>
-    public void Recycle(string key, GameObject go)
+    public void Preallocate(string key, int count, Func<GameObject> create)
     {
-        Stack<GameObject> waiting;
-        if (!_waiting.TryGetValue(key, out waiting))
+        for (int i = 0; i < count; i++)
+            Recycle(key, create());
+    }
+
+    public void Recycle(string key, GameObject used)
+    {
+        Pooled(key).Push(used);
+    }
+
+    private Stack<GameObject> Pooled(string key)
+    {
+        Stack<GameObject> pooled;
+        if (!_pooled.TryGetValue(key, out pooled))
         {
-            waiting = new Stack<GameObject>();
-            _waiting.Add(key, waiting);
+            pooled = new Stack<GameObject>();
+            _pooled[key] = pooled;
         }
-        if (!waiting.Contains(go))
-        {
-            waiting.Push(go);
-        }
+        return pooled;
     }
 }

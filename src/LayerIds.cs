@@ -1,5 +1,9 @@
 /// <summary>
-/// Physics layers and the masks built from them.
+/// Physics layers and the masks built from them. A spawned machine's parts move from the layers
+/// their prefabs are made on (newCombiner for models whose meshes are combined) to its own: the
+/// local player's machine (ixr), other machines (machine, or ixv where GameFlags.abpf() is off),
+/// team bases (iyi) and fusion towers (iyk); machineCenter holds the colliders that keep their
+/// layer, iyb the barrels that hang from a base or tower object itself.
 /// </summary>
 internal static class LayerIds
 {
@@ -8,14 +12,13 @@ internal static class LayerIds
     /// </summary>
     public const int GroundMask = 1 << 0;
 
-    /// <summary>
-    /// The layers the bodies of the battle's targets are on: the local player's machine (ixr),
-    /// other machines (ixt, or ixv outside a match with opponents), team bases (iyi) and fusion
-    /// towers (iyk).
-    /// </summary>
-    public const int ixr = 8;
-    public const int ixt = 9;
-    public const int ixv = 10;
-    public const int iyi = 11;
-    public const int iyk = 12;
+    public const int newCombiner = 8;
+    public const int machineInvisible = 9;
+    public const int machineCenter = 10;
+    public const int machine = 11;
+    public const int ixr = 12;
+    public const int ixv = 13;
+    public const int iyb = 14;
+    public const int iyi = 15;
+    public const int iyk = 16;
 }

@@ -1,47 +1,34 @@
-using System.Collections.Generic;
 using Svelto.DataStructures;
 using UnityEngine;
 
 /// <summary>
-/// The physical state of a machine's body: the cubes it is made of now, the layer its body is
-/// targeted on and the radius of its proxy sphere.
+/// The targeting state of one machine: the cubes that can still be targeted, and the layer and
+/// radius it is targeted on, around its root. A spawner sets it up once the body is built; the
+/// targeting ticker changes it as cubes come and go.
 /// </summary>
 internal sealed class MovementState
 {
-    private readonly HashSet<CubeEntity> cubes = new HashSet<CubeEntity>();
+    private readonly FasterList<CubeEntity> _targets = new FasterList<CubeEntity>();
 
-    /// <summary>
-    /// Cubes that have (re)joined the body.
-    /// </summary>
-    public void xil(FasterList<CubeEntity> added)
+    public int layer;
+    public float radius;
+    public Transform root;
+
+    public void xil(FasterList<CubeEntity> cubes)
     {
-        for (int i = 0; i < added.Count; i++)
-        {
-            cubes.Add(added[i]);
-        }
+        _targets.AddRange(cubes);
     }
 
-    /// <summary>
-    /// Cubes that have left the body.
-    /// </summary>
-    public void xik(FasterList<CubeEntity> removed)
+    public void xik(FasterList<CubeEntity> cubes)
     {
-        for (int i = 0; i < removed.Count; i++)
-        {
-            cubes.Remove(removed[i]);
-        }
+        for (int i = 0; i < cubes.Count; i++)
+            _targets.Remove(cubes[i]);
     }
 
-    /// <summary>
-    /// Puts the body on the layer and sizes its proxy sphere, when it has one.
-    /// </summary>
-    public void xim(int layer, float radius, Transform body)
+    public void Setup(int layer, float radius, Transform root)
     {
-        body.gameObject.layer = layer;
-        SphereCollider proxy = body.GetComponent<SphereCollider>();
-        if (proxy != null)
-        {
-            proxy.radius = radius;
-        }
+        this.layer = layer;
+        this.radius = radius;
+        this.root = root;
     }
 }

@@ -1,15 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Puts its object back in the pool, under its prefab's name, when the object is switched off.
+/// Gives its object back to the pool it came from each time the object is switched off.
 /// </summary>
 internal sealed class RecycleOnDisable : MonoBehaviour
 {
-    public GameObjectPool pool;
-    public string key;
+    private GameObjectPool _pool;
+    private string _key;
+
+    public void Init(GameObjectPool pool, string key)
+    {
+        _pool = pool;
+        _key = key;
+    }
 
     void OnDisable()
     {
-        pool.Recycle(key, gameObject);
+        _pool.Recycle(_key, gameObject);
     }
 }

@@ -24,7 +24,7 @@ using Svelto.Ticker;
             if (possibleTargets.Count > 0)
             {
                 frameQualityMgr.xil(possibleTargets);
-                frameQualityMgr.xim(audioType, maxDist, rb.transform);
+                frameQualityMgr.Setup(audioType, maxDist, rb.transform);
             }
         }
 
@@ -47,7 +47,7 @@ using Svelto.Ticker;
                     var audioType = GetLayer(applyToSelf, targetType);
                     var maxDist = GetRadius(applyToSelf, targetType);
                     
-                    mgrInfo.GetDispatcher().xim(audioType, maxDist, rb.transform);
+                    mgrInfo.GetDispatcher().Setup(audioType, maxDist, rb.transform);
                 }
                 mgrInfo.dirty = false;
             }
@@ -97,7 +97,7 @@ using Svelto.Ticker;
                 return LayerIds.ixr;
             if (!GameFlags.abpf())
                 return LayerIds.ixv;
-            return LayerIds.ixt;
+            return LayerIds.machine;
         }
 
         /// <summary>

@@ -108,12 +108,14 @@ public class DamageTests
         // healing; the two cubes make one effect of two particles.
         Assert.Equal(3, main.Get<BeamHitService>().ige(TargetType.Player, 4).Count);
         Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.particleCount == 2);
-        // Mass and centre of mass follow at once, the body's layer on the next late tick.
+        // Mass and centre of mass follow at once, the body's targeting layer and radius on the
+        // next late tick (an opponent's machine, outside the mode that uses the machine layer).
+        MovementState state = main.Get<IPlayerStateProvider>().GetMovementState(TargetType.Player, 4);
         Assert.Equal(3f, body.mass);
         Assert.Equal(new Vector3(1.5f, 0f, 0f), body.centerOfMass);
-        Assert.Equal(0, body.gameObject.layer);
+        Assert.Null(state.root);
         FrameLoop.RunFrame();
-        Assert.Equal(LayerIds.ixt, body.gameObject.layer);
+        Assert.Equal(new object[] { LayerIds.ixv, 4f, body.transform }, new object[] { state.layer, state.radius, state.root });
     }
 
     [Fact]
@@ -209,7 +211,7 @@ public class DamageTests
         Assert.Equal(4, tower.GetReplacementBlocks().Count);
         Assert.Empty(hitSet);
         Assert.Equal(1000, CubeAt(tower, Cell(0, 1)).destroyedStage);
-        Assert.Equal(LayerIds.iyk, body.gameObject.layer);
+        Assert.Equal(LayerIds.iyk, main.Get<IPlayerStateProvider>().GetMovementState(TargetType.FusionTower, 3).layer);
         Assert.Equal(new Vector3(0.25f, 0.25f, 0f), body.centerOfMass);
     }
 
