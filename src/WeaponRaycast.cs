@@ -4,7 +4,7 @@ using UnityEngine;
 /// What a machine's weapons aim at: each frame a ray along the object's forward axis, up to range,
 /// gives the point aimed at and the body hit, if any.
 /// </summary>
-internal class WeaponRaycast : MonoBehaviour
+internal sealed class WeaponRaycast : MonoBehaviour
 {
     public float range = 1000f;
     public bool hitSomething;
