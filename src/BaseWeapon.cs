@@ -1,9 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// The component of a weapon cube: the weapon it fires with.
+/// A weapon on a machine's cube: its firing figures, the cube it sits on, and the action that
+/// does its work. A weapon type without its own action has none.
 /// </summary>
-internal class BaseWeapon : MonoBehaviour
+public abstract class BaseWeapon : MonoBehaviour
 {
-    public ActionContext weapon;
+    internal WeaponStats WeaponStats = new WeaponStats();
+    internal CubeEntity cube;
+
+    internal virtual ActionContext weapon
+    {
+        get { return null; }
+    }
 }

@@ -2,14 +2,22 @@ using Svelto.DataStructures;
 using UnityEngine;
 
 /// <summary>
-/// What one shot destroyed: the cubes (hsl), the targeting state (hsp) and body (hsq) of the
-/// machine they were on, its target type (hsk) and whether it is the local player's (hsn).
+/// One owner's run of a batch of hits, as the services that follow the damage read it: the cubes
+/// destroyed (ctvcBlocks) and only damaged (otherBlocks), the owner's body and movement state, and
+/// whether the run finished the owner off (isSelfShrink).
 /// </summary>
 internal struct DestructionContext
 {
-    public FasterList<CubeEntity> hsl;
-    public MovementState hsp;
-    public Rigidbody hsq;
-    public TargetType hsk;
-    public bool hsn;
+    public bool isSelfShrink;
+    public bool isLocal;
+    public int localIDContext;
+    public int cubeCollectionOwnerIDRef;
+    public int cubeCollectionOwnerID;
+    public CubeEventBus cubeShrinkableOwner;
+    public Rigidbody rigidBody;
+    public MovementState playerState;
+    public Transform parentTransform;
+    public FasterList<CubeEntity> ctvcBlocks;
+    public FasterList<CubeEntity> otherBlocks;
+    public TargetType ctype;
 }

@@ -21,4 +21,12 @@ internal static class GameObjectExtensions
         copy.AddComponent<RecycleOnDisable>().Init(pool, prefab.name);
         return copy;
     }
+
+    /// <summary>
+    /// The same for a particle effect prefab.
+    /// </summary>
+    public static GameObject AddRecycleOnDisableForParticles(GameObjectPool pool, GameObject prefab, bool startInactive, bool persistent)
+    {
+        return AddRecycleOnDisableForGameObject(pool, prefab, startInactive, persistent);
+    }
 }
