@@ -4,8 +4,9 @@ using Svelto.IoC;
 /// <summary>
 /// Puts a spawned machine into the battle: its player's record joins the machine's team, the
 /// machine is found by its player's name (the spawn point directory), and by its player id for
-/// hits (the factory registry has its cubes, the rigidbody registry its body, the target lookup
-/// table maps the player to the machine); then the machine-built event goes out.
+/// hits (the factory registry has its cubes, the rigidbody registry its body and movement state,
+/// the arena layout its root, the health tracker its hit points, the target lookup table maps the
+/// player to the machine); then the machine-built event goes out.
 /// </summary>
 internal sealed class MachineStartCommand : ICommand
 {
@@ -29,6 +30,12 @@ internal sealed class MachineStartCommand : ICommand
     [Inject]
     internal GameEventSource MachineEvents { private get; set; }
 
+    [Inject]
+    internal ArenaLayout Arena { private get; set; }
+
+    [Inject]
+    internal MachineHealthTracker Health { private get; set; }
+
     public MachineStartCommand Setup(int playerId, int team, string name, MachineContext machine)
     {
         _playerId = playerId;
@@ -47,7 +54,11 @@ internal sealed class MachineStartCommand : ICommand
         Machines.Register(_name, _machine);
         Cubes.Register(TargetType.Player, _playerId, _machine.Registry);
         Bodies.Register(TargetType.Player, _playerId, _machine.Bodies[0].Root);
+        Bodies.Register(TargetType.Player, _playerId, _machine.Weapons);
+        Arena.Register(TargetType.Player, _playerId, _machine.CompoundCollider);
+        Health.Register(_playerId, _machine.Registry);
         Targets.AddToGroup(TargetType.Player, _playerId, _playerId);
+        Targets.SetValue(TargetType.Player, _playerId, _playerId);
         MachineEvents.RaiseEntityBuilt(new EntityBuildArgs(_playerId, _machine, false));
     }
 }
