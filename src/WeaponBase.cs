@@ -46,7 +46,7 @@ abstract class WeaponBase
   /// <summary>
   /// Looks up the weapon category recorded for a cube type in the cube database.
   /// </summary>
-  public static WeaponCategory GetCubeWeaponCategory(uint cubeType,ICubeDatabase cubeTypeContainer)
+  public static WeaponCategory GetCubeWeaponCategory(uint cubeType,ICubeCatalog cubeTypeContainer)
   {
     CubeTypeData cubeTypeData=cubeTypeContainer.CubeTypeDataOf((CubeTypeID)cubeType);
     return cubeTypeData.cubeData.weaponCategory;

@@ -144,6 +144,17 @@ public class UtilityTests
         average.AddSample(7f);
         Assert.Equal(5f / 3f, average.Average(), 5);
 
+        // One average per machine and one per weapon slot, each slot with the sample count given.
+        SlotRegistry registry = new SlotRegistry();
+        registry.RegisterMachine(4, average);
+        registry.RegisterSlots(4, new Dictionary<uint, WeaponBase> { { 1u, null }, { 9u, null } }, 2);
+        Assert.Same(average, registry.GetMachine(4));
+        Assert.Equal(new[] { 1u, 9u }, registry.GetSlots(4).Keys);
+        registry.GetSlots(4)[9u].AddSample(3f);
+        Assert.Equal(1.5f, registry.GetSlots(4)[9u].Average());
+        registry.UnregisterMachine(4);
+        Assert.Throws<KeyNotFoundException>(() => registry.GetMachine(4));
+
         object target = new object();
         Assert.True(new WeakIdentity<object>(target) == new WeakIdentity<object>(target));
         Assert.False(new WeakIdentity<object>(target).Equals(new WeakIdentity<object>(new object())));
