@@ -40,6 +40,6 @@ internal sealed class FusionTowerFireCommand : IInjectableCommand<object>, Svelt
 	{
 		// Targeting is activated locally before the network event is sent.
 		TargetingService.Activate(machineState, TargetType.FusionTower);
-		EventBus.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.NanoBeamFireAtFusionTower, machineState);
+		EventBus.SendEvent(NetworkEvents.NetworkEvent.NanoBeamFireAtFusionTower, machineState);
 	}
 }

@@ -48,11 +48,11 @@ internal class LegGroup {
             if (groupKeys.Count != 0) {
                 // Only runs of the same key group together; keys that come back later start a new
                 // group, so A, A, B, A gives three groups.
-                if (lastKey == hits[i].aasg) {
+                if (lastKey == hits[i].ownerID) {
                     continue;
                 }
             }
-            lastKey = (byte)hits[i].aasg;
+            lastKey = (byte)hits[i].ownerID;
             groupKeys.Add((byte)lastKey);
             groupStarts.Add(i);
         }
@@ -68,13 +68,13 @@ internal class LegGroup {
             writer.Write(groupSize);
             for (j = 0; j < groupSize; j++) {
                 hit = hits[hitIndex++];
-                writer.Write(hit.aash.x);
-                writer.Write(hit.aash.y);
-                writer.Write(hit.aash.z);
+                writer.Write(hit.chunkBlockIndex.x);
+                writer.Write(hit.chunkBlockIndex.y);
+                writer.Write(hit.chunkBlockIndex.z);
                 // The value keeps its low 15 bits and the flag goes in bit 15; values at 32768 or
                 // above would clash with the flag.
-                packed = (ushort)hit.aasi;
-                if (hit.aasj) {
+                packed = (ushort)hit.damage;
+                if (hit.hitFrame) {
                     packed |= 32768;
                 }
                 writer.Write(packed);
@@ -94,15 +94,15 @@ internal class LegGroup {
                 for (; j < groupSize; j++) {
                     BeamHit hit;
                     hit = new BeamHit();
-                    hit.aasg = key;
-                    hit.aash.x = reader.ReadByte();
-                    hit.aash.y = reader.ReadByte();
-                    hit.aash.z = reader.ReadByte();
+                    hit.ownerID = key;
+                    hit.chunkBlockIndex.x = reader.ReadByte();
+                    hit.chunkBlockIndex.y = reader.ReadByte();
+                    hit.chunkBlockIndex.z = reader.ReadByte();
                     packed = reader.ReadUInt16();
                     // Mask 32767 drops the flag bit, for example 32773 gives value 5 with the flag
                     // set.
-                    hit.aasi = packed & 32767;
-                    hit.aasj = ((packed >> 15) & 1) != 0;
+                    hit.damage = packed & 32767;
+                    hit.hitFrame = ((packed >> 15) & 1) != 0;
                     hits.Add(hit);
                 }
             }

@@ -51,6 +51,7 @@ internal sealed class Main : MonoBehaviour
         BindBattlePause();
         BindSpawning();
         BindDamage();
+        BindNanoBeam();
     }
 
     void Start()
@@ -594,6 +595,14 @@ internal sealed class Main : MonoBehaviour
         _container.Bind<ScreenNavigator>().AsSingle<ScreenNavigator>();
         _container.Bind<WeaponTargetTracker>().AsSingle<WeaponTargetTracker>();
         _ticker.Add(_container.Build<WeaponTargetTracker>());
+    }
+
+    private void BindNanoBeam()
+    {
+        // The nano beam's hit batches on team bases and fusion towers wait on the server's answer;
+        // the fire commands themselves are built by the command builder.
+        _container.Bind<DelayedEffectTicker>().AsSingle<DelayedEffectTicker>();
+        _ticker.Add(_container.Build<DelayedEffectTicker>());
     }
 
     private static GameObject EffectPrefab(string name)

@@ -22,6 +22,6 @@ sealed class NanoBeamFireCommand:IInjectableCommand<object>,Svelto.Command.Dispa
   }
   public void Execute()
   {
-    EventBus.__n46700ef407fa8b266b0d3aea(NetworkEvents.NetworkEvent.NanoBeamFireState,payload);
+    EventBus.SendEvent(NetworkEvents.NetworkEvent.NanoBeamFireState,payload);
   }
 }

@@ -50,6 +50,7 @@ internal static class NetworkEvents
         // Weapons.
         RailGunState,
         NanoBeamFireState,
+        NanoBeamFireAtPlayer,
         NanoBeamFireAtTeamBase,
         NanoBeamFireAtFusionTower,
         LockOnNotification,

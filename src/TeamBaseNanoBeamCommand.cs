@@ -44,6 +44,6 @@ internal sealed class TeamBaseNanoBeamCommand : IInjectableCommand<object>
     public void Execute()
     {
         TeamBaseSystem.Activate(_machineStateSerializer, TargetType.TeamBase);
-        EventDispatcher.DispatchToNetwork(NetworkEvents.NetworkEvent.NanoBeamFireAtTeamBase, _machineStateSerializer);
+        EventDispatcher.SendEvent(NetworkEvents.NetworkEvent.NanoBeamFireAtTeamBase, _machineStateSerializer);
     }
 }

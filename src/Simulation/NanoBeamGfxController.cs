@@ -109,16 +109,16 @@ namespace Simulation
 		/// Called each frame while the beam is on. It handles switches between attack and normal
 		/// mode, then refreshes length and impact only when neither beam is mid-tween.
 		/// </summary>
-		internal void UpdateBeam(Vector3 hitPoint, float maxRange, ref BeamTargetState status, Vector3 hitNormal)
+		internal void UpdateBeam(Vector3 hitPoint, float maxRange, ref BeamState status, Vector3 hitNormal)
 		{
 			// Overflow attack counts as attack in the status but still draws the normal beam. It
 			// shows the hit-self impact instead.
-			var attacking = status.attack && !status.overflowAttack;
-			var isAttacking = status.attack;
-			var isHealing = status.healing;
-			var isOverflowAttacking = status.overflowAttack;
-			var isHittingGround = status.hitEnvironment;
-			var targetType = status.target;
+			var attacking = status.hitTarget && !status.isProtected;
+			var isAttacking = status.hitTarget;
+			var isHealing = status.isFusionHit;
+			var isOverflowAttacking = status.isProtected;
+			var isHittingGround = status.hasHit;
+			var targetType = status.hitTargetType;
 
 			// Flags are copied into locals so the tween callback uses the state from when the
 			// switch began, not the ref struct.
@@ -141,7 +141,7 @@ namespace Simulation
 
 				EventManager.Instance.PostEvent(Effects.DisruptorStart, EventAction.PlaySound, null, gameObject);
 				
-				if(status.protoniumDestination)
+				if(status.hitLiveCube)
 					EventManager.Instance.PostEvent(Effects.AudioHitElectroPlateLoop, EventAction.PlaySound, null, gameObject);
 				else
 					EventManager.Instance.PostEvent(Effects.DisruptorLoop, EventAction.PlaySound, null, gameObject);
@@ -184,7 +184,7 @@ namespace Simulation
 				if (AttackingBeam.IsActive)
                     AttackingBeam.UpdateBeam(hitPoint, maxRange);
 
-				SelectImpactEffect(status.attack, status.healing, status.overflowAttack, status.hitEnvironment, status.target);
+				SelectImpactEffect(status.hitTarget, status.isFusionHit, status.isProtected, status.hasHit, status.hitTargetType);
                 UpdateImpactEffect(hitPoint, hitNormal);
 			}
 		}
@@ -194,15 +194,15 @@ namespace Simulation
 		/// Stop calls in StopBeam are guarded by IsActive, so calling this twice without stopping
 		/// can leave sounds running.
 		/// </summary>
-		internal void StartBeam(Vector3 hitPoint, float maxRange, ref BeamTargetState status, Vector3 hitNormal)
+		internal void StartBeam(Vector3 hitPoint, float maxRange, ref BeamState status, Vector3 hitNormal)
 		{
 			var runTweenImmediately = true;
-			var attacking = status.attack && !status.overflowAttack;
-			var isAttacking = status.attack;
-			var isHealing = status.healing;
-			var isOverflowAttacking = status.overflowAttack;
-			var isHittingGround = status.hitEnvironment;
-			var targetType = status.target;
+			var attacking = status.hitTarget && !status.isProtected;
+			var isAttacking = status.hitTarget;
+			var isHealing = status.isFusionHit;
+			var isOverflowAttacking = status.isProtected;
+			var isHittingGround = status.hasHit;
+			var targetType = status.hitTargetType;
 
 			if (attacking)
 			{
@@ -213,7 +213,7 @@ namespace Simulation
 				});
 
 				EventManager.Instance.PostEvent(Effects.DisruptorStart, EventAction.PlaySound, null, gameObject);
-				if(status.protoniumDestination)
+				if(status.hitLiveCube)
 					EventManager.Instance.PostEvent(Effects.AudioHitElectroPlateLoop, EventAction.PlaySound, null, gameObject);
 				else
 					EventManager.Instance.PostEvent(Effects.DisruptorLoop, EventAction.PlaySound, null, gameObject);

@@ -10,6 +10,10 @@ namespace UnityEngine
         public int particleCount { get; private set; }
 
         public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { Play(); }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { Stop(); }
+        public void Clear() { particleCount = 0; }
         public void Emit(int count) { particleCount += count; }
     }
 }

@@ -100,6 +100,7 @@ namespace UnityEngine
         }
 
         public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
         public void LookAt(Transform target) { LookAt(target.position); }
     }
 }

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Fabric;
+using Simulation;
+using Svelto.Command;
+using Svelto.DataStructures;
+using UnityEngine;
+using Xunit;
+using NetworkEvent = NetworkEvents.NetworkEvent;
+
+public class NanoBeamTests
+{
+    const int WeaponId = 7;
+
+    static BeamHit Hit(int owner, int x, int damage, bool drawn = false)
+    {
+        return new BeamHit { ownerID = owner, chunkBlockIndex = new Byte3((byte)x, 1, 2), damage = damage, hitFrame = drawn };
+    }
+
+    // A batch entry as the beam controller fills it: aim origin, hit point, struck cell, target
+    // index, fusion hit, beam stopped, hit offset, weapon id, weapon cell, armour and heal hits, ratio.
+    static PositionedSpawnData Entry(int weaponId, int target, bool fusion, bool stopped, List<BeamHit> armour, List<BeamHit> heal, float ratio)
+    {
+        PositionedSpawnData entry = new PositionedSpawnData();
+        entry.Initialize(Vector3.zero, new Vector3(0f, 1f, 20f), new Byte3(1, 2, 3), target, fusion, stopped, new Vector3(0.25f, -0.5f, 12f), weaponId, new Byte3(4, 5, 6), armour, heal, ratio);
+        return entry;
+    }
+
+    static MachineStateSerializer Batch(params PositionedSpawnData[] entries)
+    {
+        MachineStateSerializer batch = new MachineStateSerializer();
+        batch.SetEntries(new FasterList<PositionedSpawnData>(entries));
+        return batch;
+    }
+
+    [Fact]
+    public void ABatchOfBeamHitsReadsBackAsTheSameHits()
+    {
+        // Hits run in groups of one owner; an owner coming back starts a new group.
+        List<BeamHit> armour = new List<BeamHit> { Hit(3, 0, 15), Hit(3, 1, 15, true), Hit(9, 4, 32767), Hit(3, 2, 1) };
+        List<BeamHit> heal = new List<BeamHit> { Hit(5, 6, 40, true) };
+        MachineStateSerializer batch = Batch(Entry(WeaponId, 2, true, false, armour, heal, 0.75f), Entry(WeaponId, 8, false, true, armour, null, 0.75f));
+
+        MachineStateSerializer read = new MachineStateSerializer(batch.Serialize());
+
+        Assert.Equal(WeaponId, read.Level);
+        Assert.Equal(0.75f, read.Timestamp);
+        Assert.Equal(2, read.GetEntries().Count);
+        PositionedSpawnData first = read.GetEntries()[0];
+        Assert.Equal(armour, first.legs);
+        Assert.Equal(heal, first.spareLegs);
+        Assert.Equal(new Byte3(1, 2, 3), first.targetCode);
+        Assert.Equal(new Byte3(4, 5, 6), first.positionCode);
+        Assert.Equal(2, first.teamId);
+        Assert.True(first.isActive);
+        Assert.False(first.isLocked);
+        // The offset travels in 16 bits over +-1024 m.
+        Assert.True(Vector3.Distance(new Vector3(0.25f, -0.5f, 12f), first.origin) < 0.04f);
+        PositionedSpawnData second = read.GetEntries()[1];
+        Assert.Equal(8, second.teamId);
+        Assert.True(second.isLocked);
+        Assert.Empty(second.spareLegs);
+    }
+
+    [Fact]
+    public void TheBatchCarriesTheFirstEntrysWeaponAndRatioForAllAndRejectsShortData()
+    {
+        MachineStateSerializer batch = Batch(Entry(WeaponId, 2, false, false, new List<BeamHit> { Hit(3, 0, 15) }, null, 0.5f), Entry(11, 4, false, false, new List<BeamHit>(), null, 0.9f));
+        Assert.Equal(0.5f, batch.Timestamp);
+
+        MachineStateSerializer read = new MachineStateSerializer(batch.Serialize());
+        Assert.All(read.GetEntries(), e => Assert.Equal(WeaponId, e.legCount));
+        Assert.All(read.GetEntries(), e => Assert.Equal(0.5f, e.weight));
+
+        // An empty batch is its count alone, keeps the last ratio and reads back as no list.
+        batch.SetEntries(new FasterList<PositionedSpawnData>());
+        Assert.Equal(0.5f, batch.Timestamp);
+        Assert.Equal(BitConverter.GetBytes(0), batch.Serialize());
+        Assert.Null(new MachineStateSerializer(batch.Serialize()).GetEntries());
+
+        // A count that the bytes cannot hold is refused before anything is read.
+        byte[] bytes = Batch(Entry(WeaponId, 2, false, false, null, null, 1f)).Serialize();
+        BitConverter.GetBytes(3).CopyTo(bytes, 0);
+        Assert.Throws<InvalidDataException>(() => new MachineStateSerializer(bytes));
+    }
+
+    // Main with the client connected to the game server.
+    static Main Connected()
+    {
+        GameServer.Reset();
+        Main main = MainContext.Start();
+        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
+        return main;
+    }
+
+    static byte[] Sent(NetworkEvent networkEvent)
+    {
+        GameServer.Call call = GameServer.Received.Last(c => (int)c.Args[0] == (int)networkEvent);
+        return Convert.FromBase64String((string)call.Args[2]);
+    }
+
+    [Fact]
+    public void EachTargetTypesBatchGoesOutUnderItsOwnEventAsTheSerializerWroteIt()
+    {
+        Main main = Connected();
+        CommandBuilder commands = main.Get<CommandBuilder>();
+        List<BeamHit> hits = new List<BeamHit> { Hit(3, 0, 15), Hit(3, 1, 20, true) };
+        MachineStateSerializer batch = Batch(Entry(WeaponId, 2, false, false, hits, null, 1f));
+
+        ICommand[] send = { commands.Build<NanoBeamFireCommand2>().Inject(batch), commands.Build<TeamBaseNanoBeamCommand>().Inject(batch), commands.Build<FusionTowerFireCommand>().Inject(batch) };
+        NetworkEvent[] events = { NetworkEvent.NanoBeamFireAtPlayer, NetworkEvent.NanoBeamFireAtTeamBase, NetworkEvent.NanoBeamFireAtFusionTower };
+        int before = GameServer.Received.Count;
+        for (int i = 0; i < send.Length; i++)
+        {
+            send[i].Execute();
+            Assert.Equal(batch.Serialize(), Sent(events[i]));
+            Assert.Equal(hits, new MachineStateSerializer(Sent(events[i])).GetEntries()[0].legs);
+        }
+        Assert.Equal(before + 3, GameServer.Received.Count);
+    }
+
+    [Fact]
+    public void TheBeamUpdatesGoOutAsTheBufferHoldsThemWhenSent()
+    {
+        Main main = Connected();
+        FasterList<BeamUpdateData> updates = new FasterList<BeamUpdateData>();
+        ICommand send = main.Get<CommandBuilder>().Build<NanoBeamFireCommand>().Inject(new ItemSink(updates));
+
+        // The buffer fills after the command got it, as the scheduler does each frame.
+        BeamUpdateData update = new BeamUpdateData();
+        update.Set(WeaponId, new Byte3(4, 5, 6), new Vector3(0f, 1f, 20f), true, false, false, true, true, false, TargetType.TeamBase, 0.5f);
+        updates.Add(update);
+        send.Execute();
+
+        byte[] sent = Sent(NetworkEvent.NanoBeamFireState);
+        Assert.Equal(1, BitConverter.ToInt32(sent, 0));
+        Assert.Equal(new byte[] { WeaponId, 4, 5, 6 }, sent.Skip(4).Take(4));
+        Assert.Equal(20f, DataCompressor.DecompressFloat(BitConverter.ToInt16(sent, 12), DataCompressor.CompressionType.MachinePosition), 1);
+        // hasHit, hitTarget and started; then the target type and the ratio.
+        Assert.Equal(new byte[] { 1 | 8 | 16, (byte)TargetType.TeamBase }, sent.Skip(14).Take(2));
+        Assert.Equal(0.5f, BitConverter.ToSingle(sent, 16));
+    }
+
+    static GameObject Effect(Dictionary<string, GameObject> effects, string name)
+    {
+        GameObject effect = new GameObject(name);
+        effect.AddComponent<ParticleSystem>();
+        effect.SetActive(false);
+        effects[name] = effect;
+        return effect;
+    }
+
+    static T Beam<T>(GameObject root, string name) where T : NanoBeamLaserGfx
+    {
+        GameObject beamObject = new GameObject(name);
+        beamObject.transform.parent = root.transform;
+        T beam = beamObject.AddComponent<T>();
+        beam.beam = new GameObject("Mesh").transform;
+        beam.beam.parent = beamObject.transform;
+        return beam;
+    }
+
+    // The beam prefab as the beam controller sets it up, with a range of 20 m, after its Start.
+    static NanoBeamGfxController BeamVisuals(Dictionary<string, GameObject> effects)
+    {
+        MainContext.Start();
+        GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
+        camera.transform.position = new Vector3(0f, 5f, -5f);
+        camera.AddComponent<Camera>();
+        GameObject root = new GameObject("NanoBeam");
+        NanoBeamGfxController gfx = root.AddComponent<NanoBeamGfxController>();
+        gfx.NormalBeam = Beam<NanoBeamLaserGfx>(root, "Laser");
+        gfx.AttackingBeam = Beam<NanoBeamGfx>(root, "Disruptor");
+        gfx.Effects = new BeamEffects { LaserStart = "LaserStart", LaserLoop = "LaserLoop", LaserEnd = "LaserEnd", DisruptorStart = "DisruptorStart", DisruptorLoop = "DisruptorLoop", DisruptorEnd = "DisruptorEnd", AudioHitGround = "HitGround", AudioHitFusionShield = "HitShield", AudioHitElectroPlateLoop = "HitElectroplate" };
+        gfx.MaxRange = 20f;
+        gfx.HealingEffect = Effect(effects, "Heal");
+        gfx.AttackingEffect = Effect(effects, "Attack");
+        gfx.ProtoniumEffect = Effect(effects, "Protonium");
+        gfx.DustImpactEffect = Effect(effects, "Dust");
+        gfx.HitSelfEffect = Effect(effects, "HitSelf");
+        gfx.FusionShieldEffect = Effect(effects, "Shield");
+        gfx.MuzzleFlash = Effect(effects, "Muzzle");
+        gfx.MuzzleFlashAttack = Effect(effects, "MuzzleAttack");
+        FrameLoop.RunFrame();
+        EventManager.Instance.PostedEvents.Clear();
+        return gfx;
+    }
+
+    [Fact]
+    public void TheBeamGrowsToTheHitDistanceOverFramesFollowsItAndShrinksAwayWhenStopped()
+    {
+        Dictionary<string, GameObject> effects = new Dictionary<string, GameObject>();
+        NanoBeamGfxController gfx = BeamVisuals(effects);
+        NanoBeamLaserGfx laser = gfx.NormalBeam;
+        Assert.False(laser.gameObject.activeSelf);
+
+        BeamState state = new BeamState { started = true, hasHit = true, hitTargetType = TargetType.Environment };
+        gfx.StartBeam(new Vector3(0f, 0f, 10f), 10f, ref state, Vector3.up);
+        Assert.True(laser.gameObject.activeSelf);
+        Assert.True(laser.IsTweening);
+        Assert.True(effects["Muzzle"].activeSelf);
+
+        // Half the range grows in 0.05 s: 2.5 local units a metre, from the prefab's 1.
+        FrameLoop.RunFrame();
+        Assert.InRange(laser.transform.localScale.z, 2f, 24f);
+        Assert.False(effects["Dust"].activeSelf);
+        FrameLoop.Run(2);
+        Assert.Equal(25f, laser.transform.localScale.z, 3);
+        Assert.False(laser.IsTweening);
+        // Grown, it shows the impact where it meets the ground.
+        Assert.True(effects["Dust"].activeSelf);
+        Assert.Equal(new Vector3(0f, 0f, 10f), effects["Dust"].transform.position);
+
+        state.started = false;
+        gfx.UpdateBeam(new Vector3(0f, 0f, 4f), 4f, ref state, Vector3.up);
+        Assert.Equal(10f, laser.transform.localScale.z, 3);
+        Assert.Equal(new Vector3(0f, 0f, 4f), effects["Dust"].transform.position);
+
+        gfx.StopBeam();
+        Assert.False(laser.IsActive);
+        Assert.False(effects["Dust"].activeSelf);
+        FrameLoop.Run(2);
+        Assert.InRange(laser.transform.localScale.z, 0.5f, 9.5f);
+        Assert.True(laser.gameObject.activeSelf);
+        FrameLoop.Run(4);
+        Assert.Equal(0f, laser.transform.localScale.z, 3);
+        Assert.False(laser.gameObject.activeSelf);
+        Assert.Equal(new[] { "LaserLoop", "LaserStart", "HitGround", "HitGround", "LaserLoop", "LaserEnd" }, EventManager.Instance.PostedEvents);
+    }
+
+    [Fact]
+    public void OnATargetTheDisruptorTakesOverAndTheImpactShowsWhatTheBeamDoesThere()
+    {
+        Dictionary<string, GameObject> effects = new Dictionary<string, GameObject>();
+        NanoBeamGfxController gfx = BeamVisuals(effects);
+        Vector3 point = new Vector3(0f, 0f, 10f);
+        BeamState state = new BeamState { started = true };
+        gfx.StartBeam(point, 10f, ref state, Vector3.up);
+        FrameLoop.Run(3);
+
+        // An ally's cube, electroplated: the disruptor grows, then the laser goes.
+        state = new BeamState { hasHit = true, hitTarget = true, isFusionHit = true, hitLiveCube = true, hitTargetType = TargetType.Player };
+        gfx.UpdateBeam(point, 10f, ref state, Vector3.up);
+        Assert.True(gfx.AttackingBeam.IsTweening);
+        Assert.True(gfx.NormalBeam.gameObject.activeSelf);
+        FrameLoop.Run(3);
+        Assert.False(gfx.NormalBeam.gameObject.activeSelf);
+        Assert.Equal(25f, gfx.AttackingBeam.transform.localScale.z, 3);
+        Assert.True(effects["Heal"].activeSelf);
+        Assert.True(effects["MuzzleAttack"].activeSelf);
+        Assert.Contains("HitElectroplate", EventManager.Instance.PostedEvents);
+
+        state.isFusionHit = false;
+        gfx.UpdateBeam(point, 10f, ref state, Vector3.up);
+        Assert.True(effects["Attack"].activeSelf);
+        Assert.False(effects["Heal"].activeSelf);
+
+        state.hitTargetType = TargetType.TeamBase;
+        gfx.UpdateBeam(point, 10f, ref state, Vector3.up);
+        Assert.True(effects["Protonium"].activeSelf);
+
+        // A protected target turns the laser back on, with the beam bouncing back on itself.
+        state.isProtected = true;
+        gfx.UpdateBeam(point, 10f, ref state, Vector3.up);
+        Assert.False(gfx.AttackingBeam.IsActive);
+        FrameLoop.Run(6);
+        Assert.False(gfx.AttackingBeam.gameObject.activeSelf);
+        Assert.True(effects["HitSelf"].activeSelf);
+
+        // Off the target, a fusion shield shows its own impact.
+        state = new BeamState { hasHit = true, hitTargetType = TargetType.FusionShield };
+        gfx.UpdateBeam(point, 10f, ref state, Vector3.up);
+        Assert.True(effects["Shield"].activeSelf);
+        Assert.False(effects["HitSelf"].activeSelf);
+    }
+}
