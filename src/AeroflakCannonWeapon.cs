@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A flak weapon that fires proximity projectiles, deals direct and splash damage to cubes, and
-/// plays effects and sounds picked by the enemy flag fyw.
+/// plays effects and sounds picked by the enemy flag IsEnemy.
 /// </summary>
 internal sealed class AeroflakCannonWeapon : ActionContext
 {
@@ -32,7 +32,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     public AeroflakCannonWeapon(Simulation.AeroflakCannon cannon) : base(cannon)
     {
-        fzf = cannon.hitEffects;
+        HitEffects = cannon.hitEffects;
         explosionEffect = cannon.explosionEffect;
         explosionEffectEnemy = cannon.explosionEffect_E;
         proximityRadius = cannon.proximityRadius;
@@ -41,96 +41,96 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         directHitDamage = cannon.directHitDamage;
         splashDamageAtCenter = cannon.splashDamageAtCenter;
         splashDamageAtEdge = cannon.splashDamageAtEdge;
-        targetContext.iqu = cannon.machineRootContainer;
-        targetContext.iqv = cannon.rigidbodyDataContainer;
-        targetContext.iqw = cannon.machineManager;
+        targetContext.entityMap = cannon.machineRootContainer;
+        targetContext.rigidbodies = cannon.rigidbodyDataContainer;
+        targetContext.eventBuses = cannon.machineManager;
     }
 
     internal void Setup(Simulation.AeroflakCannon cannon)
     {
-        gda(cannon);
+        InitialiseWeapon(cannon);
         PreallocatePools();
     }
 
     private void PreallocatePools()
     {
-        gdb();
+        PrepareCommonPools();
         // Only the prefab set for the current side is preloaded, two of each; the neutral impact
         // prefab is added for both sides.
-        if (!fyw)
+        if (!IsEnemy)
         {
-            fzb.Preallocate(fzf.projectilePrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(fzb, fzf.projectilePrefab, true, true));
-            fzb.Preallocate(fzf.successfulImpactPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.successfulImpactPrefab, true, true));
-            fzb.Preallocate(fzf.protoniumHitPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.protoniumHitPrefab, true, true));
-            fzb.Preallocate(fzf.fusionShieldHitPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.fusionShieldHitPrefab, true, true));
-            fzb.Preallocate(explosionEffect.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, explosionEffect, true, true));
+            Pool.Preallocate(HitEffects.projectilePrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(Pool, HitEffects.projectilePrefab, true, true));
+            Pool.Preallocate(HitEffects.successfulImpactPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.successfulImpactPrefab, true, true));
+            Pool.Preallocate(HitEffects.protoniumHitPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.protoniumHitPrefab, true, true));
+            Pool.Preallocate(HitEffects.fusionShieldHitPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.fusionShieldHitPrefab, true, true));
+            Pool.Preallocate(explosionEffect.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, explosionEffect, true, true));
         }
         else
         {
-            fzb.Preallocate(fzf.projectilePrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(fzb, fzf.projectilePrefab_E, true, true));
-            fzb.Preallocate(fzf.successfulImpactPrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.successfulImpactPrefab_E, true, true));
-            fzb.Preallocate(fzf.protoniumHitPrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.protoniumHitPrefab_E, true, true));
-            fzb.Preallocate(fzf.fusionShieldHitPrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.fusionShieldHitPrefab_E, true, true));
-            fzb.Preallocate(explosionEffectEnemy.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, explosionEffectEnemy, true, true));
+            Pool.Preallocate(HitEffects.projectilePrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(Pool, HitEffects.projectilePrefab_E, true, true));
+            Pool.Preallocate(HitEffects.successfulImpactPrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.successfulImpactPrefab_E, true, true));
+            Pool.Preallocate(HitEffects.protoniumHitPrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.protoniumHitPrefab_E, true, true));
+            Pool.Preallocate(HitEffects.fusionShieldHitPrefab_E.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.fusionShieldHitPrefab_E, true, true));
+            Pool.Preallocate(explosionEffectEnemy.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, explosionEffectEnemy, true, true));
         }
-        fzb.Preallocate(fzf.impactPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, fzf.impactPrefab, true, true));
+        Pool.Preallocate(HitEffects.impactPrefab.name, 2, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, HitEffects.impactPrefab, true, true));
     }
 
-    internal override void Shoot()
+    internal override void FireShot()
     {
-        Vector3 origin = __nc9aebc9b13087044d8448d3b().position;
+        Vector3 origin = GetMuzzleTransform().position;
         Vector3 direction;
         // In these three states the shot follows the barrel's forward direction instead of the aim
         // point.
         if (gbq() || gco() || fzj)
         {
-            direction = gdg(gaj.forward);
+            direction = ApplyInaccuracy(AimTransform.forward);
         }
         else
         {
-            direction = gdg(fzh.aimPoint - origin);
+            direction = ApplyInaccuracy(aimController.targetPoint - origin);
         }
-        // The fire event is sent before the local projectile spawns; gdn then runs with the
+        // The fire event is sent before the local projectile spawns; NotifyFired then runs with the
         // shooter id.
-        SendFireEvent(origin, direction, fyx);
-        SpawnProjectile(true, origin, direction, true, fyu);
-        gdn(fyy);
+        SendFireEvent(origin, direction, MachineId);
+        SpawnProjectile(true, origin, direction, true, IsLocal);
+        NotifyFired(PlayerId);
     }
 
-    internal override void UpdateWeapon()
+    internal override void UpdateFiring()
     {
-        base.UpdateWeapon();
+        base.UpdateFiring();
         CheckFireInput();
     }
 
     private void CheckFireInput()
     {
-        if (fyu || fyv)
+        if (IsLocal || IsAi)
         {
-            if (gbn().Fire && fyo != null && fyo.__n3026580d05f5af5c8f093d1d(this))
+            if (fireInput.IsFiring() && fireController != null && fireController.CanFire(this))
             {
-                Shoot();
+                FireShot();
             }
         }
     }
 
     internal void SpawnProjectile(bool isPrimary, Vector3 origin, Vector3 direction, bool playMuzzleEffect, bool isLocalPlayer)
     {
-        GameObject prefab = fyw ? fzf.projectilePrefab_E : fzf.projectilePrefab;
+        GameObject prefab = IsEnemy ? HitEffects.projectilePrefab_E : HitEffects.projectilePrefab;
         // The factory runs only when the pool has no free object of that name.
-        GameObject projectileObject = fzb.Use(prefab.name, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(fzb, prefab, true, true));
+        GameObject projectileObject = Pool.Use(prefab.name, () => GameObjectExtensions.AddRecycleOnDisableForGameObject(Pool, prefab, true, true));
         projectileObject.SetActive(true);
         Simulation.AeroflakProjectile projectile = projectileObject.GetComponent<Simulation.AeroflakProjectile>();
-        projectile.SetProjectileParamaters(this, origin, direction, fyr.ProjectileSpeed, fyr.ProjectileRange, fyy, fyw, fyv, proximityRadius, gbv(), gcd(), gcf(), gbz(), gbx());
+        projectile.SetProjectileParamaters(this, origin, direction, weaponStats.ProjectileSpeed, weaponStats.ProjectileRange, PlayerId, IsEnemy, IsAi, proximityRadius, GetEntityMap(), GetGameplayRules(), GetMachineLookup(), GetFactoryRegistry(), GetRigidbodyProvider());
         if (playMuzzleEffect)
         {
-            __n1f6a7c0d11c5446fd54fb546();
+            PlayFiringEffects();
         }
         if (isLocalPlayer)
         {
-            __n8b10b453c427ccdd64fbcf61();
+            PlayLocalFiringEffects();
         }
-        gdk();
+        StartCooldown();
         // Flips a toggle on every shot.
         gal = !gal;
         PlayFireSound();
@@ -138,16 +138,16 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     private void SendFireEvent(Vector3 origin, Vector3 direction, int weaponId)
     {
-        fzr.yny(origin, direction, weaponId, gbj());
+        fzr.Set(origin, direction, weaponId, GetWeaponType());
         fzq.Inject(fzr);
         fzq.Execute();
     }
 
     private void SendHitEvent(Vector3 position, Vector3 normal, bool isBlast, bool isSelf, TargetType targetType)
     {
-        fzl.xnd(fyx, gbj(), position, normal, isBlast, isSelf, targetType);
-        fzk.Inject(fzl);
-        fzk.Execute();
+        ShotPayload.Set(MachineId, GetWeaponType(), position, normal, isBlast, isSelf, targetType);
+        ShotCommand.Inject(ShotPayload);
+        ShotCommand.Execute();
     }
 
     public void HandleGroundHit(Vector3 position, bool exploded, bool isSelf, TargetType targetType)
@@ -167,7 +167,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
     {
         // Targets near the ground get the impact effect; airborne targets get the larger
         // explosion.
-        Rigidbody rigidbody = gbx().GetRigidbody(targetType, targetId);
+        Rigidbody rigidbody = GetRigidbodyProvider().GetRigidbody(targetType, targetId);
         if (IsGrounded(rigidbody, targetType))
         {
             PlaySuccessfulImpact(position);
@@ -183,20 +183,20 @@ internal sealed class AeroflakCannonWeapon : ActionContext
     {
         if (targetType == TargetType.Player)
         {
-            bool isElectroplate = IsElectroplateHit(hit.aasg, hit.aash, targetType);
+            bool isElectroplate = IsElectroplateHit(hit.ownerID, hit.chunkBlockIndex, targetType);
             string audioEvent;
             if (targetIsMe)
             {
-                audioEvent = isElectroplate ? fze.AudioImpactTargetIsMeElectroplate : fze.AudioImpactTargetIsMeCube;
+                audioEvent = isElectroplate ? weaponEffects.AudioImpactTargetIsMeElectroplate : weaponEffects.AudioImpactTargetIsMeCube;
             }
             else if (isElectroplate)
             {
-                // Feedback variants play only when fyu is set.
-                audioEvent = fyu ? fze.AudioImpactFeedbackElectroplate : fze.AudioImpactElectroplate;
+                // Feedback variants play only when IsLocal is set.
+                audioEvent = IsLocal ? weaponEffects.AudioImpactFeedbackElectroplate : weaponEffects.AudioImpactElectroplate;
             }
             else
             {
-                audioEvent = fyu ? fze.AudioImpactPlayerCube : fze.AudioImpactCube;
+                audioEvent = IsLocal ? weaponEffects.AudioImpactPlayerCube : weaponEffects.AudioImpactCube;
             }
             PlayAudioAt(audioEvent, position);
         }
@@ -204,14 +204,14 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     private void PlayMissSound(Vector3 position, TargetType targetType, bool isSelf)
     {
-        string audioEvent = fze.AudioImpactMiss;
+        string audioEvent = weaponEffects.AudioImpactMiss;
         if (targetType == TargetType.FusionShield)
         {
-            audioEvent = fze.AudioImpactFusionShield;
+            audioEvent = weaponEffects.AudioImpactFusionShield;
         }
         else if (isSelf)
         {
-            audioEvent = fze.AudioImpactSelf;
+            audioEvent = weaponEffects.AudioImpactSelf;
         }
         PlayAudioAt(audioEvent, position);
     }
@@ -220,7 +220,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
     {
         // Audio emitters come from pool slot 1 and are placed at the hit point before the event is
         // posted.
-        GameObject audioObject = fzb.Use(1, () => GameObjectExtensions.AddRecycleOnDisableForAudio(fzb));
+        GameObject audioObject = Pool.Use(1, () => GameObjectExtensions.AddRecycleOnDisableForAudio(Pool));
         audioObject.SetActive(true);
         audioObject.transform.position = position;
         EventManager.Instance.PostEvent(audioEvent, EventAction.PlaySound, null, audioObject);
@@ -228,29 +228,29 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     private bool IsElectroplateHit(int targetId, Byte3 gridPosition, TargetType targetType)
     {
-        CubeEventBus cubes = gbz().Resolve(targetType, targetId);
-        CubeEntity cube = BoundsUtility.uir(gridPosition, cubes);
+        CubeEventBus cubes = GetFactoryRegistry().Resolve(targetType, targetId);
+        CubeEntity cube = BoundsUtility.FindCube(gridPosition, cubes);
         // A cube counts as electroplate only when it exists and its aazp is above zero.
-        bool isElectroplate = cube != null && cube.aazp > 0;
+        bool isElectroplate = cube != null && cube.electroplateCount > 0;
         return isElectroplate;
     }
 
     private void PlayFireSound()
     {
-        EventManager.Instance.PostEvent(fze.AudioFire, EventAction.PlaySound, null, fze.MuzzleFlashLocation.gameObject);
+        EventManager.Instance.PostEvent(weaponEffects.AudioFire, EventAction.PlaySound, null, weaponEffects.MuzzleFlashLocation.gameObject);
     }
 
-    internal override void ApplyOverclock(OverclockerLevelData overclockData)
+    internal override void ApplyOverclockerLevel(OverclockerLevelData overclockData)
     {
         damageMultiplier = overclockData.aeroflakDamage;
     }
 
     public void HandleRaycastHit(bool isLocal, BeamCast.CastResult castResult, CubeEventBus cubes)
     {
-        Vector3 position = castResult.qbl;
-        Vector3 normal = castResult.qbm;
-        TargetType targetType = castResult.qbj;
-        Rigidbody rigidbody = gbx().GetRigidbody(targetType, castResult.qbk);
+        Vector3 position = castResult.HitPoint;
+        Vector3 normal = castResult.HitNormal;
+        TargetType targetType = castResult.TargetType;
+        Rigidbody rigidbody = GetRigidbodyProvider().GetRigidbody(targetType, castResult.TargetId);
         // Any direct damage is reported through SendDamage; the plain hit event is sent only on a
         // miss.
         List<BeamHit> directHits = CollectDirectHits(castResult, cubes, rigidbody);
@@ -283,7 +283,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         {
             // A blast that hurts no one is marked as self when the reported shooter is this
             // weapon's owner.
-            bool isSelf = shooterId == fyy;
+            bool isSelf = shooterId == PlayerId;
             SendHitEvent(position, Vector3.up, true, isSelf, targetType);
             PlayMissSound(position, targetType, isSelf);
         }
@@ -310,16 +310,16 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     private List<BeamHit> CollectDirectHits(BeamCast.CastResult castResult, CubeEventBus cubes, Rigidbody rigidbody)
     {
-        TargetType targetType = castResult.qbj;
+        TargetType targetType = castResult.TargetType;
         hits.Clear();
         CubeEntity hitCube = null;
-        if (TargetRules.dmc(targetType))
+        if (TargetRules.IsCubeTarget(targetType))
         {
-            hitCube = BoundsUtility.uir(castResult.qbq.eyx, cubes);
+            hitCube = BoundsUtility.FindCube(castResult.HitInfo.Position, cubes);
         }
         // Damage is rounded up after scaling, e.g. 10 * 1.15 * 1 = 11.5 gives 12.
-        Dictionary<CubeEntity, int> damagedCubes = gcj().las(hitCube, Mathf.CeilToInt(fyz * damageMultiplier * directHitDamage), fyr.DamageRatioPassedToChasis, fyr.DamageRatioConducted, fyr.ProtoniumDamageScale, cubes, rigidbody, targetType);
-        gcj().lav(castResult.qbk, damagedCubes, ref hits, targetType, cubes);
+        Dictionary<CubeEntity, int> damagedCubes = GetDamageCalculator().CalculateDamage(hitCube, Mathf.CeilToInt(DamageMultiplier * damageMultiplier * directHitDamage), weaponStats.DamageRatioPassedToChasis, weaponStats.DamageRatioConducted, weaponStats.ProtoniumDamageScale, cubes, rigidbody, targetType);
+        GetDamageCalculator().CollectHits(castResult.TargetId, damagedCubes, ref hits, targetType, cubes);
         UpdateHitCube(damagedCubes, targetType);
         return hits;
     }
@@ -329,10 +329,10 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         hits.Clear();
         foreach (PlasmaCannonWeapon.HitTarget target in targets)
         {
-            CubeEventBus cubes = gbz().Resolve(targetType, target.targetId);
-            Rigidbody rigidbody = gbx().GetRigidbody(targetType, target.targetId);
-            Dictionary<CubeEntity, int> damagedCubes = gcj().las(target.Target, Mathf.CeilToInt(fyz * damageMultiplier * target.damage), fyr.DamageRatioPassedToChasis, fyr.DamageRatioConducted, fyr.ProtoniumDamageScale, cubes, rigidbody, targetType);
-            gcj().lav(target.targetId, damagedCubes, ref hits, targetType, cubes);
+            CubeEventBus cubes = GetFactoryRegistry().Resolve(targetType, target.targetId);
+            Rigidbody rigidbody = GetRigidbodyProvider().GetRigidbody(targetType, target.targetId);
+            Dictionary<CubeEntity, int> damagedCubes = GetDamageCalculator().CalculateDamage(target.Target, Mathf.CeilToInt(DamageMultiplier * damageMultiplier * target.damage), weaponStats.DamageRatioPassedToChasis, weaponStats.DamageRatioConducted, weaponStats.ProtoniumDamageScale, cubes, rigidbody, targetType);
+            GetDamageCalculator().CollectHits(target.targetId, damagedCubes, ref hits, targetType, cubes);
             UpdateHitCube(damagedCubes, targetType);
         }
         return hits;
@@ -347,12 +347,12 @@ internal sealed class AeroflakCannonWeapon : ActionContext
             Dictionary<CubeEntity, int>.Enumerator enumerator = damagedCubes.GetEnumerator();
             if (enumerator.MoveNext())
             {
-                gct(true);
-                gcv(enumerator.Current.Key);
+                SetTargetHit(true);
+                RegisterHitCube(enumerator.Current.Key);
                 return;
             }
         }
-        gct(false);
+        SetTargetHit(false);
     }
 
     private void SendDamage(List<BeamHit> damageHits, Vector3 position, Vector3 normal, TargetType targetType)
@@ -360,36 +360,36 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         if (damageHits.Count > 0)
         {
             BeamHit firstHit = damageHits[0];
-            Rigidbody rigidbody = gbx().GetRigidbody(targetType, firstHit.aasg);
-            Vector3 hitCenter = AimCalculator.twh(firstHit.aash, rigidbody, targetType);
+            Rigidbody rigidbody = GetRigidbodyProvider().GetRigidbody(targetType, firstHit.ownerID);
+            Vector3 hitCenter = AimCalculator.LocalToWorld(firstHit.chunkBlockIndex, rigidbody, targetType);
             // The direction points from the hit cube's centre toward the impact point.
             Vector3 hitDirection = position - hitCenter;
-            fzp.gwn(fyq.position, position, hitDirection, normal, fyx, gbj(), damageHits, ImpactContext.xqp());
-            __n8dc6b7aad48838e848c87405(targetType, fzp);
+            fzp.Init(Root.position, position, hitDirection, normal, MachineId, GetWeaponType(), damageHits, ImpactContext.CurrentTime());
+            ReportHit(targetType, fzp);
         }
     }
 
     private ICollection<PlasmaCannonWeapon.HitTarget> CollectSplashTargets(Vector3 position)
     {
-        targetQuery.iqs = position;
-        targetQuery.iqt = damageRadius;
-        targetResults = TargetingUtility.iqr(ref targetQuery, ref targetContext);
+        targetQuery.center = position;
+        targetQuery.radius = damageRadius;
+        targetResults = TargetingUtility.FindTargetsInSphere(ref targetQuery, ref targetContext);
         splashTargets.Clear();
         // Splash checks use Player targets only, whatever the projectile hit.
         TargetType targetType = TargetType.Player;
-        foreach (KeyValuePair<int, TargetingUtility.sy> pair in targetResults.iqx)
+        foreach (KeyValuePair<int, TargetingUtility.TargetHit> pair in targetResults.players)
         {
             int targetId = pair.Key;
-            TargetingUtility.sy targetInfo = pair.Value;
-            int playerId = gcf().GetSlot(targetType, targetId);
-            // Targets for which scq returns true take no splash damage.
-            if (!gcd().scq(targetType, playerId))
+            TargetingUtility.TargetHit targetInfo = pair.Value;
+            int playerId = GetMachineLookup().GetSlot(targetType, targetId);
+            // Targets for which IsAlly returns true (allies) take no splash damage.
+            if (!GetGameplayRules().IsAlly(targetType, playerId))
             {
                 // Damage falls off linearly with distance: with a radius of 4, distance 1, edge 10
                 // and centre 50, proximity is 0.75 and damage is 40.
-                float proximity = 1f - targetInfo.irc / damageRadius;
+                float proximity = 1f - targetInfo.distance / damageRadius;
                 int damage = Mathf.CeilToInt(splashDamageAtEdge + proximity * (splashDamageAtCenter - splashDamageAtEdge));
-                AddSplashTarget(splashTargets, targetId, damage, targetInfo.irb);
+                AddSplashTarget(splashTargets, targetId, damage, targetInfo.cube);
             }
         }
         return splashTargets.Values;
@@ -412,22 +412,22 @@ internal sealed class AeroflakCannonWeapon : ActionContext
 
     public void PlayExplosion(Vector3 position)
     {
-        SpawnEffect(position, fyw ? explosionEffectEnemy : explosionEffect);
+        SpawnEffect(position, IsEnemy ? explosionEffectEnemy : explosionEffect);
     }
 
     public void PlaySuccessfulImpact(Vector3 position)
     {
-        SpawnEffect(position, fyw ? fzf.successfulImpactPrefab_E : fzf.successfulImpactPrefab);
+        SpawnEffect(position, IsEnemy ? HitEffects.successfulImpactPrefab_E : HitEffects.successfulImpactPrefab);
     }
 
     private void PlayFusionShieldHit(Vector3 position)
     {
-        SpawnEffect(position, fyw ? fzf.fusionShieldHitPrefab_E : fzf.fusionShieldHitPrefab);
+        SpawnEffect(position, IsEnemy ? HitEffects.fusionShieldHitPrefab_E : HitEffects.fusionShieldHitPrefab);
     }
 
     private void PlayDefaultImpact(Vector3 position)
     {
-        SpawnEffect(position, fzf.impactPrefab);
+        SpawnEffect(position, HitEffects.impactPrefab);
     }
 
     private void SpawnEffect(Vector3 position, GameObject effectPrefab)
@@ -435,7 +435,7 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         // A missing prefab is skipped, so an unset effect plays nothing.
         if (effectPrefab != null)
         {
-            GameObject effect = fzb.Use(effectPrefab.name, () => GameObjectExtensions.AddRecycleOnDisableForParticles(fzb, effectPrefab, true, true));
+            GameObject effect = Pool.Use(effectPrefab.name, () => GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, effectPrefab, true, true));
             effect.transform.position = position;
             effect.gameObject.SetActive(true);
         }
@@ -450,9 +450,9 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         // The rigidbody must not be null for a player target.
         Transform rigidbodyTransform = rigidbody.transform;
         GameObject root = GameUtility.GetRootObject(rigidbodyTransform);
-        int machineId = gbv().rcp(targetType, root);
+        int machineId = GetEntityMap().GetMachineIndex(targetType, root);
         MachineContext machine = gcb().ozo(machineId);
-        if (machine == null)
+        if (machine.Info == null)
         {
             return true;
         }
@@ -460,12 +460,12 @@ internal sealed class AeroflakCannonWeapon : ActionContext
         // The ray reaches half the machine's height plus the clearance, measured from the centre
         // of mass.
         float rayLength = groundClearance + machineSize.y * 0.5f;
-        bool grounded = Physics.Raycast(rigidbody.worldCenterOfMass, Vector3.down, rayLength, LayerIds.iyp);
+        bool grounded = Physics.Raycast(rigidbody.worldCenterOfMass, Vector3.down, rayLength, LayerIds.GroundMask);
         if (!grounded)
         {
             // A second ray along the machine's own down axis catches tilted or flipped machines
             // standing on a surface.
-            grounded = Physics.Raycast(rigidbody.worldCenterOfMass, -rigidbodyTransform.up, rayLength, LayerIds.iyp);
+            grounded = Physics.Raycast(rigidbody.worldCenterOfMass, -rigidbodyTransform.up, rayLength, LayerIds.GroundMask);
         }
         return grounded;
     }

@@ -29,6 +29,15 @@ internal static class AimCalculator
     }
 
     /// <summary>
+    /// The centre of a cell in the world, for the machine the body moves; a target with no body
+    /// keeps the cell's place in its own space.
+    /// </summary>
+    public static Vector3 LocalToWorld(Byte3 cell, Rigidbody body, TargetType targetType)
+    {
+        return body != null ? GetWorldPosition(body.transform, cell, targetType) : GetRelativePosition(cell, targetType);
+    }
+
+    /// <summary>
     /// The lowest and the highest corner of the box around the entries' cells, in their machine's
     /// own space. No entries give an empty box at the origin.
     /// </summary>

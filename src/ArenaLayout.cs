@@ -28,7 +28,7 @@ internal sealed class ArenaLayout
     /// <summary>
     /// The id of the target whose root the object is; -1 for any other object.
     /// </summary>
-    public int rcp(TargetType targetType, GameObject root)
+    public int GetMachineIndex(TargetType targetType, GameObject root)
     {
         int id;
         return _ids.TryGetValue(new KeyValuePair<TargetType, GameObject>(targetType, root), out id) ? id : -1;

@@ -1,13 +1,29 @@
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// A weapon on a machine's cube: its firing figures, the cube it sits on, and the action that
-/// does its work. A weapon type without its own action has none.
+/// does its work. A weapon type without its own action has none. The inspector gives its hit
+/// effects and its sounds; the machine's assembly gives it the battle's registries, which its
+/// action reads.
 /// </summary>
 public abstract class BaseWeapon : MonoBehaviour
 {
     internal WeaponStats WeaponStats = new WeaponStats();
     internal CubeEntity cube;
+    internal WeaponHitEffects hitEffects = new WeaponHitEffects();
+    internal WeaponEffects Effects = new WeaponEffects();
+
+    [Inject] internal ArenaLayout machineRootContainer { get; set; }
+    [Inject] internal IRigidbodyProvider rigidbodyDataContainer { get; set; }
+    [Inject] internal FactoryRegistry machineManager { get; set; }
+    [Inject] internal GameplayRules GameplayRules { get; set; }
+    [Inject] internal TargetLookupTable TargetLookupTable { get; set; }
+    [Inject] internal GameRules GameRules { get; set; }
+    [Inject] internal SpawnPointDirectory Machines { get; set; }
+    [Inject] internal CubeDamageHandler DamageHandler { get; set; }
+    [Inject] internal CommandBuilder Commands { get; set; }
+    [Inject] internal GameObjectPool EffectsPool { get; set; }
 
     internal virtual ActionContext weapon
     {

@@ -10,6 +10,16 @@ internal static class BoundsUtility
     /// The lowest and highest corner of the box around the transforms' positions: [0] is the
     /// minimum, [1] the maximum. With no transforms both are zero.
     /// </summary>
+    /// <summary>
+    /// The cube in the machine's cell, destroyed or not; null for an empty cell or no machine.
+    /// </summary>
+    public static CubeEntity FindCube(Byte3 cell, CubeEventBus cubes)
+    {
+        if (cubes == null || cubes.GetGameObject(cell) == null)
+            return null;
+        return cubes.GetChunkBlock(cell).GetPlacedCube();
+    }
+
     public static Vector3[] GetBounds(FasterList<Transform> transforms)
     {
         if (transforms.Count == 0)

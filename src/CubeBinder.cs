@@ -1,7 +1,8 @@
 using Svelto.DataStructures;
 
 /// <summary>
-/// Binds a machine's weapon cubes (those with a weapon category) to its weapon manager.
+/// Binds a machine's weapon cubes (those with a weapon category) to its weapon manager; a weapon
+/// on the cube's object learns its cube.
 /// </summary>
 internal sealed class CubeBinder
 {
@@ -10,7 +11,13 @@ internal sealed class CubeBinder
         for (int i = 0; i < cubes.Count; i++)
         {
             if (cubes[i].GetCubeData().weaponCategory != WeaponCategory.None)
-                manager.weapons.Add(registry.GetGameObject(cubes[i].GridPosition));
+            {
+                UnityEngine.GameObject view = registry.GetGameObject(cubes[i].GridPosition);
+                manager.weapons.Add(view);
+                BaseWeapon weapon = view.GetComponent<BaseWeapon>();
+                if (weapon != null)
+                    weapon.cube = cubes[i];
+            }
         }
     }
 }

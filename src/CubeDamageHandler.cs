@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Takes hit points off one cube for a hit and tells its listeners (the owner's id, the cube and
@@ -31,6 +33,93 @@ internal sealed class CubeDamageHandler
         cube.GetSimulationData().TryGetValue(shooterSlot, out share);
         cube.GetSimulationData()[shooterSlot] = share + lost;
         _damaged(ownerId, cube, new UpdateArgs(lost, cube.destroyedStage, hitFrame, time, shooterSlot));
+    }
+
+    /// <summary>
+    /// What a hit of the given damage deals, cube by cube, without taking anything off yet. The
+    /// cube hit takes the damage up to the hit points it has left; a share of the rest
+    /// (ratioConducted) is shared among the whole cubes beside it, each taking no more than it
+    /// has. A cube that is not chassis passes a share of its own damage (ratioToChassis) on to the
+    /// chassis cubes beside it. The cubes of team bases and fusion towers are protonium: their
+    /// damage is scaled by protoniumScale. No cube, or a destroyed one, takes nothing.
+    /// </summary>
+    public Dictionary<CubeEntity, int> CalculateDamage(CubeEntity hitCube, int damage, float ratioToChassis, float ratioConducted, float protoniumScale,
+                                                       CubeEventBus cubes, Rigidbody body, TargetType targetType)
+    {
+        Dictionary<CubeEntity, int> damageByCube = new Dictionary<CubeEntity, int>();
+        if (hitCube == null || hitCube.IsDestroyed() || damage <= 0)
+            return damageByCube;
+        if (targetType == TargetType.TeamBase || targetType == TargetType.FusionTower)
+            damage = Mathf.CeilToInt(damage * protoniumScale);
+
+        int direct = Math.Min(damage, hitCube.destroyedStage);
+        List<CubeEntity> beside = WholeNeighbours(hitCube, cubes);
+        if (hitCube.GetCubeData().category != CubeCategory.Chassis)
+        {
+            List<CubeEntity> chassis = beside.FindAll(cube => cube.GetCubeData().category == CubeCategory.Chassis);
+            Share(damageByCube, chassis, Mathf.FloorToInt(direct * ratioToChassis));
+        }
+        Add(damageByCube, hitCube, direct);
+        Share(damageByCube, beside, Mathf.FloorToInt((damage - direct) * ratioConducted));
+        return damageByCube;
+    }
+
+    /// <summary>
+    /// Adds one hit per damaged cube of the target to the list, in the order of the damage table.
+    /// </summary>
+    public void CollectHits(int targetId, Dictionary<CubeEntity, int> damageByCube, ref List<BeamHit> hits, TargetType targetType, CubeEventBus cubes)
+    {
+        foreach (KeyValuePair<CubeEntity, int> entry in damageByCube)
+        {
+            BeamHit hit = new BeamHit();
+            hit.ownerID = targetId;
+            hit.chunkBlockIndex = entry.Key.GridPosition;
+            hit.damage = entry.Value;
+            hit.hitFrame = true;
+            hits.Add(hit);
+        }
+    }
+
+    /// <summary>
+    /// The damage split evenly among the cubes, none taking more than the hit points it has left
+    /// after what it already takes.
+    /// </summary>
+    private static void Share(Dictionary<CubeEntity, int> damageByCube, List<CubeEntity> cubes, int damage)
+    {
+        if (damage <= 0 || cubes.Count == 0)
+            return;
+        int each = damage / cubes.Count;
+        foreach (CubeEntity cube in cubes)
+            Add(damageByCube, cube, each);
+    }
+
+    private static void Add(Dictionary<CubeEntity, int> damageByCube, CubeEntity cube, int damage)
+    {
+        int taken;
+        damageByCube.TryGetValue(cube, out taken);
+        int total = Math.Min(taken + damage, cube.destroyedStage);
+        if (total > 0)
+            damageByCube[cube] = total;
+    }
+
+    private static List<CubeEntity> WholeNeighbours(CubeEntity cube, CubeEventBus cubes)
+    {
+        List<CubeEntity> beside = new List<CubeEntity>();
+        Byte3 p = cube.GridPosition;
+        for (int i = 0; i < 6; i++)
+        {
+            int axis = i / 2;
+            int step = (i % 2 == 0) ? 1 : -1;
+            int x = p.x + (axis == 0 ? step : 0);
+            int y = p.y + (axis == 1 ? step : 0);
+            int z = p.z + (axis == 2 ? step : 0);
+            if (x < 0 || y < 0 || z < 0 || x > 255 || y > 255 || z > 255)
+                continue;
+            CubeEntity other = BoundsUtility.FindCube(new Byte3((byte)x, (byte)y, (byte)z), cubes);
+            if (other != null && !other.IsDestroyed())
+                beside.Add(other);
+        }
+        return beside;
     }
 
     /// <summary>

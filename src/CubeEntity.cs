@@ -27,6 +27,11 @@ internal sealed class CubeEntity : IPlayerEntry
     public int shrinkStage;
     public int aazo;
     public int aazu;
+    /// <summary>
+    /// How many electroplate cubes cover the cube; a hit on a covered cube shows and sounds as
+    /// electroplate.
+    /// </summary>
+    public int electroplateCount;
     private readonly HitVolume hitVolume = new HitVolume();
     private readonly System.Collections.Generic.Dictionary<int, int> damageByShooter = new System.Collections.Generic.Dictionary<int, int>();
 

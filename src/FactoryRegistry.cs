@@ -28,6 +28,20 @@ sealed class FactoryRegistry
         return this.registry[targetType][cubeStructureId];
     }
 
+    /// <summary>
+    /// The cubes of a target, or null for a target with none registered (a shot that hit no
+    /// machine).
+    /// </summary>
+    public CubeEventBus GetBus(TargetType targetType, int cubeStructureId)
+    {
+        Dictionary<int, CubeEventBus> buses;
+        CubeEventBus bus;
+        if (this.registry.TryGetValue(targetType, out buses) && buses.TryGetValue(cubeStructureId, out bus))
+        {
+            return bus;
+        }
+        return null;
+    }
 
     public bool Contains(TargetType targetType, int cubeStructureId)
     {

@@ -4,17 +4,45 @@ using UnityEngine;
 
 /// <summary>
 /// Pool of reusable game objects, shared through the container: objects wait inactive under a key
-/// (their prefab's name) until they are used, and come back when they are switched off again.
+/// (their prefab's name, or a number for objects made without a prefab) until they are used, and
+/// come back when they are switched off again.
 /// </summary>
 internal sealed class GameObjectPool
 {
-    private readonly Dictionary<string, Stack<GameObject>> _pooled = new Dictionary<string, Stack<GameObject>>();
+    private readonly Dictionary<object, Stack<GameObject>> _pooled = new Dictionary<object, Stack<GameObject>>();
 
     /// <summary>
     /// A waiting object of the key, or a new one from create when none waits; the caller switches
     /// it on. Objects destroyed while they waited are passed over.
     /// </summary>
     public GameObject Use(string key, Func<GameObject> create)
+    {
+        return UseKey(key, create);
+    }
+
+    public GameObject Use(int key, Func<GameObject> create)
+    {
+        return UseKey(key, create);
+    }
+
+    public void Preallocate(string key, int count, Func<GameObject> create)
+    {
+        for (int i = 0; i < count; i++)
+            Recycle(key, create());
+    }
+
+    public void Preallocate(int key, int count, Func<GameObject> create)
+    {
+        for (int i = 0; i < count; i++)
+            Recycle(key, create());
+    }
+
+    public void Recycle(object key, GameObject used)
+    {
+        Pooled(key).Push(used);
+    }
+
+    private GameObject UseKey(object key, Func<GameObject> create)
     {
         Stack<GameObject> pooled = Pooled(key);
         while (pooled.Count > 0)
@@ -26,18 +54,7 @@ internal sealed class GameObjectPool
         return create();
     }
 
-    public void Preallocate(string key, int count, Func<GameObject> create)
-    {
-        for (int i = 0; i < count; i++)
-            Recycle(key, create());
-    }
-
-    public void Recycle(string key, GameObject used)
-    {
-        Pooled(key).Push(used);
-    }
-
-    private Stack<GameObject> Pooled(string key)
+    private Stack<GameObject> Pooled(object key)
     {
         Stack<GameObject> pooled;
         if (!_pooled.TryGetValue(key, out pooled))

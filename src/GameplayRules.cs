@@ -55,4 +55,30 @@ internal sealed class GameplayRules
         int team;
         return _teams.TryGetValue(new KeyValuePair<TargetType, int>(targetType, id), out team) ? team : -1;
     }
+
+    /// <summary>
+    /// The local player, and those on the local player's team, are allies; a neutral target is
+    /// nobody's.
+    /// </summary>
+    public bool IsAlly(TargetType targetType, int id)
+    {
+        if (IsLocalPlayer(targetType, id))
+            return true;
+        int team = GetTeam(targetType, id);
+        return team != -1 && team == GetTeam(TargetType.Player, _localPlayerId);
+    }
+
+    /// <summary>
+    /// Whether the team has players other than the local one, whose rails the local rail guns
+    /// charge along with.
+    /// </summary>
+    public bool IsTeamFiringRailsStatus(TargetType targetType, int team)
+    {
+        foreach (KeyValuePair<KeyValuePair<TargetType, int>, int> entry in _teams)
+        {
+            if (entry.Key.Key == targetType && entry.Value == team && !IsLocalPlayer(entry.Key.Key, entry.Key.Value))
+                return true;
+        }
+        return false;
+    }
 }

@@ -27,6 +27,14 @@ internal static class ImpactContext
         _players[name] = record;
     }
 
+    /// <summary>
+    /// The battle's clock: when a hit lands, by the frame loop's time.
+    /// </summary>
+    public static float CurrentTime()
+    {
+        return Time.time;
+    }
+
     public static Dictionary<string, MachineRecord> xpx()
     {
         return _players;

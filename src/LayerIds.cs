@@ -21,4 +21,9 @@ internal static class LayerIds
     public const int iyb = 14;
     public const int iyi = 15;
     public const int iyk = 16;
+
+    /// <summary>
+    /// The players' machines, whichever layer they are on.
+    /// </summary>
+    public const int LayerMaskAllMachines = (1 << machine) | (1 << ixr) | (1 << ixv);
 }

@@ -4,7 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Puts a machine together from its assembled cubes: its compound body, and the weapon manager on
-/// its object, local for the player's own machine and secondary for the others.
+/// its object, local for the player's own machine and secondary for the others. The weapons on
+/// its cubes get the battle's registries and their triggers; the local machine also gets its fire timing (the rail
+/// guns' charge) and what it aims at.
 /// </summary>
 internal static class MachineComponentBuilder
 {
@@ -23,6 +25,8 @@ internal static class MachineComponentBuilder
     public static void AttachWeaponManager(CubeBinder binder, IMonoBehaviourFactory factory, MachineContext context, GameObject machine)
     {
         Attach(binder, factory, context, machine).isLocal = true;
+        machine.AddComponent<WeaponRaycast>();
+        factory.Build(() => machine.AddComponent<Simulation.FireTimingMonoBehaviour>());
     }
 
     public static void AttachWeaponManagerSecondary(CubeBinder binder, IMonoBehaviourFactory factory, MachineContext context, GameObject machine)
@@ -34,6 +38,12 @@ internal static class MachineComponentBuilder
     {
         WeaponManager manager = factory.Build(() => machine.AddComponent<WeaponManager>());
         binder.BindWeapons(manager, context.Cubes, context.Registry);
+        foreach (GameObject weaponObject in manager.weapons)
+        {
+            BaseWeapon weapon = weaponObject.GetComponent<BaseWeapon>();
+            if (weapon != null && factory.Build(() => weapon).weapon != null)
+                weapon.weapon.fireInput = new FireInput();
+        }
         return manager;
     }
 }

@@ -2,8 +2,9 @@ using Svelto.Command;
 using Svelto.IoC;
 
 /// <summary>
-/// Puts a spawned machine into the battle: its player's record joins the machine's team, the
-/// machine is found by its player's name (the spawn point directory), and by its player id for
+/// Puts a spawned machine into the battle: its player's record joins the machine's team, as does
+/// the player in the rules of play, the machine is found by its player's name and id (the spawn
+/// point directory), and by its player id for
 /// hits (the factory registry has its cubes, the rigidbody registry its body and movement state,
 /// the arena layout its root, the health tracker its hit points, the target lookup table maps the
 /// player to the machine); then the machine-built event goes out.
@@ -36,6 +37,9 @@ internal sealed class MachineStartCommand : ICommand
     [Inject]
     internal MachineHealthTracker Health { private get; set; }
 
+    [Inject]
+    internal GameplayRules Rules { private get; set; }
+
     public MachineStartCommand Setup(int playerId, int team, string name, MachineContext machine)
     {
         _playerId = playerId;
@@ -51,7 +55,9 @@ internal sealed class MachineStartCommand : ICommand
     public void Execute()
     {
         ImpactContext.xpx()[_name].team = _team;
+        Rules.SetTeam(TargetType.Player, _playerId, _team);
         Machines.Register(_name, _machine);
+        Machines.Register(_playerId, _machine);
         Cubes.Register(TargetType.Player, _playerId, _machine.Registry);
         Bodies.Register(TargetType.Player, _playerId, _machine.Bodies[0].Root);
         Bodies.Register(TargetType.Player, _playerId, _machine.Weapons);

@@ -51,6 +51,7 @@ internal sealed class Main : MonoBehaviour
         BindBattlePause();
         BindSpawning();
         BindDamage();
+        BindWeapons();
     }
 
     void Start()
@@ -594,6 +595,79 @@ internal sealed class Main : MonoBehaviour
         _container.Bind<ScreenNavigator>().AsSingle<ScreenNavigator>();
         _container.Bind<WeaponTargetTracker>().AsSingle<WeaponTargetTracker>();
         _ticker.Add(_container.Build<WeaponTargetTracker>());
+    }
+
+    private void BindWeapons()
+    {
+        // The rail guns' timings: the charge of each rail in turn, the time to charge again from
+        // each count of rails left, and the delay between the shots of a volley.
+        RailGunController.SetChargeTimes(new[] { 1f, 0.5f, 0.5f, 0.5f });
+        RailGunController.SetShotTimes(new[] { 0.5f, 1f, 1.5f, 2f });
+        RailGunController.SetFireDelay(0.25f);
+        _container.Bind<ChargingAudio>().AsSingle<ChargingAudio>();
+        _container.Bind<RemoteRailState>().AsSingle<RemoteRailState>();
+        _container.Bind<WeaponRaycastContainer>().AsSingle<WeaponRaycastContainer>();
+
+        // Overclock level-ups reach the weapons of the machine that levelled up, and show on it.
+        _container.Bind<OverclockerEvents>().AsSingle<OverclockerEvents>();
+        _container.Bind<OverclockerGraphicalEffects>().AsSingle<OverclockerGraphicalEffects>();
+        _container.Bind<OverclockerLevelUpHandler>().AsSingle<OverclockerLevelUpHandler>();
+        _container.Build<OverclockerGraphicalEffects>();
+        _container.Build<OverclockerLevelUpHandler>();
+        GameObject levelUpEffect = new GameObject("OverclockLevelUpEffect");
+        Simulation.OverclockLevelUpEffectData levelUpData = levelUpEffect.AddComponent<Simulation.OverclockLevelUpEffectData>();
+        levelUpData.overclockEffectPrefab = EffectPrefab("OverclockLevelUp");
+        levelUpData.audioEffectName = "OverclockLevelUp";
+        _container.Inject(levelUpData);
+
+        // The HUD's crosshair, with the rail gun's in its big and little forms.
+        GameObject hud = new GameObject("Crosshair");
+        GameObject railCrosshair = new GameObject("RailGunCrosshair");
+        railCrosshair.SetActive(false);
+        railCrosshair.transform.SetParent(hud.transform, false);
+        RailGunCrosshairInfo rail = railCrosshair.AddComponent<RailGunCrosshairInfo>();
+        rail.bigParent = CrosshairForm(railCrosshair, "Big", rail.bigInfo);
+        rail.littleParent = CrosshairForm(railCrosshair, "Little", rail.littleInfo);
+        CrosshairWidget crosshair = hud.AddComponent<CrosshairWidget>();
+        crosshair.RailGunCrosshair = rail;
+        _container.Inject(crosshair);
+        _container.Bind<CrosshairWidget>().AsInstance(crosshair);
+
+        // Shots heard from the server: another player's rail gun charging, a level-up.
+        CommandBuilder commands = _container.Build<CommandBuilder>();
+        NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
+        binder.BindCommand<RailGunStatePayload>(NetworkEvents.NetworkEvent.RailGunState, commands.Build<RemoteRailGunStateCommand>());
+        binder.BindCommand<OverclockerLevelData>(NetworkEvents.NetworkEvent.OverclockLevelUp, commands.Build<OverclockLevelUpCommand>());
+    }
+
+    /// <summary>
+    /// One form of the rail gun crosshair: a sprite that fades, four that move with the spread,
+    /// four charge cells and the part that turns with the charge.
+    /// </summary>
+    private static GameObject CrosshairForm(GameObject crosshair, string name, RailGunCrosshairInfo.CrossHairInfo info)
+    {
+        GameObject form = new GameObject(name);
+        form.transform.SetParent(crosshair.transform, false);
+        GameObject fading = CrosshairPart(form, "Fading", 1);
+        info.transparencyParents = new[] { fading };
+        info.moveableSpritesParent = CrosshairPart(form, "Moving", 4);
+        info.chargedCells = CrosshairPart(form, "Cells", 4).GetComponentsInChildren<UISprite>(true);
+        info.chargeParent = CrosshairPart(form, "Charge", 0);
+        return form;
+    }
+
+    private static GameObject CrosshairPart(GameObject form, string name, int sprites)
+    {
+        GameObject part = new GameObject(name);
+        part.transform.SetParent(form.transform, false);
+        for (int i = 0; i < sprites; i++)
+        {
+            GameObject sprite = new GameObject(name + i);
+            sprite.transform.SetParent(part.transform, false);
+            sprite.transform.localRotation = Quaternion.AngleAxis(90f * i, Vector3.forward);
+            sprite.AddComponent<UISprite>();
+        }
+        return part;
     }
 
     private static GameObject EffectPrefab(string name)

@@ -53,6 +53,11 @@ internal static class NetworkEvents
         NanoBeamFireAtTeamBase,
         NanoBeamFireAtFusionTower,
         LockOnNotification,
-        FireWeaponAtBase
+        FireWeaponAtBase,
+        FireEffect,
+        FireWeapon,
+        FireWeaponAtPlayer,
+        FireWeaponAtFusionTower,
+        OverclockLevelUp
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Passes overclocker level-ups on to the level-up targets of the machine that owns them.
 /// </summary>
-internal sealed class OverclockerLevelUpHandler : InjectableBehaviour, IWaitForFrameworkDestruction
+internal sealed class OverclockerLevelUpHandler : IInjectionListener, IWaitForFrameworkDestruction
 {
     public OverclockerLevelUpHandler()
     {
@@ -54,7 +54,7 @@ internal sealed class OverclockerLevelUpHandler : InjectableBehaviour, IWaitForF
         }
     }
 
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         this.GameEvents.AddEntityBuiltListener(this.OnEntityBuilt);
         this.Overclocker.OnLevelUp += this.OnOverclockerLevelUp;
@@ -96,9 +96,9 @@ internal sealed class OverclockerLevelUpHandler : InjectableBehaviour, IWaitForF
     /// </summary>
     private void OnEntityBuilt(EntityBuildArgs A_0)
     {
-        if (this.PlayerTeamService.IsLocalPlayer(TargetType.Player, A_0.OwnerId))
+        if (this.PlayerTeamService.IsLocalPlayer(TargetType.Player, A_0.playerId))
         {
-            MonoBehaviour[] componentsInChildren = A_0.Machine.RootObject.GetComponentsInChildren<MonoBehaviour>();
+            MonoBehaviour[] componentsInChildren = A_0.machineInfo.Bodies[0].Root.gameObject.GetComponentsInChildren<MonoBehaviour>();
             foreach (MonoBehaviour monoBehaviour in componentsInChildren)
             {
                 if (monoBehaviour is ILevelUpTarget)
@@ -111,7 +111,7 @@ internal sealed class OverclockerLevelUpHandler : InjectableBehaviour, IWaitForF
         // For remote owners only three cube types are kept, and the list replaces any previous
         // list for that owner.
         List<ILevelUpTarget> list = new List<ILevelUpTarget>();
-        MonoBehaviour[] componentsInChildren2 = A_0.Machine.RootObject.GetComponentsInChildren<MonoBehaviour>();
+        MonoBehaviour[] componentsInChildren2 = A_0.machineInfo.Bodies[0].Root.gameObject.GetComponentsInChildren<MonoBehaviour>();
         MonoBehaviour[] array3 = componentsInChildren2;
         for (int j = 0; j < array3.Length; j++)
         {
@@ -123,7 +123,7 @@ internal sealed class OverclockerLevelUpHandler : InjectableBehaviour, IWaitForF
                 list.Add(monoBehaviour2 as ILevelUpTarget);
             }
         }
-        this.remoteTargets[A_0.OwnerId] = list;
+        this.remoteTargets[A_0.playerId] = list;
     }
 
     /// <summary>

@@ -56,32 +56,32 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     internal void Reconfigure(PlasmaCannon parentPlasmaCannon)
     {
-        Initialise(parentPlasmaCannon);
+        InitialiseWeapon(parentPlasmaCannon);
         CacheAndPopulateLocalPools();
     }
 
-    internal override void ApplyOverclock(OverclockerLevelData currentState)
+    internal override void ApplyOverclockerLevel(OverclockerLevelData currentState)
     {
         // Overclock scales both blast radius and core damage from the base values, so calling it
         // again does not compound.
         effectSphereRadius = currentState.plasmaBlastRadius * explosionRadius;
-        effectSphereDamage = Mathf.CeilToInt(currentState.plasmaBlastRadius * _parentGun.DamageInflicted);
+        effectSphereDamage = Mathf.CeilToInt(currentState.plasmaBlastRadius * weaponStats.DamageInflicted);
     }
 
-    internal override void Fire()
+    internal override void FireShot()
     {
-        Vector3 location = GetFxEmitterPosition();
-        Vector3 direction = RetrieveHitLocation(_projectileCacheHelper.forward);
-        SpawnProjectile(true, location, direction, true, isLocalPlayer);
+        Vector3 location = GetMuzzlePosition();
+        Vector3 direction = ApplyInaccuracy(AimTransform.forward);
+        SpawnProjectile(true, location, direction, true, IsLocal);
         PlayChargeAudio();
-        ExecuteFireCommand(location, direction, machineId);
-        EmitWeaponLight(playerId);
+        ExecuteFireCommand(location, direction, MachineId);
+        NotifyFired(PlayerId);
     }
 
     internal void SpawnImpactEffects(Vector3 position, Vector3 secondaryOrigin, Vector3 normal, bool hasHit, bool hitSelf, CubeEntity hitCube, TargetType targetType, bool isPrimary)
     {
-        SetLastImpactHit(hasHit);
-        SetLastImpactCube(hitCube);
+        SetTargetHit(hasHit);
+        RegisterHitCube(hitCube);
 
         GameObject impactInstance = null;
         Quaternion rotation = Quaternion.identity;
@@ -101,24 +101,24 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         {
             if (!skipSelfHitEffect)
             {
-                impactInstance = _effectsManager.Use(selfHitPrefab.name, () => CreateRecyclingParticles(selfHitPrefab));
+                impactInstance = Pool.Use(selfHitPrefab.name, () => CreateRecyclingParticles(selfHitPrefab));
             }
         }
         else
         {
-            if (isElectroplate)
+            if (IsEnemy)
             {
-                impactInstance = _effectsManager.Use(_effectsHolder.successfulImpactPrefab_E.name, () => CreateRecyclingParticles(_effectsHolder.successfulImpactPrefab_E));
+                impactInstance = Pool.Use(HitEffects.successfulImpactPrefab_E.name, () => CreateRecyclingParticles(HitEffects.successfulImpactPrefab_E));
             }
             else
             {
-                impactInstance = _effectsManager.Use(_effectsHolder.successfulImpactPrefab.name, () => CreateRecyclingParticles(_effectsHolder.successfulImpactPrefab));
+                impactInstance = Pool.Use(HitEffects.successfulImpactPrefab.name, () => CreateRecyclingParticles(HitEffects.successfulImpactPrefab));
             }
 
-            targetImpactInstance = GetTargetImpactPrefab(targetType, isElectroplate);
+            targetImpactInstance = GetTargetImpactPrefab(targetType, IsEnemy);
             if (targetImpactInstance != null)
             {
-                targetImpactInstance = _effectsManager.Use(targetImpactInstance.name, () => CreateRecyclingParticles(targetImpactInstance));
+                targetImpactInstance = Pool.Use(targetImpactInstance.name, () => CreateRecyclingParticles(targetImpactInstance));
             }
         }
 
@@ -131,7 +131,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         }
         else
         {
-            emitterInstance = weapon.gameObject;
+            emitterInstance = Root.gameObject;
         }
 
         if (targetImpactInstance != null)
@@ -144,7 +144,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
             SpawnSecondaryImpact(position, secondaryOrigin, hitCube);
         }
 
-        string resourceLookUp = GetAudioAndEffectsLookup(targetType, hitSelf, isPrimary, hitCube);
+        string resourceLookUp = GetImpactAudioEvent(targetType, hitSelf, isPrimary, hitCube);
         PlayImpactAudio(emitterInstance, resourceLookUp);
     }
 
@@ -154,18 +154,18 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
         // Only the owner or the authority reads input; the prompt fires once and is then cleared
         // only on a successful fire.
-        if (isLocalPlayer || hasAuthority)
+        if (IsLocal || IsAi)
         {
-            if (GetInput().Fire || fireRequested)
+            if (fireInput.IsFiring() || fireRequested)
             {
-                if (fireController != null && fireController.TryFire(this))
+                if (fireController != null && fireController.CanFire(this))
                 {
                     GetCommandFactory().Build<PlasmaFireCommand>().Inject(this).Execute();
                     fireRequested = false;
                 }
                 else if (!wasFirePressed)
                 {
-                    weaponAudioPlayer.PlayFailedFire(failedFireSound, weapon.gameObject);
+                    weaponAudioPlayer.PlayFailedFire(failedFireSound, Root.gameObject);
                 }
                 wasFirePressed = true;
             }
@@ -183,7 +183,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     private void ReadSettings(PlasmaCannon plasmaCannon)
     {
-        _effectsHolder = plasmaCannon.hitEffects;
+        HitEffects = plasmaCannon.hitEffects;
         selfHitPrefab = plasmaCannon.HitSelfPrefab;
         secondaryImpactPrefab = plasmaCannon.SecondaryImpactPrefab;
         secondaryImpactPrefab_E = plasmaCannon.SecondaryImpactPrefab_E;
@@ -194,7 +194,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         maximumHitTime = plasmaCannon.maxTime;
         timeToFullDamage = plasmaCannon.timeToFullDamage;
         explosionRadius = plasmaCannon.explosionRadius;
-        effectSphereDamage = _parentGun.DamageInflicted;
+        effectSphereDamage = weaponStats.DamageInflicted;
         effectSphereRadius = explosionRadius;
         // Clamped so the minimum blast radius lies between zero and the full radius.
         startingRadiusScale = Mathf.Clamp01(plasmaCannon.startingRadiusScale);
@@ -207,32 +207,32 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     private void CacheAndPopulateLocalPools()
     {
-        // The pool names depend on isElectroplate, so Initialise must run before this in
+        // The pool names depend on IsEnemy, so InitialiseWeapon must run before this in
         // Reconfigure.
-        PopulatePools();
+        PrepareCommonPools();
 
-        if (!isElectroplate)
+        if (!IsEnemy)
         {
-            _effectsManager.Preallocate(_effectsHolder.projectilePrefab.name, 2, () => CreateRecyclingProjectile(_effectsHolder.projectilePrefab));
-            _effectsManager.Preallocate(_effectsHolder.successfulImpactPrefab.name, 2, () => CreateRecyclingParticles(_effectsHolder.successfulImpactPrefab));
-            _effectsManager.Preallocate(_effectsHolder.protoniumHitPrefab.name, 2, () => CreateRecyclingParticles(_effectsHolder.protoniumHitPrefab));
-            _effectsManager.Preallocate(_effectsHolder.fusionShieldHitPrefab.name, 2, () => CreateRecyclingParticles(_effectsHolder.fusionShieldHitPrefab));
+            Pool.Preallocate(HitEffects.projectilePrefab.name, 2, () => CreateRecyclingProjectile(HitEffects.projectilePrefab));
+            Pool.Preallocate(HitEffects.successfulImpactPrefab.name, 2, () => CreateRecyclingParticles(HitEffects.successfulImpactPrefab));
+            Pool.Preallocate(HitEffects.protoniumHitPrefab.name, 2, () => CreateRecyclingParticles(HitEffects.protoniumHitPrefab));
+            Pool.Preallocate(HitEffects.fusionShieldHitPrefab.name, 2, () => CreateRecyclingParticles(HitEffects.fusionShieldHitPrefab));
         }
         else
         {
-            _effectsManager.Preallocate(_effectsHolder.projectilePrefab_E.name, 2, () => CreateRecyclingProjectile(_effectsHolder.projectilePrefab_E));
-            _effectsManager.Preallocate(_effectsHolder.successfulImpactPrefab_E.name, 2, () => CreateRecyclingParticles(_effectsHolder.successfulImpactPrefab_E));
-            _effectsManager.Preallocate(_effectsHolder.protoniumHitPrefab_E.name, 2, () => CreateRecyclingParticles(_effectsHolder.protoniumHitPrefab_E));
-            _effectsManager.Preallocate(_effectsHolder.fusionShieldHitPrefab_E.name, 2, () => CreateRecyclingParticles(_effectsHolder.fusionShieldHitPrefab_E));
+            Pool.Preallocate(HitEffects.projectilePrefab_E.name, 2, () => CreateRecyclingProjectile(HitEffects.projectilePrefab_E));
+            Pool.Preallocate(HitEffects.successfulImpactPrefab_E.name, 2, () => CreateRecyclingParticles(HitEffects.successfulImpactPrefab_E));
+            Pool.Preallocate(HitEffects.protoniumHitPrefab_E.name, 2, () => CreateRecyclingParticles(HitEffects.protoniumHitPrefab_E));
+            Pool.Preallocate(HitEffects.fusionShieldHitPrefab_E.name, 2, () => CreateRecyclingParticles(HitEffects.fusionShieldHitPrefab_E));
         }
 
-        _effectsManager.Preallocate(selfHitPrefab.name, 1, () => CreateRecyclingParticles(selfHitPrefab));
+        Pool.Preallocate(selfHitPrefab.name, 1, () => CreateRecyclingParticles(selfHitPrefab));
     }
 
     private void ExecuteFireCommand(Vector3 location, Vector3 direction, int id)
     {
         FireEffectData data = new FireEffectData();
-        data.Set(location, direction, id, GetItemType());
+        data.Set(location, direction, id, GetWeaponType());
         FireEffectCommand command = GetCommandFactory().Build<FireEffectCommand>();
         command.Inject(data);
         command.Execute();
@@ -240,7 +240,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     internal void DetonateShot(bool hitTarget, bool hitSelf, bool blocked, bool ignoreTarget, Byte3 cubeGridPosition, int targetId, Vector3 origin, Vector3 hitPoint, Vector3 normal, float flightTime, CubeEventBus cubeEventBus, TargetType targetType)
     {
-        if (weapon == null) return;
+        if (Root == null) return;
 
         // Blast radius grows with flight time. Example: timeToFullDamage 2, flight 0.5 gives ratio
         // 0.25, and with startingRadiusScale 0.2 the radius scale is 0.2 + 0.8 * 0.25 = 0.4. A
@@ -275,7 +275,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         if (!hitPlayers && !hitTeamBases && !hitFusionTowers)
         {
             FireCommandData missData = new FireCommandData();
-            missData.Set(machineId, GetItemType(), hitPoint, normal, true, hitSelf, targetType);
+            missData.Set(MachineId, GetWeaponType(), hitPoint, normal, true, hitSelf, targetType);
             MissCommand missCommand = GetCommandFactory().Build<MissCommand>();
             missCommand.Inject(missData);
             missCommand.Execute();
@@ -296,11 +296,11 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         for (int i = 0; i < targets.Count; i++)
         {
             HitTarget hitTarget = targets[i];
-            CubeEventBus eventBus = GetCubeEventBusProvider().GetEventBus(targetType, hitTarget.targetId);
+            CubeEventBus eventBus = GetFactoryRegistry().Resolve(targetType, hitTarget.targetId);
             Rigidbody targetRigidbody = GetRigidbodyProvider().GetRigidbody(targetType, hitTarget.targetId);
             // Damage is scaled by damageMultiplier and truncated to int before being spread over
             // cubes.
-            Dictionary<CubeEntity, int> damagedCubes = GetDamageCalculator().CalculateDamage(hitTarget.Target, (int)(damageMultiplier * hitTarget.damage), _parentGun.DamageRatioPassedToChasis, _parentGun.DamageRatioConducted, _parentGun.ProtoniumDamageScale, eventBus, targetRigidbody, targetType);
+            Dictionary<CubeEntity, int> damagedCubes = GetDamageCalculator().CalculateDamage(hitTarget.Target, (int)(DamageMultiplier * hitTarget.damage), weaponStats.DamageRatioPassedToChasis, weaponStats.DamageRatioConducted, weaponStats.ProtoniumDamageScale, eventBus, targetRigidbody, targetType);
             if (damagedCubes.Count > 0)
             {
                 GetDamageCalculator().CollectHits(hitTarget.targetId, damagedCubes, ref hits, targetType, eventBus);
@@ -312,10 +312,10 @@ internal sealed class PlasmaCannonWeapon : ActionContext
             // After sorting, the first hit sets the reported target centre, which later places the
             // secondary impact.
             SortHits(ref hits);
-            Rigidbody firstRigidbody = GetRigidbodyProvider().GetRigidbody(targetType, hits[0].targetId);
-            targetCenter = AimCalculator.LocalToWorld(hits[0].localPosition, firstRigidbody, targetType);
+            Rigidbody firstRigidbody = GetRigidbodyProvider().GetRigidbody(targetType, hits[0].ownerID);
+            targetCenter = AimCalculator.LocalToWorld(hits[0].chunkBlockIndex, firstRigidbody, targetType);
             HitReport report = new HitReport();
-            report.Set(origin, hitPoint, hitPoint - targetCenter, normal, machineId, GetItemType(), hits, ImpactContext.Current());
+            report.Init(origin, hitPoint, hitPoint - targetCenter, normal, MachineId, GetWeaponType(), hits, ImpactContext.CurrentTime());
             ReportHit(targetType, report);
         }
 
@@ -331,7 +331,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         TargetingUtility.TargetContext context = new TargetingUtility.TargetContext();
         context.entityMap = GetEntityMap();
         context.rigidbodies = GetRigidbodyProvider();
-        context.eventBuses = GetCubeEventBusProvider();
+        context.eventBuses = GetFactoryRegistry();
 
         TargetingUtility.TargetResults results = TargetingUtility.FindTargetsInSphere(ref query, ref context);
         if (results.players.Count > 0)
@@ -360,7 +360,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         foreach (KeyValuePair<int, TargetingUtility.TargetHit> pair in hits)
         {
             int id = pair.Key;
-            int ownerId = GetIdMapper().GetOwner(targetType, id);
+            int ownerId = GetMachineLookup().GetSlot(targetType, id);
             // Allies are skipped, so splash never damages friendly targets.
             if (GetGameplayRules().IsAlly(targetType, ownerId))
             {
@@ -420,24 +420,24 @@ internal sealed class PlasmaCannonWeapon : ActionContext
     internal void SpawnProjectile(bool canDamage, Vector3 origin, Vector3 direction, bool playEffects, bool localPlayer)
     {
         GameObject factoryObject;
-        if (isElectroplate)
+        if (IsEnemy)
         {
-            factoryObject = _effectsManager.Use(_effectsHolder.projectilePrefab_E.name, () => CreateRecyclingProjectile(_effectsHolder.projectilePrefab_E));
+            factoryObject = Pool.Use(HitEffects.projectilePrefab_E.name, () => CreateRecyclingProjectile(HitEffects.projectilePrefab_E));
         }
         else
         {
-            factoryObject = _effectsManager.Use(_effectsHolder.projectilePrefab.name, () => CreateRecyclingProjectile(_effectsHolder.projectilePrefab));
+            factoryObject = Pool.Use(HitEffects.projectilePrefab.name, () => CreateRecyclingProjectile(HitEffects.projectilePrefab));
         }
 
         factoryObject.SetActive(true);
 
         var projectile = factoryObject.GetComponent<PlasmaCannonProjectile>();
-        int shooterMachineId = GetIdMapper().GetMachineId(TargetType.Player, playerId);
+        int shooterMachineId = GetMachineLookup().GetValue(TargetType.Player, PlayerId);
         // The shooter's rigidbody velocity is passed on, likely so the projectile inherits the
         // motion of the firing machine.
         var velocity = GetRigidbodyProvider().GetRigidbody(TargetType.Player, shooterMachineId).velocity;
 
-        projectile.SetProjectileParamaters(canDamage, origin, direction * _parentGun.ProjectileSpeed, this, GetEntityMap(), GetGameplayRules(), GetIdMapper(), GetCubeEventBusProvider(), isElectroplate, playerId, hasAuthority, velocity);
+        projectile.SetProjectileParamaters(canDamage, origin, direction * weaponStats.ProjectileSpeed, this, GetEntityMap(), GetGameplayRules(), GetMachineLookup(), GetFactoryRegistry(), IsEnemy, PlayerId, IsAi, velocity);
 
         if (playEffects)
         {
@@ -447,7 +447,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         {
             PlayLocalFiringEffects();
         }
-        OnProjectileSpawned();
+        StartCooldown();
         PlayFireAudio();
     }
 
@@ -460,7 +460,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
         }
 
         GameObject prefab;
-        if (isElectroplate)
+        if (IsEnemy)
         {
             prefab = electroplated ? secondaryImpactElectroplatePrefab_E : secondaryImpactPrefab_E;
         }
@@ -469,7 +469,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
             prefab = electroplated ? secondaryImpactElectroplatePrefab : secondaryImpactPrefab;
         }
 
-        GameObject impact = _effectsManager.Use(prefab.name, () => CreateRecyclingParticles(prefab));
+        GameObject impact = Pool.Use(prefab.name, () => CreateRecyclingParticles(prefab));
         impact.SetActive(true);
         impact.transform.position = origin;
         // LookRotation needs a non-zero direction, so rotation is left as is when the points
@@ -490,7 +490,7 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     private void PlayFireAudio()
     {
-        weaponAudioPlayer.PlayFire(playerId, _parentGun.Level, weaponEffects.AudioFire, weapon.gameObject);
+        weaponAudioPlayer.PlayFire(PlayerId, weaponStats.Level, weaponEffects.AudioFire, Root.gameObject);
     }
 
     private void PlayImpactAudio(GameObject emitterInstance, string resourceLookUp)
@@ -505,12 +505,12 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     private GameObject CreateRecyclingParticles(GameObject prefab)
     {
-        return GameObjectExtensions.AddRecycleOnDisableForParticles(_effectsManager, prefab, true, true);
+        return GameObjectExtensions.AddRecycleOnDisableForParticles(Pool, prefab, true, true);
     }
 
     private GameObject CreateRecyclingProjectile(GameObject prefab)
     {
-        return GameObjectExtensions.AddRecycleOnDisableForGameObject(_effectsManager, prefab, true, true);
+        return GameObjectExtensions.AddRecycleOnDisableForGameObject(Pool, prefab, true, true);
     }
 
     public struct HitTarget

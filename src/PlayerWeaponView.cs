@@ -33,8 +33,8 @@ internal sealed class PlayerWeaponView
 		// This reads the index that SetPlayerIndex just stored, so the order of these calls
 		// matters.
 		int weaponRaycast = _identManager.GetValue(TargetType.Player, GetPlayerIndex());
-		SetReady(_settingsManager.sck(TargetType.Player, GetPlayerIndex()));
-		SetFiring(_settingsManager.scq(TargetType.Player, GetPlayerIndex()));
+		SetReady(_settingsManager.IsLocalPlayer(TargetType.Player, GetPlayerIndex()));
+		SetFiring(_settingsManager.IsAlly(TargetType.Player, GetPlayerIndex()));
 		SetRaycast(_weaponRaycastContainer.GetWeaponRaycast(weaponRaycast));
 		SetBody(_nanoVolt.GetRigidbody(TargetType.Player, weaponRaycast));
 	}

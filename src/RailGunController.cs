@@ -403,7 +403,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
                     {
                         _simulatingRails.Add(_pendingRails[i]);
                     }
-                    _chargingAudio.StartPowerup(_pendingRails[0].Emitter.gameObject);
+                    _chargingAudio.StartPowerup(_pendingRails[0].Root.gameObject);
                     _pendingRails[0].ShowChargingEffect();
                 }
             }
@@ -463,8 +463,8 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
         // Higher-level rails come first, so they charge and fire first.
         _pendingRails.Sort((a, b) =>
         {
-            int railLevelA = a.RailgunData.Level;
-            int railLevelB = b.RailgunData.Level;
+            int railLevelA = a.weaponStats.Level;
+            int railLevelB = b.weaponStats.Level;
             if (railLevelA > railLevelB)
                 return -1;
             if (railLevelB > railLevelA)
@@ -479,8 +479,8 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
 
             for (int i = 0; i < _pendingRails.Count; i++)
             {
-                _chargingAudio.StopPowerup(_pendingRails[i].Emitter.gameObject);
-                _chargingAudio.EndLoopingHold(_pendingRails[i].Emitter.gameObject);
+                _chargingAudio.StopPowerup(_pendingRails[i].Root.gameObject);
+                _chargingAudio.EndLoopingHold(_pendingRails[i].Root.gameObject);
             }
         }
 
@@ -513,7 +513,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
 
     private void UpdateIdleState()
     {
-        if (_lobbyGameStartPresenter.FirstTime())
+        if (_lobbyGameStartPresenter.IsActive())
         {
             if (!_chargingStarted)
             {
@@ -538,7 +538,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
         {
             _simulatingRails.Add(_pendingRails[i]);
         }
-        _chargingAudio.StartPowerup(_pendingRails[0].Emitter.gameObject);
+        _chargingAudio.StartPowerup(_pendingRails[0].Root.gameObject);
         _pendingRails[0].ShowChargingEffect();
     }
 
@@ -553,8 +553,8 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
             _pendingRails[_chargedCount].ClearMuzzleFlash();
             _pendingRails[_chargedCount].ShowChargedEffect();
 
-            _chargingAudio.EndPowerup(_pendingRails[_chargedCount].Emitter.gameObject);
-            _chargingAudio.StopPowerup(_pendingRails[_chargedCount].Emitter.gameObject);
+            _chargingAudio.EndPowerup(_pendingRails[_chargedCount].Root.gameObject);
+            _chargingAudio.StopPowerup(_pendingRails[_chargedCount].Root.gameObject);
 
             ++_chargedCount;
             _chargeTimer = 0;
@@ -569,7 +569,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
             {
                 _currentChargeTime = GetChargeTimes()[_chargedCount];
                 _pendingRails[_chargedCount].ShowChargingEffect();
-                _chargingAudio.StartPowerup(_pendingRails[_chargedCount].Emitter.gameObject);
+                _chargingAudio.StartPowerup(_pendingRails[_chargedCount].Root.gameObject);
             }
         }
 
@@ -583,13 +583,13 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
 
         if (railIndex >= 0)
         {
-            _chargingAudio.SetChargeRate(_chargeTimer / _totalChargeTime, _pendingRails[railIndex].Emitter.gameObject);
+            _chargingAudio.SetChargeRate(_chargeTimer / _totalChargeTime, _pendingRails[railIndex].Root.gameObject);
 
             if (FirePressed())
             {
                 // The looping hold sound starts only on the press edge, not on every held frame.
                 if (!_rail_charging)
-                    _chargingAudio.StartLoopingHold(_pendingRails[railIndex].Emitter.gameObject);
+                    _chargingAudio.StartLoopingHold(_pendingRails[railIndex].Root.gameObject);
                 _rail_charging = true;
             }
             else
@@ -608,7 +608,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
                 rail.ClearMuzzleFlash();
                 rail.ShowChargedEffect();
             }
-            _chargingAudio.StopPowerup(rail.Emitter.gameObject);
+            _chargingAudio.StopPowerup(rail.Root.gameObject);
         }
     }
 
@@ -660,7 +660,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
 
     private void FireTarget(RailGunWeapon rail)
     {
-        rail.Fired = true;
+        rail.PendingShot = true;
         SetTriggerLocked(true);
     }
 

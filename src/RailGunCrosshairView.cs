@@ -81,9 +81,9 @@ internal sealed class RailGunCrosshairView : CrosshairViewBase
 
 	internal override void UpdateView()
 	{
-		int enabledCells = gnb.aanj();
-		float charge = Mathf.Max(gnb.aanh(), 0f);
-		int chargedCells = gnb.aani();
+		int enabledCells = gnb.GetTargetCount();
+		float charge = Mathf.Max(gnb.GetChargeFraction(), 0f);
+		int chargedCells = gnb.GetAvailableShots();
 		bool flag = gnb.aank();
 		SetBigMode(gnb.aanl());
 		UpdateAlpha(flag);

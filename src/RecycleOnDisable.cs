@@ -6,9 +6,9 @@ using UnityEngine;
 internal sealed class RecycleOnDisable : MonoBehaviour
 {
     private GameObjectPool _pool;
-    private string _key;
+    private object _key;
 
-    public void Init(GameObjectPool pool, string key)
+    public void Init(GameObjectPool pool, object key)
     {
         _pool = pool;
         _key = key;

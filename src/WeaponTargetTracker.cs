@@ -191,7 +191,7 @@ internal sealed class WeaponTargetTracker : IWaitForFrameworkDestruction, IWaitF
 			UnityEngine.Rigidbody targetBody = this.weaponRaycast.targetRigidbody;
 			bool hasBody = targetBody != null;
 			if (hasBody && !this.IsTargetOutOfRange()) {
-				int playerId = this.Resolver.rcp(TargetType.Player, targetBody.transform.parent.gameObject);
+				int playerId = this.Resolver.GetMachineIndex(TargetType.Player, targetBody.transform.parent.gameObject);
 				int slot = this.PlayerIds.GetSlot(TargetType.Player, playerId);
 				return !this.StateChecker.IsLocalPlayer(TargetType.Player, slot);
 			}

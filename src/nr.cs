@@ -15,7 +15,7 @@ internal sealed class RailGunWeapon : ActionContext
     private GameObject _impactSelfPrefab;
     private float _movementRecoveryTime;
     private float _repeatFireRecoveryTime;
-    private RailGunHolder _holder;
+    private IBaseRailManager _holder;
     private WeaponManager _weaponManager;
     private RemoteRailState _remoteRailState;
     private bool[] _rendererStates;
@@ -43,7 +43,7 @@ internal sealed class RailGunWeapon : ActionContext
         _state = state;
     }
 
-    public bool IsReady()
+    internal override bool IsReady()
     {
         return _ready;
     }
@@ -83,7 +83,7 @@ internal sealed class RailGunWeapon : ActionContext
         // Only the local player's weapon takes a holder from its Owner.
         if (IsLocal)
         {
-            _holder = Owner as RailGunHolder;
+            _holder = Owner as IBaseRailManager;
         }
 
         InitialiseWeapon(railGun);
@@ -96,13 +96,13 @@ internal sealed class RailGunWeapon : ActionContext
     /// Scales the base values captured in ReadSettings, not the current stats, so applying a level
     /// twice does not compound. For example, recovery 0.8 with a base of 2s gives 1.6s.
     /// </summary>
-    internal override void ApplyOverclockLevel(OverclockerLevelData levelData)
+    internal override void ApplyOverclockerLevel(OverclockerLevelData levelData)
     {
         float recovery = levelData.railgunAccuracyRecovery;
-        AccuracyStats.MovementInAccuracyRecoveryTime = recovery * _movementRecoveryTime;
-        AccuracyStats.RepeatFireInAccuracyRecoveryTime = recovery * _repeatFireRecoveryTime;
+        weaponAccuracy.MovementInAccuracyRecoveryTime = recovery * _movementRecoveryTime;
+        weaponAccuracy.RepeatFireInAccuracyRecoveryTime = recovery * _repeatFireRecoveryTime;
         // Damage is floored, so with railgunDamage 1.25 and a base of 30 the result is 37.
-        _damage = Mathf.FloorToInt(levelData.railgunDamage * DamageStats.DamageInflicted);
+        _damage = Mathf.FloorToInt(levelData.railgunDamage * weaponStats.DamageInflicted);
     }
 
     internal override void BeginFiring()
@@ -152,8 +152,8 @@ internal sealed class RailGunWeapon : ActionContext
         Vector3 leadPoint = result.HitPoint;
         if (ComputesDamageLocally())
         {
-            CubeEventBus bus = GetCubeBusRegistry().GetBus(result.TargetType, result.TargetId);
-            Rigidbody rigidbody = GetRigidbodyRegistry().GetRigidbody(result.TargetType, result.TargetId);
+            CubeEventBus bus = GetFactoryRegistry().GetBus(result.TargetType, result.TargetId);
+            Rigidbody rigidbody = GetRigidbodyProvider().GetRigidbody(result.TargetType, result.TargetId);
             hitCube = BoundsUtility.FindCube(result.HitInfo.Position, bus);
             // The lead point is the hit point minus the target's lead offset from AimCalculator
             // for this rigidbody and target type.
@@ -167,9 +167,9 @@ internal sealed class RailGunWeapon : ActionContext
             // cubes.
             Dictionary<CubeEntity, int> damageByCube = GetDamageCalculator().CalculateDamage(hitCube,
                 (int)(DamageMultiplier * _damage),
-                DamageStats.DamageRatioPassedToChasis,
-                DamageStats.DamageRatioConducted,
-                DamageStats.ProtoniumDamageScale,
+                weaponStats.DamageRatioPassedToChasis,
+                weaponStats.DamageRatioConducted,
+                weaponStats.ProtoniumDamageScale,
                 bus,
                 rigidbody,
                 result.TargetType);
@@ -189,7 +189,7 @@ internal sealed class RailGunWeapon : ActionContext
         {
             // Without local damage, the shot result goes out as a command. A self or shield hit is
             // flagged as blocked.
-            ShotPayload.Fill(MachineId, GetWeaponType(), result.HitPoint, result.HitNormal, hit, result.HitSelf || result.HitShield, result.TargetType);
+            ShotPayload.Set(MachineId, GetWeaponType(), result.HitPoint, result.HitNormal, hit, result.HitSelf || result.HitShield, result.TargetType);
             ShotCommand.Inject(ShotPayload);
             ShotCommand.Execute();
         }
@@ -291,9 +291,9 @@ internal sealed class RailGunWeapon : ActionContext
         _chargingPrefab = railGun.chargingPrefab;
         _chargedPrefab = railGun.chargedPrefab;
         // The base values are captured once at construction. ApplyOverclockLevel scales them.
-        _movementRecoveryTime = AccuracyStats.MovementInAccuracyRecoveryTime;
-        _repeatFireRecoveryTime = AccuracyStats.RepeatFireInAccuracyRecoveryTime;
-        _damage = DamageStats.DamageInflicted;
+        _movementRecoveryTime = weaponAccuracy.MovementInAccuracyRecoveryTime;
+        _repeatFireRecoveryTime = weaponAccuracy.RepeatFireInAccuracyRecoveryTime;
+        _damage = weaponStats.DamageInflicted;
     }
 
     private void PreallocatePools()
@@ -345,7 +345,7 @@ internal sealed class RailGunWeapon : ActionContext
 
     private Vector3 GetLeadPoint(BeamCast.CastResult result, Rigidbody rigidbody)
     {
-        Vector3 lead = AimCalculator.GetLead(result.HitInfo.Position, rigidbody, result.TargetType);
+        Vector3 lead = AimCalculator.LocalToWorld(result.HitInfo.Position, rigidbody, result.TargetType);
         return result.HitPoint - lead;
     }
 
@@ -354,25 +354,25 @@ internal sealed class RailGunWeapon : ActionContext
         BeamCast.CastRequest request = new BeamCast.CastRequest();
         request.Origin = origin;
         request.Direction = direction;
-        request.Range = DamageStats.ProjectileRange;
+        request.Range = weaponStats.ProjectileRange;
 
         BeamCast.CastContext context = new BeamCast.CastContext();
-        context.Colliders = GetColliderRegistry();
-        context.Players = GetPlayerInfo();
+        context.rootContainer = GetEntityMap();
+        context.teamsContainer = GetGameplayRules();
         context.Shields = GetShieldRegistry();
-        context.CubeBuses = GetCubeBusRegistry();
-        string targetTag;
+        context.machineManager = GetFactoryRegistry();
+        int targetTag;
         if (IsEnemy)
         {
-            targetTag = BeamCast.EnemyTag;
+            targetTag = BeamCast.MachineFocusedLayer;
         }
         else
         {
-            targetTag = BeamCast.FriendlyTag;
+            targetTag = BeamCast.MachineUnfocusedLayer;
         }
-        context.TargetTag = targetTag;
-        context.ShooterId = PlayerId;
-        context.IsAi = IsAi;
+        context.machineLayer = targetTag;
+        context.ownerPlayerId = PlayerId;
+        context.ignoreHintCollider = IsAi;
 
         return BeamCast.Cast(ref request, ref context, ref result);
     }
@@ -407,12 +407,12 @@ internal sealed class RailGunWeapon : ActionContext
 
         if (applyRecoil)
         {
-            ApplyRecoil();
+            PlayFiringEffects();
         }
 
         if (shakeCamera)
         {
-            ShakeCamera();
+            PlayLocalFiringEffects();
         }
 
         // The cooldown starts for every shot spawned here, local or remote.
@@ -456,7 +456,7 @@ internal sealed class RailGunWeapon : ActionContext
             bool electroplated = false;
             // Electroplate effects apply only to cube targets whose hit cube has at least one
             // electroplate.
-            if (isCubeTarget && hitCube != null && hitCube.ElectroplateCount > 0)
+            if (isCubeTarget && hitCube != null && hitCube.electroplateCount > 0)
             {
                 electroplated = true;
             }
@@ -502,7 +502,7 @@ internal sealed class RailGunWeapon : ActionContext
         _muzzleFlash = Pool.Use(prefab.name,
             () => GameObjectExtensions.AddRecycleOnDisableForGameObject(Pool, prefab, true, true));
         _muzzleFlash.SetActive(true);
-        _muzzleFlash.transform.parent = Weapon.MuzzleFlashLocation;
+        _muzzleFlash.transform.parent = weaponEffects.MuzzleFlashLocation;
         _muzzleFlash.transform.localPosition = Vector3.zero;
         _muzzleFlash.transform.localRotation = Quaternion.identity;
         _muzzleFlashRenderers = _muzzleFlash.GetComponentsInChildren<ParticleSystemRenderer>();
@@ -569,7 +569,7 @@ internal sealed class RailGunWeapon : ActionContext
 
     private void PlayFireSound()
     {
-        Fabric.EventManager.Instance.PostEvent(Weapon.AudioFire, Fabric.EventAction.PlayAudio, null, Root.gameObject);
+        Fabric.EventManager.Instance.PostEvent(weaponEffects.AudioFire, Fabric.EventAction.PlaySound, null, Root.gameObject);
     }
 
     private void PlayImpactSound(BeamCast.CastResult result, CubeEntity hitCube, bool remoteHit)
@@ -579,14 +579,14 @@ internal sealed class RailGunWeapon : ActionContext
         audioObject.SetActive(true);
         audioObject.transform.position = result.HitPoint;
         string audioEvent = GetImpactAudioEvent(result.TargetType, result.HitSelf || result.HitShield, remoteHit, hitCube);
-        Fabric.EventManager.Instance.PostEvent(audioEvent, Fabric.EventAction.PlayAudio, null, audioObject);
+        Fabric.EventManager.Instance.PostEvent(audioEvent, Fabric.EventAction.PlaySound, null, audioObject);
     }
 
     private void SendState(RailGunController.ChargeState state)
     {
         // Only the local player's own weapon sends the charge state. Remote copies just update
         // their local state.
-        if (GetPlayerInfo().IsLocal(TargetType.Player, PlayerId))
+        if (GetGameplayRules().IsLocalPlayer(TargetType.Player, PlayerId))
         {
             RailGunStatePayload payload = new RailGunStatePayload(MachineId, PlayerId, GetWeaponType(), state);
             RailGunStateCommand command = GetCommandFactory().Build<RailGunStateCommand>();

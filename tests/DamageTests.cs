@@ -348,7 +348,8 @@ public class DamageTests
 
     sealed class Crosshair : CrosshairViewBase
     {
-        public string Shown() { return heatLevel + ":" + stateChanged + ":" + state; }
+        public Crosshair() : base(new GameObject("Crosshair"), new GameObject("Hud"), null, null, 0f) { }
+        public string Shown() { return gnd + ":" + stateChanged + ":" + state; }
     }
 
     static GameObject LocalMachine<TWeapon>(WeaponManager manager, float range) where TWeapon : BaseWeapon
@@ -373,7 +374,7 @@ public class DamageTests
         Machine(main, TargetType.Player, 7, new Vector3(0f, 0f, 20f), Cell(0));
         WeaponTargetTracker tracker = main.Get<WeaponTargetTracker>();
         WeaponManager manager = new WeaponManager { heat = 0.5f };
-        tracker.RegisterWeaponManager(LocalMachine<Simulation.RailGun>(manager, 30f));
+        tracker.RegisterWeaponManager(LocalMachine<RailGun>(manager, 30f));
         FrameLoop.RunFrame();
 
         Assert.True(tracker.IsFrameworkReady());
@@ -401,8 +402,8 @@ public class DamageTests
         WeaponTargetTracker tracker = main.Get<WeaponTargetTracker>();
         WeaponManager first = new WeaponManager { heat = 0.1f };
         WeaponManager second = new WeaponManager { heat = 0.9f };
-        GameObject rail = LocalMachine<Simulation.RailGun>(first, 30f);
-        GameObject plasma = LocalMachine<Simulation.PlasmaCannon>(second, 30f);
+        GameObject rail = LocalMachine<RailGun>(first, 30f);
+        GameObject plasma = LocalMachine<PlasmaCannon>(second, 30f);
         tracker.RegisterWeaponManager(rail);
         tracker.RegisterWeaponManager(plasma);
         Assert.Equal(WeaponGroupType.Plasma, tracker.GetWeaponGroup());

@@ -110,7 +110,7 @@ namespace Simulation
 			T.position = _initPos;
 			// Hits are reported only if the owner belongs to the Player mode or alignment status
 			// is ignored. Otherwise the projectile still explodes, but nothing is reported.
-			_reportDamage = playerTeamsContainer.DoesTeamBelongToMode(TargetType.Player, ownerId) || ignoreAlignmentStatus;
+			_reportDamage = playerTeamsContainer.IsLocalPlayer(TargetType.Player, ownerId) || ignoreAlignmentStatus;
 
 			// direction vector is normally up vector when it is oriented correctly
 			Vector3 rightVector = Vector3.Cross(dir, T.right);
@@ -128,7 +128,7 @@ namespace Simulation
 			};
 
 			_ownerId = ownerId;
-			_ownerTeam = playerTeamsContainer.GetPlayersTeam(TargetType.Player, _ownerId);
+			_ownerTeam = playerTeamsContainer.GetTeam(TargetType.Player, _ownerId);
 
 			_playerTeamsContainer = playerTeamsContainer;
 			_machineRootContainer = machineRootContainer;
@@ -138,7 +138,7 @@ namespace Simulation
 			_hasFired = false;
 			// The owner's velocity is captured at fire time. Update applies it once.
 			int playerMachineIx = _playerMachinesContainer.GetValue(TargetType.Player, ownerId);
-			_robotVelocity = rigidbodyContainer.GetRigidbodyForIndex(TargetType.Player, playerMachineIx).velocity;
+			_robotVelocity = rigidbodyContainer.GetRigidbody(TargetType.Player, playerMachineIx).velocity;
 		}
 
 		private void Update()
@@ -222,8 +222,8 @@ namespace Simulation
 			float rayLenght;
 			CreateRay(originPos, currentProjPosition, out flatRayDir, out rayLenght);
 
-			_hitResult.flatHitPosition = originPos;
-			_hitResult.flatInverseDirection = -flatRayDir;
+			_hitResult.HitPoint = originPos;
+			_hitResult.HitNormal = -flatRayDir;
 
 			bool raycastHit = BeamCast.DoRayCast(ref _raycastRay, ref _raycastRay, ref _raycastParamaters, ref _hitResult);
 
@@ -231,7 +231,7 @@ namespace Simulation
 			{
 				if (_aeroflakCannon != null && _reportDamage)
 				{
-					TargetType targetType = _hitResult.targetType;
+					TargetType targetType = _hitResult.TargetType;
 					// This stays true unless an enemy rigidbody was found and reported. Non-player
 					// targets, missing rigidbodies and own-team hits all go to HandleDirectHit.
 					bool shotAlignedMachines = true;
@@ -240,7 +240,7 @@ namespace Simulation
 					bool isLocalPlayerId = TargetRules.HasLocalPlayerId(targetType);
 					if (isLocalPlayerId)
 					{
-						Rigidbody rig = _rigidbodyContainer.GetRigidbodyForIndex(targetType, _hitResult.hitId);
+						Rigidbody rig = _rigidbodyContainer.GetRigidbody(targetType, _hitResult.TargetId);
 
 						if (rig != null)
 						{
@@ -250,14 +250,14 @@ namespace Simulation
 							if (!hitOwnerTeam)
 							{
 								shotAlignedMachines = false;
-								ReportDirectHitToWeapon(_hitResult.flatHitPosition, rig, targetType, playerMachineIx);
+								ReportDirectHitToWeapon(_hitResult.HitPoint, rig, targetType, playerMachineIx);
 							}
 						}
 					}
 
 					if (shotAlignedMachines)
 					{
-						_aeroflakCannon.HandleDirectHit(_hitResult.flatHitPosition, _hitResult.flatInverseDirection, hitOwnerTeam, targetType);
+						_aeroflakCannon.HandleDirectHit(_hitResult.HitPoint, _hitResult.HitNormal, hitOwnerTeam, targetType);
 					}
 				}
 
@@ -291,7 +291,7 @@ namespace Simulation
 			{
 				GameObject machineRoot = GameUtility.GetRootObject(ps[playerMachineIx].transform);
 				rootIx = _machineRootContainer.GetMachineIndex(targetType, machineRoot);
-				rig = _rigidbodyContainer.GetRigidbodyForIndex(targetType, rootIx);
+				rig = _rigidbodyContainer.GetRigidbody(targetType, rootIx);
 
 				if (!IsMachineValidForDamage(rig, targetType, rootIx))
 					continue;
@@ -337,7 +337,7 @@ namespace Simulation
 			if (playerMachineIx < 0)
 				return false;
 		
-			int team = _playerTeamsContainer.GetPlayersTeam(targetType, playerMachineIx);
+			int team = _playerTeamsContainer.GetTeam(targetType, playerMachineIx);
 			return _ownerTeam == team;
 		}
 
@@ -370,7 +370,7 @@ namespace Simulation
 			{
 				if (_reportDamage)
 				{
-					CubeEventBus level = _machineManager.Resolve(targetType, _hitResult.hitId);
+					CubeEventBus level = _machineManager.Resolve(targetType, _hitResult.TargetId);
 					_aeroflakCannon.HandleRaycastHit(true, _hitResult, level);
 				}
 			}
@@ -427,9 +427,9 @@ namespace Simulation
 			flatDir = flatDir / rayLength;
 
 			// set the ray co ordinates
-			_raycastRay.origin = firePos;
-			_raycastRay.direction = flatDir;
-			_raycastRay.rayLenght = rayLength;
+			_raycastRay.Origin = firePos;
+			_raycastRay.Direction = flatDir;
+			_raycastRay.Range = rayLength;
 		}
 
 		private Vector3 Position(float time)

@@ -124,9 +124,27 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>
+        /// A copy of the object and its children. As in Unity, the copied scripts' fields that
+        /// point into the copied hierarchy point at the copies, and their arrays and
+        /// [Serializable] objects are the copy's own.
+        /// </summary>
         internal GameObject Clone()
         {
+            var copies = new Dictionary<Object, Object>();
+            GameObject copy = CloneInto(copies);
+            foreach (Object made in copies.Values)
+            {
+                if (made is Component && !(made is Transform)) Remap(made, copies);
+            }
+            return copy;
+        }
+
+        GameObject CloneInto(Dictionary<Object, Object> copies)
+        {
             GameObject copy = new GameObject(name) { layer = layer, tag = tag };
+            copies[this] = copy;
+            copies[transform] = copy.transform;
             copy.active = active;
             copy.transform.localPosition = transform.localPosition;
             copy.transform.localRotation = transform.localRotation;
@@ -137,11 +155,51 @@ namespace UnityEngine
                 Component cc = (Component)c.MemberwiseCopy();
                 cc.Attach(copy);
                 copy.components.Add(cc);
+                copies[c] = cc;
                 FrameLoop.Added(cc);
             }
             for (int i = 0; i < transform.childCount; i++)
-                transform.GetChild(i).gameObject.Clone().transform.SetParent(copy.transform, false);
+                transform.GetChild(i).gameObject.CloneInto(copies).transform.SetParent(copy.transform, false);
             return copy;
+        }
+
+        static readonly System.Reflection.MethodInfo ShallowCopy = typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        /// <summary>The script's own fields (not the engine's) are pointed at the copies.</summary>
+        static void Remap(object target, Dictionary<Object, Object> copies)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                                                         | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            for (Type t = target.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo field in t.GetFields(flags))
+                {
+                    if (field.IsInitOnly || field.IsLiteral) continue;
+                    object value = field.GetValue(target);
+                    Object unityObject = value as Object;
+                    Object mapped;
+                    if (!ReferenceEquals(unityObject, null))
+                    {
+                        if (copies.TryGetValue(unityObject, out mapped)) field.SetValue(target, mapped);
+                    }
+                    else if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+                    {
+                        Array own = (Array)array.Clone();
+                        for (int i = 0; i < own.Length; i++)
+                        {
+                            Object element = own.GetValue(i) as Object;
+                            if (!ReferenceEquals(element, null) && copies.TryGetValue(element, out mapped)) own.SetValue(mapped, i);
+                        }
+                        field.SetValue(target, own);
+                    }
+                    else if (value != null && !(value is string) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
+                    {
+                        object own = ShallowCopy.Invoke(value, null);
+                        Remap(own, copies);
+                        field.SetValue(target, own);
+                    }
+                }
+            }
         }
     }
 }

@@ -1,12 +1,20 @@
 // Stand-in for UnityEngine.Physics: ray queries as plain geometry against the box and sphere
 // colliders of active objects (no simulation runs). As in Unity, a ray that starts inside a
-// collider does not hit it.
+// collider does not hit it; a ball overlaps a collider when the collider's nearest point lies
+// within it.
 using System;
 
 namespace UnityEngine
 {
     public static class Physics
     {
+        /// <summary>Whether anything on the layers in layerMask lies within maxDistance along the ray.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        {
+            RaycastHit hitInfo;
+            return Raycast(origin, direction, out hitInfo, maxDistance, layerMask);
+        }
+
         /// <summary>The nearest hit within maxDistance on the layers in layerMask.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -31,6 +39,45 @@ namespace UnityEngine
                 }
             }
             return found;
+        }
+
+        /// <summary>
+        /// The colliders on the layers in layerMask that the ball touches or holds, in the order
+        /// of their objects.
+        /// </summary>
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        {
+            var found = new System.Collections.Generic.List<Collider>();
+            foreach (GameObject go in FrameLoop.Objects())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (Collider collider in go.GetComponents<Collider>())
+                {
+                    if ((ClosestPoint(collider, position) - position).sqrMagnitude <= radius * radius)
+                        found.Add(collider);
+                }
+            }
+            return found.ToArray();
+        }
+
+        /// <summary>The point of the collider nearest the position (the position itself when inside).</summary>
+        static Vector3 ClosestPoint(Collider collider, Vector3 position)
+        {
+            SphereCollider sphere = collider as SphereCollider;
+            if (sphere != null)
+            {
+                Vector3 offset = position - sphere.worldCenter;
+                float radius = sphere.worldRadius;
+                return offset.sqrMagnitude <= radius * radius ? position : sphere.worldCenter + offset.normalized * radius;
+            }
+            BoxCollider box = collider as BoxCollider;
+            if (box == null) return new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            Transform t = box.transform;
+            Vector3 local = t.InverseTransformPoint(position);
+            Vector3 min = box.center - box.size * 0.5f;
+            Vector3 max = box.center + box.size * 0.5f;
+            Vector3 clamped = new Vector3(Math.Max(min.x, Math.Min(local.x, max.x)), Math.Max(min.y, Math.Min(local.y, max.y)), Math.Max(min.z, Math.Min(local.z, max.z)));
+            return t.TransformPoint(clamped);
         }
 
         static bool Intersect(Collider collider, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)

@@ -10,5 +10,11 @@ namespace UnityEngine
         {
             return max <= min ? min : source.Next(min, max);
         }
+
+        /// <summary>A float from min to max.</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (float)source.NextDouble() * (max - min);
+        }
     }
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// A part of a machine that an overclock level-up changes.
+/// </summary>
+internal interface ILevelUpTarget
+{
+    void LevelUp(OverclockerLevelData data);
+}

@@ -1,9 +1,0 @@
-namespace Simulation
-{
-    /// <summary>
-    /// The weapon component of a rail gun cube.
-    /// </summary>
-    internal sealed class RailGun : BaseWeapon
-    {
-    }
-}
