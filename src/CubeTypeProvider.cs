@@ -7,7 +7,7 @@ using UnityEngine;
 /// +y and +z) and which carries the colour updater; it is also the editor prefab, beside the
 /// simulation prefab a battle builds the type's cubes from: the same box and colour updater, with
 /// the model drawn by a child on the layer whose meshes are combined. Chassis cubes are drawn in
-/// batches.
+/// batches. A weapon's simulation cube carries the weapon.
 /// </summary>
 internal sealed class CubeTypeProvider : ICubeCatalog
 {
@@ -22,7 +22,9 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         Add(3, 6.35f, 3, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D");                   // wheel
         Add(4, 25.5f, 12, CubeCategory.Hardware, WeaponCategory.LaserCannon, false, 1, 1, 2, "UDFBLR", "", "", "D");           // laser
         Add(5, 4f, 6, CubeCategory.Hardware, WeaponCategory.LaserCannon, true, 1, 1, 1, "UDFBLR", "", "", "D");                // starter laser
-        Add(6, 40.25f, 20, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D");           // plasma launcher
+        PlasmaLauncher(Add(6, 40.25f, 20, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D"));  // plasma launcher
+        RailGunCube(Add(8, 45f, 22, CubeCategory.Hardware, WeaponCategory.RailGun, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // rail gun
+        AeroflakCube(Add(9, 38f, 18, CubeCategory.Hardware, WeaponCategory.Aeroflak, false, 1, 1, 1, "UDFBLR", "", "", "D"));        // aeroflak
         // A movement part's simulation cube carries the part.
         Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
     }
@@ -101,6 +103,118 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         typeData.cubeData = data;
         cubeTypes.Add(data.cubeType, typeData);
         return instance;
+    }
+
+    /// <summary>
+    /// A weapon cube's simulation cube carries its weapon: the figures, the effects (each prefab
+    /// named after the weapon, also in the enemy's colours), the sounds, a muzzle in front of the
+    /// cube with its flash, and the spread tracker.
+    /// </summary>
+    private static T Weapon<T>(CubeInstance cube, string name, float range, float speed, int damage, float fireDelay, GameObject projectile) where T : BaseWeapon
+    {
+        GameObject simulationCube = cube.simulationCube;
+        T weapon = simulationCube.AddComponent<T>();
+        weapon.WeaponStats.ProjectileRange = range;
+        weapon.WeaponStats.ProjectileSpeed = speed;
+        weapon.WeaponStats.DamageInflicted = damage;
+        weapon.WeaponStats.FireDelay = fireDelay;
+        weapon.WeaponStats.Level = 1;
+        GameObject projectileEnemy = Object.Instantiate(projectile);
+        projectileEnemy.name = projectile.name + "_E";
+        weapon.hitEffects.projectilePrefab = projectile;
+        weapon.hitEffects.projectilePrefab_E = projectileEnemy;
+        weapon.hitEffects.successfulImpactPrefab = Effect(name + "Impact");
+        weapon.hitEffects.successfulImpactPrefab_E = Effect(name + "Impact_E");
+        weapon.hitEffects.protoniumHitPrefab = Effect(name + "ProtoniumHit");
+        weapon.hitEffects.protoniumHitPrefab_E = Effect(name + "ProtoniumHit_E");
+        weapon.hitEffects.fusionShieldHitPrefab = Effect(name + "ShieldHit");
+        weapon.hitEffects.fusionShieldHitPrefab_E = Effect(name + "ShieldHit_E");
+        weapon.hitEffects.impactPrefab = Effect(name + "Miss");
+        GameObject muzzle = new GameObject("Muzzle");
+        muzzle.AddComponent<ParticleSystem>();
+        muzzle.transform.SetParent(simulationCube.transform, false);
+        muzzle.transform.localPosition = new Vector3(0f, 0f, AimCalculator.CubeSize * 0.5f);
+        WeaponEffects effects = weapon.Effects;
+        effects.MuzzleFlashLocation = muzzle.transform;
+        effects.AudioFire = name + "Fire";
+        effects.AudioProjectileTrail = name + "Trail";
+        effects.AudioImpactCube = name + "ImpactCube";
+        effects.AudioImpactPlayerCube = name + "ImpactPlayerCube";
+        effects.AudioImpactElectroplate = name + "ImpactElectroplate";
+        effects.AudioImpactFeedbackElectroplate = name + "ImpactFeedbackElectroplate";
+        effects.AudioImpactTargetIsMeCube = name + "ImpactTargetIsMeCube";
+        effects.AudioImpactTargetIsMeElectroplate = name + "ImpactTargetIsMeElectroplate";
+        effects.AudioImpactMiss = name + "ImpactMiss";
+        effects.AudioImpactFusionShield = name + "ImpactFusionShield";
+        effects.AudioImpactSelf = name + "ImpactSelf";
+        effects.CameraShakeDuration = 0.2f;
+        effects.CameraShakeAngle = 1f;
+        simulationCube.AddComponent<WeaponAccuracyTracker>();
+        return weapon;
+    }
+
+    private static void PlasmaLauncher(CubeInstance cube)
+    {
+        GameObject projectile = Effect("PlasmaProjectile");
+        projectile.AddComponent<PlasmaCannonProjectile>();
+        PlasmaCannon plasma = Weapon<PlasmaCannon>(cube, "Plasma", 200f, 100f, 300, 1f, projectile);
+        plasma.HitSelfPrefab = Effect("PlasmaHitSelf");
+        plasma.SecondaryImpactPrefab = Effect("PlasmaSecondaryImpact");
+        plasma.SecondaryImpactPrefab_E = Effect("PlasmaSecondaryImpact_E");
+        plasma.SecondaryImpactElectroplatePrefab = Effect("PlasmaSecondaryElectroplate");
+        plasma.SecondaryImpactElectroplatePrefab_E = Effect("PlasmaSecondaryElectroplate_E");
+        plasma.damageAtEdge = 100;
+        plasma.maxRange = 200f;
+        plasma.maxTime = 3f;
+        plasma.explosionRadius = 2f;
+        plasma.startingRadiusScale = 1f;
+        plasma.chargeSound = "PlasmaCharge";
+        plasma.chargeFinishedSound = "PlasmaCharged";
+        plasma.failedFireSound = "PlasmaFailedFire";
+    }
+
+    private static void RailGunCube(CubeInstance cube)
+    {
+        GameObject projectile = Effect("RailGunProjectile");
+        projectile.AddComponent<RailGunProjectile>();
+        RailGun rail = Weapon<RailGun>(cube, "RailGun", 300f, 0f, 400, 0f, projectile);
+        rail.SuccessfulImpactElectroplatePrefab = Effect("RailGunElectroplateImpact");
+        rail.SuccessfulImpactElectroplatePrefab_E = Effect("RailGunElectroplateImpact_E");
+        rail.ImpactSelfPrefab = Effect("RailGunImpactSelf");
+        rail.chargingPrefab = Effect("RailGunCharging");
+        rail.chargedPrefab = Effect("RailGunCharged");
+    }
+
+    private static void AeroflakCube(CubeInstance cube)
+    {
+        GameObject projectile = new GameObject("AeroflakProjectile");
+        projectile.SetActive(false);
+        GameObject shell = new GameObject("Shell");
+        shell.transform.SetParent(projectile.transform, false);
+        GameObject trail = new GameObject("Trail");
+        trail.AddComponent<TrailRenderer>();
+        trail.transform.SetParent(projectile.transform, false);
+        projectile.AddComponent<Simulation.AeroflakProjectile>();
+        Simulation.AeroflakCannon aeroflak = Weapon<Simulation.AeroflakCannon>(cube, "Aeroflak", 300f, 100f, 0, 0.5f, projectile);
+        aeroflak.explosionEffect = Effect("AeroflakExplosion");
+        aeroflak.explosionEffect_E = Effect("AeroflakExplosion_E");
+        aeroflak.proximityRadius = 3f;
+        aeroflak.damageRadius = 4f;
+        aeroflak.groundClearance = 1f;
+        aeroflak.directHitDamage = 200;
+        aeroflak.splashDamageAtCenter = 300;
+        aeroflak.splashDamageAtEdge = 100;
+    }
+
+    /// <summary>
+    /// An effect prefab: an inactive particle system, pooled by its name.
+    /// </summary>
+    private static GameObject Effect(string name)
+    {
+        GameObject effect = new GameObject(name);
+        effect.SetActive(false);
+        effect.AddComponent<ParticleSystem>();
+        return effect;
     }
 
     private static Vector3 FaceDirection(char face)

@@ -1,0 +1,287 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Fabric;
+using Rewired;
+using UnityEngine;
+using Xunit;
+using NetworkEvent = NetworkEvents.NetworkEvent;
+
+public class WeaponTests
+{
+    const int Me = 1, Bot = 2;
+    const int FireAction = 90;
+
+    // Machines in their plainest form, eight bytes a cube (type id, cell x, y, z, rotation), and
+    // a palette index a cube: the player's is a chassis cube with a weapon in front of it; the
+    // target a row of three chassis cubes across the line of fire.
+    static byte[] Armed(byte weapon)
+    {
+        return new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, weapon, 0, 0, 0, 0, 0, 1, 0 };
+    }
+
+    static readonly byte[] Row = { 1, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 2, 0, 0, 0 };
+
+    // Main connected to the game server, with the colour palette answered and this client's
+    // player named; the fire button is an input action, released.
+    static Main Battle()
+    {
+        GameServer.Reset();
+        ImpactContext.xpx().Clear();
+        PlayerIOClient.PlayerIOServer.Reset();
+        PlayerIOClient.PlayerIOServer.Answer("GetColorPalette", PlayerIOClient.Message.Create("GetColorPalette", 1u, 1f, 0f, 0f, 0f));
+        Main main = MainContext.Start();
+        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
+        main.Get<GameplayRules>().SetLocalPlayerId(Me);
+        if (ReInput.mapping.GetAction(WeaponManager.Fire1Action) == null)
+            ReInput.mapping.AddAction(new InputAction(FireAction, WeaponManager.Fire1Action, 0));
+        Fire(false);
+        return main;
+    }
+
+    static void Fire(bool pressed)
+    {
+        ReInput.players.GetPlayer(0).SetAxis(FireAction, pressed ? 1f : 0f);
+    }
+
+    // The local player's machine, spawned at the point facing +z (or as turned) and started in
+    // the battle.
+    static MachineContext SpawnMine(Main main, byte weapon, Vector3 position, float turn = 0f)
+    {
+        MachineContext machine = new MachineContext { Model = new MachineModel(Armed(weapon)), Info = new MachineInfo() };
+        machine.Model.SetColorData(new byte[] { 0, 0 });
+        CubeAssembly assembly;
+        CompoundBody body;
+        main.Get<MachineSpawner>().SpawnPlayerMachine(ref machine, position, Quaternion.AngleAxis(turn, Vector3.up), true, out assembly, out body);
+        machine.Weapons = assembly.Weapons;
+        machine.Bodies = new List<CompoundBody> { body };
+        machine.CompoundCollider = body.CompoundCollider;
+        ImpactContext.Add(new MachineRecord("me", WeaponCategory.None, Me, RobotClass.PlasmaTank), "me");
+        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(Me, 0, "me", machine).Execute();
+        return machine;
+    }
+
+    // An AI's machine on the path, facing back along the line of fire (from the point to the
+    // one it faces), standing at the point.
+    static MachineContext SpawnBot(Main main, Vector3 position, int id = Bot, Vector3 faces = default(Vector3), byte[] model = null)
+    {
+        PathNode next = new GameObject("next").AddComponent<PathNode>();
+        next.transform.position = faces == default(Vector3) ? position + Vector3.back * 10f : faces;
+        PathNode start = new GameObject("start").AddComponent<PathNode>();
+        start.transform.position = position;
+        start.isSpawnNode = true;
+        start.NextNode = next;
+        main.Get<MachineSpawner2>().SpawnMachine(model ?? Row, new byte[] { 0, 0, 0 }, "ai", "Bot" + id, id);
+        return main.Get<SpawnPointDirectory>().ozo(id);
+    }
+
+    static GameObject CubeObject(MachineContext machine, int index)
+    {
+        return machine.Registry.GetGameObject(machine.Cubes[index].GridPosition);
+    }
+
+    static void Push(NetworkEvent networkEvent, SerializablePayload payload)
+    {
+        GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
+    }
+
+    static List<T> Sent<T>(NetworkEvent networkEvent, Func<byte[], T> read)
+    {
+        return GameServer.Received.Where(c => c.Method == "ReceiveEventFromClient" && (int)c.Args[0] == (int)networkEvent)
+            .Select(c => read(Convert.FromBase64String((string)c.Args[2]))).ToList();
+    }
+
+    static int Lost(CubeEntity cube)
+    {
+        return cube.aazn - cube.destroyedStage;
+    }
+
+    static void Near(float expected, float actual)
+    {
+        Assert.True(Math.Abs(expected - actual) < 1e-3f, "expected " + expected + " got " + actual);
+    }
+
+    [Fact]
+    public void TheRailGunChargesThenItsBeamDamagesTheCubeItHitsAndTheShotAndChargeGoOut()
+    {
+        Main main = Battle();
+        MachineContext bot = SpawnBot(main, new Vector3(0f, 0f, 20f));
+        SpawnMine(main, 8, new Vector3(0f, 0.25f, 0f));
+        main.Get<IStateService>().elr();
+
+        // The first charge after the game starts is at once; charged, the big crosshair shows the
+        // one rail's cell charged.
+        FrameLoop.Run(3);
+        RailGunCrosshairInfo crosshair = main.Get<CrosshairWidget>().RailGunCrosshair;
+        Assert.True(crosshair.gameObject.activeSelf);
+        Assert.True(crosshair.bigParent.activeSelf);
+        Assert.Equal(new[] { true, false, false, false }, crosshair.bigInfo.chargedCells.Select(c => c.enabled));
+        Assert.Equal(crosshair.chargedColour.g, crosshair.bigInfo.chargedCells[0].color.g);
+        Assert.Equal(new[] { "Charging", "Idle", "Charged" }, Sent(NetworkEvent.RailGunState, b => new RailGunStatePayload(b).state.ToString()));
+
+        // Fire: the beam takes the rail's damage off the cube in its line, the hit report and
+        // the rail going idle go out, and the rail charges again.
+        Fire(true);
+        FrameLoop.Run(2);
+        Fire(false);
+        Assert.Empty(FrameLoop.Exceptions);
+        Assert.Equal(new[] { 400, 0, 0 }, bot.Cubes.Select(Lost));
+        HitReport report = Sent(NetworkEvent.FireWeaponAtPlayer, b => new HitReport(b)).Single();
+        Assert.Equal(Me, report.shooterId);
+        Assert.Equal(new[] { Bot + ":400" }, report.hits.Select(h => h.ownerID + ":" + h.damage));
+        Assert.Equal(new[] { "Charging", "Idle", "Charged", "Idle", "Charging" }, Sent(NetworkEvent.RailGunState, b => new RailGunStatePayload(b).state.ToString()));
+        Assert.Contains("RailGunFire", EventManager.Instance.PostedEvents);
+        Assert.Equal(1, UnityEngine.Object.FindObjectsOfType<RailGunProjectile>().Count(p => p.gameObject.activeSelf));
+
+        // Halfway through the second of charge (from the frame after the shot), the little
+        // crosshair has turned halfway.
+        FrameLoop.Run(26);
+        Assert.False(crosshair.bigParent.activeSelf);
+        Near(45f, crosshair.littleInfo.chargeParent.transform.localRotation.eulerAngles.z);
+    }
+
+    [Fact]
+    public void APlasmaShotDamagesTheCubeItStrikesAndItsBlastTheNearestCubeOfAMachineBesideFallingOff()
+    {
+        Main main = Battle();
+        MachineContext struck = SpawnBot(main, new Vector3(0f, 0f, 20f));
+        MachineContext beside = SpawnBot(main, new Vector3(2f, 0f, 20f), 3);
+        MachineContext far = SpawnBot(main, new Vector3(10f, 0f, 20f), 4);
+        SpawnMine(main, 6, new Vector3(0f, 0.25f, 0f));
+
+        // While the alignment rectifier runs the cannon may not fire: the failed-fire sound plays.
+        main.Get<AlignmentRectifierComponent>().AlignmentRectifierStarted();
+        Fire(true);
+        FrameLoop.Run(2);
+        Assert.Empty(Sent(NetworkEvent.FireEffect, b => b));
+        Assert.Contains("PlasmaFailedFire", EventManager.Instance.PostedEvents);
+
+        main.Get<AlignmentRectifierComponent>().AlignmentRectifierEnded();
+        FrameLoop.Run(1);
+        Fire(false);
+        FrameLoop.Run(15);
+        Assert.Empty(FrameLoop.Exceptions);
+        FireEffectData shot = Sent(NetworkEvent.FireEffect, b => new FireEffectData(b)).Single();
+        Assert.Equal(Me, shot.ShooterId);
+
+        // The struck cube takes the blast's full damage; the other machine's nearest cube, a
+        // quarter of the 2 radius away (its edge at x 0.75 against the hit at x 0 is three eighths
+        // of it: 100 + (1 - 0.375) * 200), the rest; the machine out of reach nothing.
+        Assert.Equal(new[] { 300, 0, 0 }, struck.Cubes.Select(Lost));
+        Assert.Equal(225, beside.Cubes.Max(Lost));
+        Assert.Equal(1, beside.Cubes.Count(c => Lost(c) > 0));
+        Assert.All(far.Cubes, c => Assert.Equal(0, Lost(c)));
+        Assert.Equal(2, Sent(NetworkEvent.FireWeaponAtPlayer, b => new HitReport(b)).Single().hits.Count);
+    }
+
+    static GameObject Ground(Vector3 top)
+    {
+        GameObject ground = new GameObject("ground");
+        ground.transform.position = top + Vector3.down * 0.5f;
+        ground.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 20f);
+        return ground;
+    }
+
+    [Fact]
+    public void AnAeroflakShellStrikesAGroundedMachineAndBurstsBesideAnAirborneOne()
+    {
+        Main main = Battle();
+        MachineContext grounded = SpawnBot(main, new Vector3(10f, 0f, 0f), Bot, new Vector3(0f, 0f, 0f));
+        GameObject ground = Ground(new Vector3(10f, 0f, 0f));
+        MachineContext airborne = SpawnBot(main, new Vector3(20f, 0f, 2f), 3, new Vector3(10f, 0f, 2f));
+        SpawnMine(main, 9, new Vector3(0f, 0.25f, 0f), 90f);
+
+        // A grounded machine in the shell's line takes the direct hit's damage on the cube struck.
+        Fire(true);
+        FrameLoop.Run(1);
+        Fire(false);
+        FrameLoop.Run(10);
+        Assert.Equal(new[] { 0, 0, 200 }, grounded.Cubes.Select(Lost).OrderBy(d => d));
+        Assert.All(airborne.Cubes, c => Assert.Equal(0, Lost(c)));
+
+        // With it gone, the next shell passes the airborne machine two cells off its line and
+        // bursts at its closest: the nearest cube, its face 1.75 from the burst, takes the splash
+        // falling off over the 4 radius from 300 to 100: 100 + (1 - 1.75 / 4) * 200, rounded up.
+        grounded.CompoundCollider.SetActive(false);
+        ground.SetActive(false);
+        FrameLoop.Run(20);
+        Fire(true);
+        FrameLoop.Run(1);
+        Fire(false);
+        FrameLoop.Run(15);
+        Assert.Empty(FrameLoop.Exceptions);
+        Assert.Equal(new[] { 0, 0, 213 }, airborne.Cubes.Select(Lost).OrderBy(d => d));
+        List<HitReport> reports = Sent(NetworkEvent.FireWeaponAtPlayer, b => new HitReport(b));
+        Assert.Equal(new[] { Bot, 3 }, reports.Select(r => r.hits.Single().ownerID));
+        Assert.Equal(2, Sent(NetworkEvent.FireEffect, b => b).Count);
+        Assert.Contains("AeroflakFire", EventManager.Instance.PostedEvents);
+    }
+
+    [Fact]
+    public void AnOverclockLevelUpFromTheServerReachesTheLocalMachinesWeaponsOnly()
+    {
+        Main main = Battle();
+        MachineContext bot = SpawnBot(main, new Vector3(0f, 0f, 20f));
+        MachineContext mine = SpawnMine(main, 8, new Vector3(0f, 0.25f, 0f));
+        main.Get<IStateService>().elr();
+
+        // The local player's level-up adds a quarter to the rail's damage and shows on its
+        // machine; another player's leaves the local weapons as they are.
+        Push(NetworkEvent.OverclockLevelUp, new OverclockerLevelData { playerId = Me, level = 2, railgunDamage = 1.25f });
+        Push(NetworkEvent.OverclockLevelUp, new OverclockerLevelData { playerId = Bot, level = 2, railgunDamage = 3f });
+        FrameLoop.Run(3);
+        GameObject effect = UnityEngine.Object.FindObjectsOfType<ParticleSystem>().First(p => p.name == "OverclockLevelUp" && p.gameObject.activeSelf).gameObject;
+        Assert.Equal(mine.CompoundCollider.transform.position, effect.transform.position);
+        Assert.Contains("OverclockLevelUp", EventManager.Instance.PostedEvents);
+
+        Fire(true);
+        FrameLoop.Run(2);
+        Fire(false);
+        Assert.Equal(new[] { 500, 0, 0 }, bot.Cubes.Select(Lost));
+    }
+
+    [Fact]
+    public void AnotherPlayersRailChargeShowsOnItsCopyHere()
+    {
+        Main main = Battle();
+        MachineContext bot = SpawnBot(main, new Vector3(0f, 0f, 20f), model: Armed(8));
+        FrameLoop.Run(1);
+        Transform muzzle = CubeObject(bot, 1).transform.Find("Muzzle");
+
+        Push(NetworkEvent.RailGunState, new RailGunStatePayload(Bot, Bot, bot.Cubes[1].GridPosition, RailGunController.ChargeState.Charged));
+        Assert.Equal("RailGunCharged", muzzle.GetChild(0).name);
+        Assert.True(muzzle.GetChild(0).gameObject.activeSelf);
+        Push(NetworkEvent.RailGunState, new RailGunStatePayload(Bot, Bot, bot.Cubes[1].GridPosition, RailGunController.ChargeState.Idle));
+        Assert.Equal(0, muzzle.childCount);
+        // Only the local player's rails send their state.
+        Assert.Empty(Sent(NetworkEvent.RailGunState, b => b));
+    }
+
+    [Fact]
+    public void AHitDealsTheCubeWhatItHasConductsTheRestAndPassesAShareToTheChassis()
+    {
+        Main main = Battle();
+        MachineContext bot = SpawnBot(main, new Vector3(0f, 0f, 20f));
+        MachineContext mine = SpawnMine(main, 8, new Vector3(0f, 0.25f, 0f));
+        CubeDamageHandler damage = main.Get<CubeDamageHandler>();
+        Rigidbody body = bot.Bodies[0].Root;
+        Func<Dictionary<CubeEntity, int>, string> show = d => string.Join(",", d.Select(e => e.Key.GridPosition.x + ":" + e.Value).OrderBy(e => e));
+
+        // 1400 on the row's end: its 1000 hit points, half the other 400 to the one cube beside.
+        Assert.Equal("0:1000,1:200", show(damage.CalculateDamage(bot.Cubes[0], 1400, 0f, 0.5f, 1f, bot.Registry, body, TargetType.Player)));
+        // In the middle the conducted half is shared by both neighbours.
+        Assert.Equal("0:100,1:1000,2:100", show(damage.CalculateDamage(bot.Cubes[1], 1400, 0f, 0.5f, 1f, bot.Registry, body, TargetType.Player)));
+        // A weapon passes a quarter of its damage to the chassis it sits on; chassis does not.
+        Dictionary<CubeEntity, int> weapon = damage.CalculateDamage(mine.Cubes[1], 400, 0.25f, 0f, 1f, mine.Registry, body, TargetType.Player);
+        Assert.Equal(new[] { 100, 400 }, mine.Cubes.Select(c => weapon[c]));
+        Assert.Equal("1:400", show(damage.CalculateDamage(bot.Cubes[1], 400, 0.25f, 0f, 1f, bot.Registry, body, TargetType.Player)));
+        // Protonium (team bases, towers) takes the scaled damage; nothing is dealt to no cube.
+        Assert.Equal("1:800", show(damage.CalculateDamage(bot.Cubes[1], 400, 0f, 0f, 2f, bot.Registry, body, TargetType.TeamBase)));
+        Assert.Empty(damage.CalculateDamage(null, 400, 0f, 0f, 1f, bot.Registry, body, TargetType.Player));
+
+        List<BeamHit> hits = new List<BeamHit>();
+        damage.CollectHits(Bot, damage.CalculateDamage(bot.Cubes[2], 300, 0f, 0f, 1f, bot.Registry, body, TargetType.Player), ref hits, TargetType.Player, bot.Registry);
+        Assert.Equal(new[] { Bot + ":300" }, hits.Select(h => h.ownerID + ":" + h.damage));
+        Assert.Equal(bot.Cubes[2].GridPosition, hits[0].chunkBlockIndex);
+    }
+}
