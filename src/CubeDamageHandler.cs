@@ -39,7 +39,7 @@ internal sealed class CubeDamageHandler
     /// What a hit of the given damage deals, cube by cube, without taking anything off yet. The
     /// cube hit takes the damage up to the hit points it has left; a share of the rest
     /// (ratioConducted) is shared among the whole cubes beside it, each taking no more than it
-    /// has. A cube that is not chassis passes a share of its own damage (ratioToChassis) on to the
+    /// has. A cube that is not chassis also deals a share of its own damage (ratioToChassis) to the
     /// chassis cubes beside it. The cubes of team bases and fusion towers are protonium: their
     /// damage is scaled by protoniumScale. No cube, or a destroyed one, takes nothing.
     /// </summary>
