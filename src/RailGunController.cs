@@ -10,7 +10,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
     #region Variables
 
     /// <summary>
-    /// Checked in the idle state; charging only begins while its FirstTime() returns true.
+    /// Checked in the idle state; charging only begins while its IsActive() returns true.
     /// </summary>
     IStateService _lobbyGameStartPresenter;
     RemoteRailState _remoteRailState;
