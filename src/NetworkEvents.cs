@@ -54,6 +54,11 @@ internal static class NetworkEvents
         NanoBeamFireAtTeamBase,
         NanoBeamFireAtFusionTower,
         LockOnNotification,
-        FireWeaponAtBase
+        FireWeaponAtBase,
+        FireEffect,
+        FireWeapon,
+        FireWeaponAtPlayer,
+        FireWeaponAtFusionTower,
+        OverclockLevelUp
     }
 }
