@@ -331,12 +331,29 @@ internal abstract class ActionContext
         lastFireTime = Time.time;
     }
 
+    private System.Action<int> onShot = delegate { };
+
     /// <summary>
-    /// Tells that the player fired: the trigger reads as fired this frame.
+    /// The shot listeners hear the owner's id each time the weapon fires.
+    /// </summary>
+    internal void AddShotListener(System.Action<int> listener)
+    {
+        onShot += listener;
+    }
+
+    internal void RemoveShotListener(System.Action<int> listener)
+    {
+        onShot -= listener;
+    }
+
+    /// <summary>
+    /// Tells that the player fired: the trigger reads as fired this frame, and the shot listeners
+    /// hear of it.
     /// </summary>
     protected void NotifyFired(int playerId)
     {
         BeginFiring();
+        onShot(playerId);
     }
 
     /// <summary>

@@ -71,6 +71,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         data.selectableFaces = new CubeFaceSet(selectable);
         data.occludingFaces = new CubeFaceSet(occluding);
         data.placementFaces = new CubeFaceSet(placement);
+        data.canRotate = connections != "UDFBLR";
         foreach (char face in connections)
         {
             data.connectionPoints.Add(new ConnectionPoint(Vector3.zero, FaceDirection(face)));

@@ -8,5 +8,9 @@ internal enum GuiScreens
     BuyPremium,
     LeagueScreen,
     BattleStatsScreen,
-    EnterPlanetDialogue
+    EnterPlanetDialogue,
+    CubeSelector,
+    Depot,
+    TechTree,
+    Garage
 }

@@ -7,9 +7,9 @@ using UnityEngine;
 /// Turns player input and game events into hint events. Each listener unsubscribes itself once its
 /// hint completes, and the component removes itself once no input-driven hints are left.
 /// </summary>
-internal sealed class HintTrackerComponent : ICharacterInputHandler, InjectableBehaviour, IEditingInputHandler, IHandleMouseWheel, IInputComponent, Svelto.ES.Legacy.IComponent
+internal sealed class HintTrackerComponent : ICharacterInputHandler, IInjectionListener, IEditingInputHandler, IHandleMouseWheel, IInputComponent, Svelto.ES.Legacy.IComponent
 {
-    void InjectableBehaviour.OnDependenciesInjected()
+    void IInjectionListener.OnDependenciesInjected()
     {
         // The Always event is registered before anything else, so hints that wait on it can start
         // at once.
@@ -200,7 +200,7 @@ internal sealed class HintTrackerComponent : ICharacterInputHandler, InjectableB
     public void OnShootWeapon(int playerId)
     {
         // Only shots from the local player count.
-        if (TargetResolver.IsLocalTarget(TargetType.Player, playerId))
+        if (TargetResolver.IsLocalPlayer(TargetType.Player, playerId))
         {
             Hints.RegisterEvent(HintType.ShootWeapon);
             if (Hints.IsEventComplete(HintType.ShootWeapon))
@@ -208,7 +208,7 @@ internal sealed class HintTrackerComponent : ICharacterInputHandler, InjectableB
                 // After completion, unsubscribing means finding the player's target object again
                 // and detaching from each weapon under it.
                 int targetId = WeaponTargeting.GetValue(TargetType.Player, playerId);
-                GameObject target = TargetLocator.GetTargetObject(TargetType.Player, targetId);
+                GameObject target = TargetLocator.GetObject(TargetType.Player, targetId);
                 BaseWeapon[] weapons = target.GetComponentsInChildren<BaseWeapon>();
                 foreach (BaseWeapon weapon in weapons)
                     weapon.weapon.RemoveShotListener(OnShootWeapon);

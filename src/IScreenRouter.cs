@@ -11,4 +11,11 @@ internal interface IScreenRouter
     GuiScreens GetCurrentScreen();
 
     void SetVisible(bool visible);
+
+    /// <summary>
+    /// The listeners hear each time the current screen changes.
+    /// </summary>
+    void AddScreenChangedListener(System.Action listener);
+
+    void RemoveScreenChangedListener(System.Action listener);
 }

@@ -14,7 +14,7 @@ using UnityEngine;
 /// game's services, controllers and engines, adds the tickables to the ticker and sends the
 /// framework initialized and destroyed notices.
 /// </summary>
-internal sealed class Main : MonoBehaviour
+internal sealed class Main : MonoBehaviour, IEntitySystemContext
 {
     private readonly ContextNotifier _notifier = new ContextNotifier();
     private IContainer _container;
@@ -53,6 +53,7 @@ internal sealed class Main : MonoBehaviour
         BindDamage();
         BindNanoBeam();
         BindWeapons();
+        BindHints();
     }
 
     void Start()
@@ -647,6 +648,61 @@ internal sealed class Main : MonoBehaviour
         NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
         binder.BindCommand<RailGunStatePayload>(NetworkEvents.NetworkEvent.RailGunState, commands.Build<RemoteRailGunStateCommand>());
         binder.BindCommand<OverclockerLevelData>(NetworkEvents.NetworkEvent.OverclockLevelUp, commands.Build<OverclockLevelUpCommand>());
+    }
+
+    private void BindHints()
+    {
+        _container.Bind<Svelto.DataStructures.WeakReference<IEntitySystemContext>>().AsInstance(new Svelto.DataStructures.WeakReference<IEntitySystemContext>(this));
+        _container.Bind<HintManager>().AsSingle<HintManager>();
+        _container.Bind<HintEventDispatcher>().AsSingle<HintEventDispatcher>();
+        _container.Bind<SessionController>().AsSingle<SessionController>();
+        _container.Bind<CubePlacementFailureNotifier>().AsSingle<CubePlacementFailureNotifier>();
+        _container.Bind<PurchaseController>().AsSingle<PurchaseController>();
+        _container.Bind<TopBarController>().AsSingle<TopBarController>();
+
+        // The garage's screens start hidden; the garage screen's panel is the garage view.
+        GameObject cubeSelectorPanel = new GameObject("CubeSelector");
+        cubeSelectorPanel.SetActive(false);
+        GameObject depotPanel = new GameObject("Depot");
+        depotPanel.SetActive(false);
+        GameObject techTreePanel = new GameObject("TechTree");
+        techTreePanel.SetActive(false);
+        CubeSelectorController cubeSelector = new CubeSelectorController(cubeSelectorPanel);
+        DepotController depot = new DepotController(depotPanel);
+        TechTreeController techTree = new TechTreeController(techTreePanel);
+        GarageController garage = new GarageController(_container.Build<Mothership.GarageView>().gameObject);
+        _container.Bind<CubeSelectorController>().AsInstance(cubeSelector);
+        _container.Bind<ICubeHolder>().AsInstance(cubeSelector);
+        _container.Bind<DepotController>().AsInstance(depot);
+        _container.Bind<TechTreeController>().AsInstance(techTree);
+        _container.Bind<GarageController>().AsInstance(garage);
+        _enginesRoot.AddComponent(cubeSelector);
+        _enginesRoot.AddComponent(depot);
+        _enginesRoot.AddComponent(techTree);
+        _enginesRoot.AddComponent(garage);
+
+        // The hint tracker takes the player's input from the input engine until its input hints
+        // are done.
+        InputEngine input = new InputEngine();
+        _enginesRoot.AddEngine(input);
+        _ticker.Add(input);
+        _container.Bind<HintTrackerComponent>().AsSingle<HintTrackerComponent>();
+        HintTrackerComponent hints = _container.Build<HintTrackerComponent>();
+        _enginesRoot.AddComponent(hints);
+
+        // The local player's weapons are watched for shots once its machine is built.
+        GameplayRules rules = _container.Build<GameplayRules>();
+        _container.Build<GameEventSource>().AddEntityBuiltListener(delegate(EntityBuildArgs machine)
+        {
+            GameObject root = machine.machineInfo.CompoundCollider;
+            if (root != null && rules.IsLocalPlayer(TargetType.Player, machine.playerId))
+                hints.SubscribeWeapons(root.GetComponentsInChildren<BaseWeapon>());
+        });
+    }
+
+    void IEntitySystemContext.RemoveComponent(IComponent component)
+    {
+        _enginesRoot.RemoveComponent(component);
     }
 
     /// <summary>

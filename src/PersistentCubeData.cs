@@ -20,6 +20,10 @@ internal sealed class PersistentCubeData
     public bool isGoReused;
     public bool isALeagueBadge;
     /// <summary>
+    /// Whether turning the cube changes it: a cube that joins alike on all six faces does not.
+    /// </summary>
+    public bool canRotate;
+    /// <summary>
     /// A batchable cube is drawn in one batch with the machine's other batchable cubes, in the
     /// colour its entity holds, rather than by its own renderers.
     /// </summary>

@@ -12,6 +12,7 @@ internal sealed class ScreenRouter : IScreenRouter, IEngine
     private readonly Dictionary<GuiScreens, ScreenController> _screens = new Dictionary<GuiScreens, ScreenController>();
     private ScreenController _current;
     private ShortCutMode _shortCutMode = ShortCutMode.AllShortCuts;
+    private Action _onScreenChanged = delegate { };
 
     /// <summary>
     /// The loading screen's panel.
@@ -44,6 +45,14 @@ internal sealed class ScreenRouter : IScreenRouter, IEngine
     /// did not open, and the screen that was open stays open.
     /// </summary>
     public void CloseCurrentScreenAndSwitchTo(GuiScreens screen, GuiInputType inputType)
+    {
+        GuiScreens before = GetCurrentScreen();
+        SwitchTo(screen, inputType);
+        if (GetCurrentScreen() != before)
+            _onScreenChanged();
+    }
+
+    private void SwitchTo(GuiScreens screen, GuiInputType inputType)
     {
         // Throws for a screen that was never added.
         ScreenController next = screen == GuiScreens.None ? null : _screens[screen];
@@ -84,6 +93,16 @@ internal sealed class ScreenRouter : IScreenRouter, IEngine
     public void SetVisible(bool visible)
     {
         loadingScreen.SetActive(visible);
+    }
+
+    public void AddScreenChangedListener(Action listener)
+    {
+        _onScreenChanged += listener;
+    }
+
+    public void RemoveScreenChangedListener(Action listener)
+    {
+        _onScreenChanged -= listener;
     }
 
     public ShortCutMode GetShortCutMode()

@@ -77,6 +77,8 @@ public class ScreenTests
         Main main = StartInSimulation();
         ScreenRouter router = main.Get<ScreenRouter>();
         List<bool> worlds = new List<bool>();
+        // Only this test's task (the hint tracker's would run first, a frame each).
+        main.Get<IDispatchWorldSwitching>().OnWorldIsSwitching.Clear();
         main.Get<IDispatchWorldSwitching>().OnWorldIsSwitching.Add(Record(worlds));
         router.CloseCurrentScreenAndSwitchTo(GuiScreens.PauseMenu, GuiInputType.Toggle);
 
@@ -107,6 +109,7 @@ public class ScreenTests
             FrameLoop.RunFrame();
         };
 
+        switcher.OnWorldIsSwitching.Clear();
         teleport();
         Assert.Equal(new[] { true }, worlds);
 

@@ -1,0 +1,4 @@
+internal interface ICharacterInputHandler
+{
+    void HandleCharacterInput(InputCharacterData input);
+}

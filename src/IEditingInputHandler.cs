@@ -1,0 +1,4 @@
+internal interface IEditingInputHandler
+{
+    void HandleEditingInput(InputEditingData input);
+}

@@ -1,0 +1,4 @@
+internal interface IHandleMouseWheel
+{
+    void HandleWheel(float amount);
+}
