@@ -185,7 +185,7 @@ internal abstract class ActionContext
     /// player's, an AI's and an enemy of the local player, what it aims at, its weapon manager and
     /// the commands its shots go out through.
     /// </summary>
-    internal void InitialiseWeapon(BaseWeapon weapon)
+    internal virtual void InitialiseWeapon(BaseWeapon weapon)
     {
         Pool = weapon.EffectsPool;
         GameplayRules rules = GetGameplayRules();

@@ -29,4 +29,14 @@ public abstract class BaseWeapon : MonoBehaviour
     {
         get { return null; }
     }
+
+    /// <summary>
+    /// Once the weapon's action is built: the object was switched on before there was an action
+    /// to switch on (OnEnable found none), so the action is switched on now if the object is.
+    /// </summary>
+    internal void Initialize()
+    {
+        if (weapon != null && isActiveAndEnabled)
+            weapon.OnActivated();
+    }
 }

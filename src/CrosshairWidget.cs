@@ -2,14 +2,16 @@ using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
-/// The HUD's crosshair: it shows the crosshair of the weapons the local machine fires, updates it
-/// every frame, and has the weapon target tracker push the spread and state to it.
+/// The HUD's crosshair: it shows the crosshair of the weapons the local machine fires (the rail
+/// guns' or the rocket launchers'), updates it every frame, and has the weapon target tracker push the spread and state to it.
 /// </summary>
 internal sealed class CrosshairWidget : MonoBehaviour
 {
     public float OffsetAtMinAccuracy = 10f;
     public RailGunCrosshairInfo RailGunCrosshair;
+    public RocketLauncherCrosshairInfo RocketLauncherCrosshair;
     private CrosshairViewBase view;
+    private GameObject shown;
 
     [Inject]
     internal WeaponTargetTracker Tracker { private get; set; }
@@ -18,6 +20,15 @@ internal sealed class CrosshairWidget : MonoBehaviour
     {
         HideCrosshair();
         view = new RailGunCrosshairView(RailGunCrosshair.gameObject, gameObject, rails, this);
+        shown = RailGunCrosshair.gameObject;
+        Tracker.AddStateListener(view);
+    }
+
+    public void ShowRocketLauncherCrosshair(RocketLauncherCrosshairContextBase rockets)
+    {
+        HideCrosshair();
+        view = new RocketLauncherCrosshairView(RocketLauncherCrosshair.gameObject, gameObject, rockets, this, OffsetAtMinAccuracy);
+        shown = RocketLauncherCrosshair.gameObject;
         Tracker.AddStateListener(view);
     }
 
@@ -26,7 +37,7 @@ internal sealed class CrosshairWidget : MonoBehaviour
         if (view == null)
             return;
         Tracker.RemoveStateListener(view);
-        RailGunCrosshair.gameObject.SetActive(false);
+        shown.SetActive(false);
         view = null;
     }
 
@@ -37,5 +48,11 @@ internal sealed class CrosshairWidget : MonoBehaviour
             view.UpdateView();
             view.UpdateSpread();
         }
+    }
+
+    void LateUpdate()
+    {
+        if (view != null)
+            view.LateUpdateView();
     }
 }

@@ -32,6 +32,10 @@ internal sealed class CubeEntity : IPlayerEntry
     /// electroplate.
     /// </summary>
     public int electroplateCount;
+    /// <summary>
+    /// The cube's object in its machine, once the machine's registry holds it.
+    /// </summary>
+    public GameObject owner;
     private readonly HitVolume hitVolume = new HitVolume();
     private readonly System.Collections.Generic.Dictionary<int, int> damageByShooter = new System.Collections.Generic.Dictionary<int, int>();
 

@@ -52,6 +52,7 @@ internal class CubeEventBus
         CubeEventArgs cell = new CubeEventArgs(cube, view);
         cells.Add(cube.GridPosition, cell);
         views[cube.GridPosition] = view;
+        cube.owner = view;
         cubes.Add(cube);
         JoinNeighbours(cube);
         onCubeCreated(cube.GridPosition, cell);

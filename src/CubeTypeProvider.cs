@@ -25,6 +25,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         PlasmaLauncher(Add(6, 40.25f, 20, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D"));  // plasma launcher
         RailGunCube(Add(8, 45f, 22, CubeCategory.Hardware, WeaponCategory.RailGun, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // rail gun
         AeroflakCube(Add(9, 38f, 18, CubeCategory.Hardware, WeaponCategory.Aeroflak, false, 1, 1, 1, "UDFBLR", "", "", "D"));        // aeroflak
+        RocketLauncherCube(Add(10, 42f, 20, CubeCategory.Hardware, WeaponCategory.RocketLauncher, false, 1, 1, 1, "UDFBLR", "", "", "D")); // rocket launcher
         // A movement part's simulation cube carries the part.
         Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
     }
@@ -204,6 +205,34 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         aeroflak.directHitDamage = 200;
         aeroflak.splashDamageAtCenter = 300;
         aeroflak.splashDamageAtEdge = 100;
+    }
+
+    /// <summary>
+    /// Six muzzles in a ring on the cube's front, each with the rocket it shows while loaded.
+    /// </summary>
+    private static void RocketLauncherCube(CubeInstance cube)
+    {
+        GameObject projectile = new GameObject("RocketProjectile");
+        projectile.SetActive(false);
+        new GameObject("Body").transform.SetParent(projectile.transform, false);
+        GameObject trail = new GameObject("Trail");
+        trail.AddComponent<TrailRenderer>();
+        trail.transform.SetParent(projectile.transform, false);
+        projectile.AddComponent<Simulation.RocketLauncherProjectile>();
+        Simulation.RocketLauncher launcher = Weapon<Simulation.RocketLauncher>(cube, "Rocket", 150f, 30f, 0, 0.5f, projectile);
+        Simulation.RocketLauncherConfig config = new Simulation.RocketLauncherConfig();
+        for (int i = 0; i < config.muzzels.Length; i++)
+        {
+            GameObject muzzle = new GameObject("RocketMuzzle" + i);
+            muzzle.transform.SetParent(cube.simulationCube.transform, false);
+            muzzle.transform.localPosition = Quaternion.AngleAxis(60f * i, Vector3.forward) * Vector3.up * 0.15f + Vector3.forward * (AimCalculator.CubeSize * 0.5f);
+            new GameObject("Rocket").transform.SetParent(muzzle.transform, false);
+            config.muzzels[i] = muzzle.transform;
+        }
+        config.centerDamage = 300;
+        config.edgeDamage = 100;
+        config.damageRadius = 2f;
+        launcher.rocketSpecific = config;
     }
 
     /// <summary>

@@ -26,4 +26,10 @@ internal static class LayerIds
     /// The players' machines, whichever layer they are on.
     /// </summary>
     public const int LayerMaskAllMachines = (1 << machine) | (1 << ixr) | (1 << ixv);
+
+    /// <summary>
+    /// What the local player's lock-on sees: the scenery (which hides what is behind it), the
+    /// other machines, team bases and fusion towers; not the local player's own machine.
+    /// </summary>
+    public const int Targeting = GroundMask | (1 << machine) | (1 << ixv) | (1 << iyi) | (1 << iyk);
 }

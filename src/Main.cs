@@ -53,6 +53,7 @@ internal sealed class Main : MonoBehaviour
         BindDamage();
         BindNanoBeam();
         BindWeapons();
+        BindRockets();
     }
 
     void Start()
@@ -647,6 +648,39 @@ internal sealed class Main : MonoBehaviour
         NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
         binder.BindCommand<RailGunStatePayload>(NetworkEvents.NetworkEvent.RailGunState, commands.Build<RemoteRailGunStateCommand>());
         binder.BindCommand<OverclockerLevelData>(NetworkEvents.NetworkEvent.OverclockLevelUp, commands.Build<OverclockLevelUpCommand>());
+    }
+
+    private void BindRockets()
+    {
+        // The delay between the rockets of the local machine's launchers, by how many launchers it
+        // has (the last for any more).
+        TargetLockController.SetLockDelays(new[] { 0.5f, 0.3f, 0.2f });
+        _container.Bind<TargetingFeedback>().AsSingle<TargetingFeedback>();
+        _container.Bind<LockOnNotifierEngine>().AsSingle<LockOnNotifierEngine>();
+
+        // The rocket launcher crosshair: its energy bar, the lock sprites of each count, the parts
+        // shown while rockets can and cannot fire, and the markers on the target.
+        CrosshairWidget crosshair = _container.Build<CrosshairWidget>();
+        GameObject rocketCrosshair = new GameObject("RocketLauncherCrosshair");
+        rocketCrosshair.SetActive(false);
+        rocketCrosshair.transform.SetParent(crosshair.transform, false);
+        RocketLauncherCrosshairInfo rockets = rocketCrosshair.AddComponent<RocketLauncherCrosshairInfo>();
+        rockets.Colourable = CrosshairPart(rocketCrosshair, "Colourable", 1);
+        rockets.ChargeBar = CrosshairPart(rocketCrosshair, "Charge", 1).GetComponentInChildren<UISprite>(true);
+        GameObject locks = CrosshairPart(rocketCrosshair, "Locks", 4);
+        for (int i = 0; i < 4; i++)
+            rockets.Locks.Add(locks.transform.GetChild(i).gameObject);
+        rockets.NoFire = CrosshairPart(rocketCrosshair, "NoFire", 1);
+        rockets.TargetIndicator = CrosshairPart(rocketCrosshair, "Target", 0);
+        rockets.TargetIndicator.AddComponent<UISprite>();
+        rockets.AcquiringTargetIndicator = CrosshairPart(rocketCrosshair, "Acquiring", 0);
+        rockets.AcquiringTargetIndicator.AddComponent<UISprite>();
+        crosshair.RocketLauncherCrosshair = rockets;
+
+        // Another player's lock on this player's machine comes back from the server as an alert.
+        CommandBuilder commands = _container.Build<CommandBuilder>();
+        NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
+        binder.BindCommand<LockOnData>(NetworkEvents.NetworkEvent.LockOnNotification, commands.Build<SetPlayerLockAlertCommand>());
     }
 
     /// <summary>

@@ -25,6 +25,14 @@ internal sealed class MovementState
             _targets.Remove(cubes[i]);
     }
 
+    /// <summary>
+    /// The cubes that can still be targeted.
+    /// </summary>
+    public FasterList<CubeEntity> GetTargetEntries()
+    {
+        return _targets;
+    }
+
     public void Setup(int layer, float radius, Transform root)
     {
         this.layer = layer;

@@ -7,7 +7,7 @@ using Simulation;
 /// again from a reload queue, and applies splash damage that falls off linearly from centerDamage
 /// at the impact point to edgeDamage at damageRadius.
 /// </summary>
-sealed class RocketLauncherController : ActionContext
+sealed partial class RocketLauncherController : ActionContext
 {
     private int centerDamage;
     private int edgeDamage;
@@ -31,7 +31,7 @@ sealed class RocketLauncherController : ActionContext
     public RocketLauncherController(RocketLauncher launcher)
        : base(launcher) {
         var config = launcher.rocketSpecific;
-        this.fzf = launcher.hitEffects;
+        this.HitEffects = launcher.hitEffects;
 
         this.maxRotationSpeed = config.maxRotationSpeed;
         this.maxRotationAccel = config.maxRotationAccel;
@@ -58,9 +58,9 @@ sealed class RocketLauncherController : ActionContext
         this.SetFullLockReleaseTime(config.fullLockReleaseTime);
         this.SetChangeLockTime(config.changeLockTime);
 
-        this.targetContext.iqu = launcher.machineRootContainer;
-        this.targetContext.iqv = launcher.rigidbodyDataContainer;
-        this.targetContext.iqw = launcher.machineManager;
+        this.targetContext.entityMap = launcher.machineRootContainer;
+        this.targetContext.rigidbodies = launcher.rigidbodyDataContainer;
+        this.targetContext.eventBuses = launcher.machineManager;
         this.machineCluster = launcher.machineCluster;
     }
     private void SetMaximumMana(float value) {
@@ -114,11 +114,11 @@ sealed class RocketLauncherController : ActionContext
     }
 
     internal void ResetLauncher(RocketLauncher launcher) {
-        this.gda(launcher);
+        this.InitialiseWeapon(launcher);
         this.PreallocatePools();
     }
 
-    internal override void ApplyOverclockerData(OverclockerLevelData data) {
+    internal override void ApplyOverclockerLevel(OverclockerLevelData data) {
         this.damageMultiplier = data.aeroflakDamage;
     }
     private float damageRadius = 1f;
@@ -127,32 +127,32 @@ sealed class RocketLauncherController : ActionContext
     /// Fires from the current muzzle, then advances muzzleIndex so the next shot uses the next
     /// muzzle, wrapping at the end.
     /// </summary>
-    internal override void FireRocket() {
+    internal override void FireShot() {
         Vector3 origin = this.muzzles[this.muzzleIndex].position;
 
         Vector3 direction;
         if (this.gbq() || gco() || this.fzj) {
-            direction = this.gaj.forward.normalized;
+            direction = this.AimTransform.forward.normalized;
         }
         else {
-            direction = (this.fzh.aimPoint - origin).normalized;
+            direction = (this.aimController.targetPoint - origin).normalized;
         }
 
-        // The direction is passed through gdg only when no lock is active.
+        // The direction is passed through ApplyInaccuracy only when no lock is active.
         if (!this.IsLockActive()) {
-            direction = this.gdg(direction);
+            direction = this.ApplyInaccuracy(direction);
         }
 
-        this.ExecuteFireCommand(origin, direction, this.fyx);
+        this.ExecuteFireCommand(origin, direction, this.MachineId);
 
         // SpawnProjectile reads muzzleIndex to hide and queue the muzzle's rocket, so the index
         // must advance only after this call.
-        this.SpawnProjectile(true, origin, direction, true, this.fyu, this.IsLockActive(), this.GetTargetCount());
-        this.gdn(this.fyy);
+        this.SpawnProjectile(true, origin, direction, true, this.IsLocal, this.IsLockActive(), this.GetTargetCount());
+        this.NotifyFired(this.PlayerId);
         this.muzzleIndex = (this.muzzleIndex + 1) % this.muzzles.Length;        
     }
-    internal override void UpdateReload() {
-        base.UpdateReload();
+    internal override void UpdateFiring() {
+        base.UpdateFiring();
 
         this.CheckAutoFire();
 
@@ -172,8 +172,8 @@ sealed class RocketLauncherController : ActionContext
     }
 
     private void CheckAutoFire() {
-        if ((this.fyu || this.fyv) && this.gbn().Fire && this.fyo != null && this.fyo.__n3026580d05f5af5c8f093d1d(this))
-            this.FireRocket();
+        if ((this.IsLocal || this.IsAi) && this.fireInput.IsFiring() && this.fireController != null && this.fireController.CanFire(this))
+            this.FireShot();
     }
 
     System.Collections.Generic.Queue<int> reloadQueue = new System.Collections.Generic.Queue<int>();
@@ -189,33 +189,33 @@ sealed class RocketLauncherController : ActionContext
     /// and damages players, then fusion towers, then team bases.
     /// </summary>
     public void ScanTargets(Vector3 origin, Vector3 impactPoint, Vector3 impactNormal) {
-        this.targetQuery.iqs = impactPoint;
-        this.targetQuery.iqt = this.damageRadius;
-        this.targetResults = TargetingUtility.iqr(ref this.targetQuery, ref this.targetContext);
+        this.targetQuery.center = impactPoint;
+        this.targetQuery.radius = this.damageRadius;
+        this.targetResults = TargetingUtility.FindTargetsInSphere(ref this.targetQuery, ref this.targetContext);
 
         // The lists are reused between calls, so they are cleared before each scan.
         this.playerTargets.Clear();
         this.teamBaseTargets.Clear();
         this.fusionTowerTargets.Clear();
-        if (this.targetResults.iqx.Count > 0) {
-            this.CollectTargets(TargetType.Player, this.playerTargets, this.targetResults.iqx);
+        if (this.targetResults.players.Count > 0) {
+            this.CollectTargets(TargetType.Player, this.playerTargets, this.targetResults.players);
         }
-        if (this.targetResults.iqz.Count > 0) {
-            this.CollectTargets(TargetType.FusionTower, this.fusionTowerTargets, this.targetResults.iqz);
+        if (this.targetResults.fusionTowers.Count > 0) {
+            this.CollectTargets(TargetType.FusionTower, this.fusionTowerTargets, this.targetResults.fusionTowers);
         }
-        if (this.targetResults.iqy.Count > 0) {
-            this.CollectTargets(TargetType.TeamBase, this.teamBaseTargets, this.targetResults.iqy);
+        if (this.targetResults.teamBases.Count > 0) {
+            this.CollectTargets(TargetType.TeamBase, this.teamBaseTargets, this.targetResults.teamBases);
         }
 
         this.ApplyDamage(origin, impactPoint, impactNormal, this.playerTargets, TargetType.Player);
         this.ApplyDamage(origin, impactPoint, impactNormal, this.fusionTowerTargets, TargetType.FusionTower);
         this.ApplyDamage(origin, impactPoint, impactNormal, this.teamBaseTargets, TargetType.TeamBase);
 
-        // gct is reset here; CollectTargets sets it again for the first accepted hit of each type.
-        this.gct(false);
+        // The target hit is reset here; CollectTargets sets it again for the first accepted hit of each type.
+        this.SetTargetHit(false);
         // The miss command and miss sound go out only when no target of any type was in range; the
         // environment effect below is spawned in every case.
-        if (this.targetResults.iqx.Count == 0 && this.targetResults.iqz.Count == 0 && this.targetResults.iqy.Count == 0)
+        if (this.targetResults.players.Count == 0 && this.targetResults.fusionTowers.Count == 0 && this.targetResults.teamBases.Count == 0)
         {
             bool hitSelf = false;
             this.ExecuteHitCommand(impactPoint, impactNormal, true, hitSelf, TargetType.Environment);
@@ -233,54 +233,54 @@ sealed class RocketLauncherController : ActionContext
             for (int i = 0; i < targets.Count; i++)
             {
                 var target = targets[i];
-                CubeEventBus cubes = this.gbz().Resolve(targetType, target.targetId);
-                Rigidbody body = this.gbx().GetRigidbody(targetType, target.targetId);
+                CubeEventBus cubes = this.GetFactoryRegistry().Resolve(targetType, target.targetId);
+                Rigidbody body = this.GetRigidbodyProvider().GetRigidbody(targetType, target.targetId);
                 // Damage scales by the overclocker multiplier and the per-target falloff damage
                 // and is truncated to int, e.g. 40 * 1.5 * 0.9 = 54.
-                var damagedCubes = this.gcj().las(target.Target, (int)(this.fyz * this.damageMultiplier * target.damage), this.fyr.DamageRatioPassedToChasis, this.fyr.DamageRatioConducted, this.fyr.ProtoniumDamageScale, cubes, body, targetType);
+                var damagedCubes = this.GetDamageCalculator().CalculateDamage(target.Target, (int)(this.DamageMultiplier * this.damageMultiplier * target.damage), this.weaponStats.DamageRatioPassedToChasis, this.weaponStats.DamageRatioConducted, this.weaponStats.ProtoniumDamageScale, cubes, body, targetType);
                 if (damagedCubes.Count > 0)
                 {
-                    this.gcj().lav(target.targetId, damagedCubes, ref hits, targetType, cubes);
+                    this.GetDamageCalculator().CollectHits(target.targetId, damagedCubes, ref hits, targetType, cubes);
                 }
             }
             if (hits.Count > 0)
             {
-                this.gds(ref hits);
-                // The report is anchored on the first hit after gds has run on the list.
-                Rigidbody hitBody = this.gbx().GetRigidbody(targetType, hits[0].aasg);
-                Vector3 hitPosition = AimCalculator.twh(hits[0].aash, hitBody, targetType);
+                this.SortHits(ref hits);
+                // The report is anchored on the first hit after SortHits has run on the list.
+                Rigidbody hitBody = this.GetRigidbodyProvider().GetRigidbody(targetType, hits[0].ownerID);
+                Vector3 hitPosition = AimCalculator.LocalToWorld(hits[0].chunkBlockIndex, hitBody, targetType);
                 Vector3 offset = impactPoint - hitPosition;
                 var report = new HitReport();
-                report.gwn(origin, impactPoint, offset, impactNormal, this.fyx, this.gbj(), hits, ImpactContext.xqp());
-                this.__n8dc6b7aad48838e848c87405(targetType, report);
+                report.Init(origin, impactPoint, offset, impactNormal, this.MachineId, this.GetWeaponType(), hits, ImpactContext.CurrentTime());
+                this.ReportHit(targetType, report);
                 this.PlayHitSound(impactPoint, hits[0], targetType, false);
             }
         }
     }
     /// <summary>
     /// Builds one entry per target id from the cubes in range; excluded owners are skipped, and the
-    /// type's hits are passed to gct and gcv only on the first accepted cube.
+    /// type's hits are passed to SetTargetHit and RegisterHitCube only on the first accepted cube.
     /// </summary>
-    private void CollectTargets(TargetType targetType, List<PlasmaCannonWeapon.HitTarget> targets, Dictionary<int, TargetingUtility.sy> hits) {
+    private void CollectTargets(TargetType targetType, List<PlasmaCannonWeapon.HitTarget> targets, Dictionary<int, TargetingUtility.TargetHit> hits) {
         this.bestTargets.Clear(); bool targetFound = false;
         foreach (var hit in hits) {
             int targetId = hit.Key;
-            var ownerId = this.gcf().GetSlot(targetType, targetId);
-            var excluded = this.gcd().scq(targetType, ownerId);
+            var ownerId = this.GetMachineLookup().GetSlot(targetType, targetId);
+            var excluded = this.GetGameplayRules().IsAlly(targetType, ownerId);
             if (excluded) continue;
 
             var data = hit.Value;
             // Distance is assumed to lie within damageRadius, giving falloff 1 at the centre and 0
             // at the edge. Example: radius 4, distance 1, edge 100, center 300 gives falloff 0.75
             // and damage ceil(100 + 0.75 * 200) = 250.
-            float falloff = 1f - data.irc / this.damageRadius;
+            float falloff = 1f - data.distance / this.damageRadius;
             int damage = Mathf.CeilToInt(this.edgeDamage + falloff * (this.centerDamage - this.edgeDamage));
             if (!targetFound) {
                 targetFound = true;
-                this.gct(true);
-                this.gcv(data.irb);
+                this.SetTargetHit(true);
+                this.RegisterHitCube(data.cube);
             }
-            this.KeepHighestDamage(this.bestTargets, targetId, damage, data.irb);
+            this.KeepHighestDamage(this.bestTargets, targetId, damage, data.cube);
         }
         targets.AddRange(this.bestTargets.Values);
     }
@@ -301,42 +301,42 @@ sealed class RocketLauncherController : ActionContext
         }
     }
     private void ExecuteFireCommand(Vector3 origin, Vector3 direction, int weaponId) {
-        this.fzr.yny(origin, direction, weaponId, this.gbj());
+        this.fzr.Set(origin, direction, weaponId, this.GetWeaponType());
         this.fzq.Inject(this.fzr);
         this.fzq.Execute();
     }
     private void ExecuteHitCommand(Vector3 position, Vector3 normal, bool hit, bool hitSelf, TargetType targetType) {
-        this.fzl.xnd(this.fyx, this.gbj(), position, normal, hit, hitSelf, targetType);
-        this.fzk.Inject(this.fzl);
-        this.fzk.Execute();
+        this.ShotPayload.Set(this.MachineId, this.GetWeaponType(), position, normal, hit, hitSelf, targetType);
+        this.ShotCommand.Inject(this.ShotPayload);
+        this.ShotCommand.Execute();
     }
 
     internal void SpawnProjectile(bool isLocal, Vector3 origin, Vector3 direction, bool raiseFired, bool raisePlayerFired, bool isLocked, int lockTargetCount) {
         GameObject prefab;
-        // fyw picks the _E prefab set; the pools preallocated in PreallocatePools follow the same
+        // IsEnemy picks the _E prefab set; the pools preallocated in PreallocatePools follow the same
         // switch.
-        if (this.fyw) {
-            prefab = this.fzf.projectilePrefab_E;
+        if (this.IsEnemy) {
+            prefab = this.HitEffects.projectilePrefab_E;
         }
         else {
-            prefab = this.fzf.projectilePrefab;
+            prefab = this.HitEffects.projectilePrefab;
         }
 
-        var projectileObject = this.fzb.Use(prefab.name, () => this.fzb.
+        var projectileObject = this.Pool.Use(prefab.name, () => this.Pool.
                 AddRecycleOnDisableForGameObject(prefab, true, true));
         projectileObject.SetActive(true);
 
         var projectile = projectileObject.GetComponent<Simulation.RocketLauncherProjectile>();
-        projectile.SetProjectileParamaters(this, origin, direction, this.fyr.ProjectileSpeed, this.fyr.ProjectileRange, this.fyy, this.fyw, this.fyv, this.fze.AudioProjectileTrail, this.gbv(), this.gcd(), this.gcf(), this.gbz(), this.gbx(), this.gch(), this.machineCluster, isLocked, lockTargetCount, this.maxRotationSpeed, this.maxRotationAccel);
+        projectile.SetProjectileParamaters(this, origin, direction, this.weaponStats.ProjectileSpeed, this.weaponStats.ProjectileRange, this.PlayerId, this.IsEnemy, this.IsAi, this.weaponEffects.AudioProjectileTrail, this.GetEntityMap(), this.GetGameplayRules(), this.GetMachineLookup(), this.GetFactoryRegistry(), this.GetRigidbodyProvider(), this.GetShieldRegistry(), this.machineCluster, isLocked, lockTargetCount, this.maxRotationSpeed, this.maxRotationAccel);
 
         if (raiseFired) {
-            this.__n1f6a7c0d11c5446fd54fb546();
+            this.PlayFiringEffects();
         }
         if (raisePlayerFired) {
-            this.__n8b10b453c427ccdd64fbcf61();
+            this.PlayLocalFiringEffects();
         }
 
-        this.gdk();
+        this.StartCooldown();
 
         this.PlayFireSound();
 
@@ -377,11 +377,11 @@ sealed class RocketLauncherController : ActionContext
         var effectPosition = position;
         var effectDirection = normal;
         GameObject effect;
-        if (this.fyw) {
-            effect = this.fzf.successfulImpactPrefab_E;
+        if (this.IsEnemy) {
+            effect = this.HitEffects.successfulImpactPrefab_E;
         }
         else {
-            effect = this.fzf.successfulImpactPrefab;
+            effect = this.HitEffects.successfulImpactPrefab;
         }
         this.SpawnEffect(effectPosition, effectDirection, effect);
     }
@@ -389,22 +389,22 @@ sealed class RocketLauncherController : ActionContext
         var effectPosition = position;
         var effectDirection = normal;
         GameObject effect;
-        if (this.fyw) {
-            effect = this.fzf.fusionShieldHitPrefab_E;
+        if (this.IsEnemy) {
+            effect = this.HitEffects.fusionShieldHitPrefab_E;
         }
         else {
-            effect = this.fzf.fusionShieldHitPrefab;
+            effect = this.HitEffects.fusionShieldHitPrefab;
         }
         this.SpawnEffect(effectPosition, effectDirection, effect);
     }
     private void SpawnEnvironmentImpact(Vector3 position, Vector3 normal) {
-        this.SpawnEffect(position, normal, this.fzf.impactPrefab);
+        this.SpawnEffect(position, normal, this.HitEffects.impactPrefab);
     }
     private void SpawnEffect(Vector3 position, Vector3 direction, GameObject effect) {
         if (effect != null) {
             // The pooled instance replaces the prefab reference, so the prefab itself is never
             // moved or activated.
-            effect = this.fzb.Use(effect.name, () => this.fzb.
+            effect = this.Pool.Use(effect.name, () => this.Pool.
                 AddRecycleOnDisableForParticles(effect, true, true));
 
             Transform effectTransform = effect.transform;
@@ -415,79 +415,79 @@ sealed class RocketLauncherController : ActionContext
     }
 
     private void PreallocatePools() {
-        this.gdb();
+        this.PrepareCommonPools();
         // Projectiles get 12 pooled instances against 2 for each effect; both branches share the
         // plain impactPrefab, which has no _E variant.
-        if (!this.fyw) {
-            fzb.Preallocate(fzf.projectilePrefab.name, 12, () => fzb.
-                AddRecycleOnDisableForGameObject(fzf.projectilePrefab, true, true));
-            fzb.Preallocate(fzf.successfulImpactPrefab.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.successfulImpactPrefab, true, true));
-            fzb.Preallocate(fzf.protoniumHitPrefab.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.protoniumHitPrefab, true, true));
-            fzb.Preallocate(fzf.fusionShieldHitPrefab.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.fusionShieldHitPrefab, true, true));
-            fzb.Preallocate(fzf.impactPrefab.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.impactPrefab, true, true));
+        if (!this.IsEnemy) {
+            Pool.Preallocate(HitEffects.projectilePrefab.name, 12, () => Pool.
+                AddRecycleOnDisableForGameObject(HitEffects.projectilePrefab, true, true));
+            Pool.Preallocate(HitEffects.successfulImpactPrefab.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.successfulImpactPrefab, true, true));
+            Pool.Preallocate(HitEffects.protoniumHitPrefab.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.protoniumHitPrefab, true, true));
+            Pool.Preallocate(HitEffects.fusionShieldHitPrefab.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.fusionShieldHitPrefab, true, true));
+            Pool.Preallocate(HitEffects.impactPrefab.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.impactPrefab, true, true));
         }
         else {
-            fzb.Preallocate(fzf.projectilePrefab_E.name, 12, () => fzb.
-                AddRecycleOnDisableForGameObject(fzf.projectilePrefab_E, true, true));
-            fzb.Preallocate(fzf.successfulImpactPrefab_E.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.successfulImpactPrefab_E, true, true));
-            fzb.Preallocate(fzf.protoniumHitPrefab_E.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.protoniumHitPrefab_E, true, true));
-            fzb.Preallocate(fzf.fusionShieldHitPrefab_E.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.fusionShieldHitPrefab_E, true, true));
-            fzb.Preallocate(fzf.impactPrefab.name, 2, () => fzb.
-                AddRecycleOnDisableForParticles(fzf.impactPrefab, true, true));
+            Pool.Preallocate(HitEffects.projectilePrefab_E.name, 12, () => Pool.
+                AddRecycleOnDisableForGameObject(HitEffects.projectilePrefab_E, true, true));
+            Pool.Preallocate(HitEffects.successfulImpactPrefab_E.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.successfulImpactPrefab_E, true, true));
+            Pool.Preallocate(HitEffects.protoniumHitPrefab_E.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.protoniumHitPrefab_E, true, true));
+            Pool.Preallocate(HitEffects.fusionShieldHitPrefab_E.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.fusionShieldHitPrefab_E, true, true));
+            Pool.Preallocate(HitEffects.impactPrefab.name, 2, () => Pool.
+                AddRecycleOnDisableForParticles(HitEffects.impactPrefab, true, true));
         }
     }
 
     private void PlayHitSound(Vector3 position, BeamHit hit, TargetType targetType, bool targetIsMe) {
-        // Only target types accepted by dmc play a hit sound; others stay silent.
-        if (TargetRules.dmc(targetType)) {
-            var electroplate = this.IsElectroplateHit(hit.aasg, hit.aash, targetType);
-            string audioEvent = fze.AudioImpactCube;
+        // Only target types accepted by IsCubeTarget play a hit sound; others stay silent.
+        if (TargetRules.IsCubeTarget(targetType)) {
+            var electroplate = this.IsElectroplateHit(hit.ownerID, hit.chunkBlockIndex, targetType);
+            string audioEvent = weaponEffects.AudioImpactCube;
             if (targetIsMe) {
                 // Sound priority: being the target wins over the shooter's feedback sound, and
                 // electroplate wins over plain cube within each case.
-                audioEvent = electroplate ? fze.AudioImpactTargetIsMeElectroplate : fze.AudioImpactTargetIsMeCube;
+                audioEvent = electroplate ? weaponEffects.AudioImpactTargetIsMeElectroplate : weaponEffects.AudioImpactTargetIsMeCube;
             }
             else if (electroplate) {
-                audioEvent = this.fyu ? fze.AudioImpactFeedbackElectroplate : fze.AudioImpactElectroplate;
+                audioEvent = this.IsLocal ? weaponEffects.AudioImpactFeedbackElectroplate : weaponEffects.AudioImpactElectroplate;
             } else {
-                audioEvent = this.fyu ? fze.AudioImpactPlayerCube : fze.AudioImpactCube;
+                audioEvent = this.IsLocal ? weaponEffects.AudioImpactPlayerCube : weaponEffects.AudioImpactCube;
             }
             this.PlayAudioAt(audioEvent, position);
         }
     }
     private void PlayImpactSound(Vector3 position, TargetType targetType, bool hitSelf) {
-        var audioEvent = fze.AudioImpactMiss;
+        var audioEvent = weaponEffects.AudioImpactMiss;
         if (targetType == TargetType.FusionShield) {
-            audioEvent = fze.AudioImpactFusionShield;
+            audioEvent = weaponEffects.AudioImpactFusionShield;
         }
         else if (hitSelf) {
-            audioEvent = fze.AudioImpactSelf;
+            audioEvent = weaponEffects.AudioImpactSelf;
         }
         this.PlayAudioAt(audioEvent, position);
     }
     private void PlayAudioAt(string audioEvent, Vector3 position) {
-        var audioObject = this.fzb.Use(1, () => this.fzb.AddRecycleOnDisableForAudio());
+        var audioObject = this.Pool.Use(1, () => this.Pool.AddRecycleOnDisableForAudio());
         audioObject.SetActive(true);
         audioObject.transform.position = position;
         Fabric.EventManager.Instance.PostEvent(audioEvent, Fabric.EventAction.PlaySound, null, audioObject);
     }
     private void PlayFireSound() {
-        Fabric.EventManager.Instance.PostEvent(fze.AudioFire, Fabric.EventAction.PlaySound, null, this.fze.MuzzleFlashLocation.gameObject);
+        Fabric.EventManager.Instance.PostEvent(weaponEffects.AudioFire, Fabric.EventAction.PlaySound, null, this.weaponEffects.MuzzleFlashLocation.gameObject);
     }
 
     private bool IsElectroplateHit(int machineId, Byte3 gridPosition, TargetType targetType) {
-        var cubes = this.gbz().Resolve(targetType, machineId);
-        var cube = BoundsUtility.uir(gridPosition, cubes);
-        // A cube counts as electroplated when it exists and its aazp is above zero; a grid
+        var cubes = this.GetFactoryRegistry().Resolve(targetType, machineId);
+        var cube = BoundsUtility.FindCube(gridPosition, cubes);
+        // A cube counts as electroplated when it exists and its electroplateCount is above zero; a grid
         // position with no cube gives false.
-        var isElectroplate = cube != null && cube.aazp > 0;
+        var isElectroplate = cube != null && cube.electroplateCount > 0;
         return isElectroplate;
     }
 

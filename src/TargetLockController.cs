@@ -5,7 +5,7 @@ using UnityEngine;
 /// first launcher added. A raycast from the screen centre picks a player, and the lock level climbs
 /// from 1 to 3 while the aim stays on that player.
 /// </summary>
-internal class TargetLockController : ITargetLockController {
+internal partial class TargetLockController : ITargetLockController {
     public static float MouseSensitivity;
     IMachineControl _userInput;
     ArenaLayout _arenaLayout;
@@ -225,7 +225,7 @@ internal class TargetLockController : ITargetLockController {
             _lockStepTime = launcher.GetLockTime() / 2.0f;
             _fullLockReleaseTime = launcher.GetFullLockReleaseTime();
             _changeLockTime = launcher.GetChangeLockTime();
-            _lockRange = launcher.GetLockRange();
+            _lockRange = launcher.GetEffectiveRange();
             _onTargetAdded();
         }
 
@@ -266,7 +266,7 @@ internal class TargetLockController : ITargetLockController {
     /// is, so other launchers get false even when energy is available. The strict greater-than
     /// check means energy exactly equal to the cost cannot fire.
     /// </summary>
-    public virtual bool TryLockTarget(ActionContext context)
+    public virtual bool CanFire(ActionContext context)
     {
         if (_lockCooldown <= 0 && _mana > _manaCostPerRocket)
         {
@@ -397,11 +397,11 @@ internal class TargetLockController : ITargetLockController {
                 {
                     Transform tempTransform = hitInfo.collider.gameObject.transform;
                     GameObject tempGO = GameUtility.GetRootObject(tempTransform);
-                    int localID = _arenaLayout.GetLocalId(TargetType.Player, tempGO);
+                    int localID = _arenaLayout.GetMachineIndex(TargetType.Player, tempGO);
                     int networkID = _targetLookup.GetSlot(TargetType.Player, localID);
 
-                    // A player is not tracked if the rules already report them as a target.
-                    if (!_gameplayRules.HasTarget(TargetType.Player, networkID))
+                    // An ally (or the local player) is never tracked.
+                    if (!_gameplayRules.IsAlly(TargetType.Player, networkID))
                     {
                         _targetTransform = tempTransform;
                         _targetNetworkId = networkID;
@@ -427,7 +427,7 @@ internal class TargetLockController : ITargetLockController {
             {
                 Transform tempTransform = hitInfo.collider.gameObject.transform;
                 GameObject tempGO = GameUtility.GetRootObject(tempTransform);
-                targetLocalID = _arenaLayout.GetLocalId(TargetType.Player, tempGO);
+                targetLocalID = _arenaLayout.GetMachineIndex(TargetType.Player, tempGO);
 
                 if (targetLocalID != _targetLocalId)
                 {
@@ -480,7 +480,7 @@ internal class TargetLockController : ITargetLockController {
             {
                 Transform tempTransform = hitInfo.collider.gameObject.transform;
                 GameObject tempGO = GameUtility.GetRootObject(tempTransform);
-                int index = _arenaLayout.GetLocalId(TargetType.Player, tempGO);
+                int index = _arenaLayout.GetMachineIndex(TargetType.Player, tempGO);
 
                 if (index != _targetLocalId)
                 {

@@ -18,4 +18,19 @@ internal static class TargetRules
     {
         return targetType == TargetType.Player;
     }
+
+    /// <summary>
+    /// The kind of target an object on the layer belongs to: a machine's parts (on any of the
+    /// machines' layers), a team base's or a fusion tower's; anything else is the scenery.
+    /// </summary>
+    public static TargetType GetTargetType(int layer)
+    {
+        if ((LayerIds.LayerMaskAllMachines & (1 << layer)) != 0)
+            return TargetType.Player;
+        if (layer == LayerIds.iyi)
+            return TargetType.TeamBase;
+        if (layer == LayerIds.iyk)
+            return TargetType.FusionTower;
+        return TargetType.Environment;
+    }
 }

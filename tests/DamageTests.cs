@@ -348,7 +348,7 @@ public class DamageTests
 
     sealed class Crosshair : CrosshairViewBase
     {
-        public Crosshair() : base(new GameObject("Crosshair"), new GameObject("Hud"), null, null, 0f) { }
+        public Crosshair() : base(new GameObject("Crosshair"), new GameObject("Hud"), (bqu)null, null, 0f) { }
         public string Shown() { return gnd + ":" + stateChanged + ":" + state; }
     }
 

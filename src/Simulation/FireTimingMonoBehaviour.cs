@@ -8,12 +8,15 @@ namespace Simulation
     /// controller of its rail guns. Once the machine starts it joins the weapon target tracker and
     /// the local player's team; each frame it drives the rails' charge cycle with the machine's
     /// fire buttons; it shows the rail gun crosshair while the machine has rail guns, and passes
-    /// overclock level-ups on to the rails' controller.
+    /// overclock level-ups on to the rails' controller. It also holds the lock-on of the machine's
+    /// rocket launchers, which it updates each frame and whose crosshair it shows while the
+    /// machine has launchers.
     /// </summary>
     internal sealed class FireTimingMonoBehaviour : MonoBehaviour, IInjectionListener, ILevelUpTarget
     {
         internal IGameStateController weaponManager;
         internal RailGunController railGunController;
+        internal TargetLockController targetLockController;
 
         [Inject] internal ChargingAudio railGunChargingAudio { get; set; }
         [Inject] internal IStateService lobbyGameStartPresenter { get; set; }
@@ -21,6 +24,10 @@ namespace Simulation
         [Inject] internal GameplayRules playerTeamsContainer { get; set; }
         [Inject] internal WeaponTargetTracker targetTracker { private get; set; }
         [Inject] internal CrosshairWidget crosshair { private get; set; }
+        [Inject] internal ArenaLayout arenaLayout { private get; set; }
+        [Inject] internal TargetLookupTable targetLookup { private get; set; }
+        [Inject] internal TargetingFeedback targetingFeedback { private get; set; }
+        [Inject] internal CommandBuilder commands { private get; set; }
 
         void IInjectionListener.OnDependenciesInjected()
         {
@@ -28,6 +35,9 @@ namespace Simulation
             railGunController = new RailGunController(this);
             railGunController.AddFirstTargetAdded(ShowRailGunCrosshair);
             railGunController.AddAllTargetsCleared(crosshair.HideCrosshair);
+            targetLockController = new TargetLockController(arenaLayout, targetLookup, playerTeamsContainer, targetingFeedback, commands);
+            targetLockController.AddOnTargetAdded(ShowRocketLauncherCrosshair);
+            targetLockController.AddOnTargetsEmpty(crosshair.HideCrosshair);
         }
 
         /// <summary>
@@ -39,12 +49,17 @@ namespace Simulation
                 return;
             railGunController.SetTargetTeam(playerTeamsContainer.GetTeam(TargetType.Player, playerTeamsContainer.GetLocalPlayerId()));
             targetTracker.RegisterWeaponManager(gameObject);
+            // The lock-on's notices name the local player as the shooter.
+            targetLockController.SetLockFilter(playerTeamsContainer.GetLocalPlayerId());
         }
 
         void Update()
         {
             if (railGunController != null)
+            {
                 railGunController.HandleFireInput(gameObject);
+                targetLockController.UpdateLock(gameObject);
+            }
         }
 
         public void LevelUp(OverclockerLevelData data)
@@ -55,6 +70,11 @@ namespace Simulation
         private void ShowRailGunCrosshair()
         {
             crosshair.ShowRailGunCrosshair(railGunController);
+        }
+
+        private void ShowRocketLauncherCrosshair()
+        {
+            crosshair.ShowRocketLauncherCrosshair(new RocketLauncherCrosshairContextBase(targetLockController, targetingFeedback));
         }
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Fabric;
-using Simulation.Hardpoints;
 using Svelto.DataStructures;
 using Svelto.IoC;
 
@@ -39,18 +38,18 @@ namespace Simulation
 			// and LateUpdate assume it exists.
 			if ( _internalWeapon != null)
 			{
-				_internalWeapon.EnableLauncher();
+				_internalWeapon.OnActivated();
 			}
 		}
 
 		void	OnDisable()
 		{
-			_internalWeapon.DisableLauncher();
+			_internalWeapon.OnDeactivated();
 		}
 
 		void	Update()
 		{
-			_internalWeapon.UpdateReload();
+			_internalWeapon.UpdateFiring();
 		}
 
 		void	LateUpdate()

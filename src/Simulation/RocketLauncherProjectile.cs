@@ -1,6 +1,5 @@
 using UnityEngine;
 using Simulation;
-using Simulation.Hardpoints;
 
 namespace Simulation
 {
@@ -157,10 +156,10 @@ namespace Simulation
 			_initTime = Time.time;
 			T.position = _initialPosition;
 		
-			// Damage is reported when the rules allow it for this machine or onlyDamageAll is set.
-			_reportDamage = rulesets.CanReportDamage(TargetType.Player, machineId) || onlyDamageAll;
+			// Damage is reported for the local player's rocket, or when onlyDamageAll is set.
+			_reportDamage = rulesets.IsLocalPlayer(TargetType.Player, machineId) || onlyDamageAll;
 
-			bool isLockPlayerDead = livePlayersContainer.IsDead(TargetType.Player, lockPlayerId);
+			bool isLockPlayerDead = livePlayersContainer.IsTargetDisabled(TargetType.Player, lockPlayerId);
 
 			// The lock is dropped at launch if the locked player is already dead.
 			_hasAcquiredLock = useLock && !isLockPlayerDead;
@@ -183,13 +182,13 @@ namespace Simulation
 
 			_raycastParamaters = new BeamCast.CastContext()
 			{
-				arena = livePlayers,
-				rules = rulesets,
-				lookupTable = mapV,
-				factories = toDonnybrook,
-				tag = isTitan ? BeamCast.TitanTag : BeamCast.DefaultTag,
-				ownerId = machineId,
-				damageAll = onlyDamageAll
+				rootContainer = livePlayers,
+				teamsContainer = rulesets,
+				machinesContainer = mapV,
+				machineManager = toDonnybrook,
+				machineLayer = isTitan ? BeamCast.MachineFocusedLayer : BeamCast.MachineUnfocusedLayer,
+				ownerPlayerId = machineId,
+				ignoreHintCollider = onlyDamageAll
 			};
 
 			_livePlayersContainer = livePlayersContainer;
@@ -227,7 +226,7 @@ namespace Simulation
 		{
 			if (_hasAcquiredLock)
 			{
-				bool isPlayerAlive = _livePlayersContainer.IsAlive(TargetType.Player, _targetPlayerId);
+				bool isPlayerAlive = _livePlayersContainer.Exists(TargetType.Player, _targetPlayerId);
 
 				// turning
 				if (isPlayerAlive)
@@ -304,17 +303,17 @@ namespace Simulation
 			float	length;
 			CreateRay(from, to, out direction, out length);
 
-			_hitResult.point = from;
-			_hitResult.normal = -direction;
+			_hitResult.HitPoint = from;
+			_hitResult.HitNormal = -direction;
 
-			bool	hasHit = BeamCast.Cast(ref _raycastRay, ref _raycastRay, ref _raycastParamaters, ref _hitResult);
+			bool	hasHit = BeamCast.DoRayCast(ref _raycastRay, ref _raycastRay, ref _raycastParamaters, ref _hitResult);
 
 			if (hasHit)
 			{
 				if (_reportDamage)
 				{
 					// The splash scan runs from the launch point to the hit.
-					_rocketLauncher.ScanTargets(_initialPosition, _hitResult.point, _hitResult.normal);
+					_rocketLauncher.ScanTargets(_initialPosition, _hitResult.HitPoint, _hitResult.HitNormal);
 				}
 
 				return true;
@@ -329,9 +328,9 @@ namespace Simulation
 			length = direction.magnitude;
 			direction = direction / length;
 
-			_raycastRay.origin = from;
-			_raycastRay.direction = direction;
-			_raycastRay.distance = length;
+			_raycastRay.Origin = from;
+			_raycastRay.Direction = direction;
+			_raycastRay.Range = length;
 		}
 	}
 }
