@@ -504,4 +504,50 @@ internal abstract class ActionContext
     {
         return owner.Commands;
     }
+
+    /// <summary>
+    /// What a beam weapon reads besides: the beam impacts heard from the server, the heal
+    /// multipliers of the machines it heals, its own heal boost (the larger of the two counts),
+    /// the camera it aims from, and how its own shot stands (Idle until a weapon that fires in
+    /// steps moves it on). While its shot is idle an aiming weapon follows its target.
+    /// </summary>
+    protected IZoneService beamInput
+    {
+        get { return owner.ZoneService; }
+    }
+
+    protected HealModifiers GetHealModifiers()
+    {
+        return owner.HealModifiers;
+    }
+
+    protected float healBoost = 1f;
+    protected FireState fireState;
+    private Vector3 aimTarget;
+
+    protected Transform cameraTransform
+    {
+        get { return Camera.main.transform; }
+    }
+
+    /// <summary>
+    /// Whether the last shot hit a target (SetTargetHit).
+    /// </summary>
+    protected bool HasTarget()
+    {
+        return targetHit;
+    }
+
+    /// <summary>
+    /// The point the weapon turns to; FireAtTarget turns its aim there.
+    /// </summary>
+    protected void SetTarget(Vector3 point)
+    {
+        aimTarget = point;
+    }
+
+    protected void FireAtTarget()
+    {
+        AimTransform.LookAt(aimTarget);
+    }
 }

@@ -24,6 +24,8 @@ public abstract class BaseWeapon : MonoBehaviour
     [Inject] internal CubeDamageHandler DamageHandler { get; set; }
     [Inject] internal CommandBuilder Commands { get; set; }
     [Inject] internal GameObjectPool EffectsPool { get; set; }
+    [Inject] internal IZoneService ZoneService { get; set; }
+    [Inject] internal HealModifiers HealModifiers { get; set; }
 
     internal virtual ActionContext weapon
     {

@@ -51,6 +51,10 @@ internal static class BeamCast
         public Vector3 HitPoint;
         public Vector3 HitNormal;
         public gs.gu HitInfo;
+        /// <summary>
+        /// The ray struck another machine on the shooter's team (a beam heals it).
+        /// </summary>
+        public bool isFusionHit;
     }
 
     /// <summary>
@@ -118,10 +122,18 @@ internal static class BeamCast
             result.HitShield = targetType == TargetType.FusionShield;
             result.TargetShielded = (targetType == TargetType.TeamBase || targetType == TargetType.FusionTower)
                                     && context.Shields != null && context.Shields.IsTargetDisabled(targetType, id);
+            result.isFusionHit = targetType == TargetType.Player && !result.HitSelf && context.teamsContainer != null
+                                 && IsTeammate(context.teamsContainer, id, context.ownerPlayerId);
             CubeEventBus cubes = context.machineManager != null ? context.machineManager.GetBus(targetType, id) : null;
             TargetingUtility.FindCell(struck, cubes, out result.HitInfo.Position);
             return;
         }
+    }
+
+    private static bool IsTeammate(GameplayRules teams, int playerId, int ownerPlayerId)
+    {
+        int team = teams.GetTeam(TargetType.Player, playerId);
+        return team != -1 && team == teams.GetTeam(TargetType.Player, ownerPlayerId);
     }
 
     /// <summary>

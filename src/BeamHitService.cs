@@ -9,6 +9,52 @@ internal sealed class BeamHitService
 {
     private readonly Dictionary<KeyValuePair<TargetType, int>, HashSet<CubeEntity>> _notWhole = new Dictionary<KeyValuePair<TargetType, int>, HashSet<CubeEntity>>();
 
+    [Svelto.IoC.Inject] internal TargetLookupTable Targets { private get; set; }
+    [Svelto.IoC.Inject] internal GameRules Rules { private get; set; }
+
+    /// <summary>
+    /// A target a beam works on: one the battle knows and that is in play.
+    /// </summary>
+    public bool IsValidTarget(TargetType targetType, int id)
+    {
+        return Targets.HasSlot(targetType, id) && Rules.Exists(targetType, Targets.GetSlot(targetType, id));
+    }
+
+    /// <summary>
+    /// Heals a cube of the target that is not whole by up to amount hit points; what it gets back
+    /// adds to the cube's entry in healed, and a cube healed whole leaves the target's set.
+    /// </summary>
+    public void ApplyHeal(int slot, TargetType targetType, int id, CubeEntity cube, int amount, ref Dictionary<CubeEntity, int> healed)
+    {
+        HashSet<CubeEntity> notWhole = ige(targetType, id);
+        if (!notWhole.Contains(cube) || amount <= 0)
+            return;
+        int gained = System.Math.Min(amount, cube.aazn - cube.destroyedStage);
+        cube.destroyedStage += gained;
+        if (cube.destroyedStage == cube.aazn)
+            notWhole.Remove(cube);
+        int total;
+        healed.TryGetValue(cube, out total);
+        healed[cube] = total + gained;
+    }
+
+    /// <summary>
+    /// Adds one hit per healed cube of the target to the list, the hit points it got back as the
+    /// hit's amount.
+    /// </summary>
+    public void DistributeHeal(int id, Dictionary<CubeEntity, int> healed, List<BeamHit> hits)
+    {
+        foreach (KeyValuePair<CubeEntity, int> entry in healed)
+        {
+            BeamHit hit = new BeamHit();
+            hit.ownerID = id;
+            hit.chunkBlockIndex = entry.Key.GridPosition;
+            hit.damage = entry.Value;
+            hit.hitFrame = true;
+            hits.Add(hit);
+        }
+    }
+
     /// <summary>
     /// The target's cubes that are not whole; the set is kept and changes as cubes are hit and
     /// healed.

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One frame of a nano beam for the server: the weapon (its id and grid cell), where the beam
-/// ends, what it struck and the damage ratio in force.
+/// ends, what it struck and when, by the battle's clock (the beam's damage ratio, which also
+/// stamps its hit batches).
 /// </summary>
 internal sealed class BeamUpdateData
 {
@@ -16,9 +17,9 @@ internal sealed class BeamUpdateData
     public bool started;
     public bool stopped;
     public TargetType targetType;
-    public float damageRatio;
+    public float time;
 
-    public void Set(int weaponId, Byte3 gridPosition, Vector3 point, bool hasHit, bool isProtected, bool isFusionHit, bool hitTarget, bool started, bool stopped, TargetType targetType, float damageRatio)
+    public void Set(int weaponId, Byte3 gridPosition, Vector3 point, bool hasHit, bool isProtected, bool isFusionHit, bool hitTarget, bool started, bool stopped, TargetType targetType, float time)
     {
         this.weaponId = weaponId;
         this.gridPosition = gridPosition;
@@ -30,6 +31,6 @@ internal sealed class BeamUpdateData
         this.started = started;
         this.stopped = stopped;
         this.targetType = targetType;
-        this.damageRatio = damageRatio;
+        this.time = time;
     }
 }

@@ -65,6 +65,17 @@ internal sealed class CubeDamageHandler
     }
 
     /// <summary>
+    /// What a hit deals (as CalculateDamage), added to what the cubes already take in damageByCube,
+    /// none taking more than the hit points it has.
+    /// </summary>
+    public void DealDamage(CubeEntity hitCube, int damage, float ratioToChassis, float ratioConducted, float protoniumScale,
+                           CubeEventBus cubes, ref Dictionary<CubeEntity, int> damageByCube, TargetType targetType)
+    {
+        foreach (KeyValuePair<CubeEntity, int> entry in CalculateDamage(hitCube, damage, ratioToChassis, ratioConducted, protoniumScale, cubes, null, targetType))
+            Add(damageByCube, entry.Key, entry.Value);
+    }
+
+    /// <summary>
     /// Adds one hit per damaged cube of the target to the list, in the order of the damage table.
     /// </summary>
     public void CollectHits(int targetId, Dictionary<CubeEntity, int> damageByCube, ref List<BeamHit> hits, TargetType targetType, CubeEventBus cubes)

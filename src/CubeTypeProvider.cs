@@ -25,6 +25,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         PlasmaLauncher(Add(6, 40.25f, 20, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D"));  // plasma launcher
         RailGunCube(Add(8, 45f, 22, CubeCategory.Hardware, WeaponCategory.RailGun, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // rail gun
         AeroflakCube(Add(9, 38f, 18, CubeCategory.Hardware, WeaponCategory.Aeroflak, false, 1, 1, 1, "UDFBLR", "", "", "D"));        // aeroflak
+        NanoBeamCube(Add(10, 30f, 15, CubeCategory.Hardware, WeaponCategory.NanoBeam, false, 1, 1, 1, "UDFBLR", "", "", "D"));      // nano beam
         // A movement part's simulation cube carries the part.
         Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
     }
@@ -204,6 +205,60 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         aeroflak.directHitDamage = 200;
         aeroflak.splashDamageAtCenter = 300;
         aeroflak.splashDamageAtEdge = 100;
+    }
+
+    /// <summary>
+    /// The nano beam: its beam prefab (the laser and the disruptor, each a mesh stretched along
+    /// the beam) and its impact and muzzle effects, also in the enemy's colours; its sounds, and
+    /// its damage and heal a second of contact.
+    /// </summary>
+    private static void NanoBeamCube(CubeInstance cube)
+    {
+        Simulation.NanoBeam nano = Weapon<Simulation.NanoBeam>(cube, "NanoBeam", 50f, 0f, 0, 0f, Effect("NanoBeamProjectile"));
+        Simulation.BeamEffects effects = nano.beamEffects;
+        effects.BeamPrefab = BeamPrefab("NanoBeamBeam");
+        effects.BeamPrefab_E = BeamPrefab("NanoBeamBeam_E");
+        effects.SuccessfulImpactPrefab = Effect("NanoBeamAttack");
+        effects.SuccessfulImpactPrefab_E = Effect("NanoBeamAttack_E");
+        effects.SuccessfulHealPrefab = Effect("NanoBeamHeal");
+        effects.SuccessfulHealPrefab_E = Effect("NanoBeamHeal_E");
+        effects.HitSelf = Effect("NanoBeamHitSelf");
+        effects.ImpactDust = Effect("NanoBeamDust");
+        effects.MuzzleFlashPrefab = Effect("NanoBeamMuzzle");
+        effects.MuzzleFlashPrefab_E = Effect("NanoBeamMuzzle_E");
+        effects.MuzzleFlashAttackPrefab = Effect("NanoBeamMuzzleAttack");
+        effects.MuzzleFlashAttackPrefab_E = Effect("NanoBeamMuzzleAttack_E");
+        effects.LaserStart = "NanoBeamLaserStart";
+        effects.LaserLoop = "NanoBeamLaserLoop";
+        effects.LaserEnd = "NanoBeamLaserEnd";
+        effects.DisruptorStart = "NanoBeamDisruptorStart";
+        effects.DisruptorLoop = "NanoBeamDisruptorLoop";
+        effects.DisruptorEnd = "NanoBeamDisruptorEnd";
+        effects.AudioHitGround = "NanoBeamHitGround";
+        effects.AudioHitFusionShield = "NanoBeamHitFusionShield";
+        effects.AudioHitElectroPlateLoop = "NanoBeamHitElectroplate";
+        nano.beamStats.damagePerSecond = 500;
+        nano.beamStats.healPerSecond = 400;
+    }
+
+    private static GameObject BeamPrefab(string name)
+    {
+        GameObject prefab = new GameObject(name);
+        prefab.SetActive(false);
+        Simulation.NanoBeamGfxController gfx = prefab.AddComponent<Simulation.NanoBeamGfxController>();
+        gfx.NormalBeam = BeamMesh<Simulation.NanoBeamLaserGfx>(prefab, "Laser");
+        gfx.AttackingBeam = BeamMesh<Simulation.NanoBeamGfx>(prefab, "Disruptor");
+        return prefab;
+    }
+
+    private static T BeamMesh<T>(GameObject prefab, string name) where T : Simulation.NanoBeamLaserGfx
+    {
+        GameObject beamObject = new GameObject(name);
+        beamObject.transform.SetParent(prefab.transform, false);
+        T beam = beamObject.AddComponent<T>();
+        beam.beam = new GameObject("Mesh").transform;
+        beam.beam.SetParent(beamObject.transform, false);
+        return beam;
     }
 
     /// <summary>

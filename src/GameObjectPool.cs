@@ -15,7 +15,17 @@ internal sealed class GameObjectPool
     /// A waiting object of the key, or a new one from create when none waits; the caller switches
     /// it on. Objects destroyed while they waited are passed over.
     /// </summary>
-    public GameObject Use(string key, Func<GameObject> create)
+    /// <summary>
+    /// A new object from the prefab, switched on (prefabs wait here inactive, as assets).
+    /// </summary>
+    public static GameObject CreateGameObjectFromPrefab(GameObject prefab)
+    {
+        GameObject created = UnityEngine.Object.Instantiate(prefab);
+        created.SetActive(true);
+        return created;
+    }
+
+        public GameObject Use(string key, Func<GameObject> create)
     {
         return UseKey(key, create);
     }

@@ -69,6 +69,21 @@ internal sealed class GameplayRules
     }
 
     /// <summary>
+    /// The targets of the type on a team, other than the local player's team.
+    /// </summary>
+    public IList<int> GetEnemyPlayerIds(TargetType targetType)
+    {
+        List<int> enemies = new List<int>();
+        int localTeam = GetTeam(TargetType.Player, _localPlayerId);
+        foreach (KeyValuePair<KeyValuePair<TargetType, int>, int> entry in _teams)
+        {
+            if (entry.Key.Key == targetType && entry.Value != -1 && entry.Value != localTeam)
+                enemies.Add(entry.Key.Value);
+        }
+        return enemies;
+    }
+
+    /// <summary>
     /// Whether the team has players other than the local one, whose rails the local rail guns
     /// charge along with.
     /// </summary>

@@ -5,7 +5,7 @@ using Svelto.DataStructures;
 /// The payload of the beam updates buffered this frame: it writes the list it was given as it
 /// stands when sent. Wire layout: int count, then per update the weapon id byte, its three cell
 /// bytes, the compressed end point, a flags byte (hasHit, isProtected, isFusionHit, hitTarget,
-/// started, stopped from bit 0 up), the target type byte and the damage ratio.
+/// started, stopped from bit 0 up), the target type byte and the time.
 /// </summary>
 internal sealed class ItemSink : SerializablePayload
 {
@@ -36,7 +36,7 @@ internal sealed class ItemSink : SerializablePayload
                     | (update.hitTarget ? 8 : 0) | (update.started ? 16 : 0) | (update.stopped ? 32 : 0);
                 writer.Write((byte)flags);
                 writer.Write((byte)update.targetType);
-                writer.Write(update.damageRatio);
+                writer.Write(update.time);
             }
             writer.Flush();
             return stream.ToArray();

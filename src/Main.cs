@@ -604,6 +604,16 @@ internal sealed class Main : MonoBehaviour
         // the fire commands themselves are built by the command builder.
         _container.Bind<DelayedEffectTicker>().AsSingle<DelayedEffectTicker>();
         _ticker.Add(_container.Build<DelayedEffectTicker>());
+
+        // The beams' hits and updates are buffered by the scheduler (its commands are built when
+        // the framework starts) and sent late in each frame; the beams read the machines' heal
+        // multipliers and hear beam impacts from the server.
+        _container.Bind<CommandScheduler>().AsSingle<CommandScheduler>();
+        _container.Bind<CommandSchedulerTicker>().AsSingle<CommandSchedulerTicker>();
+        _container.Bind<HealModifiers>().AsSingle<HealModifiers>();
+        _container.Bind<IZoneService>().AsSingle<IZoneService>();
+        _container.Build<CommandScheduler>();
+        _ticker.Add(_container.Build<CommandSchedulerTicker>());
     }
 
     private void BindWeapons()

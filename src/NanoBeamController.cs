@@ -83,7 +83,7 @@ internal sealed class NanoBeamController : ActionContext
 
 	internal NanoBeamController(BeamHitService beamHitService, Simulation.NanoBeam nanoBeam) : base(nanoBeam)
 	{
-		hitEffects = nanoBeam.hitEffects;
+		HitEffects = nanoBeam.hitEffects;
 		_beamHitService = beamHitService;
 		Construct(nanoBeam);
 	}
@@ -134,7 +134,7 @@ internal sealed class NanoBeamController : ActionContext
 
 	internal void Setup(Simulation.NanoBeam owner)
 	{
-		InitializeWeapon(owner);
+		InitialiseWeapon(owner);
 		CreateBeamEffect();
 		CreateImpactEffects();
 		CreateMuzzleFlashEffects();
@@ -155,16 +155,16 @@ internal sealed class NanoBeamController : ActionContext
 			_gfx.MaxRange = _range;
 
 		if (aimController != null)
-			aimController.SetMaxRange(_range);
+			aimController.range = _range;
 	}
 
 	internal override void OnActivated()
 	{
 		// Only the local weapon subscribes to beam input; others are driven through UpdateBeam.
-		if (isLocal)
+		if (IsLocal)
 		{
 			base.OnActivated();
-			beamInput.AddListener(OnReceivedInput);
+			beamInput.AddImpactListener(OnReceivedInput);
 		}
 	}
 
@@ -174,7 +174,7 @@ internal sealed class NanoBeamController : ActionContext
 		if (this == nano)
 		{
 			nano.SetAutoTarget(!state.stopped, target);
-			var maxHitDistance = Vector3.Distance(GetBeamOrigin(), target);
+			var maxHitDistance = Vector3.Distance(GetMuzzlePosition(), target);
 			UpdateGfx(ref state, Vector3.up, maxHitDistance, null);
 		}
 	}
@@ -187,7 +187,7 @@ internal sealed class NanoBeamController : ActionContext
 	{
 		GameObject obj = GameObjectPool.CreateGameObjectFromPrefab(effect);
 
-		obj.transform.parent = emplacementData.MuzzleFlashLocation;
+		obj.transform.parent = weaponEffects.MuzzleFlashLocation;
 
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localRotation = Quaternion.identity;
@@ -202,13 +202,13 @@ internal sealed class NanoBeamController : ActionContext
 	{
 		GameObject obj;
 
-		if (isEnemy)
+		if (IsEnemy)
 			obj = _beamEffects.BeamPrefab_E;
 		else
 			obj = _beamEffects.BeamPrefab;
 
 		var prefab = GameObjectPool.CreateGameObjectFromPrefab(obj);
-		prefab.transform.parent = emplacementData.MuzzleFlashLocation;
+		prefab.transform.parent = weaponEffects.MuzzleFlashLocation;
 		prefab.transform.localPosition = Vector3.zero;
 		prefab.transform.localRotation = Quaternion.identity;
 		prefab.transform.localScale = Vector3.one;
@@ -222,7 +222,7 @@ internal sealed class NanoBeamController : ActionContext
 	private void CreateImpactEffects()
 	{
 		GameObject obj;
-		if (isEnemy)
+		if (IsEnemy)
 			obj = _beamEffects.SuccessfulImpactPrefab_E;
 		else
 			obj = _beamEffects.SuccessfulImpactPrefab;
@@ -232,7 +232,7 @@ internal sealed class NanoBeamController : ActionContext
 		_gfx.AttackingEffect = prefab;
 
 		//heal
-		if (isEnemy)
+		if (IsEnemy)
 			obj = _beamEffects.SuccessfulHealPrefab_E;
 		else
 			obj = _beamEffects.SuccessfulHealPrefab;
@@ -247,18 +247,18 @@ internal sealed class NanoBeamController : ActionContext
 		prefab = BeamEffect(_beamEffects.ImpactDust);
 		_gfx.DustImpactEffect = prefab;
 
-		if (isEnemy)
-			obj = hitEffects.protoniumHitPrefab_E;
+		if (IsEnemy)
+			obj = HitEffects.protoniumHitPrefab_E;
 		else
-			obj = hitEffects.protoniumHitPrefab;
+			obj = HitEffects.protoniumHitPrefab;
 
 		prefab = BeamEffect(obj);
 		_gfx.ProtoniumEffect = prefab;
 
-		if (isEnemy)
-			obj = hitEffects.fusionShieldHitPrefab_E;
+		if (IsEnemy)
+			obj = HitEffects.fusionShieldHitPrefab_E;
 		else
-			obj = hitEffects.fusionShieldHitPrefab;
+			obj = HitEffects.fusionShieldHitPrefab;
 
 		prefab = BeamEffect(obj);
 		_gfx.FusionShieldEffect = prefab;
@@ -267,7 +267,7 @@ internal sealed class NanoBeamController : ActionContext
 	private void CreateMuzzleFlashEffects()
 	{
 		GameObject obj;
-		if (isEnemy)
+		if (IsEnemy)
 			obj = _beamEffects.MuzzleFlashPrefab_E;
 		else
 			obj = _beamEffects.MuzzleFlashPrefab;
@@ -275,7 +275,7 @@ internal sealed class NanoBeamController : ActionContext
 		var prefab = BeamEffect(obj);
 		_gfx.MuzzleFlash = prefab;
 
-		if (isEnemy)
+		if (IsEnemy)
 			obj = _beamEffects.MuzzleFlashAttackPrefab_E;
 		else
 			obj = _beamEffects.MuzzleFlashAttackPrefab;
@@ -290,7 +290,7 @@ internal sealed class NanoBeamController : ActionContext
 		_autoTargetPosition = targetPosition;
 	}
 
-	internal override void OnEarlyUpdate()
+	internal override void UpdateFiring()
 	{
 		if (_hasAutoTarget)
 		{
@@ -300,7 +300,7 @@ internal sealed class NanoBeamController : ActionContext
 			FireAtTarget();
 		}
 		else
-			base.OnEarlyUpdate();
+			base.UpdateFiring();
 	}
 
 	private bool AcquireTarget(bool forceSearch)
@@ -309,9 +309,9 @@ internal sealed class NanoBeamController : ActionContext
 		// counters, beams do not all search on the same frame.
 		if (_targetSearchCounter > 15 || forceSearch)
 		{
-			var pos = GetBeamOrigin();
+			var pos = GetMuzzlePosition();
 
-			IList<int> multiTargets = GetTeams().GetEnemyPlayerIds(TargetType.Player);
+			IList<int> multiTargets = GetGameplayRules().GetEnemyPlayerIds(TargetType.Player);
 
 			float minimumDistance = float.PositiveInfinity;
 			_autoTargetRigidbody = null;
@@ -319,12 +319,12 @@ internal sealed class NanoBeamController : ActionContext
 			{
 				var targetId = multiTargets[i];
 				// Skips the owner and inactive players before the more costly lookups.
-				if (targetId != ownerPlayerId && GetPlayers().IsPlayerActive(TargetType.Player, targetId))
+				if (targetId != PlayerId && GetShieldRegistry().Exists(TargetType.Player, targetId))
 				{
-					int machineId = GetMachineLookup().GetMachineId(TargetType.Player, targetId);
+					int machineId = GetMachineLookup().GetValue(TargetType.Player, targetId);
 					if (_beamHitService.IsValidTarget(TargetType.Player, machineId))
 					{
-						var rb = GetRigidbodies().GetRigidbody(TargetType.Player, machineId);
+						var rb = GetRigidbodyProvider().GetRigidbody(TargetType.Player, machineId);
 						if (rb != null)
 						{
 							var towTargetCenter = rb.worldCenterOfMass;
@@ -334,10 +334,10 @@ internal sealed class NanoBeamController : ActionContext
 							var canHit = distanceSquared < _range * _range;
 							if (canHit)
 							{
-								int localMachineId = GetMachineLookup().GetMachineId(TargetType.Player, GetPlayers().GetLocalPlayerId());
+								int localMachineId = GetMachineLookup().GetValue(TargetType.Player, GetGameplayRules().GetLocalPlayerId());
 								// Assumes the local player's machine has a rigidbody; there is no
 								// null check here.
-								var towMainTargetCenter = GetRigidbodies().GetRigidbody(TargetType.Player, localMachineId).worldCenterOfMass;
+								var towMainTargetCenter = GetRigidbodyProvider().GetRigidbody(TargetType.Player, localMachineId).worldCenterOfMass;
 
 								_aimDirection = (cameraTransform.position - towMainTargetCenter).normalized;
 								beamTargetVector.Normalize();
@@ -374,7 +374,7 @@ internal sealed class NanoBeamController : ActionContext
 		return _autoTargetRigidbody != null;
 	}
 
-	internal override void OnIdle()
+	internal void OnIdle()
 	{
 	}
 
@@ -396,21 +396,21 @@ internal sealed class NanoBeamController : ActionContext
 		// Healing hits ride along on the player batch, which is sent even if no armour was hit.
 		if (_disabledHitDataList.TryGetValue(TargetType.Player, out hitDataList) && hitDataList.Count > 0 || fusionHitDataList != null)
 		{
-			_hitDispatchData[0u].Initialize(_lastHit.aimOrigin, _lastHit.hitPoint, _lastHit.hitCube.gridPosition, _lastHit.cubeIndex, _lastHit.isFusionHit, beamStopped, _lastHit.hitOffset, weaponId, GetGridPosition(), hitDataList, fusionHitDataList, _lastHit.damageRatio);
+			_hitDispatchData[0u].Initialize(_lastHit.aimOrigin, _lastHit.hitPoint, _lastHit.hitCube.GridPosition, _lastHit.cubeIndex, _lastHit.isFusionHit, beamStopped, _lastHit.hitOffset, MachineId, GetWeaponType(), hitDataList, fusionHitDataList, _lastHit.damageRatio);
 			_beamHit(_hitDispatchData[0u], TargetType.Player);
 			dealtDamage = true;
 		}
 
 		if (_disabledHitDataList.TryGetValue(TargetType.TeamBase, out hitDataList) && hitDataList.Count > 0)
 		{
-			_hitDispatchData[2u].Initialize(_lastHit.aimOrigin, _lastHit.hitPoint, _lastHit.hitCube.gridPosition, _lastHit.cubeIndex, _lastHit.isFusionHit, beamStopped, _lastHit.hitOffset, weaponId, GetGridPosition(), hitDataList, fusionHitDataList, _lastHit.damageRatio);
+			_hitDispatchData[2u].Initialize(_lastHit.aimOrigin, _lastHit.hitPoint, _lastHit.hitCube.GridPosition, _lastHit.cubeIndex, _lastHit.isFusionHit, beamStopped, _lastHit.hitOffset, MachineId, GetWeaponType(), hitDataList, fusionHitDataList, _lastHit.damageRatio);
 			_beamHit(_hitDispatchData[2u], TargetType.TeamBase);
 			dealtDamage = true;
 		}
 
 		if (_disabledHitDataList.TryGetValue(TargetType.FusionTower, out hitDataList) && hitDataList.Count > 0)
 		{
-			_hitDispatchData[4u].Initialize(_lastHit.aimOrigin, _lastHit.hitPoint, _lastHit.hitCube.gridPosition, _lastHit.cubeIndex, _lastHit.isFusionHit, beamStopped, _lastHit.hitOffset, weaponId, GetGridPosition(), hitDataList, fusionHitDataList, _lastHit.damageRatio);
+			_hitDispatchData[4u].Initialize(_lastHit.aimOrigin, _lastHit.hitPoint, _lastHit.hitCube.GridPosition, _lastHit.cubeIndex, _lastHit.isFusionHit, beamStopped, _lastHit.hitOffset, MachineId, GetWeaponType(), hitDataList, fusionHitDataList, _lastHit.damageRatio);
 			_beamHit(_hitDispatchData[4u], TargetType.FusionTower);
 			dealtDamage = true;
 		}
@@ -447,12 +447,12 @@ internal sealed class NanoBeamController : ActionContext
 		{
 			int armorKey = keys.Current;
 
-			if (!GetMachineLookup().HasMachine(targetType, armorKey))
+			if (!GetMachineLookup().HasSlot(targetType, armorKey))
 				continue;
 
-			int machineIndex = GetMachineLookup().GetMachineIndex(targetType, armorKey);
+			int machineIndex = GetMachineLookup().GetSlot(targetType, armorKey);
 
-			if (GetTeams().IsDestroyed(targetType, machineIndex))
+			if (GetShieldRegistry().IsTargetDisabled(targetType, machineIndex))
 				continue;
 
 			_damageToDistribute.Clear();
@@ -470,8 +470,8 @@ internal sealed class NanoBeamController : ActionContext
 				// very short contact into 0.
 				var intDamage = (int)(_damage * totalDamageInPartition);
 
-				GetDamageDealer().DealDamage(kvp2.Key,
-					(int)(damageMultiplier * intDamage),
+				GetDamageCalculator().DealDamage(kvp2.Key,
+					(int)(DamageMultiplier * intDamage),
 					weaponStats.DamageRatioPassedToChasis,
 					weaponStats.DamageRatioConducted,
 					weaponStats.ProtoniumDamageScale,
@@ -489,7 +489,7 @@ internal sealed class NanoBeamController : ActionContext
 
 				var newList = disabledHitDataToDispatch;
 
-				GetDamageDealer().DistributeDamage(armorKey,
+				GetDamageCalculator().CollectHits(armorKey,
 					_damageToDistribute,
 					ref newList,
 					targetType,
@@ -505,15 +505,15 @@ internal sealed class NanoBeamController : ActionContext
 		{
 			int shieldKey = keys.Current;
 
-			if (!GetMachineLookup().HasMachine(TargetType.Player, shieldKey))
+			if (!GetMachineLookup().HasSlot(TargetType.Player, shieldKey))
 				continue;
 
 			// The larger of the weapon's heal boost and the target's own heal multiplier is used.
 			float healRatio = healBoost;
 
-			int machineIndex = GetMachineLookup().GetMachineIndex(TargetType.Player, shieldKey);
+			int machineIndex = GetMachineLookup().GetSlot(TargetType.Player, shieldKey);
 
-			if (GetTeams().IsDestroyed(TargetType.Player, machineIndex))
+			if (GetShieldRegistry().IsTargetDisabled(TargetType.Player, machineIndex))
 				continue;
 
 			float shieldRatio = GetHealModifiers().GetHealMultiplier(machineIndex);
@@ -595,18 +595,18 @@ internal sealed class NanoBeamController : ActionContext
 		state.stopped = stopped;
 
 		var request = new BeamCast.CastRequest();
-		request.origin = GetBeamOrigin();
-		request.direction = aimTransform.forward;
-		request.range = _range;
+		request.Origin = GetMuzzlePosition();
+		request.Direction = AimTransform.forward;
+		request.Range = _range;
 
 		var result = new BeamCast.CastResult();
 		CastBeam(ref request, ref result, ref state);
 
 		// Without a hit the result point is meaningless, so the effects run to the aim point
 		// instead.
-		float hitDistance = Vector3.Distance(result.point, request.origin);
+		float hitDistance = Vector3.Distance(result.HitPoint, request.Origin);
 		if (!state.hasHit)
-			hitDistance = Vector3.Distance(request.origin, aimController.aimPoint);
+			hitDistance = Vector3.Distance(request.Origin, aimController.targetPoint);
 
 		CubeEntity hitCube = null;
 		CubeEventBus hitInfo = null;
@@ -615,28 +615,28 @@ internal sealed class NanoBeamController : ActionContext
 
 		if (state.hitTarget && !state.isProtected)
 		{
-			hitInfo = GetFactoryRegistry().Resolve(result.targetType, result.targetId);
-			hitCube = BoundsUtility.GetCube(result.hit.collider, hitInfo);
-			body = GetRigidbodies().GetRigidbody(result.targetType, result.targetId);
+			hitInfo = GetFactoryRegistry().Resolve(result.TargetType, result.TargetId);
+			hitCube = BoundsUtility.FindCube(result.HitInfo.Position, hitInfo);
+			body = GetRigidbodyProvider().GetRigidbody(result.TargetType, result.TargetId);
 
-			if (TargetRules.IsDamageable(result.targetType))
+			if (TargetRules.IsCubeTarget(result.TargetType))
 			{
-				cubeOffset = AimCalculator.GetCubeOffset(hitCube.gridPosition, body, result.targetType);
+				cubeOffset = AimCalculator.LocalToWorld(hitCube.GridPosition, body, result.TargetType);
 
 				if (state.isFusionHit)
 				{
 					// A shield hit counts only when the target is valid for healing, and is never
 					// drawn as an impact.
-					state.hitTarget = _beamHitService.IsValidTarget(result.targetType, result.targetId);
+					state.hitTarget = _beamHitService.IsValidTarget(result.TargetType, result.TargetId);
 					state.hasHit = false;
 				}
-				else if (hitCube.health > 0)
+				else if (hitCube.electroplateCount > 0)
 				{
 					state.hitLiveCube = true;
 				}
 
-				// Ignored results are neither accumulated nor drawn as hits.
-				if (result.ignored)
+				// Shielded targets are neither accumulated nor drawn as hits.
+				if (result.TargetShielded)
 				{
 					state.hitTarget = false;
 					state.hasHit = false;
@@ -647,50 +647,50 @@ internal sealed class NanoBeamController : ActionContext
 			{
 				if (!state.isFusionHit)
 				{
-					if (!_armorHitData.ContainsKey(result.targetType))
-						_armorHitData.Add(result.targetType, new Dictionary<int, BeamTargetRecord>());
+					if (!_armorHitData.ContainsKey(result.TargetType))
+						_armorHitData.Add(result.TargetType, new Dictionary<int, BeamTargetRecord>());
 
-					var armorLookup = _armorHitData[result.targetType];
-					if (!armorLookup.ContainsKey(result.targetId))
+					var armorLookup = _armorHitData[result.TargetType];
+					if (!armorLookup.ContainsKey(result.TargetId))
 					{
 						var record = new BeamTargetRecord();
 						record.hitInfo = hitInfo;
 						record.body = body;
-						armorLookup.Add(result.targetId, record);
+						armorLookup.Add(result.TargetId, record);
 					}
 
 					// The start frame only registers the target, so contact time counts from the
 					// following frame.
 					if (!started)
-						AccumulateHit(armorLookup[result.targetId], hitCube);
+						AccumulateHit(armorLookup[result.TargetId], hitCube);
 				}
 				else
 				{
-					if (!_fusionShieldHitData.ContainsKey(result.targetType))
-						_fusionShieldHitData.Add(result.targetType, new Dictionary<int, BeamTargetRecord>());
+					if (!_fusionShieldHitData.ContainsKey(result.TargetType))
+						_fusionShieldHitData.Add(result.TargetType, new Dictionary<int, BeamTargetRecord>());
 
-					var shieldLookup = _fusionShieldHitData[result.targetType];
-					if (!shieldLookup.ContainsKey(result.targetId))
+					var shieldLookup = _fusionShieldHitData[result.TargetType];
+					if (!shieldLookup.ContainsKey(result.TargetId))
 					{
 						var record = new BeamTargetRecord();
 						record.hitInfo = hitInfo;
 						record.body = body;
-						shieldLookup.Add(result.targetId, record);
+						shieldLookup.Add(result.TargetId, record);
 					}
 
 					if (!started)
-						AccumulateHit(shieldLookup[result.targetId], hitCube);
+						AccumulateHit(shieldLookup[result.TargetId], hitCube);
 				}
 			}
 
 			_lastHit.hitCube = hitCube;
-			_lastHit.hitOffset = result.point - cubeOffset;
-			_lastHit.hitPoint = result.point;
-			_lastHit.aimOrigin = request.origin;
+			_lastHit.hitOffset = result.HitPoint - cubeOffset;
+			_lastHit.hitPoint = result.HitPoint;
+			_lastHit.aimOrigin = request.Origin;
 			_lastHit.isFusionHit = state.isFusionHit;
-			_lastHit.cubeIndex = GetMachineLookup().GetMachineIndex(result.targetType, result.targetId);
-			_lastHit.targetType = result.targetType;
-			_lastHit.damageRatio = ImpactContext.GetDamageRatio();
+			_lastHit.cubeIndex = GetMachineLookup().GetSlot(result.TargetType, result.TargetId);
+			_lastHit.targetType = result.TargetType;
+			_lastHit.damageRatio = ImpactContext.CurrentTime();
 		}
 
 		// Start always sends an update; stop flushes remaining hits; otherwise batches go out on
@@ -710,24 +710,24 @@ internal sealed class NanoBeamController : ActionContext
 			_timeSinceDispatch = 0f;
 		}
 
-		UpdateGfx(ref state, result.normal, hitDistance, hitCube);
-		NotifyWeaponUsed(ownerPlayerId);
+		UpdateGfx(ref state, result.HitNormal, hitDistance, hitCube);
+		NotifyFired(PlayerId);
 	}
 
 	private void SendBeamUpdate(ref BeamState state, ref BeamCast.CastResult result)
 	{
-		_beamUpdate.Set(weaponId, GetGridPosition(), result.point, state.hasHit, state.isProtected, state.isFusionHit, state.hitTarget, state.started, state.stopped, state.hitTargetType, ImpactContext.GetDamageRatio());
+		_beamUpdate.Set(MachineId, GetWeaponType(), result.HitPoint, state.hasHit, state.isProtected, state.isFusionHit, state.hitTarget, state.started, state.stopped, state.hitTargetType, ImpactContext.CurrentTime());
 		_beamUpdated(_beamUpdate);
 	}
 
 	private void UpdateGfx(ref BeamState state, Vector3 normal, float distance, CubeEntity hitCube)
 	{
-		var origin = GetBeamOrigin();
-		var endPoint = origin + aimTransform.forward * distance;
+		var origin = GetMuzzlePosition();
+		var endPoint = origin + AimTransform.forward * distance;
 
-		SetHasTarget(state.hitTarget && !state.isProtected);
+		SetTargetHit(state.hitTarget && !state.isProtected);
 		if (HasTarget())
-			SetTargetCube(hitCube);
+			RegisterHitCube(hitCube);
 
 		if (state.started)
 			_gfx.StartBeam(endPoint, distance, ref state, normal);
@@ -746,31 +746,30 @@ internal sealed class NanoBeamController : ActionContext
 		state.hitTargetType = TargetType.Environment;
 
 		var context = new BeamCast.CastContext();
-		context.machineMap = GetMachineMap();
-		context.players = GetPlayers();
-		context.machineLookup = GetMachineLookup();
-		context.factoryRegistry = GetFactoryRegistry();
+		context.rootContainer = GetEntityMap();
+		context.teamsContainer = GetGameplayRules();
+		context.machinesContainer = GetMachineLookup();
+		context.machineManager = GetFactoryRegistry();
 
-		string castTag;
-		if (isEnemy)
-			castTag = BeamCast.EnemyCastTag;
+		int castTag;
+		if (IsEnemy)
+			castTag = BeamCast.MachineFocusedLayer;
 		else
-			castTag = BeamCast.LocalCastTag;
+			castTag = BeamCast.MachineUnfocusedLayer;
 
-		context.castTag = castTag;
-		context.ownerPlayerId = ownerPlayerId;
-		context.ownerMachineId = ownerMachineId;
+		context.machineLayer = castTag;
+		context.ownerPlayerId = PlayerId;
 
 		bool didHit = BeamCast.Cast(ref request, ref context, ref result);
 		if (didHit)
 		{
 			state.hasHit = true;
-			state.hitTargetType = result.targetType;
+			state.hitTargetType = result.TargetType;
 
-			if (TargetRules.IsDamageable(result.targetType))
+			if (TargetRules.IsCubeTarget(result.TargetType))
 			{
 				state.hitTarget = true;
-				state.isProtected = result.isProtected;
+				state.isProtected = result.HitSelf;
 				state.isFusionHit = result.isFusionHit;
 			}
 		}
@@ -788,9 +787,9 @@ internal sealed class NanoBeamController : ActionContext
 
 	internal override void OnDeactivated()
 	{
-		if (isLocal)
+		if (IsLocal)
 		{
-			beamInput.RemoveListener(OnReceivedInput);
+			beamInput.RemoveImpactListener(OnReceivedInput);
 
 			if (_gfx != null)
 				_gfx.Deactivate();

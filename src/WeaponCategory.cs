@@ -10,5 +10,6 @@ internal enum WeaponCategory
     TeslaRam,
     Aeroflak,
     RocketLauncher,
-    NotAWeapon
+    NotAWeapon,
+    NanoBeam
 }

@@ -344,7 +344,7 @@ internal partial class WeaponController : bhp
 
 	private void UpdateDeltaTime()
 	{
-		float num = ImpactContext.xqp();
+		float num = ImpactContext.CurrentTime();
 		deltaTime = num - lastTime;
 		lastTime = num;
 	}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Fabric;
+using Rewired;
 using Simulation;
 using Svelto.Command;
 using Svelto.DataStructures;
@@ -13,6 +14,7 @@ using NetworkEvent = NetworkEvents.NetworkEvent;
 public class NanoBeamTests
 {
     const int WeaponId = 7;
+    const int Me = 1, Bot = 2, FireAxis = 90, SecondFireAxis = 91;
 
     static BeamHit Hit(int owner, int x, int damage, bool drawn = false)
     {
@@ -109,6 +111,8 @@ public class NanoBeamTests
         List<BeamHit> hits = new List<BeamHit> { Hit(3, 0, 15), Hit(3, 1, 20, true) };
         MachineStateSerializer batch = Batch(Entry(WeaponId, 2, false, false, hits, null, 1f));
 
+        // The player batch's damage is applied here, for the shooter it names (its weapon id).
+        main.Get<TargetLookupTable>().AddToGroup(TargetType.Player, WeaponId, WeaponId);
         ICommand[] send = { commands.Build<NanoBeamFireCommand2>().Inject(batch), commands.Build<TeamBaseNanoBeamCommand>().Inject(batch), commands.Build<FusionTowerFireCommand>().Inject(batch) };
         NetworkEvent[] events = { NetworkEvent.NanoBeamFireAtPlayer, NetworkEvent.NanoBeamFireAtTeamBase, NetworkEvent.NanoBeamFireAtFusionTower };
         int before = GameServer.Received.Count;
@@ -274,5 +278,133 @@ public class NanoBeamTests
         gfx.UpdateBeam(point, 10f, ref state, Vector3.up);
         Assert.True(effects["Shield"].activeSelf);
         Assert.False(effects["HitSelf"].activeSelf);
+    }
+
+    // A battle with a camera (the beam aims from it), the second fire button mapped too and both
+    // released.
+    static Main BeamBattle()
+    {
+        Main main = WeaponTests.Battle();
+        if (ReInput.mapping.GetAction(WeaponManager.Fire2Action) == null)
+            ReInput.mapping.AddAction(new InputAction(SecondFireAxis, WeaponManager.Fire2Action, 0));
+        ReInput.players.GetPlayer(0).SetAxis(SecondFireAxis, 0f);
+        GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
+        camera.transform.position = new Vector3(0f, 5f, -5f);
+        camera.AddComponent<Camera>();
+        return main;
+    }
+
+    static string Hits(List<MachineStateSerializer> batches, Func<PositionedSpawnData, List<BeamHit>> hits)
+    {
+        return string.Join(" ", batches.Select(b => string.Join(",", b.GetEntries().SelectMany(hits).Select(h => h.ownerID + ":" + h.chunkBlockIndex.x + ":" + h.damage))));
+    }
+
+    static void Hold(int frames, int axis = FireAxis)
+    {
+        ReInput.players.GetPlayer(0).SetAxis(axis, 1f);
+        FrameLoop.Run(frames);
+        ReInput.players.GetPlayer(0).SetAxis(axis, 0f);
+        FrameLoop.Run(2);
+        Assert.Empty(FrameLoop.Exceptions);
+    }
+
+    static List<MachineStateSerializer> PlayerBatches()
+    {
+        return WeaponTests.Sent(NetworkEvent.NanoBeamFireAtPlayer, b => new MachineStateSerializer(b));
+    }
+
+    [Fact]
+    public void HeldOnAnEnemyTheBeamDamagesTheCubeOverTheSecondsOfContactAndSendsTheHitsInBatches()
+    {
+        Main main = BeamBattle();
+        MachineContext bot = WeaponTests.SpawnBot(main, new Vector3(0f, 0f, 10f));
+        WeaponTests.SpawnMine(main, 10, new Vector3(0f, 0.25f, 0f));
+        FrameLoop.Run(1);
+        Hold(12);
+
+        // 500 a second: contact counts from the frame after the start, and a batch goes out once
+        // more than 0.1 s has built up (0.12 s, truncated to 59), the rest when the beam stops.
+        Assert.Equal(new[] { 119, 0, 0 }, bot.Cubes.Select(WeaponTests.Lost));
+        List<MachineStateSerializer> batches = PlayerBatches();
+        Assert.Equal("2:0:59 2:0:60", Hits(batches, e => e.legs));
+        Assert.All(batches, b => Assert.Equal(1, b.Level));
+        Assert.False(batches[0].GetEntries()[0].isLocked);
+        Assert.True(batches[1].GetEntries()[0].isLocked);
+        // The start goes out as a beam update (hasHit, hitTarget, started); batches replace them.
+        byte[] update = WeaponTests.Sent(NetworkEvent.NanoBeamFireState, b => b).Single();
+        Assert.Equal(1 | 8 | 16, update[14]);
+        Assert.Equal((byte)TargetType.Player, update[15]);
+        // Not firing, nothing goes out.
+        FrameLoop.Run(10);
+        Assert.Equal(2, PlayerBatches().Count);
+    }
+
+    [Fact]
+    public void OnAnAllyTheBeamHealsItsDamagedCubeByTheLargerOfItsBoostAndTheMachinesMultiplier()
+    {
+        Main main = BeamBattle();
+        MachineContext ally = WeaponTests.SpawnBot(main, new Vector3(0f, 0f, 10f));
+        main.Get<GameplayRules>().SetTeam(TargetType.Player, Bot, 0);
+        WeaponTests.SpawnMine(main, 10, new Vector3(0f, 0.25f, 0f));
+        BeamHit hit = new BeamHit { ownerID = Bot, chunkBlockIndex = ally.Cubes[0].GridPosition, damage = 600, hitFrame = true };
+        main.Get<CubeDestructionEffects>().ApplyHits(new List<BeamHit> { hit }, Me, 0f, TargetType.Player);
+        FrameLoop.Run(1);
+
+        // 400 a second over 0.12 s, rounded up; the heals ride on the player batch.
+        Hold(12);
+        Assert.Equal(600 - 96, WeaponTests.Lost(ally.Cubes[0]));
+        Assert.Equal("2:0:48 2:0:48", Hits(PlayerBatches(), e => e.spareLegs));
+        Assert.Equal(" ", Hits(PlayerBatches(), e => e.legs));
+
+        main.Get<HealModifiers>().SetHealMultiplier(Bot, 2f);
+        Hold(12);
+        // Twice as fast over the same contact, each batch rounded up.
+        Assert.Equal(504 - 193, WeaponTests.Lost(ally.Cubes[0]));
+    }
+
+    [Fact]
+    public void TheSecondButtonAutoAimsAtTheEnemyInRangeAndTheBeamTurnsOntoIt()
+    {
+        Main main = BeamBattle();
+        MachineContext side = WeaponTests.SpawnBot(main, new Vector3(8f, 0f, 4f));
+        MachineContext far = WeaponTests.SpawnBot(main, new Vector3(-40f, 0f, 40f), 3);
+        MachineContext mine = WeaponTests.SpawnMine(main, 10, new Vector3(0f, 0.25f, 0f));
+        FrameLoop.Run(1);
+
+        // Nothing lies ahead; the enemy 57 m off is out of the 50 m range.
+        Hold(12, SecondFireAxis);
+        Transform beam = mine.Registry.GetGameObject(mine.Cubes[1].GridPosition).transform;
+        Vector3 toTarget = side.Bodies[0].Root.worldCenterOfMass - beam.position;
+        Assert.True(Vector3.Dot(beam.forward, toTarget.normalized) > 0.999f);
+        Assert.True(WeaponTests.Lost(side.Cubes[0]) + WeaponTests.Lost(side.Cubes[1]) + WeaponTests.Lost(side.Cubes[2]) > 0);
+        Assert.All(far.Cubes, c => Assert.Equal(0, WeaponTests.Lost(c)));
+        Assert.Equal(Bot, PlayerBatches()[0].GetEntries()[0].legs[0].ownerID);
+    }
+
+    [Fact]
+    public void ATeamBasesHitsGoOutUnderItsOwnEventAndWaitOnTheServer()
+    {
+        Main main = BeamBattle();
+        GameObject root = new GameObject("Base");
+        root.transform.position = new Vector3(0f, 0f, 10f);
+        Rigidbody body = root.AddComponent<Rigidbody>();
+        CubeEntity cube = new CubeEntity(main.Get<CubeTypeProvider>().CubeTypeDataOf(new CubeTypeID(1)).cubeData, new Byte3(0, 0, 0), 0);
+        GameObject cubeObject = new GameObject("Cube");
+        cubeObject.transform.SetParent(root.transform, false);
+        cubeObject.AddComponent<BoxCollider>().size = Vector3.one;
+        CubeEventBus cubes = new CubeEventBus();
+        cubes.AddCube(cube, cubeObject);
+        main.Get<FactoryRegistry>().Register(TargetType.TeamBase, 5, cubes);
+        main.Get<TargetLookupTable>().AddToGroup(TargetType.TeamBase, 5, 5);
+        main.Get<RigidbodyRegistry>().Register(TargetType.TeamBase, 5, body);
+        main.Get<ArenaLayout>().Register(TargetType.TeamBase, 5, root);
+        WeaponTests.SpawnMine(main, 10, new Vector3(0f, 0.25f, 0f));
+        FrameLoop.Run(1);
+
+        Hold(12);
+        List<MachineStateSerializer> batches = WeaponTests.Sent(NetworkEvent.NanoBeamFireAtTeamBase, b => new MachineStateSerializer(b));
+        Assert.Equal("5:0:59 5:0:60", Hits(batches, e => e.legs));
+        Assert.Equal(0, WeaponTests.Lost(cube));
+        Assert.Empty(PlayerBatches());
     }
 }

@@ -24,7 +24,7 @@ public class WeaponTests
 
     // Main connected to the game server, with the colour palette answered and this client's
     // player named; the fire button is an input action, released.
-    static Main Battle()
+    internal static Main Battle()
     {
         GameServer.Reset();
         ImpactContext.xpx().Clear();
@@ -46,7 +46,7 @@ public class WeaponTests
 
     // The local player's machine, spawned at the point facing +z (or as turned) and started in
     // the battle.
-    static MachineContext SpawnMine(Main main, byte weapon, Vector3 position, float turn = 0f)
+    internal static MachineContext SpawnMine(Main main, byte weapon, Vector3 position, float turn = 0f)
     {
         MachineContext machine = new MachineContext { Model = new MachineModel(Armed(weapon)), Info = new MachineInfo() };
         machine.Model.SetColorData(new byte[] { 0, 0 });
@@ -63,7 +63,7 @@ public class WeaponTests
 
     // An AI's machine on the path, facing back along the line of fire (from the point to the
     // one it faces), standing at the point.
-    static MachineContext SpawnBot(Main main, Vector3 position, int id = Bot, Vector3 faces = default(Vector3), byte[] model = null)
+    internal static MachineContext SpawnBot(Main main, Vector3 position, int id = Bot, Vector3 faces = default(Vector3), byte[] model = null)
     {
         PathNode next = new GameObject("next").AddComponent<PathNode>();
         next.transform.position = faces == default(Vector3) ? position + Vector3.back * 10f : faces;
@@ -85,13 +85,13 @@ public class WeaponTests
         GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
     }
 
-    static List<T> Sent<T>(NetworkEvent networkEvent, Func<byte[], T> read)
+    internal static List<T> Sent<T>(NetworkEvent networkEvent, Func<byte[], T> read)
     {
         return GameServer.Received.Where(c => c.Method == "ReceiveEventFromClient" && (int)c.Args[0] == (int)networkEvent)
             .Select(c => read(Convert.FromBase64String((string)c.Args[2]))).ToList();
     }
 
-    static int Lost(CubeEntity cube)
+    internal static int Lost(CubeEntity cube)
     {
         return cube.aazn - cube.destroyedStage;
     }

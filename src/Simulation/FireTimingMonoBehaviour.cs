@@ -4,16 +4,17 @@ using UnityEngine;
 namespace Simulation
 {
     /// <summary>
-    /// Sits on the local machine's root and holds the machine's weapon manager and the charge
-    /// controller of its rail guns. Once the machine starts it joins the weapon target tracker and
-    /// the local player's team; each frame it drives the rails' charge cycle with the machine's
-    /// fire buttons; it shows the rail gun crosshair while the machine has rail guns, and passes
-    /// overclock level-ups on to the rails' controller.
+    /// Sits on the local machine's root and holds the machine's weapon manager, the charge
+    /// controller of its rail guns and the controller of its nano beams. Once the machine starts it
+    /// joins the weapon target tracker and the local player's team; each frame it drives the rails'
+    /// charge cycle and the beams with the machine's fire buttons; it shows the rail gun crosshair
+    /// while the machine has rail guns, and passes overclock level-ups on to the rails' controller.
     /// </summary>
     internal sealed class FireTimingMonoBehaviour : MonoBehaviour, IInjectionListener, ILevelUpTarget
     {
         internal IGameStateController weaponManager;
         internal RailGunController railGunController;
+        internal WeaponController weaponController;
 
         [Inject] internal ChargingAudio railGunChargingAudio { get; set; }
         [Inject] internal IStateService lobbyGameStartPresenter { get; set; }
@@ -26,6 +27,7 @@ namespace Simulation
         {
             weaponManager = GetComponent<WeaponManager>();
             railGunController = new RailGunController(this);
+            weaponController = new WeaponController();
             railGunController.AddFirstTargetAdded(ShowRailGunCrosshair);
             railGunController.AddAllTargetsCleared(crosshair.HideCrosshair);
         }
@@ -43,8 +45,10 @@ namespace Simulation
 
         void Update()
         {
-            if (railGunController != null)
-                railGunController.HandleFireInput(gameObject);
+            if (railGunController == null)
+                return;
+            railGunController.HandleFireInput(gameObject);
+            weaponController.Simulate(gameObject);
         }
 
         public void LevelUp(OverclockerLevelData data)
