@@ -4,19 +4,20 @@ using UnityEngine;
 namespace Simulation
 {
     /// <summary>
-    /// Sits on the local machine's root and holds the machine's weapon manager and the charge
-    /// controller of its rail guns. Once the machine starts it joins the weapon target tracker and
-    /// the local player's team; each frame it drives the rails' charge cycle with the machine's
-    /// fire buttons; it shows the rail gun crosshair while the machine has rail guns, and passes
-    /// overclock level-ups on to the rails' controller. It also holds the lock-on of the machine's
-    /// rocket launchers, which it updates each frame and whose crosshair it shows while the
-    /// machine has launchers.
+    /// Sits on the local machine's root and holds the machine's weapon manager, the charge
+    /// controller of its rail guns and the controller of its nano beams. Once the machine starts it
+    /// joins the weapon target tracker and the local player's team; each frame it drives the rails'
+    /// charge cycle and the beams with the machine's fire buttons; it shows the rail gun crosshair
+    /// while the machine has rail guns, and passes overclock level-ups on to the rails' controller.
+    /// It also holds the lock-on of the machine's rocket launchers, which it updates each frame and
+    /// whose crosshair it shows while the machine has launchers.
     /// </summary>
     internal sealed class FireTimingMonoBehaviour : MonoBehaviour, IInjectionListener, ILevelUpTarget
     {
         internal IGameStateController weaponManager;
         internal RailGunController railGunController;
         internal TargetLockController targetLockController;
+        internal WeaponController weaponController;
 
         [Inject] internal ChargingAudio railGunChargingAudio { get; set; }
         [Inject] internal IStateService lobbyGameStartPresenter { get; set; }
@@ -33,6 +34,7 @@ namespace Simulation
         {
             weaponManager = GetComponent<WeaponManager>();
             railGunController = new RailGunController(this);
+            weaponController = new WeaponController();
             railGunController.AddFirstTargetAdded(ShowRailGunCrosshair);
             railGunController.AddAllTargetsCleared(crosshair.HideCrosshair);
             targetLockController = new TargetLockController(arenaLayout, targetLookup, playerTeamsContainer, targetingFeedback, commands);
@@ -55,11 +57,11 @@ namespace Simulation
 
         void Update()
         {
-            if (railGunController != null)
-            {
-                railGunController.HandleFireInput(gameObject);
-                targetLockController.UpdateLock(gameObject);
-            }
+            if (railGunController == null)
+                return;
+            railGunController.HandleFireInput(gameObject);
+            targetLockController.UpdateLock(gameObject);
+            weaponController.Simulate(gameObject);
         }
 
         public void LevelUp(OverclockerLevelData data)
