@@ -373,7 +373,7 @@ internal abstract class ActionContext
 
     /// <summary>
     /// Sends the cubes a shot damaged through the hit command of their target type, which applies
-    /// the damage here and tells the server.
+    /// the damage here and tells the server (a team base's damage comes back from the server).
     /// </summary>
     protected void ReportHit(TargetType targetType, HitReport report)
     {
@@ -385,6 +385,9 @@ internal abstract class ActionContext
                 break;
             case TargetType.FusionTower:
                 command = GetCommandFactory().Build<mb>();
+                break;
+            case TargetType.TeamBase:
+                command = GetCommandFactory().Build<FireWeaponAtBaseCommand>();
                 break;
             default:
                 return;

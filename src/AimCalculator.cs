@@ -21,6 +21,14 @@ internal static class AimCalculator
     }
 
     /// <summary>
+    /// The cell whose centre is at the point, in its machine's own space.
+    /// </summary>
+    public static Int3 twc(Vector3 relativePosition, TargetType targetType)
+    {
+        return new Int3(relativePosition / CubeSize);
+    }
+
+    /// <summary>
     /// The centre of a cell in the world, for a machine placed as the transform.
     /// </summary>
     public static Vector3 GetWorldPosition(Transform machine, Byte3 cell, TargetType targetType)

@@ -15,6 +15,11 @@ internal static class BeamCast
     public const int MachineUnfocusedLayer = LayerIds.GroundMask | (1 << LayerIds.machine) | (1 << LayerIds.ixv) | (1 << LayerIds.iyi) | (1 << LayerIds.iyk);
     public const int MachineFocusedLayer = MachineUnfocusedLayer | (1 << LayerIds.ixr);
 
+    /// <summary>
+    /// The scenery's layers.
+    /// </summary>
+    public const int qav = LayerIds.GroundMask;
+
     private const int MaxPassThrough = 64;
     private static readonly TargetType[] TargetTypes = { TargetType.Player, TargetType.TeamBase, TargetType.FusionTower, TargetType.FusionShield };
 

@@ -13,4 +13,8 @@ internal struct Byte3
         this.y = y;
         this.z = z;
     }
+
+    public Byte3(Int3 cell) : this((byte)cell.x, (byte)cell.y, (byte)cell.z)
+    {
+    }
 }

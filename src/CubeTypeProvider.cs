@@ -27,6 +27,8 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         AeroflakCube(Add(9, 38f, 18, CubeCategory.Hardware, WeaponCategory.Aeroflak, false, 1, 1, 1, "UDFBLR", "", "", "D"));        // aeroflak
         // A movement part's simulation cube carries the part.
         Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
+        TeslaRamCube(Add(20, 20f, 8, CubeCategory.Hardware, WeaponCategory.TeslaRam, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // tesla ram
+        FusionTowerCore(Add(21, 0f, 0, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // fusion tower core
     }
 
     public CubeTypeData CubeTypeDataOf(CubeTypeID cubeType)
@@ -204,6 +206,80 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         aeroflak.directHitDamage = 200;
         aeroflak.splashDamageAtCenter = 300;
         aeroflak.splashDamageAtEdge = 100;
+    }
+
+    /// <summary>
+    /// A tesla ram's cube carries the ram: three blades in front of the cube, each drawn by its
+    /// blade and an arm on either side and touching through two halves of the blade and the arms;
+    /// a blade goes at each quarter of the cube's health lost.
+    /// </summary>
+    private static void TeslaRamCube(CubeInstance cube)
+    {
+        GameObject ramObject = new GameObject("TeslaRam");
+        ramObject.transform.SetParent(cube.simulationCube.transform, false);
+        Simulation.CubeTeslaRam ram = ramObject.AddComponent<Simulation.CubeTeslaRam>();
+        ram.forceMagnitude = 20f;
+        ram.damage = 500;
+        ram.DamageRatioPassedToChassis = 0.2f;
+        ram.DamageRatioConducted = 0.5f;
+        ram.ProtoniumDamageScale = 0.5f;
+        ram.healthPercents = new[] { 0.25f, 0.5f, 0.75f };
+        ram.animation = ramObject.AddComponent<Animation>();
+        ram.animation.playAutomatically = false;
+        ram.animation.clipLength = 0.5f;
+        ram.effects.CameraShakeDuration = 0.3f;
+        ram.effects.CameraShakeAngle = 2f;
+        ram.effects.environmentImpactPrefab = Effect("TeslaSparks");
+        ram.effects.impactEffectPrefab = Effect("TeslaImpact");
+        ram.effects.impactEffectPrefabE = Effect("TeslaImpact_E");
+        ram.effects.protoniumImpact = Effect("TeslaProtoniumImpact");
+        ram.effects.protoniumImpactE = Effect("TeslaProtoniumImpact_E");
+        ram.effects.AudioOnImpact = "TeslaImpact";
+        ram.effects.AudioOnEnabled = "TeslaEnabled";
+        int blades = ram.healthPercents.Length;
+        ram.renderers.blades = new GameObject[blades];
+        ram.renderers.leftArm = new GameObject[blades];
+        ram.renderers.rightArm = new GameObject[blades];
+        ram.colliders.blades = new Collider[blades * 2];
+        ram.colliders.leftArm = new Collider[blades];
+        ram.colliders.rightArm = new Collider[blades];
+        for (int i = 0; i < blades; i++)
+        {
+            ram.renderers.blades[i] = RamPart(ramObject, "Blade" + i, Vector3.zero, Vector3.zero);
+            ram.colliders.blades[i * 2] = RamPart(ram.renderers.blades[i], "Upper", new Vector3(0f, 0.05f, 0.4f), new Vector3(0.3f, 0.1f, 0.3f)).GetComponent<Collider>();
+            ram.colliders.blades[i * 2 + 1] = RamPart(ram.renderers.blades[i], "Lower", new Vector3(0f, -0.05f, 0.4f), new Vector3(0.3f, 0.1f, 0.3f)).GetComponent<Collider>();
+            ram.renderers.leftArm[i] = RamPart(ramObject, "LeftArm" + i, new Vector3(-0.2f, 0f, 0.35f), new Vector3(0.05f, 0.2f, 0.2f));
+            ram.renderers.rightArm[i] = RamPart(ramObject, "RightArm" + i, new Vector3(0.2f, 0f, 0.35f), new Vector3(0.05f, 0.2f, 0.2f));
+            ram.colliders.leftArm[i] = ram.renderers.leftArm[i].GetComponent<Collider>();
+            ram.colliders.rightArm[i] = ram.renderers.rightArm[i].GetComponent<Collider>();
+        }
+    }
+
+    /// <summary>
+    /// A fusion tower's core cube is drawn and glows in the colours of the side that holds the
+    /// tower.
+    /// </summary>
+    private static void FusionTowerCore(CubeInstance cube)
+    {
+        cube.simulationCube.AddComponent<CubeFusionTower>();
+        GameObject glow = Effect("FusionTowerGlow");
+        glow.SetActive(true);
+        glow.AddComponent<FusionTowerEffect>();
+        glow.transform.SetParent(cube.simulationCube.transform, false);
+    }
+
+    /// <summary>
+    /// A drawn part of a ram, with a box where it touches unless its size is zero.
+    /// </summary>
+    private static GameObject RamPart(GameObject parent, string name, Vector3 position, Vector3 size)
+    {
+        GameObject part = new GameObject(name);
+        part.transform.SetParent(parent.transform, false);
+        part.transform.localPosition = position;
+        part.AddComponent<MeshRenderer>();
+        if (size != Vector3.zero)
+            part.AddComponent<BoxCollider>().size = size;
+        return part;
     }
 
     /// <summary>

@@ -37,6 +37,6 @@ sealed class FireWeaponAtBaseCommand : IInjectableCommand<object>, Svelto.Comman
         // already changed when the event goes out.
         TargetingService.Activate(_hitReport, TargetType.TeamBase);
 
-        Dispatcher.SendMessage(NetworkEvents.NetworkEvent.FireWeaponAtBase, _hitReport);
+        Dispatcher.SendEvent(NetworkEvents.NetworkEvent.FireWeaponAtBase, _hitReport);
     }
 }

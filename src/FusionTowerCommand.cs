@@ -149,7 +149,7 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
     {
         Utility.Console.Log(StringDecoder.GetString(-1602877031) + _towerData.zhl() + StringDecoder.GetString(-1602877006) + _towerData.zhn());
         // The state is stored first because visibility, effects and the event all read it back
-        // through scq and scr.
+        // through IsAlly and scr.
         StoreTowerState();
         // RunFusion waits two frames before doing any work, so its work runs after the rest of
         // Execute.
@@ -162,21 +162,21 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
     private void UpdateTowerVisibility()
     {
         bool target;
-        // The scq result sets the team, and its negation is passed to hph along with the tower
+        // The IsAlly result sets the team, and its negation is passed to hph along with the tower
         // object.
-        target = TowerStateService.scq(TargetType.FusionTower, _towerData.zhl());
+        target = TowerStateService.IsAlly(TargetType.FusionTower, _towerData.zhl());
         UpdateTeam(target);
         int num;
         // The tower id maps to a game-object id, and the view lookup takes that mapped value.
         num = TowerIdLookup.GetValue(TargetType.FusionTower, _towerData.zhl());
         UnityEngine.GameObject gameObject;
-        gameObject = TowerViewFactory.rco(TargetType.FusionTower, num);
+        gameObject = TowerViewFactory.GetObject(TargetType.FusionTower, num);
         TowerVisibility.hph(!target, gameObject);
     }
 
     private void StoreTowerState()
     {
-        TowerStateService.scm(TargetType.FusionTower, _towerData.zhl(), _towerData.zhn());
+        TowerStateService.SetTeam(TargetType.FusionTower, _towerData.zhl(), _towerData.zhn());
     }
 
     private void DispatchTowerEvent()
@@ -186,7 +186,7 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
         isRandom = TowerStateService.scr(_towerData.zhn());
         rd rd;
         rd = new rd(_towerData.zhl(), _towerData.zhn(), isRandom, TargetType.FusionTower, null, null);
-        TowerEventDispatcher.wgx(rd);
+        TowerEventDispatcher.Publish(rd);
     }
 
     private void UpdateTeam(bool isRed)
@@ -199,11 +199,11 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
         int num;
         num = TowerIdLookup.GetValue(TargetType.FusionTower, _towerData.zhl());
         UnityEngine.GameObject gameObject;
-        gameObject = TowerViewFactory.rco(TargetType.FusionTower, num);
+        gameObject = TowerViewFactory.GetObject(TargetType.FusionTower, num);
         FusionTowerEffect fusionTowerEffect;
         fusionTowerEffect = gameObject.GetComponentInChildren<FusionTowerEffect>();
         bool redTower;
-        redTower = TowerStateService.scq(TargetType.FusionTower, _towerData.zhl());
+        redTower = TowerStateService.IsAlly(TargetType.FusionTower, _towerData.zhl());
         // The completion callback is left empty.
         fusionTowerEffect.ChangeTeam(redTower, delegate { });
         CubeFusionTower componentInChildren;
@@ -235,7 +235,7 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
         int num;
         num = TowerIdLookup.GetValue(TargetType.FusionTower, towerId);
         UnityEngine.GameObject gameObject;
-        gameObject = TowerViewFactory.rco(TargetType.FusionTower, num);
+        gameObject = TowerViewFactory.GetObject(TargetType.FusionTower, num);
         ChunkMeshUpdater componentInChildren;
         componentInChildren = gameObject.GetComponentInChildren<ChunkMeshUpdater>();
         if ((UnityEngine.Object)componentInChildren != (UnityEngine.Object)null)
@@ -243,7 +243,7 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
             CubeEventBus cubeEventBus;
             System.Collections.Generic.HashSet<CubeEntity> hashSet;
             cubeEventBus = TowerDamageStore.Resolve(TargetType.FusionTower, towerId);
-            hashSet = cubeEventBus.__nf1b7e5ae0eb157390ecc304a();
+            hashSet = cubeEventBus.GetReplacementBlocks();
             // The destroy texture is updated from the set first, then the damage texture from the
             // same set.
             componentInChildren.UpdateDestroyTexture((System.Collections.Generic.IEnumerable<CubeEntity>)null, hashSet);
@@ -258,13 +258,13 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
         CubeEventBus cubeEventBus;
         cubeEventBus = TowerDamageStore.Resolve(TargetType.FusionTower, num);
         System.Collections.Generic.HashSet<CubeEntity> hashSet;
-        hashSet = cubeEventBus.__nf1b7e5ae0eb157390ecc304a();
+        hashSet = cubeEventBus.GetReplacementBlocks();
         foreach (CubeEntity cube in hashSet)
         {
-            // Each cube whose aazm differs from aazn is logged remotely, with aazv as the context.
-            if (cube.aazm != cube.aazn)
+            // Each cube whose destroyedStage differs from aazn is logged remotely, with its cell as the context.
+            if (cube.destroyedStage != cube.aazn)
             {
-                RemoteLogger.LogErrorWithDefaultContext(StringDecoder.GetString(-1602877022), cube.aazv.ToString(), null, null);
+                RemoteLogger.LogErrorWithDefaultContext(StringDecoder.GetString(-1602877022), cube.GridPosition.ToString(), null, null);
             }
         }
     }

@@ -69,6 +69,14 @@ internal sealed class GameplayRules
     }
 
     /// <summary>
+    /// Whether the team is the local player's.
+    /// </summary>
+    public bool scr(int team)
+    {
+        return team != -1 && team == GetTeam(TargetType.Player, _localPlayerId);
+    }
+
+    /// <summary>
     /// Whether the team has players other than the local one, whose rails the local rail guns
     /// charge along with.
     /// </summary>

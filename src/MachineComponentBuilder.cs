@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Puts a machine together from its assembled cubes: its compound body, and the weapon manager on
 /// its object, local for the player's own machine and secondary for the others. The weapons on
-/// its cubes get the battle's registries and their triggers; the local machine also gets its fire timing (the rail
+/// its cubes get the battle's registries and their triggers (a tesla ram its registries only); the
+/// local machine also gets its fire timing (the rail
 /// guns' charge) and what it aims at.
 /// </summary>
 internal static class MachineComponentBuilder
@@ -43,6 +44,9 @@ internal static class MachineComponentBuilder
             BaseWeapon weapon = weaponObject.GetComponent<BaseWeapon>();
             if (weapon != null && factory.Build(() => weapon).weapon != null)
                 weapon.weapon.fireInput = new FireInput();
+            Simulation.CubeTeslaRam ram = weaponObject.GetComponentInChildren<Simulation.CubeTeslaRam>(true);
+            if (ram != null)
+                factory.Build(() => ram);
         }
         return manager;
     }

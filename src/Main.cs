@@ -53,6 +53,7 @@ internal sealed class Main : MonoBehaviour
         BindDamage();
         BindNanoBeam();
         BindWeapons();
+        BindTeamBases();
     }
 
     void Start()
@@ -647,6 +648,58 @@ internal sealed class Main : MonoBehaviour
         NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
         binder.BindCommand<RailGunStatePayload>(NetworkEvents.NetworkEvent.RailGunState, commands.Build<RemoteRailGunStateCommand>());
         binder.BindCommand<OverclockerLevelData>(NetworkEvents.NetworkEvent.OverclockLevelUp, commands.Build<OverclockLevelUpCommand>());
+    }
+
+    private void BindTeamBases()
+    {
+        // Tesla rams, the replay of other players' hits, and the battle's team bases and fusion
+        // towers with the battle stats view that shows the towers.
+        _container.Bind<bxa>().AsSingle<bxa>();
+        _container.Bind<IZoneService>().AsSingle<IZoneService>();
+        _container.Bind<SimulationCubeResolver>().AsSingle<SimulationCubeResolver>();
+        _container.Bind<bny>().AsSingle<bny>();
+        _container.Bind<os>().AsSingle<os>();
+        _container.Bind<BattleStatsPresenter>().AsSingle<BattleStatsPresenter>();
+
+        GameObject stats = new GameObject("NormalModeBattleStats");
+        Simulation.NormalModeBattleStatsView view = stats.AddComponent<Simulation.NormalModeBattleStatsView>();
+        view.friendSliderForeground = StatsSprite(stats, "FriendSlider");
+        view.friendSliderBackground = StatsSprite(stats, "FriendSliderBackground");
+        view.enemySliderForeground = StatsSprite(stats, "EnemySlider");
+        view.enemySliderBackground = StatsSprite(stats, "EnemySliderBackground");
+        view.TowerHexagons = new[] { StatsSprite(stats, "Tower0"), StatsSprite(stats, "Tower1"), StatsSprite(stats, "Tower2") };
+        view.TeamUpgrades = new[] { StatsSprite(stats, "TeamUpgrade0"), StatsSprite(stats, "TeamUpgrade1"), StatsSprite(stats, "TeamUpgrade2") };
+        view.EnemyUpgrades = new[] { StatsSprite(stats, "EnemyUpgrade0"), StatsSprite(stats, "EnemyUpgrade1"), StatsSprite(stats, "EnemyUpgrade2") };
+        view.protonivityTeamLabel = StatsPart(stats, "ProtonivityTeam").AddComponent<UILabel>();
+        view.protonivityEnemyLabel = StatsPart(stats, "ProtonivityEnemy").AddComponent<UILabel>();
+        view.reduceTimeTeamLabel = StatsPart(stats, "ReduceTimeTeam").AddComponent<UILabel>();
+        view.reduceTimeEnemyLabel = StatsPart(stats, "ReduceTimeEnemy").AddComponent<UILabel>();
+        view.fusionTowersPanel = StatsPart(stats, "FusionTowersPanel");
+        view.fusionTowersPanel.SetActive(false);
+        view.timer = StatsPart(stats, "Timer");
+        view.friendColour = new Color(0f, 0.5f, 1f, 1f);
+        view.enemyColour = new Color(1f, 0.2f, 0f, 1f);
+        view.upgradesInactiveColour = new Color(0.5f, 0.5f, 0.5f, 1f);
+        _container.Inject(view);
+
+        // Hits on team bases and fusion tower owners, heard from the server.
+        CommandBuilder commands = _container.Build<CommandBuilder>();
+        NetworkEventBinder binder = _container.Build<NetworkEventBinder>();
+        binder.BindCommand<TeamBaseData>(NetworkEvents.NetworkEvent.TeamBaseHit, commands.Build<TeamBaseCommand>());
+        binder.BindCommand<MachineStateSerializer>(NetworkEvents.NetworkEvent.TeamBaseNanoBeamHit, commands.Build<ProcessTeamCommand>());
+        binder.BindCommand<bnf>(NetworkEvents.NetworkEvent.FusionTowerState, commands.Build<FusionTowerCommand>());
+    }
+
+    private static UISprite StatsSprite(GameObject stats, string name)
+    {
+        return StatsPart(stats, name).AddComponent<UISprite>();
+    }
+
+    private static GameObject StatsPart(GameObject stats, string name)
+    {
+        GameObject part = new GameObject(name);
+        part.transform.SetParent(stats.transform, false);
+        return part;
     }
 
     /// <summary>

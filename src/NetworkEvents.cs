@@ -47,6 +47,11 @@ internal static class NetworkEvents
         KillBonusRequest,
         DestroyCubesBonusRequest,
 
+        // Team bases and fusion towers: hits on a base and fusion tower owners, from the server.
+        TeamBaseHit,
+        TeamBaseNanoBeamHit,
+        FusionTowerState,
+
         // Weapons.
         RailGunState,
         NanoBeamFireState,

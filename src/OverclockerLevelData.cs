@@ -4,7 +4,7 @@ using System.IO;
 /// An overclock level-up as the server sends it: the player and the level reached, and what the
 /// level does to the weapons, as multipliers of their base figures (1 changes nothing): the rail
 /// gun's accuracy recovery and decay times, damage and fire delay, the plasma cannon's blast
-/// radius and the aeroflak's damage.
+/// radius, the aeroflak's damage and the tesla ram's.
 /// </summary>
 internal sealed class OverclockerLevelData : SerializablePayload
 {
@@ -16,6 +16,7 @@ internal sealed class OverclockerLevelData : SerializablePayload
     public float railFireDelay = 1f;
     public float plasmaBlastRadius = 1f;
     public float aeroflakDamage = 1f;
+    public float teslaDamage = 1f;
 
     public OverclockerLevelData()
     {
@@ -39,6 +40,7 @@ internal sealed class OverclockerLevelData : SerializablePayload
                 writer.Write(railFireDelay);
                 writer.Write(plasmaBlastRadius);
                 writer.Write(aeroflakDamage);
+                writer.Write(teslaDamage);
                 return stream.ToArray();
             }
         }
@@ -56,6 +58,7 @@ internal sealed class OverclockerLevelData : SerializablePayload
             railFireDelay = reader.ReadSingle();
             plasmaBlastRadius = reader.ReadSingle();
             aeroflakDamage = reader.ReadSingle();
+            teslaDamage = reader.ReadSingle();
         }
     }
 }

@@ -43,7 +43,7 @@ internal sealed class ProcessTeamCommand : IInjectableCommand<object>
 			if (group.legs.Count > 0)
 				SquadService.ApplyHits(group.legs, _data.Level, _data.Timestamp, TargetType.TeamBase);
 
-			ZoneService.UpdateZone(group.targetCode, group.teamId, false, group.positionCode, group.legCount, group.origin, group.isLocked, group.isActive, TargetType.TeamBase);
+			ZoneService.SendImpactEvent(group.targetCode, group.teamId, false, group.positionCode, group.legCount, group.origin, group.isLocked, group.isActive, TargetType.TeamBase);
 		}
 	}
 }

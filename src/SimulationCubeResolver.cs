@@ -9,7 +9,7 @@ using Svelto.IoC;
 /// </summary>
 internal sealed class SimulationCubeResolver
 {
-    private ICubeDatabase _cubeTypeData;
+    private ICubeCatalog _cubeTypeData;
     private CubeTypeProvider _targetRegistry;
     private FactoryRegistry _teamRegistry;
     private GameRules _targetAvailability;
@@ -18,7 +18,7 @@ internal sealed class SimulationCubeResolver
     private Dictionary<CubeTypeID, GameObject> _cubeTypeCollisionPrefabCache = new Dictionary<CubeTypeID, GameObject>();
 
     [Inject]
-    public ICubeDatabase CubeTypeData
+    public ICubeCatalog CubeTypeData
     {
         private get { return _cubeTypeData; }
         set { _cubeTypeData = value; }
@@ -87,11 +87,11 @@ internal sealed class SimulationCubeResolver
             return null;
 
         CubeEventBus toolView = TeamRegistry.Resolve(TargetType.Player, tool);
-        CubeEventArgs cubeState = toolView.GetCubeType(cube);
+        CubeEventArgs cubeState = toolView.GetChunkBlock(cube);
 
-        if (cubeState.GetCube().IsDestroyed())
+        if (cubeState.GetPlacedCube().IsDestroyed())
             return null;
 
-        return cubeState.GetInstanceGameObject();
+        return cubeState.GetBlockObject();
     }
 }

@@ -58,6 +58,6 @@ internal sealed class TeamBaseCommand : Svelto.Command.IInjectableCommand<object
         BaseLookup.Deactivate(baseData, TargetType.TeamBase);
         BaseUpdater.ApplyHits(baseData.vsj, baseData.vsf, baseData.vsl(), TargetType.TeamBase);
         // Uses the first hit entry, so the list must not be empty here.
-        BaseEvents.aalg(TargetType.TeamBase, baseData.vsj[0], false, baseData.vsg, baseData.vsf, baseData.vsh, baseData.vsi);
+        BaseEvents.FireWeapon(TargetType.TeamBase, baseData.vsj[0], false, baseData.vsg, baseData.vsf, baseData.vsh, baseData.vsi);
     }
 }

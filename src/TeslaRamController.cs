@@ -175,7 +175,7 @@ internal sealed class TeslaRamController : ny
 
     public void SubscribeAnimation()
     {
-        cleanupService.uhn(PlayActivation);
+        cleanupService.RemoveListener(PlayActivation);
     }
 
     public void Deactivate()
@@ -184,7 +184,7 @@ internal sealed class TeslaRamController : ny
         // Deactivate do nothing.
         if(isInitialized)
         {
-            zoneService.aakr(OnZoneHit);
+            zoneService.RemoveTargetListener(OnZoneHit);
             teslaRegistry.ackb(playerId, this);
             DisableBlades(activeBladeCount);
             ReleaseAllEffects();
@@ -195,7 +195,7 @@ internal sealed class TeslaRamController : ny
     {
         if(isInitialized)
         {
-            zoneService.aakq(OnZoneHit);
+            zoneService.AddTargetListener(OnZoneHit);
             teslaRegistry.acka(playerId, this);
             // Counter is reset and every blade is re-enabled, so Activate restores the full set
             // regardless of current health.
@@ -264,10 +264,10 @@ internal sealed class TeslaRamController : ny
         initialLocalPosition = ramTransform.localPosition;
         initialLocalRotation = ramTransform.localRotation;
         GameObject root = GameUtility.GetRootObject(ramTransform);
-        machineId = arenaLayout.rcp(TargetType.Player, root);
+        machineId = arenaLayout.GetMachineIndex(TargetType.Player, root);
         playerId = targetLookup.GetSlot(TargetType.Player, machineId);
-        isEnemy = !gameplayRules.scq(TargetType.Player, playerId);
-        isLocalPlayer = gameplayRules.sck(TargetType.Player, playerId);
+        isEnemy = !gameplayRules.IsAlly(TargetType.Player, playerId);
+        isLocalPlayer = gameplayRules.IsLocalPlayer(TargetType.Player, playerId);
         isAiControlled = DetectAiControl();
         // Only the local player and AI machines get a physics body, so only they generate the
         // collisions that deal damage; remote copies rely on reported hits.
@@ -284,11 +284,11 @@ internal sealed class TeslaRamController : ny
             ram.gameObject.layer = ramLayer;
         }
         gridPosition = new Byte3(AimCalculator.twc(ramTransform.parent.localPosition, TargetType.Player));
-        ownCube = BoundsUtility.uir(gridPosition, registry.Resolve(TargetType.Player, machineId));
+        ownCube = BoundsUtility.FindCube(gridPosition, registry.Resolve(TargetType.Player, machineId));
         ReadSettings(ram);
         PreallocateEffects();
         cameraShake = Camera.main.GetComponent<CameraShake>();
-        zoneService.aakq(OnZoneHit);
+        zoneService.AddTargetListener(OnZoneHit);
         teslaRegistry.acka(playerId, this);
         // AI machines are not registered with the configurator.
         if(!isAiControlled)
@@ -300,7 +300,7 @@ internal sealed class TeslaRamController : ny
         activeBladeCount = 0;
         EnableBlades(bladeRenderers.Length);
         isInitialized = true;
-        cleanupService.uhm(PlayActivation);
+        cleanupService.AddListener(PlayActivation);
     }
 
     internal void SetProtoniumScale(float scale)
@@ -365,7 +365,7 @@ internal sealed class TeslaRamController : ny
         else if(canHit && activeBladeCount > 0)
         {
             TargetType targetType = TargetRules.dmd(layer);
-            if(TargetRules.dmc(targetType))
+            if(TargetRules.IsCubeTarget(targetType))
             {
                 point = TryHitTarget(other, point, normal, targetType);
             }
@@ -410,24 +410,24 @@ internal sealed class TeslaRamController : ny
     {
         // Damage uses the current buff and the possibly overclocked damage value, truncated to an
         // int.
-        Dictionary<CubeEntity, int> damagedCubes = damageHandler.las(hitCube, (int) (damageBuff * damage), damageRatioPassedToChassis, damageRatioConducted, protoniumDamageScale, targetBus, targetRigidbody, targetType);
+        Dictionary<CubeEntity, int> damagedCubes = damageHandler.CalculateDamage(hitCube, (int) (damageBuff * damage), damageRatioPassedToChassis, damageRatioConducted, protoniumDamageScale, targetBus, targetRigidbody, targetType);
         List<BeamHit> hits = new List<BeamHit>();
-        damageHandler.lav(targetId, damagedCubes, ref hits, targetType, targetBus);
+        damageHandler.CollectHits(targetId, damagedCubes, ref hits, targetType, targetBus);
         Vector3 force = ComputeImpactForce(hitPoint);
         // Self-damage fires only while the ram's own cube is still at full health, costing it a
         // tenth of that health; e.g. 500 health gives 50.
-        if(ownCube.aazm == ownCube.aazn)
+        if(ownCube.destroyedStage == ownCube.aazn)
         {
-            selfDamage = ownCube.aazm / 10;
+            selfDamage = ownCube.destroyedStage / 10;
             CubeEventBus ownBus = registry.Resolve(TargetType.Player, machineId);
             List<BeamHit> selfHits = new List<BeamHit>();
             Rigidbody ownRigidbody = rigidbodyProvider.GetRigidbody(TargetType.Player, machineId);
             // Self-damage passes nothing to the chassis and conducts nothing to neighbouring
             // cubes.
-            Dictionary<CubeEntity, int> selfDamagedCubes = damageHandler.las(ownCube, selfDamage, 0f, 0f, protoniumDamageScale, ownBus, ownRigidbody, TargetType.Player);
-            damageHandler.lav(machineId, selfDamagedCubes, ref selfHits, TargetType.Player, ownBus);
+            Dictionary<CubeEntity, int> selfDamagedCubes = damageHandler.CalculateDamage(ownCube, selfDamage, 0f, 0f, protoniumDamageScale, ownBus, ownRigidbody, TargetType.Player);
+            damageHandler.CollectHits(machineId, selfDamagedCubes, ref selfHits, TargetType.Player, ownBus);
             HitReport selfReport = new HitReport();
-            selfReport.gwn(ramTransform.position, hitPoint, force, normal, machineId, gridPosition, selfHits, ImpactContext.xqp());
+            selfReport.Init(ramTransform.position, hitPoint, force, normal, machineId, gridPosition, selfHits, ImpactContext.CurrentTime());
             to selfCommand = commandBuilder.Build<to>();
             selfCommand.Inject(selfReport);
             selfCommand.Execute();
@@ -436,7 +436,7 @@ internal sealed class TeslaRamController : ny
         if(hits.Count > 0)
         {
             HitReport report = new HitReport();
-            report.gwn(ramTransform.position, hitPoint, force, normal, machineId, gridPosition, hits, ImpactContext.xqp());
+            report.Init(ramTransform.position, hitPoint, force, normal, machineId, gridPosition, hits, ImpactContext.CurrentTime());
             if(targetType == TargetType.TeamBase)
             {
                 FireWeaponAtBaseCommand baseCommand = commandBuilder.Build<FireWeaponAtBaseCommand>();
@@ -487,7 +487,7 @@ internal sealed class TeslaRamController : ny
         hitQuery.eyw(hitPoint, targetRigidbody, ramTransform.position, direction, 10f, targetBus, targetType, null);
         if(gs.exx(hitQuery, ref hitResult))
         {
-            return BoundsUtility.uir(hitResult.eyx, targetBus);
+            return BoundsUtility.FindCube(hitResult.Position, targetBus);
         }
         return null;
     }
@@ -497,7 +497,7 @@ internal sealed class TeslaRamController : ny
         // Thresholds are compared in order; the index of the first threshold above the health
         // ratio is the blade count. E.g. thresholds {0.25, 0.5, 0.75} and ratio 0.6 give 2 blades;
         // full health gives all 3.
-        float healthRatio = (float) ownCube.aazm / (float) ownCube.aazn;
+        float healthRatio = (float) ownCube.destroyedStage / (float) ownCube.aazn;
         for(int i = 0; i < healthPercents.Length; i++)
         {
             if(healthRatio < healthPercents[i])
@@ -539,7 +539,7 @@ internal sealed class TeslaRamController : ny
     private bool IsValidTarget(Collider other, TargetType targetType, out int targetId)
     {
         GameObject root = GameUtility.GetRootObject(other.transform);
-        targetId = arenaLayout.rcp(targetType, root);
+        targetId = arenaLayout.GetMachineIndex(targetType, root);
         int slot = targetLookup.GetSlot(targetType, targetId);
         // Team bases are checked by team slot alone.
         if(targetType == TargetType.TeamBase)
@@ -551,15 +551,15 @@ internal sealed class TeslaRamController : ny
         // not marked as friendly.
         if(isAiControlled)
         {
-            return gameplayRules.sck(targetType, slot);
+            return gameplayRules.IsLocalPlayer(targetType, slot);
         }
-        return !gameplayRules.scq(targetType, slot);
+        return !gameplayRules.IsAlly(targetType, slot);
     }
 
     private bool DetectAiControl()
     {
         GameObject root = GameUtility.GetParentRigidbodyObject(ramTransform);
-        return root.GetComponent<Simulation.SinglePlayer.AIMind>() != null;
+        return root.GetComponent<MachineMind>() != null;
     }
 
     private GameObject CreateAudioObject()

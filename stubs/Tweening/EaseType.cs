@@ -1,8 +1,9 @@
-// Stand-in for HOTween's ease curves: the one the game names.
+// Stand-in for HOTween's ease curves: the ones the game names.
 namespace Holoville.HOTween
 {
     public enum EaseType
     {
-        EaseOutSine
+        EaseOutSine,
+        EaseInSine
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for HOTween's Tweener: moves one Vector3 property of its target from the value it has
-// when the tween starts to the end value over the duration, along the ease curve.
+// Stand-in for HOTween's Tweener: moves one Vector3 or float property of its target from the value
+// it has when the tween starts to the end value over the duration, along the ease curve.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -11,9 +11,9 @@ namespace Holoville.HOTween
         readonly object target;
         readonly float duration;
         readonly PropertyInfo property;
-        readonly Vector3 endValue;
+        readonly object endValue;
         readonly EaseType ease;
-        Vector3 startValue;
+        object startValue;
         float elapsed;
         bool started;
 
@@ -22,7 +22,7 @@ namespace Holoville.HOTween
             this.target = target;
             this.duration = duration;
             property = target.GetType().GetProperty(parms.property);
-            endValue = (Vector3)parms.endValue;
+            endValue = parms.endValue;
             ease = parms.ease;
         }
 
@@ -31,17 +31,22 @@ namespace Holoville.HOTween
             if (!started)
             {
                 started = true;
-                startValue = (Vector3)property.GetValue(target);
+                startValue = property.GetValue(target);
             }
             elapsed += deltaTime;
             float t = duration > 0f ? Mathf.Min(elapsed / duration, 1f) : 1f;
-            property.SetValue(target, Vector3.Lerp(startValue, endValue, Eased(t)));
+            if (startValue is float)
+                property.SetValue(target, Mathf.Lerp((float)startValue, Convert.ToSingle(endValue), Eased(t)));
+            else
+                property.SetValue(target, Vector3.Lerp((Vector3)startValue, (Vector3)endValue, Eased(t)));
             return t >= 1f;
         }
 
         float Eased(float t)
         {
-            // EaseOutSine: fast at first, slowing into the end value.
+            // EaseOutSine: fast at first, slowing into the end value; EaseInSine: the other way.
+            if (ease == EaseType.EaseInSine)
+                return 1f - (float)Math.Cos(t * Math.PI / 2);
             return (float)Math.Sin(t * Math.PI / 2);
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animation: plays its clip for clipLength seconds of game time once the
-// object is enabled (playAutomatically); nothing moves.
+// object is enabled (playAutomatically) or Play is called; nothing moves.
 namespace UnityEngine
 {
     public sealed class Animation : MonoBehaviour
@@ -11,6 +11,12 @@ namespace UnityEngine
         public bool isPlaying
         {
             get { return startTime >= 0f && Time.time - startTime < clipLength; }
+        }
+
+        public bool Play()
+        {
+            startTime = Time.time;
+            return true;
         }
 
         void OnEnable()

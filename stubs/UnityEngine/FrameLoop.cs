@@ -1,5 +1,6 @@
 // The stand-in's frame loop, in place of Unity's player loop: the host and the tests call RunFrame
-// to run Start, FixedUpdate, Update, coroutines and LateUpdate once, with a fixed delta time.
+// to run Start, FixedUpdate, the contacts (PhysicsContacts), Update, coroutines and LateUpdate
+// once, with a fixed delta time.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -40,6 +41,7 @@ namespace UnityEngine
                 Call(mb, "Start", null);
             }
             Phase(live, "FixedUpdate");
+            PhysicsContacts.Step();
             Phase(live, "Update");
             foreach (MonoBehaviour mb in live)
             {

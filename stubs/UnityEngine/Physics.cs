@@ -61,7 +61,7 @@ namespace UnityEngine
         }
 
         /// <summary>The point of the collider nearest the position (the position itself when inside).</summary>
-        static Vector3 ClosestPoint(Collider collider, Vector3 position)
+        internal static Vector3 ClosestPoint(Collider collider, Vector3 position)
         {
             SphereCollider sphere = collider as SphereCollider;
             if (sphere != null)
@@ -80,7 +80,7 @@ namespace UnityEngine
             return t.TransformPoint(clamped);
         }
 
-        static bool Intersect(Collider collider, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal static bool Intersect(Collider collider, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
         {
             BoxCollider box = collider as BoxCollider;
             if (box != null) return IntersectBox(box, origin, dir, out distance, out normal);
