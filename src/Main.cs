@@ -661,6 +661,10 @@ internal sealed class Main : MonoBehaviour
         _container.Bind<os>().AsSingle<os>();
         _container.Bind<BattleStatsPresenter>().AsSingle<BattleStatsPresenter>();
 
+        // The machineCenter layer's colliders (a ram's blades behind the one in use) touch nothing.
+        for (int layer = 0; layer < 32; layer++)
+            Physics.IgnoreLayerCollision(LayerIds.machineCenter, layer);
+
         GameObject stats = new GameObject("NormalModeBattleStats");
         Simulation.NormalModeBattleStatsView view = stats.AddComponent<Simulation.NormalModeBattleStatsView>();
         view.friendSliderForeground = StatsSprite(stats, "FriendSlider");

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Physics: ray queries as plain geometry against the box and sphere
-// colliders of active objects (no simulation runs). As in Unity, a ray that starts inside a
+// colliders of active objects (no simulation runs), and the layers whose colliders never touch. As in Unity, a ray that starts inside a
 // collider does not hit it; a ball overlaps a collider when the collider's nearest point lies
 // within it.
 using System;
@@ -8,6 +8,20 @@ namespace UnityEngine
 {
     public static class Physics
     {
+        static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        /// <summary>Whether colliders on the two layers touch (raycasts are not affected).</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1, layer2] = ignore;
+            ignoredLayers[layer2, layer1] = ignore;
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return ignoredLayers[layer1, layer2];
+        }
+
         /// <summary>Whether anything on the layers in layerMask lies within maxDistance along the ray.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {

@@ -3,7 +3,8 @@
 // only touch do not count; nothing is moved) and tells the scripts on each side's collider object
 // and body object OnCollisionEnter/Stay/Exit, or OnTriggerEnter/Stay/Exit when either collider is
 // a trigger. As in Unity, a pair needs a body on one side (a non-kinematic one for a collision),
-// and the colliders of one body never touch each other.
+// the colliders of one body never touch each other, nor do those of layers set apart
+// (Physics.IgnoreLayerCollision).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -35,7 +36,7 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    if (bodies[i] == bodies[j]) continue;
+                    if (bodies[i] == bodies[j] || Physics.GetIgnoreLayerCollision(colliders[i].gameObject.layer, colliders[j].gameObject.layer)) continue;
                     bool trigger = colliders[i].isTrigger || colliders[j].isTrigger;
                     if (!trigger && !Moves(bodies[i]) && !Moves(bodies[j])) continue;
                     if (!Overlap(boxes[i], boxes[j]) || !Overlap(colliders[i], colliders[j])) continue;
