@@ -61,8 +61,8 @@ public class TeamBaseTests
         main.Get<TargetLookupTable>().AddToGroup(TargetType.Player, Me, Me);
         main.Get<GameplayRules>().SetTeam(TargetType.Player, Me, 0);
         MachineContext tower = TeslaTests.SpawnRow(main, TargetType.FusionTower, 0, -1, Vector3.zero, Tower);
-        main.Get<CubeDestructionEffects>().ApplyHits(new List<BeamHit> { Hit(0, tower.Cubes[1], 400) }, Me, 1f, TargetType.FusionTower);
-        Assert.Equal(400, TeslaTests.Lost(tower.Cubes[1]));
+        main.Get<CubeDestructionEffects>().ApplyHits(new List<BeamHit> { Hit(0, tower.Cubes[0], 1000), Hit(0, tower.Cubes[1], 400) }, Me, 1f, TargetType.FusionTower);
+        Assert.True(tower.Cubes[0].IsDestroyed());
 
         // The local player's team takes the tower: its core and glow turn to the friendly colours.
         Push(NetworkEvent.FusionTowerState, new bnf(0, 0));
@@ -82,9 +82,10 @@ public class TeamBaseTests
         Assert.Equal(new[] { "50%", "0%", "[1.5][-]s", "[0][-]s" },
             new[] { view.protonivityTeamLabel.text, view.protonivityEnemyLabel.text, view.reduceTimeTeamLabel.text, view.reduceTimeEnemyLabel.text });
 
-        // Two frames on, the tower stands whole again.
+        // Two frames on, the tower stands whole again, its destroyed cube back too.
         FrameLoop.Run(2);
         Assert.All(tower.Cubes, c => Assert.Equal(0, TeslaTests.Lost(c)));
+        Assert.True(tower.Registry.GetGameObject(tower.Cubes[0].GridPosition).activeSelf);
 
         // The other team takes it; the settings, kept, are not asked for again.
         Push(NetworkEvent.FusionTowerState, new bnf(0, 1));
