@@ -4,7 +4,7 @@ using System.IO;
 /// An overclock level-up as the server sends it: the player and the level reached, and what the
 /// level does to the weapons, as multipliers of their base figures (1 changes nothing): the rail
 /// gun's accuracy recovery and decay times, damage and fire delay, the plasma cannon's blast
-/// radius, the aeroflak's damage and the nano beam's damage, heal and range.
+/// radius, the aeroflak's damage, the nano beam's damage, heal and range, and the tesla ram's.
 /// </summary>
 internal sealed class OverclockerLevelData : SerializablePayload
 {
@@ -19,6 +19,7 @@ internal sealed class OverclockerLevelData : SerializablePayload
     public float nanoDamagePower = 1f;
     public float nanoHealPower = 1f;
     public float nanoRange = 1f;
+    public float teslaDamage = 1f;
 
     public OverclockerLevelData()
     {
@@ -45,6 +46,7 @@ internal sealed class OverclockerLevelData : SerializablePayload
                 writer.Write(nanoDamagePower);
                 writer.Write(nanoHealPower);
                 writer.Write(nanoRange);
+                writer.Write(teslaDamage);
                 return stream.ToArray();
             }
         }
@@ -65,6 +67,7 @@ internal sealed class OverclockerLevelData : SerializablePayload
             nanoDamagePower = reader.ReadSingle();
             nanoHealPower = reader.ReadSingle();
             nanoRange = reader.ReadSingle();
+            teslaDamage = reader.ReadSingle();
         }
     }
 }
