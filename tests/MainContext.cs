@@ -8,6 +8,14 @@ internal static class MainContext
 {
     public static Main Start()
     {
+        // The server peers live as long as the process, as in the game: each test starts them
+        // from a closed connection, so nothing an earlier test left waiting goes out in this one.
+        ExitGames.Client.Photon.PhotonPeer[] peers = { NetworkConnector.GetInstance().GetConnection(), DataProvider.GetInstance().GetDataSource(), ServerConnectionSingleton.GetInstance().GetConnection() };
+        foreach (ExitGames.Client.Photon.PhotonPeer peer in peers)
+        {
+            peer.Disconnect();
+            peer.Service();
+        }
         FrameLoop.Reset();
         Main main = new GameObject("Main").AddComponent<Main>();
         FrameLoop.RunFrame();
