@@ -169,4 +169,24 @@ public class FoundationTests
         FrameLoop.Run(2);
         Assert.Equal(new[] { 0, 1, 2 }, steps);
     }
+
+    [Fact]
+    public void ElapsedTimerCountsWholeWallClockSecondsOnMainsRunner()
+    {
+        ElapsedTimer timer = MainContext.Start().Get<ElapsedTimer>();
+        List<int> heard = new List<int>();
+        timer.AddTickListener(heard.Add);
+        timer.StartTicking();
+        FrameLoop.Run(2);
+        Assert.Equal(0, timer.GetElapsedSeconds());
+        Assert.All(heard, s => Assert.Equal(0, s));
+        System.Threading.Thread.Sleep(1050);
+        FrameLoop.Run(1);
+        Assert.Equal(1, timer.GetElapsedSeconds());
+        Assert.Equal(1, heard[heard.Count - 1]);
+
+        timer.StopTicking();
+        FrameLoop.Run(1);
+        Assert.Equal(0, heard[heard.Count - 1]);
+    }
 }
