@@ -380,6 +380,16 @@ internal abstract class ActionContext
     }
 
     /// <summary>
+    /// Another player's shot that struck the local player's machine pushes its body along the
+    /// shot at the point it landed; no body, or a kinematic one, is not pushed.
+    /// </summary>
+    internal void __n71511013f7ec5ee485ff38a3(Rigidbody body, Vector3 direction, Vector3 point)
+    {
+        if (body != null && !body.isKinematic)
+            new ApplyImpactForceToRigidBodyCommand(body, direction, direction.magnitude, point).Execute();
+    }
+
+    /// <summary>
     /// The hits in order of damage, the heaviest first: the first names the cube the report is
     /// placed on.
     /// </summary>

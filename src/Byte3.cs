@@ -17,4 +17,12 @@ internal struct Byte3
     public Byte3(Int3 cell) : this((byte)cell.x, (byte)cell.y, (byte)cell.z)
     {
     }
+
+    /// <summary>
+    /// One number for the cell: x in the lowest byte, then y, then z.
+    /// </summary>
+    public uint GridKey()
+    {
+        return (uint)(x | y << 8 | z << 16);
+    }
 }

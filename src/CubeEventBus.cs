@@ -67,6 +67,16 @@ internal class CubeEventBus
     }
 
     /// <summary>
+    /// The filled cell at the grid position; null for an empty cell.
+    /// </summary>
+    public CubeEventArgs __nd53feac67f6bc2bc75e57441(Byte3 gridPosition)
+    {
+        CubeEventArgs cell;
+        cells.TryGetValue(gridPosition, out cell);
+        return cell;
+    }
+
+    /// <summary>
     /// Takes a destroyed cube out of the machine's cubes; its cell stays, so later hits still
     /// find it.
     /// </summary>

@@ -101,7 +101,7 @@ internal sealed class FireWeaponCommand : IInjectableCommand<object>, IInjectabl
             return;
         }
         int num = this.GridService.GetSlot(TargetType.Player, this.fireData.ShooterId);
-        bool flag2 = this.PlayerRoster.IsAlive(TargetType.Player, num);
+        bool flag2 = this.PlayerRoster.Exists(TargetType.Player, num);
         if (flag2)
         {
             GameObject gameObject = this.WeaponFactory.GetCubeObjectAt(this.fireData.WeaponPosition, this.fireData.ShooterId);
@@ -114,7 +114,7 @@ internal sealed class FireWeaponCommand : IInjectableCommand<object>, IInjectabl
                 WeaponBase weaponData = this.WeaponCatalog.GetWeapons(this.fireData.ShooterId)[this.fireData.WeaponPosition.GridKey()];
                 // Vector from the muzzle to the hit point; the laser uses its length as the shot
                 // distance.
-                Vector3 vector = this.fireData.HitPoint - componentInChildren.weapon.GetFirePosition();
+                Vector3 vector = this.fireData.HitPoint - componentInChildren.weapon.GetMuzzlePosition();
                 WeaponCategory weaponCategory = weaponData.GetCategory();
                 // Each category casts to its own weapon class. A mismatched component makes the
                 // cast null and the call throw.

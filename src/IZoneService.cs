@@ -3,15 +3,9 @@ using UnityEngine;
 using Svelto.Command;
 using Svelto.IoC;
 using Simulation;
-using Simulation.FpLogic;
 using Svelto;
-using Svelto.ECS;
-using Svelto.ECS.Internal;
 using System.Linq;
 using Utility;
-using Cheating;
-using Svelto.ECS.Schedulers;
-using Object.Components;
 
 /// <summary>
 /// Replays weapon hits reported for other players. It finds the shooter's weapon cube and the
@@ -125,14 +119,14 @@ internal sealed class IZoneService {
 	/// </summary>
 	public void FireWeapon(TargetType targetType, BeamHit hit, bool isLocal, Byte3 gridPosition, int shooterId, UnityEngine.Vector3 offset, UnityEngine.Vector3 direction) {
 		int shooterSlot = this.PlayerIds.GetSlot(TargetType.Player, shooterId);
-		bool shooterBlocked = this.WeaponState.sck(TargetType.Player, shooterSlot);
-		// hit.Count serves as the target's id for targetType here and in the lookups below.
-		int targetSlot = this.PlayerIds.GetSlot(targetType, hit.Count);
-		bool targetBlocked = this.Relations.aefg(targetType, targetSlot);
+		bool shooterBlocked = this.WeaponState.IsLocalPlayer(TargetType.Player, shooterSlot);
+		// hit.ownerID serves as the target's id for targetType here and in the lookups below.
+		int targetSlot = this.PlayerIds.GetSlot(targetType, hit.ownerID);
+		bool targetBlocked = this.Relations.IsTargetDisabled(targetType, targetSlot);
 		if (!shooterBlocked && !targetBlocked) {
 			try {
-				CubeEventBus eventBus = this.WeaponData.Resolve(targetType, hit.Count);
-				UnityEngine.Rigidbody targetBody = this.BodyProvider.GetRigidbody(targetType, hit.Count);
+				CubeEventBus eventBus = this.WeaponData.Resolve(targetType, hit.ownerID);
+				UnityEngine.Rigidbody targetBody = this.BodyProvider.GetRigidbody(targetType, hit.ownerID);
 				this.HandleWeaponFire(hit, isLocal, ref gridPosition, shooterId, ref offset, ref direction, eventBus, targetBody, targetType);
 			}
 			catch (System.Exception exception) {
@@ -148,29 +142,29 @@ internal sealed class IZoneService {
 		UnityEngine.Vector3 hitPosition;
 		UnityEngine.GameObject weaponObject;
 		// cubeArgs may be null; hitCube then stays null and is passed on as null.
-		CubeEventArgs cubeArgs = eventBus.__nd53feac67f6bc2bc75e57441(hit.aash);
+		CubeEventArgs cubeArgs = eventBus.__nd53feac67f6bc2bc75e57441(hit.chunkBlockIndex);
 		hitCube = null;
 		if (cubeArgs != null) {
-			hitCube = cubeArgs.acph();
+			hitCube = cubeArgs.GetPlacedCube();
 		}
 		weaponObject = this.SlotProvider.GetCubeObjectAt(gridPosition, shooterId);
 		// If no cube exists at gridPosition for this shooter, nothing is fired.
 		if (!this.IsMissing(weaponObject)) {
 			baseWeapon = weaponObject.GetComponentInChildren<BaseWeapon>();
-			WeaponBase weaponInfo = this.GridRepository.gkt(shooterId)[gridPosition.GridKey()];
-			hitPosition = AimCalculator.twh(targetBody.transform, hit.aash, targetType);
+			WeaponBase weaponInfo = this.GridRepository.GetWeapons(shooterId)[gridPosition.GridKey()];
+			hitPosition = AimCalculator.GetWorldPosition(targetBody.transform, hit.chunkBlockIndex, targetType);
 			// The sent offset shifts the hit position; a hit at (1,2,3) with offset (0,0.5,0)
 			// gives (1,2.5,3).
 			targetPoint = hitPosition + offset;
 			switch (weaponInfo.GetCategory()) {
 			case WeaponCategory.LaserCannon:
-				// The direction runs from the weapon's gdo() point to targetPoint and is not
+				// The direction runs from the weapon's GetMuzzlePosition() point to targetPoint and is not
 				// normalized, so its length is the shot distance.
-				UnityEngine.Vector3 laserDirection = targetPoint - baseWeapon.weapon.gdo();
+				UnityEngine.Vector3 laserDirection = targetPoint - baseWeapon.weapon.GetMuzzlePosition();
 				this.FireLaser(baseWeapon.weapon as LaserCannonWeapon, targetType, null, laserDirection, targetPoint, isLocal, hitCube);
 				break;
 			case WeaponCategory.RailGun:
-				UnityEngine.Vector3 railDirection = targetPoint - baseWeapon.weapon.gdo();
+				UnityEngine.Vector3 railDirection = targetPoint - baseWeapon.weapon.GetMuzzlePosition();
 				this.FireRailGun(baseWeapon.weapon as RailGunWeapon, null, railDirection, targetPoint, isLocal, hitCube, targetType);
 				break;
 			case WeaponCategory.PlasmaCannon:
@@ -180,7 +174,7 @@ internal sealed class IZoneService {
 				Simulation.CubeTeslaRam teslaRam = weaponObject.GetComponentInChildren<Simulation.CubeTeslaRam>();
 				// A tesla ram hit on the shooter's own player is ignored: no listener call and no
 				// force.
-				bool hitSelf = shooterId == hit.Count && targetType == TargetType.Player;
+				bool hitSelf = shooterId == hit.ownerID && targetType == TargetType.Player;
 				if (!hitSelf) {
 					this.onTargetHit.Invoke(teslaRam.internalTeslaRam, hitPosition, targetType);
 					// Force is applied only to non-kinematic bodies. Here offset is used as the
@@ -191,7 +185,7 @@ internal sealed class IZoneService {
 				}
 				break;
 			case WeaponCategory.Aeroflak:
-				this.FireAeroflak(baseWeapon.weapon as AeroflakCannonWeapon, hit, targetPoint, hit.Count, targetType, isLocal);
+				this.FireAeroflak(baseWeapon.weapon as AeroflakCannonWeapon, hit, targetPoint, hit.ownerID, targetType, isLocal);
 				break;
 			case WeaponCategory.RocketLauncher:
 				this.FireRocket(baseWeapon.weapon as RocketLauncherController, hit, targetPoint, direction, targetType, isLocal);
@@ -208,31 +202,31 @@ internal sealed class IZoneService {
 		UnityEngine.GameObject weaponObject;
 		int targetValue;
 		int shooterSlot = this.PlayerIds.GetSlot(TargetType.Player, shooterId);
-		bool shooterBlocked = this.WeaponState.sck(TargetType.Player, shooterSlot);
-		if (!shooterBlocked && !this.Relations.aefg(targetType, targetId)) {
+		bool shooterBlocked = this.WeaponState.IsLocalPlayer(TargetType.Player, shooterSlot);
+		if (!shooterBlocked && !this.Relations.IsTargetDisabled(targetType, targetId)) {
 			try {
 				weaponObject = this.SlotProvider.GetCubeObjectAt(gridPosition, shooterId);
 				if (!this.IsMissing(weaponObject)) {
 					BaseWeapon baseWeapon = weaponObject.GetComponentInChildren<BaseWeapon>();
 					targetValue = this.PlayerIds.GetValue(targetType, targetId);
 					UnityEngine.Rigidbody targetBody = this.BodyProvider.GetRigidbody(targetType, targetValue);
-					UnityEngine.Vector3 hitPosition = AimCalculator.twh(targetBody.transform, hitCubePosition, targetType);
+					UnityEngine.Vector3 hitPosition = AimCalculator.GetWorldPosition(targetBody.transform, hitCubePosition, targetType);
 					UnityEngine.Vector3 targetPoint = hitPosition + offset;
 					CubeEventBus eventBus = this.WeaponData.Resolve(targetType, targetValue);
 					CubeEventArgs cubeArgs = eventBus.__nd53feac67f6bc2bc75e57441(hitCubePosition);
 					// A null cubeArgs throws here and is logged by the catch below, so no impact
 					// is sent.
-					bool isSelected = cubeArgs.acph().aazp > 0;
+					bool isSelected = cubeArgs.GetPlacedCube().electroplateCount > 0;
 					BeamState beamState;
 					beamState = new BeamState();
-					beamState.IsFrozen = isFrozen;
-					beamState.IsLocked = isLocked;
+					beamState.stopped = isFrozen;
+					beamState.isFusionHit = isLocked;
 					// The state sent from here is always enabled and active; only frozen, locked,
 					// target and selection vary.
-					beamState.IsEnabled = true;
-					beamState.IsActive = true;
-					beamState.Target = targetType;
-					beamState.IsSelected = isSelected;
+					beamState.hasHit = true;
+					beamState.hitTarget = true;
+					beamState.hitTargetType = targetType;
+					beamState.hitLiveCube = isSelected;
 					this.onImpact.Invoke(baseWeapon.weapon as NanoBeamController, beamState, targetPoint);
 				}
 			}
@@ -263,7 +257,7 @@ internal sealed class IZoneService {
 	/// targetBody it was handed, which HandleWeaponFire passes as null.
 	/// </summary>
 	private void FireLaser(LaserCannonWeapon weapon, TargetType targetType, UnityEngine.Rigidbody targetBody, UnityEngine.Vector3 direction, UnityEngine.Vector3 targetPoint, bool isLocal, CubeEntity hitCube) {
-		weapon.khm(targetType, true, false, UnityEngine.Vector3.up, direction, direction.magnitude, false, false, hitCube, isLocal);
+		weapon.SpawnShot(targetType, true, false, UnityEngine.Vector3.up, direction, direction.magnitude, false, false, hitCube, isLocal);
 		if (isLocal) {
 			weapon.__n71511013f7ec5ee485ff38a3(targetBody, direction.normalized, targetPoint);
 		}

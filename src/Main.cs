@@ -610,11 +610,10 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
 
         // The beams' hits and updates are buffered by the scheduler (its commands are built when
         // the framework starts) and sent late in each frame; the beams read the machines' heal
-        // multipliers and hear beam impacts from the server.
+        // multipliers (beam impacts from the server come through IZoneService, in BindTeamBases).
         _container.Bind<CommandScheduler>().AsSingle<CommandScheduler>();
         _container.Bind<CommandSchedulerTicker>().AsSingle<CommandSchedulerTicker>();
         _container.Bind<HealModifiers>().AsSingle<HealModifiers>();
-        _container.Bind<IZoneService>().AsSingle<IZoneService>();
         _container.Build<CommandScheduler>();
         _ticker.Add(_container.Build<CommandSchedulerTicker>());
     }
@@ -757,6 +756,10 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
         _container.Bind<bxa>().AsSingle<bxa>();
         _container.Bind<IZoneService>().AsSingle<IZoneService>();
         _container.Bind<SimulationCubeResolver>().AsSingle<SimulationCubeResolver>();
+        // The weapons of each machine by cell, kept as the machines are built, name the effect a
+        // replayed shot plays.
+        _container.Bind<WeaponLibrary>().AsSingle<WeaponLibrary>();
+        _container.Build<WeaponLibrary>();
         _container.Bind<bny>().AsSingle<bny>();
         _container.Bind<os>().AsSingle<os>();
         _container.Bind<BattleStatsPresenter>().AsSingle<BattleStatsPresenter>();
@@ -792,6 +795,8 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
         binder.BindCommand<TeamBaseData>(NetworkEvents.NetworkEvent.TeamBaseHit, commands.Build<TeamBaseCommand>());
         binder.BindCommand<MachineStateSerializer>(NetworkEvents.NetworkEvent.TeamBaseNanoBeamHit, commands.Build<ProcessTeamCommand>());
         binder.BindCommand<bnf>(NetworkEvents.NetworkEvent.FusionTowerState, commands.Build<FusionTowerCommand>());
+        // Another player's shot that damaged nothing, replayed with its weapon's effect.
+        binder.BindCommand<FireCommandData>(NetworkEvents.NetworkEvent.FireWeapon, commands.Build<FireWeaponCommand>());
     }
 
     private static UISprite StatsSprite(GameObject stats, string name)
