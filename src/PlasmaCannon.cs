@@ -8,7 +8,7 @@ using UnityEngine;
 /// the charge and failed-fire sounds. It builds the cannon once injected, plays its sounds on its
 /// object, and switches and drives it with its object.
 /// </summary>
-internal sealed class PlasmaCannon : BaseWeapon, IInjectionListener, ILevelUpTarget, IWeaponAudioPlayer
+internal sealed class PlasmaCannon : ActionWeapon, IInjectionListener, IWeaponAudioPlayer
 {
     /// <summary>
     /// The parameter of the fire sound that carries the weapon's level.
@@ -32,7 +32,6 @@ internal sealed class PlasmaCannon : BaseWeapon, IInjectionListener, ILevelUpTar
     public SecondPlasmaShot secondPlasmaShot = new SecondPlasmaShot();
 
     private PlasmaCannonWeapon _internalWeapon;
-    private bool _started;
 
     internal override ActionContext weapon
     {
@@ -44,40 +43,9 @@ internal sealed class PlasmaCannon : BaseWeapon, IInjectionListener, ILevelUpTar
         _internalWeapon = new PlasmaCannonWeapon(this, this);
     }
 
-    /// <summary>
-    /// A cannon that was never injected (not on an assembled machine) stays idle.
-    /// </summary>
-    void Start()
+    protected override void Prepare()
     {
-        if (_internalWeapon == null)
-            return;
         _internalWeapon.Reconfigure(this);
-        _started = true;
-        _internalWeapon.OnActivated();
-    }
-
-    void OnEnable()
-    {
-        if (_started)
-            _internalWeapon.OnActivated();
-    }
-
-    void OnDisable()
-    {
-        if (_started)
-            _internalWeapon.OnDeactivated();
-    }
-
-    void Update()
-    {
-        if (_started)
-            _internalWeapon.UpdateFiring();
-    }
-
-    public void LevelUp(OverclockerLevelData data)
-    {
-        if (_internalWeapon != null)
-            _internalWeapon.ApplyOverclockerLevel(data);
     }
 
     public void PlayFailedFire(string audioEvent, GameObject emitter)

@@ -7,7 +7,7 @@ using UnityEngine;
 /// the local machine's charge controller when there is one, and switches and drives it with its
 /// object.
 /// </summary>
-internal sealed class RailGun : BaseWeapon, IInjectionListener, ILevelUpTarget
+internal sealed class RailGun : ActionWeapon, IInjectionListener
 {
     public GameObject SuccessfulImpactElectroplatePrefab;
     public GameObject SuccessfulImpactElectroplatePrefab_E;
@@ -17,7 +17,6 @@ internal sealed class RailGun : BaseWeapon, IInjectionListener, ILevelUpTarget
 
     private RailGunWeapon _internalWeapon;
     private RailGunController _controller;
-    private bool _started;
 
     [Inject]
     internal RemoteRailState remoteRailState { private get; set; }
@@ -32,13 +31,8 @@ internal sealed class RailGun : BaseWeapon, IInjectionListener, ILevelUpTarget
         _internalWeapon = new RailGunWeapon(GetComponentInParent<WeaponManager>(), remoteRailState, this);
     }
 
-    /// <summary>
-    /// A rail gun that was never injected (not on an assembled machine) stays idle.
-    /// </summary>
-    void Start()
+    protected override void Prepare()
     {
-        if (_internalWeapon == null)
-            return;
         Simulation.FireTimingMonoBehaviour fireTiming = GetComponentInParent<Simulation.FireTimingMonoBehaviour>();
         if (fireTiming != null)
         {
@@ -46,41 +40,19 @@ internal sealed class RailGun : BaseWeapon, IInjectionListener, ILevelUpTarget
             _internalWeapon.Owner = _controller;
         }
         _internalWeapon.Attach(this);
-        _started = true;
-        Activate();
     }
 
-    void OnEnable()
-    {
-        if (_started)
-            Activate();
-    }
-
-    void OnDisable()
-    {
-        if (!_started)
-            return;
-        _internalWeapon.OnDeactivated();
-        if (_controller != null)
-            _controller.RemoveTarget(_internalWeapon);
-    }
-
-    void Update()
-    {
-        if (_started)
-            _internalWeapon.UpdateFiring();
-    }
-
-    public void LevelUp(OverclockerLevelData data)
-    {
-        if (_internalWeapon != null)
-            _internalWeapon.ApplyOverclockerLevel(data);
-    }
-
-    private void Activate()
+    protected override void SwitchOn()
     {
         if (_controller != null)
             _controller.AddTarget(_internalWeapon);
         _internalWeapon.OnActivated();
+    }
+
+    protected override void SwitchOff()
+    {
+        _internalWeapon.OnDeactivated();
+        if (_controller != null)
+            _controller.RemoveTarget(_internalWeapon);
     }
 }

@@ -9,7 +9,7 @@ namespace Simulation
     /// over the ground under which a machine counts as grounded, and the direct and splash
     /// damages. It builds the cannon once injected and switches and drives it with its object.
     /// </summary>
-    internal sealed class AeroflakCannon : BaseWeapon, IInjectionListener, ILevelUpTarget
+    internal sealed class AeroflakCannon : ActionWeapon, IInjectionListener
     {
         public GameObject explosionEffect;
         public GameObject explosionEffect_E;
@@ -21,7 +21,6 @@ namespace Simulation
         public int splashDamageAtEdge;
 
         private AeroflakCannonWeapon _internalWeapon;
-        private bool _started;
 
         internal override ActionContext weapon
         {
@@ -33,40 +32,9 @@ namespace Simulation
             _internalWeapon = new AeroflakCannonWeapon(this);
         }
 
-        /// <summary>
-        /// A cannon that was never injected (not on an assembled machine) stays idle.
-        /// </summary>
-        void Start()
+        protected override void Prepare()
         {
-            if (_internalWeapon == null)
-                return;
             _internalWeapon.Setup(this);
-            _started = true;
-            _internalWeapon.OnActivated();
-        }
-
-        void OnEnable()
-        {
-            if (_started)
-                _internalWeapon.OnActivated();
-        }
-
-        void OnDisable()
-        {
-            if (_started)
-                _internalWeapon.OnDeactivated();
-        }
-
-        void Update()
-        {
-            if (_started)
-                _internalWeapon.UpdateFiring();
-        }
-
-        public void LevelUp(OverclockerLevelData data)
-        {
-            if (_internalWeapon != null)
-                _internalWeapon.ApplyOverclockerLevel(data);
         }
     }
 }

@@ -9,14 +9,13 @@ namespace Simulation
     /// joins the local machine's beam controller, which drives it with the fire buttons, and the
     /// command scheduler, which sends its hits and updates, and it leaves both when switched off.
     /// </summary>
-    internal sealed class NanoBeam : BaseWeapon, IInjectionListener, ILevelUpTarget
+    internal sealed class NanoBeam : ActionWeapon, IInjectionListener
     {
         public BeamEffects beamEffects = new BeamEffects();
         public BeamStats beamStats = new BeamStats();
 
         private NanoBeamController _internalWeapon;
         private WeaponController _controller;
-        private bool _started;
 
         [Inject]
         internal BeamHitService beamHitService { private get; set; }
@@ -34,55 +33,28 @@ namespace Simulation
             _internalWeapon = new NanoBeamController(beamHitService, this);
         }
 
-        /// <summary>
-        /// A beam that was never injected (not on an assembled machine) stays idle.
-        /// </summary>
-        void Start()
+        protected override void Prepare()
         {
-            if (_internalWeapon == null)
-                return;
             FireTimingMonoBehaviour fireTiming = GetComponentInParent<FireTimingMonoBehaviour>();
             if (fireTiming != null)
                 _controller = fireTiming.weaponController;
             _internalWeapon.Setup(this);
-            _started = true;
-            Activate();
         }
 
-        void OnEnable()
-        {
-            if (_started)
-                Activate();
-        }
-
-        void OnDisable()
-        {
-            if (!_started)
-                return;
-            _internalWeapon.OnDeactivated();
-            if (_controller != null)
-                _controller.UnregisterTarget(_internalWeapon);
-            commandScheduler.UnregisterListeners(_internalWeapon);
-        }
-
-        void Update()
-        {
-            if (_started)
-                _internalWeapon.UpdateFiring();
-        }
-
-        public void LevelUp(OverclockerLevelData data)
-        {
-            if (_internalWeapon != null)
-                _internalWeapon.ApplyOverclockerLevel(data);
-        }
-
-        private void Activate()
+        protected override void SwitchOn()
         {
             commandScheduler.RegisterListeners(_internalWeapon);
             if (_controller != null)
                 _controller.RegisterTarget(_internalWeapon);
             _internalWeapon.OnActivated();
+        }
+
+        protected override void SwitchOff()
+        {
+            _internalWeapon.OnDeactivated();
+            if (_controller != null)
+                _controller.UnregisterTarget(_internalWeapon);
+            commandScheduler.UnregisterListeners(_internalWeapon);
         }
 
         /// <summary>
