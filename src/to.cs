@@ -1,29 +1,10 @@
-using Svelto.Command;
-using Svelto.IoC;
-
 /// <summary>
 /// The cubes of players' machines a shot damaged: the damage is applied here and the report goes
 /// to the server.
 /// </summary>
-internal sealed class to : IInjectableCommand<object>, Svelto.Command.Dispatcher.IInjectableCommand, ICommand
+internal sealed class to : HitReportCommand
 {
-    private HitReport _report;
-
-    [Inject]
-    internal CubeDestructionEffects Damage { private get; set; }
-
-    [Inject]
-    internal NetworkEventSender NetworkSender { private get; set; }
-
-    public ICommand Inject(object payload)
+    public to() : base(TargetType.Player, NetworkEvents.NetworkEvent.FireWeaponAtPlayer)
     {
-        _report = payload as HitReport;
-        return this;
-    }
-
-    public void Execute()
-    {
-        Damage.ApplyHits(_report.hits, _report.shooterId, _report.time, TargetType.Player);
-        NetworkSender.SendEvent(NetworkEvents.NetworkEvent.FireWeaponAtPlayer, _report);
     }
 }
