@@ -28,7 +28,7 @@ internal sealed class CubeCommandData : SerializablePayload
     {
         using (BinaryReader reader = new BinaryReader(new MemoryStream(data)))
         {
-            Id = new Byte3(reader.ReadByte(), reader.ReadByte(), reader.ReadByte());
+            Id = PayloadWriter.ReadByte3(reader);
         }
     }
 }

@@ -53,14 +53,7 @@ internal sealed class HitReport : SerializablePayload
                 PayloadWriter.Write(writer, normal);
                 writer.Write(shooterId);
                 PayloadWriter.Write(writer, weaponPosition);
-                writer.Write(hits.Count);
-                foreach (BeamHit hit in hits)
-                {
-                    writer.Write(hit.ownerID);
-                    PayloadWriter.Write(writer, hit.chunkBlockIndex);
-                    writer.Write(hit.damage);
-                    writer.Write(hit.hitFrame);
-                }
+                PayloadWriter.Write(writer, hits);
                 writer.Write(time);
                 return stream.ToArray();
             }
@@ -77,17 +70,7 @@ internal sealed class HitReport : SerializablePayload
             normal = PayloadWriter.ReadVector3(reader);
             shooterId = reader.ReadInt32();
             weaponPosition = PayloadWriter.ReadByte3(reader);
-            int count = reader.ReadInt32();
-            hits = new List<BeamHit>(count);
-            for (int i = 0; i < count; i++)
-            {
-                BeamHit hit = new BeamHit();
-                hit.ownerID = reader.ReadInt32();
-                hit.chunkBlockIndex = PayloadWriter.ReadByte3(reader);
-                hit.damage = reader.ReadInt32();
-                hit.hitFrame = reader.ReadBoolean();
-                hits.Add(hit);
-            }
+            hits = PayloadWriter.ReadBeamHits(reader);
             time = reader.ReadSingle();
         }
     }

@@ -26,9 +26,7 @@ internal sealed class ItemSink : SerializablePayload
             {
                 BeamUpdateData update = _updates[i];
                 writer.Write((byte)update.weaponId);
-                writer.Write(update.gridPosition.x);
-                writer.Write(update.gridPosition.y);
-                writer.Write(update.gridPosition.z);
+                PayloadWriter.Write(writer, update.gridPosition);
                 writer.Write(DataCompressor.CompressFloat(update.point.x, DataCompressor.CompressionType.MachinePosition));
                 writer.Write(DataCompressor.CompressFloat(update.point.y, DataCompressor.CompressionType.MachinePosition));
                 writer.Write(DataCompressor.CompressFloat(update.point.z, DataCompressor.CompressionType.MachinePosition));

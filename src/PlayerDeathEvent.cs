@@ -42,13 +42,13 @@ internal sealed class PlayerDeathEvent : SerializablePayload
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 writer.Write(poo);
-                Write(writer, position);
+                PayloadWriter.Write(writer, position);
                 writer.Write(rotation.x);
                 writer.Write(rotation.y);
                 writer.Write(rotation.z);
                 writer.Write(rotation.w);
-                Write(writer, velocity);
-                Write(writer, angularVelocity);
+                PayloadWriter.Write(writer, velocity);
+                PayloadWriter.Write(writer, angularVelocity);
                 return stream.ToArray();
             }
         }
@@ -61,23 +61,11 @@ internal sealed class PlayerDeathEvent : SerializablePayload
             using (BinaryReader reader = new BinaryReader(stream))
             {
                 poo = reader.ReadInt32();
-                position = Read(reader);
+                position = PayloadWriter.ReadVector3(reader);
                 rotation = new Quaternion(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
-                velocity = Read(reader);
-                angularVelocity = Read(reader);
+                velocity = PayloadWriter.ReadVector3(reader);
+                angularVelocity = PayloadWriter.ReadVector3(reader);
             }
         }
-    }
-
-    private static void Write(BinaryWriter writer, Vector3 value)
-    {
-        writer.Write(value.x);
-        writer.Write(value.y);
-        writer.Write(value.z);
-    }
-
-    private static Vector3 Read(BinaryReader reader)
-    {
-        return new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
     }
 }

@@ -39,14 +39,7 @@ internal sealed class TeamBaseData : SerializablePayload
                 PayloadWriter.Write(writer, vsg);
                 PayloadWriter.Write(writer, vsh);
                 PayloadWriter.Write(writer, vsi);
-                writer.Write(vsj.Count);
-                foreach (BeamHit hit in vsj)
-                {
-                    writer.Write(hit.ownerID);
-                    PayloadWriter.Write(writer, hit.chunkBlockIndex);
-                    writer.Write(hit.damage);
-                    writer.Write(hit.hitFrame);
-                }
+                PayloadWriter.Write(writer, vsj);
                 writer.Write(vsk);
                 return stream.ToArray();
             }
@@ -61,17 +54,7 @@ internal sealed class TeamBaseData : SerializablePayload
             vsg = PayloadWriter.ReadByte3(reader);
             vsh = PayloadWriter.ReadVector3(reader);
             vsi = PayloadWriter.ReadVector3(reader);
-            int count = reader.ReadInt32();
-            vsj = new List<BeamHit>(count);
-            for (int i = 0; i < count; i++)
-            {
-                BeamHit hit = new BeamHit();
-                hit.ownerID = reader.ReadInt32();
-                hit.chunkBlockIndex = PayloadWriter.ReadByte3(reader);
-                hit.damage = reader.ReadInt32();
-                hit.hitFrame = reader.ReadBoolean();
-                vsj.Add(hit);
-            }
+            vsj = PayloadWriter.ReadBeamHits(reader);
             vsk = reader.ReadSingle();
         }
     }
