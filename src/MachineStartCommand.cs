@@ -9,7 +9,7 @@ using Svelto.IoC;
 /// the arena layout its root, the health tracker its hit points, the target lookup table maps the
 /// player to the machine); then the machine-built event goes out.
 /// </summary>
-internal sealed class MachineStartCommand : ICommand
+internal sealed class MachineStartCommand : TargetStartCommand, ICommand
 {
     private int _playerId;
     private int _team;
@@ -20,25 +20,10 @@ internal sealed class MachineStartCommand : ICommand
     internal SpawnPointDirectory Machines { private get; set; }
 
     [Inject]
-    internal FactoryRegistry Cubes { private get; set; }
-
-    [Inject]
-    internal RigidbodyRegistry Bodies { private get; set; }
-
-    [Inject]
-    internal TargetLookupTable Targets { private get; set; }
-
-    [Inject]
     internal GameEventSource MachineEvents { private get; set; }
 
     [Inject]
-    internal ArenaLayout Arena { private get; set; }
-
-    [Inject]
     internal MachineHealthTracker Health { private get; set; }
-
-    [Inject]
-    internal GameplayRules Rules { private get; set; }
 
     public MachineStartCommand Setup(int playerId, int team, string name, MachineContext machine)
     {
@@ -55,16 +40,10 @@ internal sealed class MachineStartCommand : ICommand
     public void Execute()
     {
         ImpactContext.xpx()[_name].team = _team;
-        Rules.SetTeam(TargetType.Player, _playerId, _team);
         Machines.Register(_name, _machine);
         Machines.Register(_playerId, _machine);
-        Cubes.Register(TargetType.Player, _playerId, _machine.Registry);
-        Bodies.Register(TargetType.Player, _playerId, _machine.Bodies[0].Root);
-        Bodies.Register(TargetType.Player, _playerId, _machine.Weapons);
-        Arena.Register(TargetType.Player, _playerId, _machine.CompoundCollider);
+        Register(TargetType.Player, _playerId, _team, _machine.Registry, _machine.Bodies[0].Root, _machine.Weapons, _machine.CompoundCollider);
         Health.Register(_playerId, _machine.Registry);
-        Targets.AddToGroup(TargetType.Player, _playerId, _playerId);
-        Targets.SetValue(TargetType.Player, _playerId, _playerId);
         MachineEvents.RaiseEntityBuilt(new EntityBuildArgs(_playerId, _machine, false));
     }
 }
