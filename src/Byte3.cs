@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// A cell of a machine's cube grid.
 /// </summary>
@@ -24,5 +26,25 @@ internal struct Byte3
     public uint GridKey()
     {
         return (uint)(x | y << 8 | z << 16);
+    }
+
+    /// <summary>
+    /// The cells across the six faces that lie in the grid: +x, -x, +y, -y, +z, -z.
+    /// </summary>
+    public List<Byte3> Neighbours()
+    {
+        List<Byte3> neighbours = new List<Byte3>(6);
+        for (int i = 0; i < 6; i++)
+        {
+            int axis = i / 2;
+            int step = (i % 2 == 0) ? 1 : -1;
+            int nx = x + (axis == 0 ? step : 0);
+            int ny = y + (axis == 1 ? step : 0);
+            int nz = z + (axis == 2 ? step : 0);
+            if (nx < 0 || ny < 0 || nz < 0 || nx > 255 || ny > 255 || nz > 255)
+                continue;
+            neighbours.Add(new Byte3((byte)nx, (byte)ny, (byte)nz));
+        }
+        return neighbours;
     }
 }

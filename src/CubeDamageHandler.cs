@@ -116,17 +116,9 @@ internal sealed class CubeDamageHandler
     private static List<CubeEntity> WholeNeighbours(CubeEntity cube, CubeEventBus cubes)
     {
         List<CubeEntity> beside = new List<CubeEntity>();
-        Byte3 p = cube.GridPosition;
-        for (int i = 0; i < 6; i++)
+        foreach (Byte3 cell in cube.GridPosition.Neighbours())
         {
-            int axis = i / 2;
-            int step = (i % 2 == 0) ? 1 : -1;
-            int x = p.x + (axis == 0 ? step : 0);
-            int y = p.y + (axis == 1 ? step : 0);
-            int z = p.z + (axis == 2 ? step : 0);
-            if (x < 0 || y < 0 || z < 0 || x > 255 || y > 255 || z > 255)
-                continue;
-            CubeEntity other = BoundsUtility.FindCube(new Byte3((byte)x, (byte)y, (byte)z), cubes);
+            CubeEntity other = BoundsUtility.FindCube(cell, cubes);
             if (other != null && !other.IsDestroyed())
                 beside.Add(other);
         }
