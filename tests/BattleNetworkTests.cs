@@ -11,6 +11,7 @@ using Svelto.DataStructures;
 using UnityEngine;
 using Xunit;
 using NetworkEvent = NetworkEvents.NetworkEvent;
+using static BattleContext;
 
 public class BattleNetworkTests
 {
@@ -34,11 +35,6 @@ public class BattleNetworkTests
         body.Root = body.CompoundCollider.AddComponent<Rigidbody>();
         MachineContext machine = new MachineContext { Info = new MachineInfo(), Cubes = new FasterList<CubeEntity>(), Renderers = new FasterList<Renderer>(), Bodies = new List<CompoundBody> { body } };
         return new EntityBuildArgs(player, machine, false);
-    }
-
-    static void Push(NetworkEvent networkEvent, SerializablePayload payload)
-    {
-        GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
     }
 
     // The bytes of the last event of that kind the client sent.

@@ -141,16 +141,7 @@ public class HintTests
 
         // A plasma launcher in front of a chassis cube, started in the battle as the local
         // player's machine.
-        MachineContext machine = new MachineContext { Model = new MachineModel(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 6, 0, 0, 0, 0, 0, 1, 0 }), Info = new MachineInfo() };
-        machine.Model.SetColorData(new byte[] { 0, 0 });
-        CubeAssembly assembly;
-        CompoundBody body;
-        main.Get<MachineSpawner>().SpawnPlayerMachine(ref machine, new Vector3(0f, 0.25f, 0f), Quaternion.identity, true, out assembly, out body);
-        machine.Weapons = assembly.Weapons;
-        machine.Bodies = new List<CompoundBody> { body };
-        machine.CompoundCollider = body.CompoundCollider;
-        ImpactContext.Add(new MachineRecord("me", WeaponCategory.None, 1, RobotClass.PlasmaTank), "me");
-        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(1, 0, "me", machine).Execute();
+        BattleContext.SpawnMine(main, new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 6, 0, 0, 0, 0, 0, 1, 0 }, new Vector3(0f, 0.25f, 0f));
 
         main.Get<HintTrackerComponent>().OnShootWeapon(2);
         Assert.Contains(HintType.ShootWeapon, Pending(main));

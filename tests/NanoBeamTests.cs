@@ -284,7 +284,7 @@ public class NanoBeamTests
     // released.
     static Main BeamBattle()
     {
-        Main main = WeaponTests.Battle();
+        Main main = BattleContext.Battle();
         if (ReInput.mapping.GetAction(WeaponManager.Fire2Action) == null)
             ReInput.mapping.AddAction(new InputAction(SecondFireAxis, WeaponManager.Fire2Action, 0));
         ReInput.players.GetPlayer(0).SetAxis(SecondFireAxis, 0f);
@@ -310,28 +310,28 @@ public class NanoBeamTests
 
     static List<MachineStateSerializer> PlayerBatches()
     {
-        return WeaponTests.Sent(NetworkEvent.NanoBeamFireAtPlayer, b => new MachineStateSerializer(b));
+        return BattleContext.Sent(NetworkEvent.NanoBeamFireAtPlayer, b => new MachineStateSerializer(b));
     }
 
     [Fact]
     public void HeldOnAnEnemyTheBeamDamagesTheCubeOverTheSecondsOfContactAndSendsTheHitsInBatches()
     {
         Main main = BeamBattle();
-        MachineContext bot = WeaponTests.SpawnBot(main, new Vector3(0f, 0f, 10f));
+        MachineContext bot = BattleContext.SpawnBot(main, new Vector3(0f, 0f, 10f));
         WeaponTests.SpawnMine(main, 11, new Vector3(0f, 0.25f, 0f));
         FrameLoop.Run(1);
         Hold(12);
 
         // 500 a second: contact counts from the frame after the start, and a batch goes out once
         // more than 0.1 s has built up (0.12 s, truncated to 59), the rest when the beam stops.
-        Assert.Equal(new[] { 119, 0, 0 }, bot.Cubes.Select(WeaponTests.Lost));
+        Assert.Equal(new[] { 119, 0, 0 }, bot.Cubes.Select(BattleContext.Lost));
         List<MachineStateSerializer> batches = PlayerBatches();
         Assert.Equal("2:0:59 2:0:60", Hits(batches, e => e.legs));
         Assert.All(batches, b => Assert.Equal(1, b.Level));
         Assert.False(batches[0].GetEntries()[0].isLocked);
         Assert.True(batches[1].GetEntries()[0].isLocked);
         // The start goes out as a beam update (hasHit, hitTarget, started); batches replace them.
-        byte[] update = WeaponTests.Sent(NetworkEvent.NanoBeamFireState, b => b).Single();
+        byte[] update = BattleContext.Sent(NetworkEvent.NanoBeamFireState, b => b).Single();
         Assert.Equal(1 | 8 | 16, update[14]);
         Assert.Equal((byte)TargetType.Player, update[15]);
         // Not firing, nothing goes out.
@@ -343,7 +343,7 @@ public class NanoBeamTests
     public void OnAnAllyTheBeamHealsItsDamagedCubeByTheLargerOfItsBoostAndTheMachinesMultiplier()
     {
         Main main = BeamBattle();
-        MachineContext ally = WeaponTests.SpawnBot(main, new Vector3(0f, 0f, 10f));
+        MachineContext ally = BattleContext.SpawnBot(main, new Vector3(0f, 0f, 10f));
         main.Get<GameplayRules>().SetTeam(TargetType.Player, Bot, 0);
         WeaponTests.SpawnMine(main, 11, new Vector3(0f, 0.25f, 0f));
         BeamHit hit = new BeamHit { ownerID = Bot, chunkBlockIndex = ally.Cubes[0].GridPosition, damage = 600, hitFrame = true };
@@ -352,22 +352,22 @@ public class NanoBeamTests
 
         // 400 a second over 0.12 s, rounded up; the heals ride on the player batch.
         Hold(12);
-        Assert.Equal(600 - 96, WeaponTests.Lost(ally.Cubes[0]));
+        Assert.Equal(600 - 96, BattleContext.Lost(ally.Cubes[0]));
         Assert.Equal("2:0:48 2:0:48", Hits(PlayerBatches(), e => e.spareLegs));
         Assert.Equal(" ", Hits(PlayerBatches(), e => e.legs));
 
         main.Get<HealModifiers>().SetHealMultiplier(Bot, 2f);
         Hold(12);
         // Twice as fast over the same contact, each batch rounded up.
-        Assert.Equal(504 - 193, WeaponTests.Lost(ally.Cubes[0]));
+        Assert.Equal(504 - 193, BattleContext.Lost(ally.Cubes[0]));
     }
 
     [Fact]
     public void TheSecondButtonAutoAimsAtTheEnemyInRangeAndTheBeamTurnsOntoIt()
     {
         Main main = BeamBattle();
-        MachineContext side = WeaponTests.SpawnBot(main, new Vector3(8f, 0f, 4f));
-        MachineContext far = WeaponTests.SpawnBot(main, new Vector3(-40f, 0f, 40f), 3);
+        MachineContext side = BattleContext.SpawnBot(main, new Vector3(8f, 0f, 4f));
+        MachineContext far = BattleContext.SpawnBot(main, new Vector3(-40f, 0f, 40f), 3);
         MachineContext mine = WeaponTests.SpawnMine(main, 11, new Vector3(0f, 0.25f, 0f));
         FrameLoop.Run(1);
 
@@ -376,8 +376,8 @@ public class NanoBeamTests
         Transform beam = mine.Registry.GetGameObject(mine.Cubes[1].GridPosition).transform;
         Vector3 toTarget = side.Bodies[0].Root.worldCenterOfMass - beam.position;
         Assert.True(Vector3.Dot(beam.forward, toTarget.normalized) > 0.999f);
-        Assert.True(WeaponTests.Lost(side.Cubes[0]) + WeaponTests.Lost(side.Cubes[1]) + WeaponTests.Lost(side.Cubes[2]) > 0);
-        Assert.All(far.Cubes, c => Assert.Equal(0, WeaponTests.Lost(c)));
+        Assert.True(BattleContext.Lost(side.Cubes[0]) + BattleContext.Lost(side.Cubes[1]) + BattleContext.Lost(side.Cubes[2]) > 0);
+        Assert.All(far.Cubes, c => Assert.Equal(0, BattleContext.Lost(c)));
         Assert.Equal(Bot, PlayerBatches()[0].GetEntries()[0].legs[0].ownerID);
     }
 
@@ -402,9 +402,9 @@ public class NanoBeamTests
         FrameLoop.Run(1);
 
         Hold(12);
-        List<MachineStateSerializer> batches = WeaponTests.Sent(NetworkEvent.NanoBeamFireAtTeamBase, b => new MachineStateSerializer(b));
+        List<MachineStateSerializer> batches = BattleContext.Sent(NetworkEvent.NanoBeamFireAtTeamBase, b => new MachineStateSerializer(b));
         Assert.Equal("5:0:59 5:0:60", Hits(batches, e => e.legs));
-        Assert.Equal(0, WeaponTests.Lost(cube));
+        Assert.Equal(0, BattleContext.Lost(cube));
         Assert.Empty(PlayerBatches());
     }
 }

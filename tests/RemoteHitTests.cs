@@ -18,7 +18,7 @@ public class RemoteHitTests
     // 1, away from this player's team base on team 0.
     static Main Battle(out MachineContext shooter, out MachineContext teamBase)
     {
-        Main main = WeaponTests.Battle();
+        Main main = BattleContext.Battle();
         new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>().gameObject.AddComponent<CameraShake>();
         main.Get<GameplayRules>().SetTeam(TargetType.Player, Me, 0);
         teamBase = TeslaTests.SpawnRow(main, TargetType.TeamBase, Base, 0, Vector3.zero);
@@ -29,7 +29,7 @@ public class RemoteHitTests
 
     static void Push(NetworkEvent networkEvent, SerializablePayload payload)
     {
-        GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
+        BattleContext.Push(networkEvent, payload);
         FrameLoop.Run(1);
     }
 
@@ -78,7 +78,7 @@ public class RemoteHitTests
         // A shot's hits on the base, passed on by the server: the cube named takes them, and the
         // rail's enemy impact and the protonium's show on it, shifted as sent.
         Push(NetworkEvent.TeamBaseHit, BaseHit(Bot, Rail, teamBase.Cubes[1], Vector3.up * 0.25f));
-        Assert.Equal(new[] { 0, 300, 0 }, teamBase.Cubes.Select(WeaponTests.Lost));
+        Assert.Equal(new[] { 0, 300, 0 }, teamBase.Cubes.Select(BattleContext.Lost));
         Vector3 struck = Centre(teamBase, teamBase.Cubes[1]) + Vector3.up * 0.25f;
         Assert.Equal(new[] { struck }, Shown("RailGunImpact_E"));
         Assert.Equal(new[] { struck }, Shown("RailGunProtoniumHit_E"));
@@ -94,7 +94,7 @@ public class RemoteHitTests
 
         Push(NetworkEvent.TeamBaseHit, BaseHit(Bot, Ram, teamBase.Cubes[0], Vector3.forward));
         Assert.Empty(FrameLoop.Exceptions);
-        Assert.Equal(new[] { 300, 0, 0 }, teamBase.Cubes.Select(WeaponTests.Lost));
+        Assert.Equal(new[] { 300, 0, 0 }, teamBase.Cubes.Select(BattleContext.Lost));
         Assert.Equal(new[] { Centre(teamBase, teamBase.Cubes[0]) }, Shown("TeslaProtoniumImpact_E"));
         Assert.Equal(2, ram.renderers.blades.Count(b => b.activeSelf));
     }
@@ -123,7 +123,7 @@ public class RemoteHitTests
 
         // The local player's own hit on the base, shown when it was fired, is only applied.
         Push(NetworkEvent.TeamBaseHit, BaseHit(Me, mine.Cubes[1].GridPosition, teamBase.Cubes[2], Vector3.zero));
-        Assert.Equal(new[] { 0, 0, 300 }, teamBase.Cubes.Select(WeaponTests.Lost));
+        Assert.Equal(new[] { 0, 0, 300 }, teamBase.Cubes.Select(BattleContext.Lost));
         Assert.Empty(Shown("RailGunImpact"));
     }
 }

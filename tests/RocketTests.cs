@@ -5,11 +5,10 @@ using Rewired;
 using UnityEngine;
 using Xunit;
 using NetworkEvent = NetworkEvents.NetworkEvent;
+using static BattleContext;
 
 public class RocketTests
 {
-    const int Me = 1, Bot = 2;
-    const int FireAction = 90;
     const byte Rocket = 10;
 
     // Machines in their plainest form (type id in four bytes, cell x, y, z, rotation): the
@@ -18,52 +17,15 @@ public class RocketTests
     static readonly byte[] TwoLaunchers = { 1, 0, 0, 0, 0, 0, 0, 0, Rocket, 0, 0, 0, 0, 0, 1, 0, 1, 0, 0, 0, 1, 0, 0, 0, Rocket, 0, 0, 0, 1, 0, 1, 0 };
     static readonly byte[] Lone = { 1, 0, 0, 0, 0, 0, 0, 0 };
 
-    static Main Battle()
-    {
-        GameServer.Reset();
-        ImpactContext.xpx().Clear();
-        PlayerIOClient.PlayerIOServer.Reset();
-        PlayerIOClient.PlayerIOServer.Answer("GetColorPalette", PlayerIOClient.Message.Create("GetColorPalette", 1u, 1f, 0f, 0f, 0f));
-        Main main = MainContext.Start();
-        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
-        main.Get<GameplayRules>().SetLocalPlayerId(Me);
-        if (ReInput.mapping.GetAction(WeaponManager.Fire1Action) == null)
-            ReInput.mapping.AddAction(new InputAction(FireAction, WeaponManager.Fire1Action, 0));
-        Fire(false);
-        return main;
-    }
-
-    static void Fire(bool pressed)
-    {
-        ReInput.players.GetPlayer(0).SetAxis(FireAction, pressed ? 1f : 0f);
-    }
-
     static MachineContext SpawnMine(Main main, byte[] model)
     {
-        MachineContext machine = new MachineContext { Model = new MachineModel(model), Info = new MachineInfo() };
-        machine.Model.SetColorData(new byte[model.Length / 8]);
-        CubeAssembly assembly;
-        CompoundBody body;
-        main.Get<MachineSpawner>().SpawnPlayerMachine(ref machine, new Vector3(0f, 0.25f, 0f), Quaternion.identity, true, out assembly, out body);
-        machine.Weapons = assembly.Weapons;
-        machine.Bodies = new List<CompoundBody> { body };
-        machine.CompoundCollider = body.CompoundCollider;
-        ImpactContext.Add(new MachineRecord("me", WeaponCategory.None, Me, RobotClass.PlasmaTank), "me");
-        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(Me, 0, "me", machine).Execute();
-        return machine;
+        return BattleContext.SpawnMine(main, model, new Vector3(0f, 0.25f, 0f));
     }
 
     // An AI's lone cube at the point, facing back along the line of fire.
     static CubeEntity SpawnBot(Main main, Vector3 position, int id = Bot)
     {
-        PathNode next = new GameObject("next").AddComponent<PathNode>();
-        next.transform.position = position + Vector3.back * 10f;
-        PathNode start = new GameObject("start").AddComponent<PathNode>();
-        start.transform.position = position;
-        start.isSpawnNode = true;
-        start.NextNode = next;
-        main.Get<MachineSpawner2>().SpawnMachine(Lone, new byte[] { 0 }, "ai", "Bot" + id, id);
-        return main.Get<SpawnPointDirectory>().ozo(id).Cubes[0];
+        return BattleContext.SpawnBot(main, position, id, model: Lone).Cubes[0];
     }
 
     // The main camera behind the player's machine, its centre on the point.
@@ -76,20 +38,9 @@ public class RocketTests
         return eye.transform;
     }
 
-    static List<T> Sent<T>(NetworkEvent networkEvent, Func<byte[], T> read)
-    {
-        return GameServer.Received.Where(c => c.Method == "ReceiveEventFromClient" && (int)c.Args[0] == (int)networkEvent)
-            .Select(c => read(Convert.FromBase64String((string)c.Args[2]))).ToList();
-    }
-
     static int[] Locks()
     {
         return Sent(NetworkEvent.LockOnNotification, b => new LockOnData(b).LockState).ToArray();
-    }
-
-    static int Lost(CubeEntity cube)
-    {
-        return cube.aazn - cube.destroyedStage;
     }
 
     [Fact]
@@ -182,7 +133,7 @@ public class RocketTests
 
     static void Push(LockOnData alert)
     {
-        GameServer.Send("ReceiveEventFromServer", (int)NetworkEvent.LockOnNotification, Convert.ToBase64String(alert.Serialize()));
+        BattleContext.Push(NetworkEvent.LockOnNotification, alert);
     }
 
     [Fact]

@@ -16,7 +16,7 @@ public class TeamBaseTests
 
     static void Push(NetworkEvent networkEvent, SerializablePayload payload)
     {
-        GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
+        BattleContext.Push(networkEvent, payload);
         FrameLoop.Run(1);
     }
 
@@ -35,7 +35,7 @@ public class TeamBaseTests
         // A shot's hits, as the server passes them on: the base's cube takes them.
         Push(NetworkEvent.TeamBaseHit, new TeamBaseData { vsf = Me, vsj = { Hit(7, teamBase.Cubes[0], 300) }, vsk = 2f });
         Assert.Empty(FrameLoop.Exceptions);
-        Assert.Equal(new[] { 300, 0, 0 }, teamBase.Cubes.Select(TeslaTests.Lost));
+        Assert.Equal(new[] { 300, 0, 0 }, teamBase.Cubes.Select(BattleContext.Lost));
 
         // The nano beams' batches too, each group with its hits.
         PositionedSpawnData beam = new PositionedSpawnData();
@@ -44,11 +44,11 @@ public class TeamBaseTests
         MachineStateSerializer beams = new MachineStateSerializer();
         beams.SetEntries(new FasterList<PositionedSpawnData>(new[] { beam }));
         Push(NetworkEvent.TeamBaseNanoBeamHit, beams);
-        Assert.Equal(new[] { 300, 0, 200 }, teamBase.Cubes.Select(TeslaTests.Lost));
+        Assert.Equal(new[] { 300, 0, 200 }, teamBase.Cubes.Select(BattleContext.Lost));
 
         // A shooter who is no player of the battle is not heard.
         Push(NetworkEvent.TeamBaseHit, new TeamBaseData { vsf = 9, vsj = { Hit(7, teamBase.Cubes[1], 300) } });
-        Assert.Equal(new[] { 300, 0, 200 }, teamBase.Cubes.Select(TeslaTests.Lost));
+        Assert.Equal(new[] { 300, 0, 200 }, teamBase.Cubes.Select(BattleContext.Lost));
     }
 
     [Fact]
@@ -84,7 +84,7 @@ public class TeamBaseTests
 
         // Two frames on, the tower stands whole again, its destroyed cube back too.
         FrameLoop.Run(2);
-        Assert.All(tower.Cubes, c => Assert.Equal(0, TeslaTests.Lost(c)));
+        Assert.All(tower.Cubes, c => Assert.Equal(0, BattleContext.Lost(c)));
         Assert.True(tower.Registry.GetGameObject(tower.Cubes[0].GridPosition).activeSelf);
 
         // The other team takes it; the settings, kept, are not asked for again.

@@ -5,27 +5,21 @@ using Fabric;
 using UnityEngine;
 using Xunit;
 using NetworkEvent = NetworkEvents.NetworkEvent;
+using static BattleContext;
 
 public class TeslaTests
 {
-    const int Me = 1, Bot = 2, Tesla = 20;
+    const int Tesla = 20;
 
     // A chassis cube with the tesla ram in front of it (eight bytes a cube: type, cell, turn);
     // the target a row of three chassis cubes across the ram's way.
     static readonly byte[] Rammer = { 1, 0, 0, 0, 0, 0, 0, 0, Tesla, 0, 0, 0, 0, 0, 1, 0 };
-    static readonly byte[] Row = { 1, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 2, 0, 0, 0 };
 
     // Main connected to the game server, with the colour palette answered, this client's player
     // named and the main camera, which shakes, in the scene.
     internal static Main Battle()
     {
-        GameServer.Reset();
-        ImpactContext.xpx().Clear();
-        PlayerIOClient.PlayerIOServer.Reset();
-        PlayerIOClient.PlayerIOServer.Answer("GetColorPalette", PlayerIOClient.Message.Create("GetColorPalette", 1u, 1f, 0f, 0f, 0f));
-        Main main = MainContext.Start();
-        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
-        main.Get<GameplayRules>().SetLocalPlayerId(Me);
+        Main main = BattleContext.Start();
         GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraShake>();
@@ -35,17 +29,7 @@ public class TeslaTests
     // The local player's machine on team 0, its ram's blades reaching from z + 0.5 to z + 0.8.
     internal static MachineContext SpawnMine(Main main, Vector3 position)
     {
-        MachineContext machine = new MachineContext { Model = new MachineModel(Rammer), Info = new MachineInfo() };
-        machine.Model.SetColorData(new byte[] { 0, 0 });
-        CubeAssembly assembly;
-        CompoundBody body;
-        main.Get<MachineSpawner>().SpawnPlayerMachine(ref machine, position, Quaternion.identity, true, out assembly, out body);
-        machine.Weapons = assembly.Weapons;
-        machine.Bodies = new List<CompoundBody> { body };
-        machine.CompoundCollider = body.CompoundCollider;
-        ImpactContext.Add(new MachineRecord("me", WeaponCategory.None, Me, RobotClass.PlasmaTank), "me");
-        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(Me, 0, "me", machine).Execute();
-        return machine;
+        return BattleContext.SpawnMine(main, Rammer, position);
     }
 
     // A row of cubes spawned with its underside and middle at the point: an AI's machine, a team
@@ -77,13 +61,7 @@ public class TeslaTests
 
     internal static List<HitReport> Sent(NetworkEvent networkEvent)
     {
-        return GameServer.Received.Where(c => c.Method == "ReceiveEventFromClient" && (int)c.Args[0] == (int)networkEvent)
-            .Select(c => new HitReport(Convert.FromBase64String((string)c.Args[2]))).ToList();
-    }
-
-    internal static int Lost(CubeEntity cube)
-    {
-        return cube.aazn - cube.destroyedStage;
+        return BattleContext.Sent(networkEvent, b => new HitReport(b));
     }
 
     static Simulation.CubeTeslaRam Ram(MachineContext machine)

@@ -6,94 +6,27 @@ using Rewired;
 using UnityEngine;
 using Xunit;
 using NetworkEvent = NetworkEvents.NetworkEvent;
+using static BattleContext;
 
 public class WeaponTests
 {
-    const int Me = 1, Bot = 2;
-    const int FireAction = 90;
-
-    // Machines in their plainest form, eight bytes a cube (type id, cell x, y, z, rotation), and
-    // a palette index a cube: the player's is a chassis cube with a weapon in front of it; the
-    // target a row of three chassis cubes across the line of fire.
+    // The player's machine in its plainest form, eight bytes a cube (type id, cell x, y, z,
+    // rotation): a chassis cube with a weapon in front of it.
     static byte[] Armed(byte weapon)
     {
         return new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, weapon, 0, 0, 0, 0, 0, 1, 0 };
     }
 
-    static readonly byte[] Row = { 1, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 2, 0, 0, 0 };
-
-    // Main connected to the game server, with the colour palette answered and this client's
-    // player named; the fire button is an input action, released.
-    internal static Main Battle()
-    {
-        GameServer.Reset();
-        ImpactContext.xpx().Clear();
-        PlayerIOClient.PlayerIOServer.Reset();
-        PlayerIOClient.PlayerIOServer.Answer("GetColorPalette", PlayerIOClient.Message.Create("GetColorPalette", 1u, 1f, 0f, 0f, 0f));
-        Main main = MainContext.Start();
-        main.Get<INetworkConnectionClient>().Connect("localhost", 25000);
-        main.Get<GameplayRules>().SetLocalPlayerId(Me);
-        if (ReInput.mapping.GetAction(WeaponManager.Fire1Action) == null)
-            ReInput.mapping.AddAction(new InputAction(FireAction, WeaponManager.Fire1Action, 0));
-        Fire(false);
-        return main;
-    }
-
-    static void Fire(bool pressed)
-    {
-        ReInput.players.GetPlayer(0).SetAxis(FireAction, pressed ? 1f : 0f);
-    }
-
-    // The local player's machine, spawned at the point facing +z (or as turned) and started in
-    // the battle.
+    // The local player's machine with the weapon, spawned at the point facing +z (or as turned)
+    // and started in the battle.
     internal static MachineContext SpawnMine(Main main, byte weapon, Vector3 position, float turn = 0f)
     {
-        MachineContext machine = new MachineContext { Model = new MachineModel(Armed(weapon)), Info = new MachineInfo() };
-        machine.Model.SetColorData(new byte[] { 0, 0 });
-        CubeAssembly assembly;
-        CompoundBody body;
-        main.Get<MachineSpawner>().SpawnPlayerMachine(ref machine, position, Quaternion.AngleAxis(turn, Vector3.up), true, out assembly, out body);
-        machine.Weapons = assembly.Weapons;
-        machine.Bodies = new List<CompoundBody> { body };
-        machine.CompoundCollider = body.CompoundCollider;
-        ImpactContext.Add(new MachineRecord("me", WeaponCategory.None, Me, RobotClass.PlasmaTank), "me");
-        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(Me, 0, "me", machine).Execute();
-        return machine;
-    }
-
-    // An AI's machine on the path, facing back along the line of fire (from the point to the
-    // one it faces), standing at the point.
-    internal static MachineContext SpawnBot(Main main, Vector3 position, int id = Bot, Vector3 faces = default(Vector3), byte[] model = null)
-    {
-        PathNode next = new GameObject("next").AddComponent<PathNode>();
-        next.transform.position = faces == default(Vector3) ? position + Vector3.back * 10f : faces;
-        PathNode start = new GameObject("start").AddComponent<PathNode>();
-        start.transform.position = position;
-        start.isSpawnNode = true;
-        start.NextNode = next;
-        main.Get<MachineSpawner2>().SpawnMachine(model ?? Row, new byte[] { 0, 0, 0 }, "ai", "Bot" + id, id);
-        return main.Get<SpawnPointDirectory>().ozo(id);
+        return BattleContext.SpawnMine(main, Armed(weapon), position, turn);
     }
 
     static GameObject CubeObject(MachineContext machine, int index)
     {
         return machine.Registry.GetGameObject(machine.Cubes[index].GridPosition);
-    }
-
-    static void Push(NetworkEvent networkEvent, SerializablePayload payload)
-    {
-        GameServer.Send("ReceiveEventFromServer", (int)networkEvent, Convert.ToBase64String(payload.Serialize()));
-    }
-
-    internal static List<T> Sent<T>(NetworkEvent networkEvent, Func<byte[], T> read)
-    {
-        return GameServer.Received.Where(c => c.Method == "ReceiveEventFromClient" && (int)c.Args[0] == (int)networkEvent)
-            .Select(c => read(Convert.FromBase64String((string)c.Args[2]))).ToList();
-    }
-
-    internal static int Lost(CubeEntity cube)
-    {
-        return cube.aazn - cube.destroyedStage;
     }
 
     static void Near(float expected, float actual)
