@@ -1,19 +1,16 @@
 using System;
-using Svelto.ES.Legacy;
 using UnityEngine;
 
 /// <summary>
 /// A screen of the garage: a panel the router opens and closes, which tells its shown listeners
 /// each time it opens.
 /// </summary>
-internal abstract class GarageScreen : ScreenController, IComponent
+internal abstract class GarageScreen : PanelScreen
 {
-    private readonly GameObject _panel;
     private Action _onShown = delegate { };
 
-    protected GarageScreen(GameObject panel)
+    protected GarageScreen(GameObject panel) : base(panel)
     {
-        _panel = panel;
     }
 
     public void AddShownListener(Action listener)
@@ -26,28 +23,10 @@ internal abstract class GarageScreen : ScreenController, IComponent
         _onShown -= listener;
     }
 
-    public abstract GuiScreens GetGuiScreen();
-
-    public ShortCutMode GetShortCutMode()
+    public override ActivationResult Show()
     {
-        return ShortCutMode.OnlyGUINoSwitching;
-    }
-
-    public ActivationResult Show()
-    {
-        _panel.SetActive(true);
+        base.Show();
         _onShown();
         return ActivationResult.Success;
-    }
-
-    public bool Close()
-    {
-        _panel.SetActive(false);
-        return true;
-    }
-
-    public bool IsOpen()
-    {
-        return _panel.activeSelf;
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The league screen's panel. Its children, in order: the league label, the stars label and the
 /// notice shown to a player who has not played a league game yet.
 /// </summary>
-internal sealed class LeagueScreen : MonoBehaviour
+internal sealed class LeagueScreen : PanelView
 {
     public void SetLeague(uint league)
     {
@@ -19,20 +19,5 @@ internal sealed class LeagueScreen : MonoBehaviour
     public void SetHasPlayed(bool hasPlayed)
     {
         transform.GetChild(2).gameObject.SetActive(!hasPlayed);
-    }
-
-    public void Show()
-    {
-        gameObject.SetActive(true);
-    }
-
-    public void Hide()
-    {
-        gameObject.SetActive(false);
-    }
-
-    public bool IsActive()
-    {
-        return gameObject.activeSelf;
     }
 }

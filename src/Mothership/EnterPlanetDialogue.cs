@@ -8,7 +8,7 @@ namespace Mothership
     /// be entered, with a label giving the reason (the state's name, looked up in the string
     /// table).
     /// </summary>
-    internal sealed class EnterPlanetDialogue : MonoBehaviour
+    internal sealed class EnterPlanetDialogue : PanelView
     {
         private static readonly GameModeAvailabilityState[] DisabledStates =
         {
@@ -18,21 +18,6 @@ namespace Mothership
         };
 
         private GameModeStatusView[] _modes;
-
-        public void Show()
-        {
-            gameObject.SetActive(true);
-        }
-
-        public void Hide()
-        {
-            gameObject.SetActive(false);
-        }
-
-        public bool IsActive()
-        {
-            return gameObject.activeSelf;
-        }
 
         public void SetBattleOnlineAvailability(GameModeAvailabilityState state)
         {
