@@ -1,22 +1,15 @@
 using System.Collections.Generic;
 using PlayerIOClient;
-using Svelto.ServiceLayer;
 using UnityEngine;
 
 /// <summary>
 /// Loads the cube colour palette from the game server: the reply holds the number of colours,
 /// then each colour's red, green and blue.
 /// </summary>
-internal sealed class ColorLoadRequest : AAsyncAbstractPlayerIOTask, IAnswerOnComplete<ColorPaletteData>
+internal sealed class ColorLoadRequest : PlayerIOAnswerTask<ColorPaletteData>
 {
     public ColorLoadRequest() : base("Colour palette", "The colour palette could not be loaded.")
     {
-    }
-
-    public IServiceRequest SetAnswer(IServiceAnswer<ColorPaletteData> answer)
-    {
-        answerHandler = answer;
-        return this;
     }
 
     protected override Message CreateRequestMessage()
@@ -33,12 +26,6 @@ internal sealed class ColorLoadRequest : AAsyncAbstractPlayerIOTask, IAnswerOnCo
             uint at = 1 + i * 3;
             colors.Add(new PaletteColor(new Color(message.GetFloat(at), message.GetFloat(at + 1), message.GetFloat(at + 2))));
         }
-        ColorPaletteData palette = new ColorPaletteData(colors);
-        responseCallback = delegate
-        {
-            IServiceAnswer<ColorPaletteData> answer = answerHandler as IServiceAnswer<ColorPaletteData>;
-            if (answer != null && answer.succeed != null)
-                answer.succeed(palette);
-        };
+        Answer(new ColorPaletteData(colors));
     }
 }

@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Asks the server to create a match with three options and answers whether it was created.
 /// </summary>
-internal sealed class CreateMatchRequest : AAsyncAbstractPlayerIOTask, IServiceRequest<CreateMatchParameters>, IAnswerOnComplete<bool>
+internal sealed class CreateMatchRequest : PlayerIOAnswerTask<bool>, IServiceRequest<CreateMatchParameters>
 {
     private CreateMatchParameters _parameters;
 
@@ -17,12 +17,6 @@ internal sealed class CreateMatchRequest : AAsyncAbstractPlayerIOTask, IServiceR
         _parameters = parameters;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<bool> answer)
-    {
-        answerHandler = answer;
-        return this;
-    }
-
     protected override Message CreateRequestMessage()
     {
         return Message.Create("CreateMatch", _parameters.firstOption, _parameters.secondOption, _parameters.thirdOption);
@@ -30,12 +24,6 @@ internal sealed class CreateMatchRequest : AAsyncAbstractPlayerIOTask, IServiceR
 
     protected override void ProcessResponse(Message message)
     {
-        bool created = message.GetBoolean(0);
-        responseCallback = delegate
-        {
-            IServiceAnswer<bool> answer = answerHandler as IServiceAnswer<bool>;
-            if (answer != null && answer.succeed != null)
-                answer.succeed(created);
-        };
+        Answer(message.GetBoolean(0));
     }
 }
