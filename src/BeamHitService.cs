@@ -44,15 +44,7 @@ internal sealed class BeamHitService
     /// </summary>
     public void DistributeHeal(int id, Dictionary<CubeEntity, int> healed, List<BeamHit> hits)
     {
-        foreach (KeyValuePair<CubeEntity, int> entry in healed)
-        {
-            BeamHit hit = new BeamHit();
-            hit.ownerID = id;
-            hit.chunkBlockIndex = entry.Key.GridPosition;
-            hit.damage = entry.Value;
-            hit.hitFrame = true;
-            hits.Add(hit);
-        }
+        BeamHit.AddAll(id, healed, hits);
     }
 
     /// <summary>

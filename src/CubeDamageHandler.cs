@@ -80,15 +80,7 @@ internal sealed class CubeDamageHandler
     /// </summary>
     public void CollectHits(int targetId, Dictionary<CubeEntity, int> damageByCube, ref List<BeamHit> hits, TargetType targetType, CubeEventBus cubes)
     {
-        foreach (KeyValuePair<CubeEntity, int> entry in damageByCube)
-        {
-            BeamHit hit = new BeamHit();
-            hit.ownerID = targetId;
-            hit.chunkBlockIndex = entry.Key.GridPosition;
-            hit.damage = entry.Value;
-            hit.hitFrame = true;
-            hits.Add(hit);
-        }
+        BeamHit.AddAll(targetId, damageByCube, hits);
     }
 
     /// <summary>
