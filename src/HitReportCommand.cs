@@ -1,37 +1,24 @@
-using Svelto.Command;
 using Svelto.IoC;
 
 /// <summary>
 /// The cubes of one type of target a shot damaged: the damage is applied here and the report goes
 /// to the server with that target type's event.
 /// </summary>
-internal abstract class HitReportCommand : IInjectableCommand<object>, Svelto.Command.Dispatcher.IInjectableCommand, ICommand
+internal abstract class HitReportCommand : SendEventCommand<HitReport>
 {
     private readonly TargetType _targetType;
-    private readonly NetworkEvents.NetworkEvent _networkEvent;
-    private HitReport _report;
 
-    protected HitReportCommand(TargetType targetType, NetworkEvents.NetworkEvent networkEvent)
+    protected HitReportCommand(TargetType targetType, NetworkEvents.NetworkEvent networkEvent) : base(networkEvent)
     {
         _targetType = targetType;
-        _networkEvent = networkEvent;
     }
 
     [Inject]
     internal CubeDestructionEffects Damage { private get; set; }
 
-    [Inject]
-    internal NetworkEventSender NetworkSender { private get; set; }
-
-    public ICommand Inject(object payload)
+    public override void Execute()
     {
-        _report = payload as HitReport;
-        return this;
-    }
-
-    public void Execute()
-    {
-        Damage.ApplyHits(_report.hits, _report.shooterId, _report.time, _targetType);
-        NetworkSender.SendEvent(_networkEvent, _report);
+        Damage.ApplyHits(Data.hits, Data.shooterId, Data.time, _targetType);
+        base.Execute();
     }
 }

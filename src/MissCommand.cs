@@ -1,25 +1,10 @@
-using Svelto.Command;
-using Svelto.IoC;
-
 /// <summary>
 /// Tells the server where a shot that damaged nothing ended, so the other players' clients replay
 /// its effect there.
 /// </summary>
-internal sealed class MissCommand : IInjectableCommand<object>, Svelto.Command.Dispatcher.IInjectableCommand, ICommand
+internal sealed class MissCommand : SendEventCommand<FireCommandData>
 {
-    private FireCommandData _data;
-
-    [Inject]
-    internal NetworkEventSender NetworkSender { private get; set; }
-
-    public ICommand Inject(object payload)
+    public MissCommand() : base(NetworkEvents.NetworkEvent.FireWeapon)
     {
-        _data = payload as FireCommandData;
-        return this;
-    }
-
-    public void Execute()
-    {
-        NetworkSender.SendEvent(NetworkEvents.NetworkEvent.FireWeapon, _data);
     }
 }
