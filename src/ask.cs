@@ -1,19 +1,14 @@
-using Svelto.IoC;
-
 /// <summary>
 /// Whether the current robot may enter pit mode: it opens at ranking 2.
 /// </summary>
-internal sealed class ask
+internal sealed class ask : ModeRankRule
 {
-    private const int MinimumRank = 2;
-
-    [Inject]
-    public RobotStatusProvider PlayerState { private get; set; }
+    public ask() : base(2)
+    {
+    }
 
     public GameModeAvailabilityState sks()
     {
-        if (PlayerState.BuildStatus().hiy < MinimumRank)
-            return GameModeAvailabilityState.RankingTooLowLocked;
-        return GameModeAvailabilityState.Enabled;
+        return Availability();
     }
 }

@@ -1,19 +1,14 @@
-using Svelto.IoC;
-
 /// <summary>
 /// Whether the current robot may enter ranked mode: it opens at ranking 3.
 /// </summary>
-internal sealed class bkq
+internal sealed class bkq : ModeRankRule
 {
-    private const int MinimumRank = 3;
-
-    [Inject]
-    public RobotStatusProvider PlayerState { private get; set; }
+    public bkq() : base(3)
+    {
+    }
 
     public GameModeAvailabilityState yly()
     {
-        if (PlayerState.BuildStatus().hiy < MinimumRank)
-            return GameModeAvailabilityState.RankingTooLowLocked;
-        return GameModeAvailabilityState.Enabled;
+        return Availability();
     }
 }

@@ -1,19 +1,14 @@
-using Svelto.IoC;
-
 /// <summary>
 /// Whether the current robot may enter classic mode: it opens at ranking 1.
 /// </summary>
-internal sealed class bra
+internal sealed class bra : ModeRankRule
 {
-    private const int MinimumRank = 1;
-
-    [Inject]
-    public RobotStatusProvider PlayerState { private get; set; }
+    public bra() : base(1)
+    {
+    }
 
     public GameModeAvailabilityState aaor()
     {
-        if (PlayerState.BuildStatus().hiy < MinimumRank)
-            return GameModeAvailabilityState.RankingTooLowLocked;
-        return GameModeAvailabilityState.Enabled;
+        return Availability();
     }
 }
