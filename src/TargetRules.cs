@@ -12,21 +12,6 @@ internal static class TargetRules
     }
 
     /// <summary>
-    /// The kind of target whose parts sit on the layer: the players' machines, team bases and
-    /// fusion towers on theirs, the rest is scenery.
-    /// </summary>
-    public static TargetType dmd(int layer)
-    {
-        if (((1 << layer) & LayerIds.LayerMaskAllMachines) != 0)
-            return TargetType.Player;
-        if (layer == LayerIds.iyi)
-            return TargetType.TeamBase;
-        if (layer == LayerIds.iyk)
-            return TargetType.FusionTower;
-        return TargetType.Environment;
-    }
-
-    /// <summary>
     /// Only players' machines are known by their player's id.
     /// </summary>
     public static bool HasLocalPlayerId(TargetType targetType)

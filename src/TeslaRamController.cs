@@ -364,7 +364,7 @@ internal sealed class TeslaRamController : ny
         }
         else if(canHit && activeBladeCount > 0)
         {
-            TargetType targetType = TargetRules.dmd(layer);
+            TargetType targetType = TargetRules.GetTargetType(layer);
             if(TargetRules.IsCubeTarget(targetType))
             {
                 point = TryHitTarget(other, point, normal, targetType);
