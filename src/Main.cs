@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Svelto.Context;
-using Svelto.Factories;
 using Svelto.ES.Legacy;
 using Svelto.Factories;
 using Svelto.IoC;
