@@ -16,7 +16,6 @@ internal abstract class ActionContext
     /// </summary>
     protected int PlayerId;
     protected MovementState OwnerMachine;
-    internal WeaponAccuracy weaponAccuracy = new WeaponAccuracy();
     /// <summary>
     /// Null until the weapon is given a trigger.
     /// </summary>
@@ -170,6 +169,14 @@ internal abstract class ActionContext
     internal WeaponStats weaponStats
     {
         get { return owner.WeaponStats; }
+    }
+
+    /// <summary>
+    /// How the weapon's spread grows and recovers.
+    /// </summary>
+    internal WeaponAccuracy weaponAccuracy
+    {
+        get { return owner.weaponAccuracy; }
     }
 
     /// <summary>

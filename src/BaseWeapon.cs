@@ -2,7 +2,7 @@ using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
-/// A weapon on a machine's cube: its firing figures, the cube it sits on, and the action that
+/// A weapon on a machine's cube: its firing and accuracy figures, the cube it sits on, and the action that
 /// does its work. A weapon type without its own action has none. The inspector gives its hit
 /// effects and its sounds; the machine's assembly gives it the battle's registries, which its
 /// action reads.
@@ -10,6 +10,7 @@ using UnityEngine;
 public abstract class BaseWeapon : MonoBehaviour
 {
     internal WeaponStats WeaponStats = new WeaponStats();
+    internal WeaponAccuracy weaponAccuracy = new WeaponAccuracy();
     internal CubeEntity cube;
     internal WeaponHitEffects hitEffects = new WeaponHitEffects();
     internal WeaponEffects Effects = new WeaponEffects();

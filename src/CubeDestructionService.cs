@@ -116,6 +116,13 @@ internal sealed class CubeDestructionService : IHitNotifier
             return;
         }
         _cubesDestroyed(context.cubeCollectionOwnerID, context.ctvcBlocks, context.isSelfShrink);
+        // A player's machine that the run finished is its shooter's kill, and the player is then
+        // shown its killer.
+        if (context.ctype == TargetType.Player && context.isSelfShrink)
+        {
+            RaiseKill(context.localIDContext, context.cubeCollectionOwnerIDRef);
+            RaisePlayerDestroyed(context.cubeCollectionOwnerIDRef, context.localIDContext);
+        }
     }
 
     public void gij(int shooterId, int targetSlot, FasterList<CubeEntity> rebuiltCubes, FasterList<CubeEntity> changedCubes, TargetType shooterType)

@@ -45,6 +45,7 @@ internal sealed class CubeEntity : IPlayerEntry
         GridPosition = gridPosition;
         aazz = rotation;
         destroyedStage = aazn = cubeData.health;
+        aazi = cubeData.mass;
     }
 
     public PersistentCubeData GetCubeData()

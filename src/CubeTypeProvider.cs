@@ -15,22 +15,22 @@ internal sealed class CubeTypeProvider : ICubeCatalog
 
     public CubeTypeProvider()
     {
-        // id, cost, CPU, category, weapon, basic weapon, cells (x, y, z), then selectable, occluding
+        // id, cost, CPU, mass, category, weapon, basic weapon, cells (x, y, z), then selectable, occluding
         // and placement faces and the faces with a connection point (U D F B L R).
-        Add(1, 1.5f, 1, CubeCategory.Chassis, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "UDFBLR", "UDFBLR", "UDFBLR"); // cube
-        Add(2, 1.2f, 1, CubeCategory.Chassis, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "DB", "DB", "DB");                // wedge
-        Add(3, 6.35f, 3, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D");                   // wheel
-        Add(4, 25.5f, 12, CubeCategory.Hardware, WeaponCategory.LaserCannon, false, 1, 1, 2, "UDFBLR", "", "", "D");           // laser
-        Add(5, 4f, 6, CubeCategory.Hardware, WeaponCategory.LaserCannon, true, 1, 1, 1, "UDFBLR", "", "", "D");                // starter laser
-        PlasmaLauncher(Add(6, 40.25f, 20, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D"));  // plasma launcher
-        RailGunCube(Add(8, 45f, 22, CubeCategory.Hardware, WeaponCategory.RailGun, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // rail gun
-        AeroflakCube(Add(9, 38f, 18, CubeCategory.Hardware, WeaponCategory.Aeroflak, false, 1, 1, 1, "UDFBLR", "", "", "D"));        // aeroflak
-        RocketLauncherCube(Add(10, 42f, 20, CubeCategory.Hardware, WeaponCategory.RocketLauncher, false, 1, 1, 1, "UDFBLR", "", "", "D")); // rocket launcher
-        NanoBeamCube(Add(11, 30f, 15, CubeCategory.Hardware, WeaponCategory.NanoBeam, false, 1, 1, 1, "UDFBLR", "", "", "D"));      // nano beam
+        Add(1, 1.5f, 1, 1f, CubeCategory.Chassis, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "UDFBLR", "UDFBLR", "UDFBLR"); // cube
+        Add(2, 1.2f, 1, 0.6f, CubeCategory.Chassis, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "DB", "DB", "DB");                // wedge
+        Add(3, 6.35f, 3, 4f, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D");                   // wheel
+        LaserCube(Add(4, 25.5f, 12, 2f, CubeCategory.Hardware, WeaponCategory.LaserCannon, false, 1, 1, 2, "UDFBLR", "", "", "D"));  // laser
+        LaserCube(Add(5, 4f, 6, 1f, CubeCategory.Hardware, WeaponCategory.LaserCannon, true, 1, 1, 1, "UDFBLR", "", "", "D"));       // starter laser
+        PlasmaLauncher(Add(6, 40.25f, 20, 6f, CubeCategory.Hardware, WeaponCategory.PlasmaCannon, false, 1, 2, 1, "UDFB", "", "", "D"));  // plasma launcher
+        RailGunCube(Add(8, 45f, 22, 6f, CubeCategory.Hardware, WeaponCategory.RailGun, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // rail gun
+        AeroflakCube(Add(9, 38f, 18, 5f, CubeCategory.Hardware, WeaponCategory.Aeroflak, false, 1, 1, 1, "UDFBLR", "", "", "D"));        // aeroflak
+        RocketLauncherCube(Add(10, 42f, 20, 5f, CubeCategory.Hardware, WeaponCategory.RocketLauncher, false, 1, 1, 1, "UDFBLR", "", "", "D")); // rocket launcher
+        NanoBeamCube(Add(11, 30f, 15, 3f, CubeCategory.Hardware, WeaponCategory.NanoBeam, false, 1, 1, 1, "UDFBLR", "", "", "D"));      // nano beam
         // A movement part's simulation cube carries the part.
-        Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
-        TeslaRamCube(Add(20, 20f, 8, CubeCategory.Hardware, WeaponCategory.TeslaRam, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // tesla ram
-        FusionTowerCore(Add(21, 0f, 0, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // fusion tower core
+        Add(7, 3f, 2, 0.5f, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
+        TeslaRamCube(Add(20, 20f, 8, 3f, CubeCategory.Hardware, WeaponCategory.TeslaRam, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // tesla ram
+        FusionTowerCore(Add(21, 0f, 0, 10f, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // fusion tower core
     }
 
     public CubeTypeData CubeTypeDataOf(CubeTypeID cubeType)
@@ -61,13 +61,14 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         return uqy(cubeType);
     }
 
-    private CubeInstance Add(uint id, float cost, uint cpu, CubeCategory category, WeaponCategory weapon, bool isBasic,
+    private CubeInstance Add(uint id, float cost, uint cpu, float mass, CubeCategory category, WeaponCategory weapon, bool isBasic,
                      int cellsX, int cellsY, int cellsZ, string selectable, string occluding, string placement, string connections)
     {
         PersistentCubeData data = new PersistentCubeData();
         data.cubeType = new CubeTypeID(id);
         data.cost = cost;
         data.cpu = cpu;
+        data.mass = mass;
         data.category = category;
         data.weaponCategory = weapon;
         data.isBasic = isBasic;
@@ -111,11 +112,14 @@ internal sealed class CubeTypeProvider : ICubeCatalog
     }
 
     /// <summary>
-    /// A weapon cube's simulation cube carries its weapon: the figures, the effects (each prefab
-    /// named after the weapon, also in the enemy's colours), the sounds, a muzzle in front of the
-    /// cube with its flash, and the spread tracker.
+    /// A weapon cube's simulation cube carries its weapon: the figures, the spread (none at rest;
+    /// the degrees that movement and repeated fire add at most, each built up in a second and
+    /// recovered in half of one), the effects (each prefab named after the weapon, also in the
+    /// enemy's colours), the sounds, a muzzle in front of the cube with its flash, and the spread
+    /// tracker.
     /// </summary>
-    private static T Weapon<T>(CubeInstance cube, string name, float range, float speed, int damage, float fireDelay, GameObject projectile) where T : BaseWeapon
+    private static T Weapon<T>(CubeInstance cube, string name, float range, float speed, int damage, float fireDelay, GameObject projectile,
+                               float movementSpread, float repeatFireSpread) where T : BaseWeapon
     {
         GameObject simulationCube = cube.simulationCube;
         T weapon = simulationCube.AddComponent<T>();
@@ -124,6 +128,20 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         weapon.WeaponStats.DamageInflicted = damage;
         weapon.WeaponStats.FireDelay = fireDelay;
         weapon.WeaponStats.Level = 1;
+        WeaponAccuracy accuracy = weapon.weaponAccuracy;
+        accuracy.MovementInAccuracyDegrees = movementSpread;
+        accuracy.MovementMinThresholdSpeed = 2f;
+        accuracy.MovementMaxThresholdSpeed = 10f;
+        accuracy.MovementInAccuracyDecayTime = 1f;
+        accuracy.MovementInAccuracyRecoveryTime = 0.5f;
+        accuracy.RepeatFireInAccuracyTotalDegrees = repeatFireSpread;
+        accuracy.FireInstantAccuracyDecayDegrees = repeatFireSpread * 0.25f;
+        accuracy.RepeatFireInAccuracyDecayTime = 1f;
+        accuracy.RepeatFireInAccuracyRecoveryTime = 0.5f;
+        accuracy.GunRotationThresholdSlow = 1f;
+        accuracy.GunRotationThresholdFast = 3f;
+        accuracy.SlowRotationInAccuracyDecayTime = 2f;
+        accuracy.QuickRotationInAccuracyDecayTime = 0.5f;
         GameObject projectileEnemy = Object.Instantiate(projectile);
         projectileEnemy.name = projectile.name + "_E";
         weapon.hitEffects.projectilePrefab = projectile;
@@ -158,11 +176,16 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         return weapon;
     }
 
+    private static void LaserCube(CubeInstance cube)
+    {
+        Weapon<InstantProjectileWeapon>(cube, "Laser", 150f, 0f, 100, 0.2f, Effect("LaserProjectile"), 2f, 3f);
+    }
+
     private static void PlasmaLauncher(CubeInstance cube)
     {
         GameObject projectile = Effect("PlasmaProjectile");
         projectile.AddComponent<PlasmaCannonProjectile>();
-        PlasmaCannon plasma = Weapon<PlasmaCannon>(cube, "Plasma", 200f, 100f, 300, 1f, projectile);
+        PlasmaCannon plasma = Weapon<PlasmaCannon>(cube, "Plasma", 200f, 100f, 300, 1f, projectile, 3f, 0f);
         plasma.HitSelfPrefab = Effect("PlasmaHitSelf");
         plasma.SecondaryImpactPrefab = Effect("PlasmaSecondaryImpact");
         plasma.SecondaryImpactPrefab_E = Effect("PlasmaSecondaryImpact_E");
@@ -182,7 +205,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
     {
         GameObject projectile = Effect("RailGunProjectile");
         projectile.AddComponent<RailGunProjectile>();
-        RailGun rail = Weapon<RailGun>(cube, "RailGun", 300f, 0f, 400, 0f, projectile);
+        RailGun rail = Weapon<RailGun>(cube, "RailGun", 300f, 0f, 400, 0f, projectile, 4f, 1f);
         rail.SuccessfulImpactElectroplatePrefab = Effect("RailGunElectroplateImpact");
         rail.SuccessfulImpactElectroplatePrefab_E = Effect("RailGunElectroplateImpact_E");
         rail.ImpactSelfPrefab = Effect("RailGunImpactSelf");
@@ -200,7 +223,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         trail.AddComponent<TrailRenderer>();
         trail.transform.SetParent(projectile.transform, false);
         projectile.AddComponent<Simulation.AeroflakProjectile>();
-        Simulation.AeroflakCannon aeroflak = Weapon<Simulation.AeroflakCannon>(cube, "Aeroflak", 300f, 100f, 0, 0.5f, projectile);
+        Simulation.AeroflakCannon aeroflak = Weapon<Simulation.AeroflakCannon>(cube, "Aeroflak", 300f, 100f, 0, 0.5f, projectile, 2f, 3f);
         aeroflak.explosionEffect = Effect("AeroflakExplosion");
         aeroflak.explosionEffect_E = Effect("AeroflakExplosion_E");
         aeroflak.proximityRadius = 3f;
@@ -223,7 +246,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         trail.AddComponent<TrailRenderer>();
         trail.transform.SetParent(projectile.transform, false);
         projectile.AddComponent<Simulation.RocketLauncherProjectile>();
-        Simulation.RocketLauncher launcher = Weapon<Simulation.RocketLauncher>(cube, "Rocket", 150f, 30f, 0, 0.5f, projectile);
+        Simulation.RocketLauncher launcher = Weapon<Simulation.RocketLauncher>(cube, "Rocket", 150f, 30f, 0, 0.5f, projectile, 3f, 2f);
         Simulation.RocketLauncherConfig config = new Simulation.RocketLauncherConfig();
         for (int i = 0; i < config.muzzels.Length; i++)
         {
@@ -246,7 +269,7 @@ internal sealed class CubeTypeProvider : ICubeCatalog
     /// </summary>
     private static void NanoBeamCube(CubeInstance cube)
     {
-        Simulation.NanoBeam nano = Weapon<Simulation.NanoBeam>(cube, "NanoBeam", 50f, 0f, 0, 0f, Effect("NanoBeamProjectile"));
+        Simulation.NanoBeam nano = Weapon<Simulation.NanoBeam>(cube, "NanoBeam", 50f, 0f, 0, 0f, Effect("NanoBeamProjectile"), 0f, 0f);
         Simulation.BeamEffects effects = nano.beamEffects;
         effects.BeamPrefab = BeamPrefab("NanoBeamBeam");
         effects.BeamPrefab_E = BeamPrefab("NanoBeamBeam_E");

@@ -8,6 +8,7 @@ internal sealed class LaserCannonWeapon : ActionContext
 {
     internal LaserCannonWeapon(BaseWeapon owner) : base(owner)
     {
+        HitEffects = owner.hitEffects;
     }
 
     /// <summary>

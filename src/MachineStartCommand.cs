@@ -7,7 +7,7 @@ using Svelto.IoC;
 /// point directory), and by its player id for
 /// hits (the factory registry has its cubes, the rigidbody registry its body and movement state,
 /// the arena layout its root, the health tracker its hit points, the target lookup table maps the
-/// player to the machine); then the machine-built event goes out.
+/// player to the machine); then the machine-built event and the player-spawned message go out.
 /// </summary>
 internal sealed class MachineStartCommand : TargetStartCommand, ICommand
 {
@@ -24,6 +24,9 @@ internal sealed class MachineStartCommand : TargetStartCommand, ICommand
 
     [Inject]
     internal MachineHealthTracker Health { private get; set; }
+
+    [Inject]
+    internal GameRules Players { private get; set; }
 
     public MachineStartCommand Setup(int playerId, int team, string name, MachineContext machine)
     {
@@ -45,5 +48,6 @@ internal sealed class MachineStartCommand : TargetStartCommand, ICommand
         Register(TargetType.Player, _playerId, _team, _machine.Registry, _machine.Bodies[0].Root, _machine.Weapons, _machine.CompoundCollider);
         Health.Register(_playerId, _machine.Registry);
         MachineEvents.RaiseEntityBuilt(new EntityBuildArgs(_playerId, _machine, false));
+        MachineEvents.Publish(new PlayerSpawnedMessage { rules = Players, clientId = _playerId, id = _name, layout = Arena, registry = Cubes });
     }
 }

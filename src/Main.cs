@@ -405,9 +405,7 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
         _container.Bind<PlayerStatusController>().AsSingle<PlayerStatusController>();
         _container.Bind<KillBonusListener>().AsSingle<KillBonusListener>();
         _container.Bind<CubeBonusDispatcher>().AsSingle<CubeBonusDispatcher>();
-        // The round tracker asks the lobby server for the round info when its context starts: it
-        // belongs to the battle's own context, which this part does not hold, so it is bound here
-        // and not built with Main.
+        // The round tracker asks the lobby server for the round info when its context starts.
         _container.Bind<RoundStateTracker>().AsSingle<RoundStateTracker>();
         ((ServiceRequestFactory)_container.Build<IServiceRequestFactory>()).AddRelation<RoundRequest, RoundRequest>();
 
@@ -471,6 +469,7 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
         // The listeners follow their events from the start.
         _container.Build<PlayerStatusController>();
         _container.Build<KillBonusListener>();
+        _container.Build<RoundStateTracker>();
         _ticker.Add(_container.Build<CubeBonusDispatcher>());
         _container.Build<LeagueBadgeTracker>();
         _container.Build<AvatarVisibilityController>();

@@ -8,6 +8,10 @@ internal sealed class PersistentCubeData
     public CubeTypeID cubeType;
     public float cost;
     public uint cpu;
+    /// <summary>
+    /// The mass of one cube of the type.
+    /// </summary>
+    public float mass;
     public CubeCategory category;
     public WeaponCategory weaponCategory;
     /// <summary>

@@ -21,7 +21,7 @@ internal sealed class RemoteRailGunStateCommand : IInjectableCommand<object>, Sv
 
     public void Execute()
     {
-        CubeEventBus cubes = Machines.Resolve(TargetType.Player, _payload.machineId);
+        CubeEventBus cubes = Machines.GetBus(TargetType.Player, _payload.machineId);
         GameObject cube = cubes != null ? cubes.GetGameObject(_payload.weaponPosition) : null;
         RailGun railGun = cube != null ? cube.GetComponent<RailGun>() : null;
         RailGunWeapon rail = railGun != null ? railGun.weapon as RailGunWeapon : null;

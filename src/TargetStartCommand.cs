@@ -5,12 +5,12 @@ using UnityEngine;
 /// Puts a spawned target into the battle: it joins its team in the rules of play and is found by
 /// its id for hits (the factory registry has its cubes, the rigidbody registry its body and
 /// movement state, the arena layout its root; the target lookup table maps a team base to its team
-/// and any other target to itself).
+/// and any other target to itself, and that slot back to the id).
 /// </summary>
 internal abstract class TargetStartCommand
 {
     [Inject]
-    internal FactoryRegistry Cubes { private get; set; }
+    internal FactoryRegistry Cubes { private protected get; set; }
 
     [Inject]
     internal RigidbodyRegistry Bodies { private get; set; }
@@ -19,7 +19,7 @@ internal abstract class TargetStartCommand
     internal TargetLookupTable Targets { private get; set; }
 
     [Inject]
-    internal ArenaLayout Arena { private get; set; }
+    internal ArenaLayout Arena { private protected get; set; }
 
     [Inject]
     internal GameplayRules Rules { private get; set; }
@@ -31,7 +31,8 @@ internal abstract class TargetStartCommand
         Bodies.Register(targetType, id, root);
         Bodies.Register(targetType, id, state);
         Arena.Register(targetType, id, compoundCollider);
-        Targets.AddToGroup(targetType, targetType == TargetType.TeamBase ? team : id, id);
-        Targets.SetValue(targetType, id, id);
+        int slot = targetType == TargetType.TeamBase ? team : id;
+        Targets.AddToGroup(targetType, slot, id);
+        Targets.SetValue(targetType, slot, id);
     }
 }

@@ -3,6 +3,7 @@
 /// repeated fire can add, the speeds and turn rates (radians per second) that start adding them,
 /// and the times they take to build up and fall back.
 /// </summary>
+[System.Serializable]
 internal sealed class WeaponAccuracy
 {
     public float BaseInAccuracyDegrees;

@@ -357,16 +357,27 @@ public class BattleNetworkTests
         Assert.Equal("ToolTipAppear", EventManager.Instance.PostedEvents.Last());
     }
 
+    // Hits from the shooter that destroy every cube of the machine.
+    static void Finish(Main main, int shooter, int target, MachineContext machine)
+    {
+        List<BeamHit> hits = machine.Cubes.Select(c => new BeamHit { ownerID = target, chunkBlockIndex = c.GridPosition, damage = 1000, hitFrame = true }).ToList();
+        main.Get<CubeDestructionEffects>().ApplyHits(hits, shooter, 1f, TargetType.Player);
+    }
+
     [Fact]
     public void AKillByTheLocalPlayerAwardsItAndAsksTheServerForTheKillBonus()
     {
-        Main main = Connected();
-        main.Get<CubeDestructionService>().RaiseKill(8, 5);
+        // Two machines in the battle: one that another finishes, then one the local player does.
+        Main main = BattleContext.Start();
+        SpawnMine(main, Row, new Vector3(0f, 0f, -20f));
+        MachineContext first = SpawnBot(main, new Vector3(0f, 0f, 20f), 5);
+        MachineContext second = SpawnBot(main, new Vector3(10f, 0f, 20f), 6);
+        Finish(main, 5, 6, second);
         Assert.DoesNotContain(GameServer.Received, c => (int)c.Args[0] == (int)NetworkEvent.KillBonusRequest);
 
-        main.Get<CubeDestructionService>().RaiseKill(Me, 5);
+        Finish(main, BattleContext.Me, 5, first);
         Assert.Equal(new byte[] { 5 }, Sent(NetworkEvent.KillBonusRequest));
-        Assert.Equal(1u, main.Get<EffectsDispatcher>().GetStat(Me, InGameStatId.Score));
+        Assert.Equal(1u, main.Get<EffectsDispatcher>().GetStat(BattleContext.Me, InGameStatId.Score));
     }
 
     [Fact]
@@ -396,12 +407,12 @@ public class BattleNetworkTests
     [Fact]
     public void TheRoundTrackerReportsThePlayersShareOfDestructionsForTheCurrentRound()
     {
-        Main main = Connected();
+        // The round info is asked for at the start.
         PhotonServer.Reset();
         PhotonServer.Answer(OperationCode.JoinGame, new OperationResponse());
         PhotonServer.Answer(50, new OperationResponse { Parameters = { { 0, 1 }, { 1, 0 }, { 2, 3 }, { 3, 0 } } });
+        Main main = Connected();
         RoundStateTracker tracker = main.Get<RoundStateTracker>();
-        ((IWaitForFrameworkInitialization)tracker).OnFrameworkInitialized();
         FrameLoop.Run(3);
         Analytics.Queue.Clear();
 

@@ -37,7 +37,7 @@ public class NetworkTests
         ClientPeerBase lobby = NetworkConnector.GetInstance().GetConnection();
         Assert.Same(lobby, connected);
         Assert.True(lobby.IsConnected());
-        OperationRequest join = Assert.Single(PhotonServer.Received);
+        OperationRequest join = Assert.Single(PhotonServer.Received, r => r.OperationCode == OperationCode.JoinGame);
         Assert.EndsWith(StringDecoder.GetString(-1602874857), (string)join.Parameters[ParameterCode.RoomName]);
 
         NetworkConnector.GetInstance().Disconnect();

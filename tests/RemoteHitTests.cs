@@ -10,9 +10,10 @@ public class RemoteHitTests
     const int Me = 1, Bot = 2, Base = 7;
 
     // Another player's machine (eight bytes a cube: type, cell, turn): a chassis cube with a tesla
-    // ram, a rail gun and a plasma launcher around it.
-    static readonly byte[] Shooter = { 1, 0, 0, 0, 1, 0, 0, 0, 20, 0, 0, 0, 0, 0, 0, 0, 8, 0, 0, 0, 1, 0, 1, 0, 6, 0, 0, 0, 2, 0, 0, 0 };
-    static readonly Byte3 Ram = new Byte3(0, 0, 0), Rail = new Byte3(1, 0, 1), Plasma = new Byte3(2, 0, 0);
+    // ram, a rail gun, a plasma launcher, a laser and a nano beam around it.
+    static readonly byte[] Shooter = { 1, 0, 0, 0, 1, 0, 0, 0, 20, 0, 0, 0, 0, 0, 0, 0, 8, 0, 0, 0, 1, 0, 1, 0, 6, 0, 0, 0, 2, 0, 0, 0,
+                                       5, 0, 0, 0, 1, 1, 0, 0, 11, 0, 0, 0, 2, 0, 1, 0 };
+    static readonly Byte3 Ram = new Byte3(0, 0, 0), Rail = new Byte3(1, 0, 1), Plasma = new Byte3(2, 0, 0), Laser = new Byte3(1, 1, 0), Nano = new Byte3(2, 0, 1);
 
     // The battle (with the main camera, which rams shake) and the other player's machine on team
     // 1, away from this player's team base on team 0.
@@ -52,6 +53,11 @@ public class RemoteHitTests
             .Select(g => g.transform.position).ToList();
     }
 
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+    }
+
     static Vector3 Centre(MachineContext machine, CubeEntity cube)
     {
         return machine.Registry.GetGameObject(cube.GridPosition).transform.position;
@@ -75,6 +81,11 @@ public class RemoteHitTests
         Push(NetworkEvent.FireWeapon, Miss(Bot, Plasma, point + Vector3.right, true));
         Assert.Equal(new[] { point + Vector3.right }, Shown("PlasmaHitSelf"));
 
+        // The laser's lands where it was sent too.
+        Push(NetworkEvent.FireWeapon, Miss(Bot, Laser, point + Vector3.left, false));
+        Assert.Empty(FrameLoop.Exceptions);
+        Near(point + Vector3.left, Shown("LaserMiss").Single());
+
         // A shot's hits on the base, passed on by the server: the cube named takes them, and the
         // rail's enemy impact and the protonium's show on it, shifted as sent.
         Push(NetworkEvent.TeamBaseHit, BaseHit(Bot, Rail, teamBase.Cubes[1], Vector3.up * 0.25f));
@@ -82,6 +93,27 @@ public class RemoteHitTests
         Vector3 struck = Centre(teamBase, teamBase.Cubes[1]) + Vector3.up * 0.25f;
         Assert.Equal(new[] { struck }, Shown("RailGunImpact_E"));
         Assert.Equal(new[] { struck }, Shown("RailGunProtoniumHit_E"));
+    }
+
+    [Fact]
+    public void AnUnknownMachinesRailChargeIsPassedOverAndABeamOnABaseWhoseIdIsNotItsTeamReplaysItsImpact()
+    {
+        MachineContext shooter, teamBase;
+        Main main = Battle(out shooter, out teamBase);
+        Push(NetworkEvent.RailGunState, new RailGunStatePayload(99, 99, Rail, RailGunController.ChargeState.Charged));
+        Assert.Empty(FrameLoop.Exceptions);
+
+        // The beam batch names the base by its team (0); the impact finds the base of id 7.
+        List<Vector3> impacts = new List<Vector3>();
+        main.Get<IZoneService>().AddImpactListener((beam, state, at) => impacts.Add(at));
+        PositionedSpawnData entry = new PositionedSpawnData();
+        entry.Initialize(Vector3.zero, Vector3.forward, teamBase.Cubes[1].GridPosition, 0, false, false, Vector3.zero, Bot, Nano,
+            new List<BeamHit> { new BeamHit { ownerID = Base, chunkBlockIndex = teamBase.Cubes[1].GridPosition, damage = 200, hitFrame = true } }, new List<BeamHit>(), 1f);
+        MachineStateSerializer beams = new MachineStateSerializer();
+        beams.SetEntries(new Svelto.DataStructures.FasterList<PositionedSpawnData>(new[] { entry }));
+        Push(NetworkEvent.TeamBaseNanoBeamHit, beams);
+        Assert.Equal(new[] { 0, 200, 0 }, teamBase.Cubes.Select(BattleContext.Lost));
+        Assert.Equal(new[] { Centre(teamBase, teamBase.Cubes[1]) }, impacts);
     }
 
     [Fact]
