@@ -104,9 +104,9 @@ public class ChatTests
         Assert.Equal("Bob", PhotonServer.Received[3].Parameters[2]);
         Assert.Equal(12, PhotonServer.Received[3].Parameters[12]);
 
-        PhotonServer.Push(ChannelMessage(ChatChannel.ChannelType.Public, "general", "hi all", "Bob"));
-        PhotonServer.Push(ChannelMessage(ChatChannel.ChannelType.Mothership, null, "welcome", "Carol"));
-        PhotonServer.Push(new EventData
+        PhotonServer.Push(MainContext.ChatServer, ChannelMessage(ChatChannel.ChannelType.Public, "general", "hi all", "Bob"));
+        PhotonServer.Push(MainContext.ChatServer, ChannelMessage(ChatChannel.ChannelType.Mothership, null, "welcome", "Carol"));
+        PhotonServer.Push(MainContext.ChatServer, new EventData
         {
             Code = (byte)ChatServiceLayer.Photon.ChatEventCode.PrivateChatMessage,
             Parameters = { { 5, "just you" }, { 2, "Dave" }, { 7, 42 }, { 6, true } }
@@ -131,9 +131,35 @@ public class ChatTests
 
         general.Disconnect();
         mothership.Disconnect();
-        PhotonServer.Push(ChannelMessage(ChatChannel.ChannelType.Public, "general", "anyone?", "Bob"));
+        PhotonServer.Push(MainContext.ChatServer, ChannelMessage(ChatChannel.ChannelType.Public, "general", "anyone?", "Bob"));
         FrameLoop.Run(1);
         Assert.Equal(2, heard.entries.Count);
+    }
+
+    [Fact]
+    public void APushReachesOnlyThePeersOfTheServerItComesFrom()
+    {
+        // As in the game: the name list connects the chat peer at start, a lobby request the lobby peer.
+        PhotonServer.Reset();
+        GameState2.ContentParts.Clear();
+        PhotonServer.Answer(ExitGames.Client.Photon.LoadBalancing.OperationCode.JoinGame, new OperationResponse());
+        MainContext.Start();
+        NetworkConnector.GetInstance().Connect(peer => { }, Fail);
+        FrameLoop.Run(2);
+        ChatPeer chat = ServerConnectionSingleton.GetInstance().GetConnection();
+        Assert.True(chat.IsOnline() && NetworkConnector.GetInstance().GetConnection().IsConnected());
+        Heard heard = new Heard();
+        MessageChannel general = new MessageChannel(chat, "general", ChatChannel.ChannelType.Public);
+        general.AddListener(heard);
+
+        // Friend invites and chat messages share event code 0.
+        PhotonServer.Push(MainContext.LobbyServer, new EventData { Code = (byte)SocialServiceLayer.Photon.SocialEventCode.FriendInviteReceived, Parameters = { { 1, "alice" }, { 3, 0 } } });
+        PhotonServer.Push(MainContext.ChatServer, ChannelMessage(ChatChannel.ChannelType.Public, "general", "hi all", "Bob"));
+        FrameLoop.Run(1);
+        general.Disconnect();
+        Assert.Equal("alice", Assert.Single(GameState2.ContentParts).GetName());
+        Assert.Equal("hi all", Assert.Single(heard.entries).text);
+        Assert.Empty(FrameLoop.Exceptions);
     }
 
     [Fact]

@@ -6,6 +6,11 @@ using Xunit;
 /// <summary>Starts Main on an empty scene, as the host does, and runs its first frame.</summary>
 internal static class MainContext
 {
+    // The addresses the lobby, chat and anti-cheat data peers connect to: the server a push names.
+    public static readonly string LobbyServer = StringDecoder.GetString(-1602875107);
+    public static readonly string ChatServer = StringDecoder.GetString(-1602801604);
+    public static readonly string AntiCheatServer = StringDecoder.GetString(-1602755605);
+
     public static Main Start()
     {
         // The server peers live as long as the process, as in the game: each test starts them

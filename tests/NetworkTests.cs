@@ -92,7 +92,7 @@ public class NetworkTests
         Assert.Equal(StringDecoder.GetString(-1602801619) + separator + separator + userToken, PhotonServer.ConnectData[0]);
 
         // The token event is kept by the peer and sent with the next connection.
-        PhotonServer.Push(new EventData { Code = 2, Parameters = { { 3, "session-7" } } });
+        PhotonServer.Push(MainContext.AntiCheatServer, new EventData { Code = 2, Parameters = { { 3, "session-7" } } });
         FrameLoop.Run(1);
         DataProvider.GetInstance().GetDataSource().Disconnect();
         BareOperation(main, result => answered++, Unexpected).Execute();
@@ -157,13 +157,13 @@ public class NetworkTests
         FrameLoop.Run(2);
         Assert.Equal(1, ready);
 
-        PhotonServer.Push(new EventData { Code = 7, Parameters = { { 1, "alice" } } });
-        PhotonServer.Push(new EventData { Code = 8, Parameters = { { 1, "bob" } } });
+        PhotonServer.Push(MainContext.LobbyServer, new EventData { Code = 7, Parameters = { { 1, "alice" } } });
+        PhotonServer.Push(MainContext.LobbyServer, new EventData { Code = 8, Parameters = { { 1, "bob" } } });
         FrameLoop.Run(1);
         Assert.Equal(new[] { "alice" }, invites);
 
         events.RemoveListener(listener);
-        PhotonServer.Push(new EventData { Code = 7, Parameters = { { 1, "carol" } } });
+        PhotonServer.Push(MainContext.LobbyServer, new EventData { Code = 7, Parameters = { { 1, "carol" } } });
         FrameLoop.Run(1);
         Assert.Equal(new[] { "alice" }, invites);
     }

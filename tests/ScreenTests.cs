@@ -285,12 +285,12 @@ public class ScreenTests
     {
         Main main = StartConnected();
         EventData error = new EventData { Code = 6, Parameters = { { 1, "Kicked" } } };
-        PhotonServer.Push(error);
+        PhotonServer.Push(MainContext.LobbyServer, error);
         FrameLoop.RunFrame();
         Assert.Equal("Kicked", Labels(UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>())[1]);
 
         UnityEngine.Object.Destroy(main.gameObject);
-        PhotonServer.Push(error);
+        PhotonServer.Push(MainContext.LobbyServer, error);
         FrameLoop.RunFrame();
         Assert.Single(UnityEngine.Object.FindObjectsOfType<GenericErrorDialogue>());
     }

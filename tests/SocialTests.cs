@@ -29,7 +29,7 @@ public class SocialTests
 
     static void Push(SocialEventCode code, string name, int status = 0)
     {
-        PhotonServer.Push(new EventData { Code = (byte)code, Parameters = { { 1, name }, { 3, status } } });
+        PhotonServer.Push(MainContext.LobbyServer, new EventData { Code = (byte)code, Parameters = { { 1, name }, { 3, status } } });
     }
 
     static string[] Names(IEnumerable<ContentPart> parts)

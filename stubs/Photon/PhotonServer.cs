@@ -1,7 +1,8 @@
 // Stand-in for a Photon game server, in process: it accepts the peers that connect, answers each
 // operation with the response registered for its code (none registered: a failing return code),
-// pushes events to connected peers and records what it received. It holds no game data: the host
-// and the tests register the answers.
+// pushes each event to the peers connected to the server it names (the lobby, the chat and the
+// anti-cheat data server are separate servers) and records what it received. It holds no game
+// data: the host and the tests register the answers.
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +13,8 @@ namespace ExitGames.Client.Photon
         /// <summary>The return code of an operation that has no registered answer.</summary>
         public const short NoAnswerReturnCode = -1;
 
-        static readonly List<PhotonPeer> peers = new List<PhotonPeer>();
+        // Each connected peer with the address of the server it connected to.
+        static readonly Dictionary<PhotonPeer, string> peers = new Dictionary<PhotonPeer, string>();
         static readonly Dictionary<byte, Func<OperationRequest, OperationResponse>> answers = new Dictionary<byte, Func<OperationRequest, OperationResponse>>();
 
         /// <summary>Operations received, in order.</summary>
@@ -35,17 +37,18 @@ namespace ExitGames.Client.Photon
             answers[operationCode] = respond;
         }
 
-        /// <summary>Sends the event to every connected peer.</summary>
-        public static void Push(EventData eventData)
+        /// <summary>Sends the event to the peers connected to the server at serverAddress.</summary>
+        public static void Push(string serverAddress, EventData eventData)
         {
-            foreach (PhotonPeer peer in peers)
-                peer.Deliver(() => peer.Listener.OnEvent(eventData));
+            foreach (KeyValuePair<PhotonPeer, string> connected in peers)
+                if (connected.Value == serverAddress)
+                    connected.Key.Deliver(() => connected.Key.Listener.OnEvent(eventData));
         }
 
         /// <summary>Drops every peer and forgets answers and records.</summary>
         public static void Reset()
         {
-            foreach (PhotonPeer peer in peers.ToArray()) peer.Dropped();
+            foreach (PhotonPeer peer in peers.Keys) peer.Dropped();
             peers.Clear();
             answers.Clear();
             Received.Clear();
@@ -56,7 +59,7 @@ namespace ExitGames.Client.Photon
         internal static void Connect(PhotonPeer peer, string serverAddress, string applicationName, object customData)
         {
             ConnectData.Add(customData);
-            if (AcceptsConnections) peers.Add(peer);
+            if (AcceptsConnections) peers[peer] = serverAddress;
             peer.Accepted(AcceptsConnections);
         }
 
