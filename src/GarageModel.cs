@@ -117,7 +117,8 @@ internal sealed class GarageModel
 
     /// <summary>
     /// Loads the slot list from the server again. The current slot stays current while the list
-    /// still holds it; otherwise the server's current slot becomes current.
+    /// still holds it; otherwise the server's current slot becomes current and its machine counts
+    /// as loaded (so the slot the garage starts with is loaded once its slots first come in).
     /// </summary>
     public void dwb()
     {
@@ -147,6 +148,7 @@ internal sealed class GarageModel
         if (!GameState.adlo.ContainsKey(currentSlot))
         {
             currentSlot = response.createdSlotId;
+            dxp();
         }
     }
 

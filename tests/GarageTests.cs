@@ -11,6 +11,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 public class GarageTests
 {
     static readonly CubeTypeID Cube = new CubeTypeID(1);
+    static readonly CubeTypeID Wheel = new CubeTypeID(3);
     static readonly CubeTypeID Laser = new CubeTypeID(4);
 
     /// <summary>
@@ -136,6 +137,18 @@ public class GarageTests
         Assert.Equal("name taken", ErrorWindow.Shown.exceptionThrown.Message);
         Assert.Equal(2, SentCount(40));
         Assert.Equal("Tank", GameState.adlo[1].name);
+    }
+
+    [Fact]
+    public void TheBuildMetersCountFromZeroOnTheSlotTheGarageStartsWith()
+    {
+        Main main = Start();
+        List<string> meters = new List<string>();
+        main.Get<ProgressTracker>().AddProgressListener((value, units) => meters.Add(value + "/" + units));
+
+        main.Get<SlotCatalog>().PlaceCube(Cube, new Byte3(1, 0, 1), 0);
+        main.Get<SlotCatalog>().PlaceCube(Wheel, new Byte3(2, 0, 1), 0);
+        Assert.Equal(new[] { "0/0", "1.5/1", "7.85/4" }, meters);
     }
 
     [Fact]
