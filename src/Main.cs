@@ -302,6 +302,7 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
         ServiceRelationRegistry requests = (ServiceRelationRegistry)_container.Build<IServiceRequestFactory>();
         requests.AddRelation<ayq, GarageSlotsRequest>();
         requests.AddRelation<RenameSlotRequest, SetPlayerNameRequest, PlayerNameData>();
+        requests.AddRelation<RemoveSlotRequest, RemoveGarageSlotRequest, uint>();
 
         // Chairs and the cube launcher join the engines root as the mothership puts them in place.
         _container.Bind<EnginesRoot>().AsInstance(_enginesRoot);

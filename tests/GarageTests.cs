@@ -152,6 +152,25 @@ public class GarageTests
     }
 
     [Fact]
+    public void RemovingASlotSendsItsIdAndARefusalShowsTheError()
+    {
+        Main main = Start();
+        GarageSlotController slots = main.Get<GarageView>().garageSlotEdit;
+        PhotonServer.Answer(45, new OperationResponse());
+        slots.RemoveSlot(2);
+        FrameLoop.Run(2);
+        Assert.Equal(2, Sent(45).Parameters[45]);
+        Assert.Equal(new uint[] { 1 }, GameState.adlo.Keys);
+
+        PhotonServer.Answer(45, new OperationResponse { ReturnCode = 3, DebugMessage = "last slot" });
+        slots.RemoveSlot(1);
+        FrameLoop.Run(2);
+        Assert.Equal(StringDecoder.GetString(-1602755791), ErrorWindow.Shown.errorBody);
+        Assert.Equal("last slot", ErrorWindow.Shown.exceptionThrown.Message);
+        Assert.Equal(new uint[] { 1 }, GameState.adlo.Keys);
+    }
+
+    [Fact]
     public void NewSlotButtonShowsThePriceOfAnotherSlot()
     {
         Main main = Start();
