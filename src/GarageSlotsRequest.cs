@@ -135,6 +135,7 @@ internal sealed class GarageSlotsRequest : PhotonCommandRequest<GarageSlotsRespo
                 }
                 garageSlotData.name = garageSlotDependency.name;
                 garageSlotData.roboclass = garageSlotDependency.roboClass;
+                garageSlotData.robotTier = garageSlotDependency.robotTier;
                 garageSlotData.uniqueId = garageSlotDependency.uniqueSlotId;
                 GameState.adlo[garageSlotDependency.garageSlot] = garageSlotData;
             }

@@ -1,5 +1,6 @@
 /// <summary>
-/// The player's preferences as the profile holds them.
+/// The player's preferences as the profile holds them. Nothing in this part loads them: they
+/// keep their defaults.
 /// </summary>
 internal sealed class Preferences
 {

@@ -1,5 +1,6 @@
 /// <summary>
-/// What the current session knows about the player.
+/// What the current session knows about the player. Nothing in this part sets it: its flags
+/// keep their defaults.
 /// </summary>
 internal sealed class SessionStore
 {

@@ -18,7 +18,7 @@ public class GarageTests
     /// Starts Main with a lobby that lets the client in and lists slots 1 "Tank" and 2 "Hover", the
     /// server's current one being 1 until a selection changes it; then shows the garage.
     /// </summary>
-    static Main Start()
+    internal static Main Start()
     {
         Main main = MainContext.Start();
         PhotonServer.Reset();

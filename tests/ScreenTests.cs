@@ -320,9 +320,8 @@ public class ScreenTests
     [Fact]
     public void TheModePickerShowsEachModesAvailabilityFromItsChecker()
     {
-        Main main = MainContext.Start();
-        // A megabot at ranking 2.
-        typeof(Mothership.RoboData).GetField("_rank", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(main.Get<Mothership.RoboData>(), 2);
+        // A megabot whose current garage slot is of tier 2.
+        Main main = GarageTests.Start();
         Set(main.Get<Preferences>(), "_ksb");
         GameObject picker = null;
         List<string> whileShowing = new List<string>();

@@ -1,12 +1,18 @@
+using Svelto.IoC;
+
 namespace Mothership
 {
     /// <summary>
-    /// The current robot's standing: its level and its rank.
+    /// The current robot's standing: its level and its rank. The rank is the current garage slot's
+    /// robot tier as the slot list gave it (0 until the list holds the slot); nothing in this part
+    /// gives the level.
     /// </summary>
     internal sealed class RoboData
     {
         private int _level;
-        private int _rank;
+
+        [Inject]
+        internal GarageModel Garage { private get; set; }
 
         public void GetLevel(out int level)
         {
@@ -15,7 +21,8 @@ namespace Mothership
 
         public void GetRank(out int rank)
         {
-            rank = _rank;
+            GarageSlotData slot;
+            rank = GameState.adlo.TryGetValue(Garage.dvt(), out slot) ? (int)slot.robotTier : 0;
         }
     }
 }
