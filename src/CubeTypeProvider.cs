@@ -31,6 +31,8 @@ internal sealed class CubeTypeProvider : ICubeCatalog
         Add(7, 3f, 2, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D").simulationCube.AddComponent<CubeAltimeter>(); // altimeter
         TeslaRamCube(Add(20, 20f, 8, CubeCategory.Hardware, WeaponCategory.TeslaRam, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // tesla ram
         FusionTowerCore(Add(21, 0f, 0, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D"));          // fusion tower core
+        Add(22, 0f, 0, CubeCategory.Hardware, WeaponCategory.None, false, 1, 1, 1, "UDFBLR", "", "", "D");                    // league badge
+        cubeTypes[new CubeTypeID(22)].cubeData.isALeagueBadge = true;
     }
 
     public CubeTypeData CubeTypeDataOf(CubeTypeID cubeType)

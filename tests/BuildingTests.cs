@@ -12,6 +12,7 @@ public class BuildingTests
     static readonly CubeTypeID Laser = new CubeTypeID(4);
     static readonly CubeTypeID StarterLaser = new CubeTypeID(5);
     static readonly CubeTypeID Plasma = new CubeTypeID(6);
+    static readonly CubeTypeID LeagueBadge = new CubeTypeID(22);
 
     [Fact]
     public void ProgressTrackerTotalsFollowTheCubesPlacedAndDeletedOnTheSlotCatalog()
@@ -248,17 +249,16 @@ public class BuildingTests
     public void LeagueBadgesOnTheMachineAreCountedAsTheyComeAndGo()
     {
         Main main = MainContext.Start();
-        PersistentCubeData badge = new PersistentCubeData { cubeType = new CubeTypeID(90), isALeagueBadge = true };
-        CubeEventBus cubes = main.Get<CubeEventBus>();
+        SlotCatalog machine = main.Get<SlotCatalog>();
         LeagueBadgeTracker tracker = main.Get<LeagueBadgeTracker>();
         Assert.False(tracker.HasLeagueBadges());
 
-        cubes.AddCube(new CubeEntity(badge, new Byte3(0, 0, 0), 0), null);
-        main.Get<SlotCatalog>().PlaceCube(Cube, new Byte3(1, 0, 0), 0);
+        machine.PlaceCube(LeagueBadge, new Byte3(0, 0, 0), 0);
+        machine.PlaceCube(Cube, new Byte3(1, 0, 0), 0);
         Assert.True(tracker.HasLeagueBadges());
-        cubes.RemoveCube(new Byte3(1, 0, 0));
+        machine.DeleteCube(new Byte3(1, 0, 0));
         Assert.True(tracker.HasLeagueBadges());
-        cubes.RemoveCube(new Byte3(0, 0, 0));
+        machine.DeleteCube(new Byte3(0, 0, 0));
         Assert.False(tracker.HasLeagueBadges());
     }
 
