@@ -11,13 +11,14 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 public class GarageTests
 {
     static readonly CubeTypeID Cube = new CubeTypeID(1);
+    static readonly CubeTypeID Wheel = new CubeTypeID(3);
     static readonly CubeTypeID Laser = new CubeTypeID(4);
 
     /// <summary>
     /// Starts Main with a lobby that lets the client in and lists slots 1 "Tank" and 2 "Hover", the
     /// server's current one being 1 until a selection changes it; then shows the garage.
     /// </summary>
-    static Main Start()
+    internal static Main Start()
     {
         Main main = MainContext.Start();
         PhotonServer.Reset();
@@ -136,6 +137,37 @@ public class GarageTests
         Assert.Equal("name taken", ErrorWindow.Shown.exceptionThrown.Message);
         Assert.Equal(2, SentCount(40));
         Assert.Equal("Tank", GameState.adlo[1].name);
+    }
+
+    [Fact]
+    public void TheBuildMetersCountFromZeroOnTheSlotTheGarageStartsWith()
+    {
+        Main main = Start();
+        List<string> meters = new List<string>();
+        main.Get<ProgressTracker>().AddProgressListener((value, units) => meters.Add(value + "/" + units));
+
+        main.Get<SlotCatalog>().PlaceCube(Cube, new Byte3(1, 0, 1), 0);
+        main.Get<SlotCatalog>().PlaceCube(Wheel, new Byte3(2, 0, 1), 0);
+        Assert.Equal(new[] { "0/0", "1.5/1", "7.85/4" }, meters);
+    }
+
+    [Fact]
+    public void RemovingASlotSendsItsIdAndARefusalShowsTheError()
+    {
+        Main main = Start();
+        GarageSlotController slots = main.Get<GarageView>().garageSlotEdit;
+        PhotonServer.Answer(45, new OperationResponse());
+        slots.RemoveSlot(2);
+        FrameLoop.Run(2);
+        Assert.Equal(2, Sent(45).Parameters[45]);
+        Assert.Equal(new uint[] { 1 }, GameState.adlo.Keys);
+
+        PhotonServer.Answer(45, new OperationResponse { ReturnCode = 3, DebugMessage = "last slot" });
+        slots.RemoveSlot(1);
+        FrameLoop.Run(2);
+        Assert.Equal(StringDecoder.GetString(-1602755791), ErrorWindow.Shown.errorBody);
+        Assert.Equal("last slot", ErrorWindow.Shown.exceptionThrown.Message);
+        Assert.Equal(new uint[] { 1 }, GameState.adlo.Keys);
     }
 
     [Fact]
