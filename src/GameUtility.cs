@@ -188,11 +188,10 @@ using UnityEngine;
         
         public static void Shuffle<T>(this FasterList<T> list)
         {
-            // Random.Range with ints excludes the upper bound, so index never equals i and an item
-            // never stays in place for that swap.
+            // Random.Range with ints excludes the upper bound, so i + 1 lets an item stay in place.
             for (var i = list.Count - 1; i >= 1; i--)
             {
-                var index = UnityEngine.Random.Range(0, i);
+                var index = UnityEngine.Random.Range(0, i + 1);
                 var value = list[index];
                 list[index] = list[i];
                 list[i] = value;

@@ -54,13 +54,18 @@ internal sealed class LoadTextureRequest : ServiceBase, IAnswerOnComplete<Textur
 			byte[] data = System.IO.File.ReadAllBytes(text);
 			Texture2D texture2D = GameUtility.CreateBlankTexture();
 			bool flag = texture2D.LoadImage(data);
-			// The texture is cached even when LoadImage fails. Later requests for this key then
-			// hit the cache.
-			TextureCache.joi.Add(request.rdd, texture2D);
-			// A failed decode calls neither succeed nor failed.
+			// Only a decoded texture is cached; a failed decode answers failed.
+			if (flag)
+			{
+				TextureCache.joi.Add(request.rdd, texture2D);
+			}
 			if (flag && answer != null && answer.succeed != null)
 			{
 				answer.succeed(texture2D);
+			}
+			else if (!flag && answer != null && answer.failed != null)
+			{
+				answer.failed(failureBehaviour);
 			}
 		}
 		else if (answer != null && answer.failed != null)

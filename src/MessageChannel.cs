@@ -36,8 +36,8 @@ internal sealed class MessageChannel : IChatEventListener
     public void Receive(bek message)
     {
         messages.Enqueue(message);
-        // The queue is trimmed once it reaches the limit, so at most 29 messages are kept, not 30.
-        if (messages.Count >= MaxStoredMessages)
+        // The queue is trimmed once it passes the limit, so at most 30 messages are kept.
+        if (messages.Count > MaxStoredMessages)
         {
             messages.Dequeue();
         }
@@ -45,7 +45,10 @@ internal sealed class MessageChannel : IChatEventListener
         {
             // The reference is weak, so Target can be null once the listener has been collected.
             IChatEventListener target = listener.Target;
-            target.OnMessageReceived(message, this);
+            if (target != null)
+            {
+                target.OnMessageReceived(message, this);
+            }
         }
     }
 

@@ -76,6 +76,11 @@ internal sealed partial class ProgressTracker : rp, IWaitForFrameworkDestruction
         CubeTypeID cubeType = cube.GetCubeData().cubeType;
         float cubeValue = CubeCatalog.uqx(cubeType);
         uint cubeUnits = CubeCatalog.uqy(cubeType);
+        if(totalValue == double.MaxValue)
+        {
+            // The first cube counted starts the totals from zero.
+            totalValue = 0;
+        }
         totalValue += cubeValue;
         // Rounded to two places after each step so repeated add/remove of fractional values does
         // not drift.

@@ -83,16 +83,16 @@ internal sealed class SmoothDamper
 		    else
 		    {
 		        // test vs max acceleration
-		        var accel = (currentVel - desiredVel)/deltaTime;
+		        var accel = (desiredVel - currentVel)/deltaTime;
 
 		        // Accelerating: the change per second is clamped to _maxAcceleration, and smaller
-		        // changes are left as they are.
+		        // changes reach the target at once.
 		        if ( accel.sqrMagnitude > _maxAcceleration * _maxAcceleration)
 		        {
 		            accel.Normalize();
 		            accel = accel * _maxAcceleration;
-		            currentVel = desiredVel + accel * deltaTime;
 		        }
+		        currentVel = currentVel + accel * deltaTime;
 		    }
             // The arrived event only fires when the target is under 1% of max speed and the
             // remaining gap per second squared is small; it may fire on every step while that

@@ -54,6 +54,11 @@ internal sealed class WeakIdentity<T> : IEquatable<WeakIdentity<T>> where T : cl
 
     public static bool operator ==(WeakIdentity<T> lhs, WeakIdentity<T> rhs)
     {
+        // An identity always equals itself, so a dead key can still be found and removed.
+        if ((object)lhs == (object)rhs)
+        {
+            return true;
+        }
         if ((object)lhs == null || (object)rhs == null)
         {
             return (object)lhs == (object)rhs;
@@ -65,7 +70,7 @@ internal sealed class WeakIdentity<T> : IEquatable<WeakIdentity<T>> where T : cl
         }
         object lhsTarget = lhs._target.Target;
         object rhsTarget = rhs._target.Target;
-        // Once a target is collected, this link equals no link, not even itself.
+        // Once a target is collected, this link equals no other link.
         if (lhsTarget == null || rhsTarget == null)
         {
             return false;

@@ -27,16 +27,17 @@ public class BuildingTests
         // The builder puts the slot's machine in place, then the garage says it is loaded.
         machine.PlaceCube(Cube, new Byte3(1, 0, 1), 0);
         machine.PlaceCube(Laser, new Byte3(1, 1, 1), 0);
+        // The cubes are counted as they come, so the listener hears them at once; the load counts afresh.
         tracker.AddProgressListener(listener);
-        Assert.Empty(values);
-        main.Get<GarageModel>().dxp();
         Assert.Equal(new[] { 27f }, values);
-        Assert.Equal(new[] { 13u }, units);
+        main.Get<GarageModel>().dxp();
+        Assert.Equal(new[] { 27f, 27f }, values);
+        Assert.Equal(new[] { 13u, 13u }, units);
 
         machine.PlaceCube(Wheel, new Byte3(2, 0, 1), 0);
         machine.DeleteCube(new Byte3(1, 1, 1));
-        Assert.Equal(new[] { 27f, 33.35f, 7.85f }, values);
-        Assert.Equal(new[] { 13u, 16u, 4u }, units);
+        Assert.Equal(new[] { 27f, 27f, 33.35f, 7.85f }, values);
+        Assert.Equal(new[] { 13u, 13u, 16u, 4u }, units);
         Assert.Equal(7.85f, tracker.GetElapsedTime());
 
         float projectedValue;
@@ -48,14 +49,14 @@ public class BuildingTests
 
         // Only the first load counts afresh; a late listener hears the totals at once.
         main.Get<GarageModel>().dxp();
-        Assert.Equal(3, values.Count);
+        Assert.Equal(4, values.Count);
         float late = 0f;
         tracker.AddProgressListener((value, unit) => late = value);
         Assert.Equal(7.85f, late);
 
         tracker.RemoveProgressListener(listener);
         machine.PlaceCube(Wedge, new Byte3(1, 1, 1), 0);
-        Assert.Equal(3, values.Count);
+        Assert.Equal(4, values.Count);
         Assert.Equal(9.05f, late);
     }
 

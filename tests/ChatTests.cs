@@ -137,6 +137,27 @@ public class ChatTests
     }
 
     [Fact]
+    public void AChannelWhoseListenerWasCollectedKeepsReceiving()
+    {
+        Start();
+        ChatPeer peer = Connected();
+        MessageChannel general = new MessageChannel(peer, "general", ChatChannel.ChannelType.Public);
+        ListenAndForget(general);
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+
+        PhotonServer.Push(MainContext.ChatServer, ChannelMessage(ChatChannel.ChannelType.Public, "general", "hi all", "Bob"));
+        PhotonServer.Push(MainContext.ChatServer, ChannelMessage(ChatChannel.ChannelType.Public, "general", "again", "Bob"));
+        FrameLoop.Run(1);
+        general.Disconnect();
+        Assert.Empty(FrameLoop.Exceptions);
+        Assert.Equal(new[] { "hi all", "again" }, general.GetRecentMessages().ConvertAll(e => e.text).ToArray());
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    static void ListenAndForget(MessageChannel channel) { channel.AddListener(new Heard()); }
+
+    [Fact]
     public void APushReachesOnlyThePeersOfTheServerItComesFrom()
     {
         // As in the game: the name list connects the chat peer at start, a lobby request the lobby peer.

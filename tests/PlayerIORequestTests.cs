@@ -323,6 +323,17 @@ public class PlayerIORequestTests
             ServiceBehaviour failure = null;
             Request<LoadTextureRequest, TextureRequest>(main, new TextureRequest("missing")).SetAnswer(new ServiceAnswer<Texture2D>(t => Assert.Fail("answered"), b => failure = b)).Execute();
             Assert.Equal(Type(-1602758389), failure.errorBody);
+
+            // A file that is no image answers failed and is not cached, so a good file loads later.
+            string broken = "broken-" + Guid.NewGuid().ToString("N");
+            string file = PathProvider.gwr(Type(-1602800075) + broken);
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            failure = null;
+            Request<LoadTextureRequest, TextureRequest>(main, new TextureRequest(broken)).SetAnswer(new ServiceAnswer<Texture2D>(t => Assert.Fail("answered"), b => failure = b)).Execute();
+            Assert.Equal(Type(-1602758389), failure.errorBody);
+            File.WriteAllBytes(file, png);
+            Request<LoadTextureRequest, TextureRequest>(main, new TextureRequest(broken)).SetAnswer(new ServiceAnswer<Texture2D>(textures.Add, Unexpected)).Execute();
+            Assert.Equal(64, textures[2].width);
         }
         finally
         {

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Svelto.DataStructures;
 using UnityEngine;
 using Xunit;
@@ -109,9 +111,15 @@ public class UtilityTests
         List<int> list = new List<int> { 1, 2, 3, 4 };
         list.RemoveAtUnordered(0);
         Assert.Equal(new[] { 4, 2, 3 }, list);
-        FasterList<int> shuffled = new FasterList<int> { 0, 1, 2, 3 };
-        shuffled.Shuffle();
-        for (int i = 0; i < shuffled.Count; i++) Assert.NotEqual(i, shuffled[i]);
+        // All six orders of three items come up, those keeping an item in place too.
+        HashSet<int> orders = new HashSet<int>();
+        for (int n = 0; n < 600; n++)
+        {
+            FasterList<int> shuffled = new FasterList<int> { 0, 1, 2 };
+            shuffled.Shuffle();
+            orders.Add(shuffled[0] * 9 + shuffled[1] * 3 + shuffled[2]);
+        }
+        Assert.Equal(6, orders.Count);
     }
 
     [Fact]
@@ -209,14 +217,29 @@ public class UtilityTests
         // Slowing from 20 clips to the maximum speed first, then decays towards the target.
         Vector3 slowed = damper.Step(new Vector3(20f, 0f, 0f), Vector3.zero, 0.02f);
         Assert.Equal(10f * adapt * 0.02f, slowed.x, 4);
-        // Speeding up is held to the maximum acceleration.
+        // Speeding up is held to the maximum acceleration; a smaller gap is closed at once.
         Vector3 sped = damper.Step(Vector3.zero, new Vector3(10f, 0f, 0f), 0.02f);
-        Assert.Equal(10f - 10f * adapt * 0.02f, sped.x, 4);
+        Assert.Equal(10f * adapt * 0.02f, sped.x, 4);
+        Assert.Equal(10f, damper.Step(new Vector3(9.9f, 0f, 0f), new Vector3(10f, 0f, 0f), 0.02f).x, 4);
         Assert.Equal(0, arrived);
 
         damper.Step(new Vector3(0.001f, 0f, 0f), Vector3.zero, 0.02f);
         Assert.Equal(1, arrived);
     }
+
+    [Fact]
+    public void AWeakIdentityWhoseTargetIsGoneStillFindsItselfAsAKey()
+    {
+        WeakIdentity<object> key = DeadIdentity();
+        HashSet<WeakIdentity<object>> keys = new HashSet<WeakIdentity<object>> { key };
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.False(key.IsTargetAlive());
+        Assert.True(keys.Remove(key));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static WeakIdentity<object> DeadIdentity() { return new WeakIdentity<object>(new object()); }
 
     [Fact]
     public void RobotClassesSortIntoAirborneGroupsAndMegabots()
