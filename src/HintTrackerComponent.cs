@@ -112,11 +112,12 @@ internal sealed class HintTrackerComponent : ICharacterInputHandler, IInjectionL
         for (int i = 0; i < Hints.HintList.Count; i++)
         {
             Hint hint = Hints.HintList[i];
-            // If any movement or rotation hint is still listed, input tracking continues. Removal
-            // happens only when none remain.
+            // If any movement, rotation or cursor hint is still listed, input tracking continues.
+            // Removal happens only when none remain.
             if (hint.IsOfType(HintType.CharacterMove) || hint.IsOfType(HintType.MachineMove) ||
                 hint.IsOfType(HintType.CharacterJump) || hint.IsOfType(HintType.CharacterCrouch) ||
-                hint.IsOfType(HintType.MoveMouseToLook) || hint.IsOfType(HintType.RotateCube))
+                hint.IsOfType(HintType.MoveMouseToLook) || hint.IsOfType(HintType.RotateCube) ||
+                hint.IsOfType(HintType.ShowCursorInBuildMode))
                 return;
         }
         ContextReference.Target.RemoveComponent(this);
@@ -129,15 +130,20 @@ internal sealed class HintTrackerComponent : ICharacterInputHandler, IInjectionL
         if (input[EditingInputAxis.ROTATE_CUBE] != 0f)
             Hints.RegisterEvent(HintType.RotateCube);
 
-        // Unlike the character handler, this has no null check on HintList.
+        // As in the character handler, a null list skips the self-removal check.
+        if (Hints.HintList == null)
+            return;
+
         for (int i = 0; i < Hints.HintList.Count; i++)
         {
             Hint hint = Hints.HintList[i];
-            if (hint.IsOfType(HintType.ShowCursorInBuildMode))
+            if (hint.IsOfType(HintType.ShowCursorInBuildMode) || hint.IsOfType(HintType.CharacterMove) ||
+                hint.IsOfType(HintType.MachineMove) || hint.IsOfType(HintType.CharacterJump) ||
+                hint.IsOfType(HintType.CharacterCrouch) || hint.IsOfType(HintType.MoveMouseToLook) ||
+                hint.IsOfType(HintType.RotateCube))
                 return;
         }
-        // Removal here depends only on the cursor hint. Rotate hints can still be pending at that
-        // point.
+        // Removal here waits, like the character handler, until no input hint is left.
         ContextReference.Target.RemoveComponent(this);
     }
 
@@ -312,7 +318,9 @@ internal sealed class HintTrackerComponent : ICharacterInputHandler, IInjectionL
     public void OnSelfShown(int hintId)
     {
         // A hint that is shown completes when any active hint waits or pauses on SelfShown. The
-        // event may be registered once for each such hint.
+        // event may be registered once for each such hint. A null list has no hint to wait.
+        if (Hints.HintList == null)
+            return;
         foreach (Hint hint in Hints.HintList)
         {
             if (hint.IsActive)

@@ -30,12 +30,16 @@ sealed class TotalRpEarnedService:IInjectionListener,ITotalRPEarned
   void Loaded(uint[] value)
   {
     // Only the first load is applied, so a value set earlier through UpdateTotalRPEarned is not
-    // overwritten by a late answer.
+    // overwritten by a late answer; the listeners queued before then get that value.
     if (totalRpEarned==null)
     {
       totalRpEarned=value;
       action(totalRpEarned[0]);
       ChangeTotalRPEarned(0);
+    }
+    else
+    {
+      action(totalRpEarned[0]);
     }
   }
   void Failed(ServiceBehaviour behaviour)

@@ -8,7 +8,7 @@ public class HintTests
 {
     // The input actions the input engine reads, each named after its axis.
     // The fire button keeps the id the weapon tests give it.
-    static readonly string[] Actions = { "HORIZONTAL", "JUMP", "MULTIPLIER_AND_TOGGLE_CURSOR", InputEngine.MouseWheelAction, WeaponManager.Fire1Action };
+    static readonly string[] Actions = { "HORIZONTAL", "JUMP", "MULTIPLIER_AND_TOGGLE_CURSOR", InputEngine.MouseWheelAction, WeaponManager.Fire1Action, "CROUCH", "MOUSE_X" };
 
     static Main Start()
     {
@@ -65,7 +65,7 @@ public class HintTests
     }
 
     [Fact]
-    public void OnceTheCursorHintIsDoneTheTrackerHearsNoMoreInput()
+    public void OnceTheCursorHintIsDoneTheTrackerStillHearsTheMovementHints()
     {
         Main main = Start();
         Hold("MULTIPLIER_AND_TOGGLE_CURSOR", 1f);
@@ -74,9 +74,25 @@ public class HintTests
         Assert.DoesNotContain(HintType.ShowCursorInBuildMode, Pending(main));
 
         Hold("JUMP", 1f);
+        Hold(InputEngine.MouseWheelAction, 1f);
         FrameLoop.Run(1);
         Release();
-        Assert.Contains(HintType.CharacterJump, Pending(main));
+        Assert.DoesNotContain(HintType.CharacterJump, Pending(main));
+        Assert.DoesNotContain(HintType.RotateCube, Pending(main));
+    }
+
+    [Fact]
+    public void OnceTheMovementHintsAreDoneTheTrackerStillHearsTheCursorHint()
+    {
+        Main main = Start();
+        foreach (string action in new[] { "HORIZONTAL", "JUMP", "CROUCH", "MOUSE_X", InputEngine.MouseWheelAction })
+            Hold(action, 1f);
+        FrameLoop.Run(1);
+        Release();
+        Hold("MULTIPLIER_AND_TOGGLE_CURSOR", 1f);
+        FrameLoop.Run(1);
+        Release();
+        Assert.DoesNotContain(HintType.ShowCursorInBuildMode, Pending(main));
     }
 
     [Fact]

@@ -201,6 +201,29 @@ public class PlayerIORequestTests
     }
 
     [Fact]
+    public void ListenersWaitingForTheTotalRpGetTheUpdatedValueWhenTheAnswerComesLate()
+    {
+        PlayerIOServer.Reset();
+        string type = Type(-1602751422);
+        // The server answers the total later, with a push (and keeps the start-up message and
+        // league data waiting, so the connection stays up).
+        foreach (string waiting in new[] { type, "GetStartupMessage", "GetLeagueData" })
+            PlayerIOServer.Answer(waiting, Message.Create("Later"));
+        Reply("GetProfile", "pilot");
+        Reply(Type(-1602754390), 7u);
+        Reply("GetColorPalette", 0u);
+        Main main = MainContext.Start();
+        ITotalRPEarned rp = main.Get<ITotalRPEarned>();
+        List<uint> loaded = new List<uint>();
+        rp.OnTotalRPEarnedLoaded(loaded.Add);
+        rp.UpdateTotalRPEarned(5u);
+        Assert.Empty(loaded);
+
+        PlayerIOServer.Push(Message.Create(type, 40u));
+        Assert.Equal(new[] { 5u }, loaded);
+    }
+
+    [Fact]
     public void ServicesBuiltByMainShowTheErrorWindowWhenTheServerDoesNotAnswer()
     {
         PlayerIOServer.Reset();
