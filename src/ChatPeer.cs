@@ -258,7 +258,8 @@ internal sealed class ChatPeer : ClientPeerBase, IChatView {
             OperationCode = 2,
             Parameters = parameters
         };
-        SendOperation(operationRequest, onChatError, false, 0);
+        // A request that was not sent gets no response, so its callback entry goes with the failure.
+        SendOperation(operationRequest, delegate(System.Exception exception) { _actions.Remove(guid.ToString()); onChatError(exception); }, false, 0);
     }
 
     /// <summary>

@@ -27,8 +27,8 @@ internal abstract class PhotonEventDispatcher : IEventSubscriber, IEventDispatch
 	}
 
 	/// <summary>
-	/// Synchronized locks on this instance; AppendReadyHandler adds to the same delegate without
-	/// that lock.
+	/// Synchronized locks on this instance; AppendReadyHandler adds to the same delegate under
+	/// that lock too.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void AddReadyHandler(Action handler)
@@ -119,6 +119,7 @@ internal abstract class PhotonEventDispatcher : IEventSubscriber, IEventDispatch
 		}
 	}
 
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void AppendReadyHandler(Action handler)
 	{
 		onReady += handler;

@@ -84,9 +84,9 @@ internal static class RemoteLogger
                 text = StringDecoder.GetString(-1602790778);
                 if (data is null)
                 {
-                    // The shared static dictionary is written to here, so the context stays in it
-                    // between calls and concurrent calls may race.
-                    data = RemoteLogger.defaultData;
+                    // A copy of the shared default data is made per call, so the context entry
+                    // does not leak into later or concurrent calls.
+                    data = new Dictionary<string, string>(RemoteLogger.defaultData);
                 }
                 data[StringDecoder.GetString(-1602759523)] = context;
                 text = FastConcatUtility.FastConcat(text, Json.Serialize(data), StringDecoder.GetString(-1602790724));
