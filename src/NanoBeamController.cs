@@ -339,7 +339,7 @@ internal sealed class NanoBeamController : ActionContext
 								// null check here.
 								var towMainTargetCenter = GetRigidbodyProvider().GetRigidbody(TargetType.Player, localMachineId).worldCenterOfMass;
 
-								_aimDirection = (cameraTransform.position - towMainTargetCenter).normalized;
+								_aimDirection = (towMainTargetCenter - cameraTransform.position).normalized;
 								beamTargetVector.Normalize();
 
 								// Scores a target by distance weighted by how far it lies along

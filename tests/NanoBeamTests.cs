@@ -235,6 +235,19 @@ public class NanoBeamTests
     }
 
     [Fact]
+    public void ABeamDisabledWhileGrowingFollowsItsHitAgainOnceEnabled()
+    {
+        NanoBeamGfxController gfx = BeamVisuals(new Dictionary<string, GameObject>());
+        BeamState state = new BeamState { started = true, hasHit = true, hitTargetType = TargetType.Environment };
+        gfx.StartBeam(new Vector3(0f, 0f, 10f), 10f, ref state, Vector3.up);
+        gfx.gameObject.SetActive(false);
+        gfx.gameObject.SetActive(true);
+        Assert.False(gfx.NormalBeam.IsTweening);
+        gfx.UpdateBeam(new Vector3(0f, 0f, 4f), 4f, ref state, Vector3.up);
+        Assert.Equal(10f, gfx.NormalBeam.transform.localScale.z, 3);
+    }
+
+    [Fact]
     public void OnATargetTheDisruptorTakesOverAndTheImpactShowsWhatTheBeamDoesThere()
     {
         Dictionary<string, GameObject> effects = new Dictionary<string, GameObject>();
@@ -379,6 +392,20 @@ public class NanoBeamTests
         Assert.True(BattleContext.Lost(side.Cubes[0]) + BattleContext.Lost(side.Cubes[1]) + BattleContext.Lost(side.Cubes[2]) > 0);
         Assert.All(far.Cubes, c => Assert.Equal(0, BattleContext.Lost(c)));
         Assert.Equal(Bot, PlayerBatches()[0].GetEntries()[0].legs[0].ownerID);
+    }
+
+    [Fact]
+    public void AutoAimPrefersTheEnemyAheadOfTheCameraToANearerOneBehind()
+    {
+        Main main = BeamBattle();
+        MachineContext ahead = BattleContext.SpawnBot(main, new Vector3(6f, 0f, 12f));
+        MachineContext behind = BattleContext.SpawnBot(main, new Vector3(-4f, 0f, -8f), 3);
+        WeaponTests.SpawnMine(main, 11, new Vector3(0f, 0.25f, 0f));
+        FrameLoop.Run(1);
+
+        Hold(12, SecondFireAxis);
+        Assert.True(ahead.Cubes.Sum(BattleContext.Lost) > 0);
+        Assert.Equal(0, behind.Cubes.Sum(BattleContext.Lost));
     }
 
     [Fact]

@@ -154,7 +154,10 @@ namespace Simulation
 		void OnDisable()
 		{
 			if (_tween != null)
+			{
 				_tween.Kill();
+				_tween = null;
+			}
 		}
 	}
 }
