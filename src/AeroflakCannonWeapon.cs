@@ -272,12 +272,12 @@ internal sealed class AeroflakCannonWeapon : ActionContext
     {
         // Splash targets are gathered before the explosion effect plays and the damage is sent.
         ICollection<PlasmaCannonWeapon.HitTarget> targets = CollectSplashTargets(position);
-        List<BeamHit> splashHits = CollectSplashHits(targets, targetType);
+        List<BeamHit> splashHits = CollectSplashHits(targets, TargetType.Player);
         PlayExplosion(position);
         if (splashHits.Count > 0)
         {
-            SendDamage(splashHits, position, Vector3.up, targetType);
-            PlayHitSound(position, splashHits[0], targetType, false);
+            SendDamage(splashHits, position, Vector3.up, TargetType.Player);
+            PlayHitSound(position, splashHits[0], TargetType.Player, false);
         }
         else
         {

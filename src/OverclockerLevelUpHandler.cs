@@ -91,13 +91,14 @@ internal sealed class OverclockerLevelUpHandler : IInjectionListener, IWaitForFr
     }
 
     /// <summary>
-    /// For the local player, every ILevelUpTarget in the machine is collected and appended; a
-    /// rebuild adds them again without removing the old ones.
+    /// For the local player, every ILevelUpTarget in the machine is collected; a rebuild replaces
+    /// the targets of the machine built before.
     /// </summary>
     private void OnEntityBuilt(EntityBuildArgs A_0)
     {
         if (this.PlayerTeamService.IsLocalPlayer(TargetType.Player, A_0.playerId))
         {
+            this.localTargets.Clear();
             MonoBehaviour[] componentsInChildren = A_0.machineInfo.Bodies[0].Root.gameObject.GetComponentsInChildren<MonoBehaviour>();
             foreach (MonoBehaviour monoBehaviour in componentsInChildren)
             {

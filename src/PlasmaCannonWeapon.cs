@@ -62,10 +62,10 @@ internal sealed class PlasmaCannonWeapon : ActionContext
 
     internal override void ApplyOverclockerLevel(OverclockerLevelData currentState)
     {
-        // Overclock scales both blast radius and core damage from the base values, so calling it
-        // again does not compound.
+        // Overclock scales the blast radius from the base value, so calling it again does not
+        // compound; the level carries no plasma damage factor, so core damage stays the base.
         effectSphereRadius = currentState.plasmaBlastRadius * explosionRadius;
-        effectSphereDamage = Mathf.CeilToInt(currentState.plasmaBlastRadius * weaponStats.DamageInflicted);
+        effectSphereDamage = weaponStats.DamageInflicted;
     }
 
     internal override void FireShot()

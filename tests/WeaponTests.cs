@@ -151,6 +151,30 @@ public class WeaponTests
     }
 
     [Fact]
+    public void AnAeroflakShellFiredAlongDepthBurstsBesideAMachineAndAnyBlastSplashesThePlayersNearIt()
+    {
+        Main main = Battle();
+        MachineContext airborne = SpawnBot(main, new Vector3(-2f, 0f, 20f), 3, new Vector3(-2f, 0f, 10f));
+        MachineContext mine = SpawnMine(main, 9, new Vector3(0f, 0.25f, 0f));
+
+        // Fired along the depth, the shell passes the machine two cells off its line and bursts at
+        // its closest, as across: the nearest face 1.75 off takes 213.
+        Fire(true);
+        FrameLoop.Run(1);
+        Fire(false);
+        FrameLoop.Run(15);
+        Assert.Empty(FrameLoop.Exceptions);
+        Assert.Equal(new[] { 0, 0, 213 }, airborne.Cubes.Select(Lost).OrderBy(d => d));
+
+        // A blast reported on the scenery still splashes the players in reach, and sounds on them:
+        // the nearest face is 0.75 off, 100 + (1 - 0.75 / 4) * 200, rounded up.
+        AeroflakCannonWeapon weapon = (AeroflakCannonWeapon)mine.Bodies[0].Root.GetComponentInChildren<Simulation.AeroflakCannon>().weapon;
+        weapon.HandleBlastHit(new Vector3(-1f, 0.5f, 20f), Me, TargetType.Environment);
+        Assert.Equal(new[] { 0, 0, 213 + 263 }, airborne.Cubes.Select(Lost).OrderBy(d => d));
+        Assert.Contains("AeroflakImpactPlayerCube", EventManager.Instance.PostedEvents);
+    }
+
+    [Fact]
     public void AnOverclockLevelUpFromTheServerReachesTheLocalMachinesWeaponsOnly()
     {
         Main main = Battle();
@@ -171,6 +195,39 @@ public class WeaponTests
         FrameLoop.Run(2);
         Fire(false);
         Assert.Equal(new[] { 500, 0, 0 }, bot.Cubes.Select(Lost));
+    }
+
+    sealed class LevelUps : MonoBehaviour, ILevelUpTarget
+    {
+        public int count;
+        public void LevelUp(OverclockerLevelData data) { count++; }
+    }
+
+    [Fact]
+    public void ARebuiltMachineLevelsUpOnceAndTheOverclockWidensThePlasmaBlastButNotItsCoreDamage()
+    {
+        Main main = Battle();
+        MachineContext struck = SpawnBot(main, new Vector3(0f, 0f, 20f));
+        MachineContext beside = SpawnBot(main, new Vector3(3f, 0f, 20f), 3);
+        MachineContext mine = SpawnMine(main, 6, new Vector3(0f, 0.25f, 0f));
+        LevelUps levelUps = mine.Bodies[0].Root.gameObject.AddComponent<LevelUps>();
+        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(Me, 0, "me", mine).Execute();
+        main.Get<CommandBuilder>().Build<MachineStartCommand>().Setup(Me, 0, "me", mine).Execute();
+
+        // Built twice more, the machine's parts still take each level-up once.
+        Push(NetworkEvent.OverclockLevelUp, new OverclockerLevelData { playerId = Me, level = 2, plasmaBlastRadius = 2f });
+        Assert.Equal(1, levelUps.count);
+
+        // The level doubles the blast's reach to 4 but leaves its core damage: the struck cube
+        // takes 300, the machine beside (its face 1.75 off) 100 + (1 - 1.75 / 4) * 200, rounded up.
+        FrameLoop.Run(1);
+        Fire(true);
+        FrameLoop.Run(1);
+        Fire(false);
+        FrameLoop.Run(15);
+        Assert.Empty(FrameLoop.Exceptions);
+        Assert.Equal(new[] { 300, 0, 0 }, struck.Cubes.Select(Lost));
+        Assert.Equal(213, beside.Cubes.Max(Lost));
     }
 
     [Fact]

@@ -396,7 +396,7 @@ namespace Simulation
 			float prevDist = (rig.worldCenterOfMass + rig.velocity * Time.deltaTime - currentPosition).sqrMagnitude;
 
 			Vector3 closestPoint = ClosetPointOnLine(prevPosition, currentPosition, rig.worldCenterOfMass);
-			float missDist = (rig.worldCenterOfMass - prevPosition).sqrMagnitude;
+			float missDist = (rig.worldCenterOfMass - closestPoint).sqrMagnitude;
 
 			// It triggers when prevDist exceeds currentDist, or when missDist is within half a
 			// step. A step of 3.2 gives a squared limit of 2.56, which is a distance of 1.6.
@@ -447,11 +447,10 @@ namespace Simulation
 			Vector3 VectorFromTToS = sphereCenter - firstPoint;
 
 			Vector3 LineDir = secondPoint - firstPoint;
-			// Only the x and y components take part in the projection, and z is ignored.
-			float LengthSqr = LineDir.x * LineDir.x + LineDir.y * LineDir.y;
+			float LengthSqr = LineDir.x * LineDir.x + LineDir.y * LineDir.y + LineDir.z * LineDir.z;
 
-			// this is the dot product of the two vectors above only in x and y
-			float DotValue = VectorFromTToS.x * LineDir.x + VectorFromTToS.y * LineDir.y;
+			// this is the dot product of the two vectors above
+			float DotValue = VectorFromTToS.x * LineDir.x + VectorFromTToS.y * LineDir.y + VectorFromTToS.z * LineDir.z;
 
 			// then this is what you are looking for
 			float ValueBetweenZeroAndOne = DotValue / (LengthSqr);
