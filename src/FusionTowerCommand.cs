@@ -254,7 +254,7 @@ internal sealed class FusionTowerCommand : Svelto.Command.IInjectableCommand<obj
     private void CheckCubeHealth()
     {
         int num;
-        num = TowerIdLookup.GetValue(TargetType.FusionTower, _towerData.zhl());
+        num = _towerData.zhl();
         CubeEventBus cubeEventBus;
         cubeEventBus = TowerDamageStore.Resolve(TargetType.FusionTower, num);
         System.Collections.Generic.HashSet<CubeEntity> hashSet;

@@ -103,9 +103,9 @@ internal sealed class HUDWaitTimeController : IInjectionListener, IWaitForFramew
 
     private void OnWaitTimeCancelled(int playerId)
     {
-        if (waitTimeTask != null)
+        if (waitTimeTask != null && TargetFilter.IsLocalPlayer(TargetType.Player, playerId))
         {
-            // Stops any countdown, whichever player the cancel is for.
+            // Only a cancel for the local player stops its countdown.
             waitTimeTask.Stop();
             GetHudView().UpdateLabel(StringDecoder.GetString(-1602750253));
             GetHudView().AnimateSprite(0f);

@@ -145,7 +145,7 @@ internal sealed class TargetLookupTable
 
     /// <summary>
     /// The error is only logged when the ID is in neither map. An ID known only to the backup
-    /// passes the check, but the lookup below still throws KeyNotFoundException.
+    /// (its group removed) returns the slot kept there.
     /// </summary>
     public int GetSlot(TargetType targetType, int damagableID)
     {
@@ -158,9 +158,8 @@ internal sealed class TargetLookupTable
                 null);
         }
 
-        // Reads the live map only, so a slot removed by RemoveGroup is never returned from the
-        // backup.
-        return _registeredObjects[targetType][damagableID];
+        // A slot removed by RemoveGroup is read from the backup.
+        return _registeredObjects[targetType].TryGetValue(damagableID, out var slot) ? slot : _registeredObjectsBackup[targetType][damagableID];
     }
 
     public void SetValue(TargetType targetType, int damagableID, int hitpoints)

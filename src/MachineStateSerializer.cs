@@ -69,10 +69,9 @@ sealed class MachineStateSerializer : SerializablePayload {
                 if (count > (stream.Length - stream.Position) / 14) {
                     throw new InvalidDataException();
                 }
+                // A new list each time, so a packet with no entries reads back as an empty list.
+                this.SetEntries(new FasterList<PositionedSpawnData>(count));
                 if (count > 0) {
-                    // With count 0 the entry list is never created, so GetEntries keeps its
-                    // previous value, which may be null.
-                    this.SetEntries(new FasterList<PositionedSpawnData>(count));
                     this.Level = reader.ReadByte();
                     this.Timestamp = reader.ReadSingle();
                 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Holds at most one updater per machine id; setting an id again replaces its updater.
 /// </summary>
-sealed class MachineUpdaterRegistry {
+sealed class MachineUpdaterRegistry : MonoBehaviour {
     Dictionary<int, IMachineUpdater> updaters = new Dictionary<int, IMachineUpdater>();
 
     public bool Contains(int machineId) {

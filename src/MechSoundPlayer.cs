@@ -179,6 +179,7 @@ internal sealed class MechSoundPlayer {
         int i;
         bool firstTrigger, secondTrigger, toggle;
         float tierSum;
+        int legCount;
         Simulation.CubeMechLeg closestLeg;
         LegGraphics graphics;
         float closestDistance, distance;
@@ -189,6 +190,7 @@ internal sealed class MechSoundPlayer {
         secondaryLoop = false;
         toggle = false;
         tierSum = 0f;
+        legCount = 0;
         closestDistance = float.MaxValue;
         closestLeg = null;
         for (i = 0; i < legs.Count; i++) {
@@ -204,6 +206,7 @@ internal sealed class MechSoundPlayer {
             secondaryLoop |= legData.oll;
             toggle |= legData.oln;
             tierSum += leg.tier;
+            legCount++;
             // Squared distance is enough for the nearest-leg check and needs no square root.
             distance = (leg.T.position - cameraPosition).sqrMagnitude;
             if (distance < closestDistance) {
@@ -211,10 +214,11 @@ internal sealed class MechSoundPlayer {
                 closestLeg = leg;
             }
         }
-        // With no legs, 0f / 0 is NaN and RoundToInt gives int.MinValue, which SnapTier leaves as
-        // it is.
-        tier = UnityEngine.Mathf.RoundToInt(tierSum / legs.Count);
-        SnapTier();
+        // With no legs the last tier is kept, so a running loop can still be stopped.
+        if (legCount > 0) {
+            tier = UnityEngine.Mathf.RoundToInt(tierSum / legCount);
+            SnapTier();
+        }
         if (closestLeg != null) {
             soundAnchor.position = closestLeg.position;
         }

@@ -52,19 +52,20 @@ internal sealed class NetworkEventBinder : NetworkEventDispatcher
 	}
 
 	/// <summary>
-	/// Every send path serializes the payload and hands the sender only the event and the bytes;
-	/// the target arguments are not passed on.
+	/// Every send path serializes the payload and hands the sender the event, its target player
+	/// (0, the server, when none is given) and the bytes.
 	/// </summary>
 	public override void SendPayloadToPlayer(NetworkEvents.NetworkEvent networkEvent, int playerId, SerializablePayload payload)
 	{
 		byte[] data = payload.Serialize();
-		NetworkSender.Send(networkEvent, 0, data);
+		NetworkSender.Send(networkEvent, playerId, data);
 	}
 
 	public void SendPayloadArray(NetworkEvents.NetworkEvent networkEvent, int[] playerIds, SerializablePayload payload)
 	{
 		byte[] data = payload.Serialize();
-		NetworkSender.Send(networkEvent, 0, data);
+		foreach (int playerId in playerIds)
+			NetworkSender.Send(networkEvent, playerId, data);
 	}
 
 	public void SendPayload(NetworkEvents.NetworkEvent networkEvent, SerializablePayload payload)
@@ -84,7 +85,7 @@ internal sealed class NetworkEventBinder : NetworkEventDispatcher
 		}
 
 		byte[] data = payload.Serialize();
-		NetworkSender.Send(networkEvent, 0, data);
+		NetworkSender.Send(networkEvent, target, data);
 	}
 
 	/// <summary>

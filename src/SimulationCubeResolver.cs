@@ -86,7 +86,7 @@ internal sealed class SimulationCubeResolver
         if (TargetAvailability.IsTargetDisabled(TargetType.Player, machine))
             return null;
 
-        CubeEventBus toolView = TeamRegistry.Resolve(TargetType.Player, tool);
+        CubeEventBus toolView = TeamRegistry.Resolve(TargetType.Player, machine);
         CubeEventArgs cubeState = toolView.GetChunkBlock(cube);
 
         if (cubeState.GetPlacedCube().IsDestroyed())

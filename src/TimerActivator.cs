@@ -51,9 +51,9 @@ sealed class TimerActivator : Svelto.IoC.IInjectionListener
         // It activates at most once, and only while the mode check returns false.
         if (!ModeGate.lzj(GameFlags.abpb()) && !this._activated)
         {
-            // A destroyed timer object compares equal to null in Unity, and in that case it is not
+            // A timer not set yet, or destroyed (equal to null in Unity), is skipped and not
             // marked as activated.
-            if (this._gameTimer.gameObject != null)
+            if (this._gameTimer != null)
             {
                 this._gameTimer.gameObject.SetActive(true);
                 this._activated = true;

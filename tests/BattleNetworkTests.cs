@@ -102,6 +102,8 @@ public class BattleNetworkTests
         MachineStatus ping = new MachineStatus(1.5f, 2) { Variant = 4 };
         main.Get<CommandBuilder>().Build<SetClientPingCommand>().Inject(ping).Execute();
         Assert.Equal(new byte[] { 2, 4 }.Concat(BitConverter.GetBytes(1.5f)), Sent(NetworkEvent.SetClientPing));
+        // Addressed to the player the command names.
+        Assert.Equal(4, GameServer.Received.Last().Args[1]);
 
         main.Get<CommandBuilder>().Build<RegisterMachineCommand>().Inject(new RegisterMachineData(Me, "scout")).Execute();
         Assert.Equal(new RegisterMachineData(Me, "scout").Serialize(), Sent(NetworkEvent.RegisterNewMachine));
@@ -317,10 +319,13 @@ public class BattleNetworkTests
         Assert.Equal(StringDecoder.GetString(-1602750253), view.label.text);
         Assert.Equal(0f, view.fillAmount);
 
-        // A cancel, for whichever player, stops the countdown; the local machine's spawn hides it.
+        // Only a cancel for the local player stops the countdown; the local machine's spawn hides it.
         events.RaiseWaitTimeStarted(Me, 5);
         FrameLoop.Run(10);
         events.RaiseWaitTimeCancelled(8);
+        FrameLoop.Run(20);
+        Assert.True(view.fillAmount > 0.8f);
+        events.RaiseWaitTimeCancelled(Me);
         FrameLoop.Run(20);
         Assert.Equal(0f, view.fillAmount);
         events.RaiseEntityBuilt(Built(8));
@@ -539,7 +544,7 @@ public class BattleNetworkTests
         table.RemoveGroup(TargetType.TeamBase, 1);
         Assert.False(table.HasSlot(TargetType.TeamBase, 11));
         Assert.False(table.HasSlot(TargetType.Player, 11));
-        Assert.Throws<KeyNotFoundException>(() => table.GetSlot(TargetType.TeamBase, 11));
+        Assert.Equal(1, table.GetSlot(TargetType.TeamBase, 11));
         Assert.Equal(0, table.GetValueCount(TargetType.TeamBase));
         Assert.True(TargetLookupTable.IsLeftChildOf(3, 6));
         Assert.False(TargetLookupTable.IsLeftChildOf(3, 7));
@@ -562,6 +567,7 @@ public class BattleNetworkTests
         Assert.Equal(count, GameServer.Received.Count);
         binder.SendPayloadIfTargeted(NetworkEvent.SetClientPing, 4, new SingleByteRecord(1));
         Assert.Equal(new byte[] { 1 }, Sent(NetworkEvent.SetClientPing));
+        Assert.Equal(4, GameServer.Received.Last().Args[1]);
     }
 
     sealed class TestCommand : Svelto.Command.IInjectableCommand<object>

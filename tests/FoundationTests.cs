@@ -32,6 +32,16 @@ public class FoundationTests
     }
 
     [Fact]
+    public void AnActivatorWithNoTimerYetSkipsTheGameStart()
+    {
+        Main main = MainContext.Start();
+        TimerActivator early = new TimerActivator { Events = main.Get<IStateService>(), Broadcaster = main.Get<CountdownTimer>() };
+        ((Svelto.IoC.IInjectionListener)early).OnDependenciesInjected();
+        main.Get<IStateService>().elr();
+        Assert.NotNull(Object.FindObjectOfType<GameTimer>());
+    }
+
+    [Fact]
     public void ClockEngineDerivesElapsedTimeFromTheCountdownAndRunsItsQueues()
     {
         Main main = MainContext.Start();

@@ -76,11 +76,11 @@ public class NanoBeamTests
         Assert.All(read.GetEntries(), e => Assert.Equal(WeaponId, e.legCount));
         Assert.All(read.GetEntries(), e => Assert.Equal(0.5f, e.weight));
 
-        // An empty batch is its count alone, keeps the last ratio and reads back as no list.
+        // An empty batch is its count alone, keeps the last ratio and reads back as an empty list.
         batch.SetEntries(new FasterList<PositionedSpawnData>());
         Assert.Equal(0.5f, batch.Timestamp);
         Assert.Equal(BitConverter.GetBytes(0), batch.Serialize());
-        Assert.Null(new MachineStateSerializer(batch.Serialize()).GetEntries());
+        Assert.Empty(new MachineStateSerializer(batch.Serialize()).GetEntries());
 
         // A count that the bytes cannot hold is refused before anything is read.
         byte[] bytes = Batch(Entry(WeaponId, 2, false, false, null, null, 1f)).Serialize();

@@ -79,7 +79,7 @@ public class TeamBaseTests
         Assert.True(view.fusionTowersPanel.activeSelf);
         Assert.Equal(view.friendColour, view.TowerHexagons[0].color);
         Assert.Equal(new[] { view.friendColour, view.upgradesInactiveColour, view.upgradesInactiveColour }, view.TeamUpgrades.Select(u => u.color));
-        Assert.Equal(new[] { "50%", "0%", "[1.5][-]s", "[0][-]s" },
+        Assert.Equal(new[] { "50%", "0%", "1.5s", "0s" },
             new[] { view.protonivityTeamLabel.text, view.protonivityEnemyLabel.text, view.reduceTimeTeamLabel.text, view.reduceTimeEnemyLabel.text });
 
         // Two frames on, the tower stands whole again, its destroyed cube back too.

@@ -198,6 +198,23 @@ public class UtilityTests
         Assert.Null(updaters.Get(1));
     }
 
+    sealed class CountingUpdater : IMachineUpdater
+    {
+        public int ticks, fixedTicks;
+        public void Tick(float deltaSec) { ticks++; }
+        public void FixedTick(float deltaSec) { fixedTicks++; }
+    }
+
+    [Fact]
+    public void MachineUpdatersTickEachFrameAndPhysicsStep()
+    {
+        MainContext.Start();
+        CountingUpdater updater = new CountingUpdater();
+        new GameObject("machines").AddComponent<MachineUpdaterRegistry>().Set(1, updater);
+        FrameLoop.Run(3);
+        Assert.Equal(new[] { 3, 3 }, new[] { updater.ticks, updater.fixedTicks });
+    }
+
     [Fact]
     public void SmoothDamperCapsSpeedAndAccelerationAndSignalsArrival()
     {

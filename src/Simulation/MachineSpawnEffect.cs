@@ -20,16 +20,14 @@ namespace Simulation
         void IInjectionListener.OnDependenciesInjected()
         {
             Dispatcher.AddEntityBuiltListener(OnMachineSpawnedSignal);
-            Dispatcher.AddFrontListener(OnMachineSpawnedSignal);
         }
 
         /// <summary>
-        /// Removes both registrations made on injection.
+        /// Removes the registration made on injection.
         /// </summary>
         void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
         {
             Dispatcher.RemoveEntityBuiltListener(OnMachineSpawnedSignal);
-            Dispatcher.RemoveFrontListener(OnMachineSpawnedSignal);
         }
 
         void OnMachineSpawnedSignal(EntityBuildArgs machineEvent)

@@ -155,10 +155,8 @@ namespace Simulation
 
 		internal void UpdateReduceTimeLabel(string value,string enemyValue)
 		{
-			// The value is placed inside NGUI colour brackets and closed with [-], so it must be a
-			// colour code the label can read.
-			reduceTimeTeamLabel.text ="[" + value + "][-]s";
-            reduceTimeEnemyLabel.text = "[" + enemyValue + "][-]s";
+			reduceTimeTeamLabel.text = value + "s";
+            reduceTimeEnemyLabel.text = enemyValue + "s";
 		}
 
 		//use to simplify, decouple & encapsulate the view animations and code

@@ -51,8 +51,8 @@ namespace Simulation
 					Vector3 comTransformed = rb.transform.rotation * savedCOM;
 					Vector3 comWorldSpace = rb.position + comTransformed;
 						
-					Debug.DrawLine(rb.centerOfMass, comWorldSpace, Color.blue);
-					Console.LogWarning(string.Format("{0} - Dist: {1}", at, Vector3.Distance(rb.centerOfMass, comWorldSpace)));
+					Debug.DrawLine(rb.worldCenterOfMass, comWorldSpace, Color.blue);
+					Console.LogWarning(string.Format("{0} - Dist: {1}", at, Vector3.Distance(rb.worldCenterOfMass, comWorldSpace)));
 				}
 			}
 		}
