@@ -403,8 +403,8 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
                     {
                         _simulatingRails.Add(_pendingRails[i]);
                     }
-                    _chargingAudio.StartPowerup(_pendingRails[0].Root.gameObject);
-                    _pendingRails[0].ShowChargingEffect();
+                    _chargingAudio.StartPowerup(_pendingRails[_chargedCount].Root.gameObject);
+                    _pendingRails[_chargedCount].ShowChargingEffect();
                 }
             }
         }
@@ -414,7 +414,7 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
 
     public RailGunWeapon GetFirstChargedTarget()
     {
-        if (_simulatingRails != null)
+        if (_simulatingRails.Count > 0)
             return _simulatingRails[0];
         return null;
     }
@@ -423,9 +423,9 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
     {
         // Clearing first stops StartCharging from adding the same rails a second time.
         _simulatingRails.Clear();
-        StartCharging();
         _currentChargeTime = 0;
         _chargeTimer = 0;
+        StartCharging();
     }
 
     #endregion Public Methods.
@@ -454,7 +454,12 @@ internal partial class RailGunController : INetEventTarget, IBaseRailManager
         UpdatePendingList();
 
         if (GetTargetCount() <= 0)
+        {
+            // The last rail has already left the list whose sounds UpdatePendingList stops.
+            _chargingAudio.StopPowerup(rail.Root.gameObject);
+            _chargingAudio.EndLoopingHold(rail.Root.gameObject);
             _allTargetsCleared();
+        }
     }
 
     private void UpdatePendingList()

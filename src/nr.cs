@@ -499,6 +499,12 @@ internal sealed class RailGunWeapon : ActionContext
 
     private void ShowMuzzleFlash(GameObject prefab)
     {
+        // The flash already showing is released as ClearMuzzleFlash does.
+        if (_muzzleFlash != null)
+        {
+            _muzzleFlash.SetActive(false);
+            _muzzleFlash.transform.parent = null;
+        }
         _muzzleFlash = Pool.Use(prefab.name,
             () => GameObjectExtensions.AddRecycleOnDisableForGameObject(Pool, prefab, true, true));
         _muzzleFlash.SetActive(true);

@@ -42,10 +42,12 @@ public class WeaponTests
         SpawnMine(main, 8, new Vector3(0f, 0.25f, 0f));
         main.Get<IStateService>().elr();
 
-        // The first charge after the game starts is at once; charged, the big crosshair shows the
-        // one rail's cell charged.
+        // The first charge after the game starts takes the rail's second too; charged, the big
+        // crosshair shows the one rail's cell charged.
         FrameLoop.Run(3);
         RailGunCrosshairInfo crosshair = main.Get<CrosshairWidget>().RailGunCrosshair;
+        Assert.False(crosshair.bigParent.activeSelf);
+        FrameLoop.Run(50);
         Assert.True(crosshair.gameObject.activeSelf);
         Assert.True(crosshair.bigParent.activeSelf);
         Assert.Equal(new[] { true, false, false, false }, crosshair.bigInfo.chargedCells.Select(c => c.enabled));
@@ -167,6 +169,7 @@ public class WeaponTests
         Assert.Equal(mine.CompoundCollider.transform.position, effect.transform.position);
         Assert.Contains("OverclockLevelUp", EventManager.Instance.PostedEvents);
 
+        FrameLoop.Run(50);
         Fire(true);
         FrameLoop.Run(2);
         Fire(false);
@@ -181,13 +184,32 @@ public class WeaponTests
         FrameLoop.Run(1);
         Transform muzzle = CubeObject(bot, 1).transform.Find("Muzzle");
 
+        // The charging flash gives way to the charged one.
+        Push(NetworkEvent.RailGunState, new RailGunStatePayload(Bot, Bot, bot.Cubes[1].GridPosition, RailGunController.ChargeState.Charging));
         Push(NetworkEvent.RailGunState, new RailGunStatePayload(Bot, Bot, bot.Cubes[1].GridPosition, RailGunController.ChargeState.Charged));
+        Assert.Equal(1, muzzle.childCount);
         Assert.Equal("RailGunCharged", muzzle.GetChild(0).name);
         Assert.True(muzzle.GetChild(0).gameObject.activeSelf);
         Push(NetworkEvent.RailGunState, new RailGunStatePayload(Bot, Bot, bot.Cubes[1].GridPosition, RailGunController.ChargeState.Idle));
         Assert.Equal(0, muzzle.childCount);
         // Only the local player's rails send their state.
         Assert.Empty(Sent(NetworkEvent.RailGunState, b => b));
+    }
+
+    [Fact]
+    public void TheLastRailSwitchedOffWhileChargingStopsItsChargeSounds()
+    {
+        Main main = Battle();
+        MachineContext mine = SpawnMine(main, 8, new Vector3(0f, 0.25f, 0f));
+        main.Get<IStateService>().elr();
+        Fire(true);
+        FrameLoop.Run(5);
+        int events = EventManager.Instance.PostedEvents.Count, actions = EventManager.Instance.PostedActions.Count;
+
+        CubeObject(mine, 1).SetActive(false);
+        Fire(false);
+        Assert.Equal(new[] { "RailGunPowerup", "RailGunHoldLoop" }, EventManager.Instance.PostedEvents.Skip(events));
+        Assert.Equal(new[] { EventAction.StopSound, EventAction.StopSound }, EventManager.Instance.PostedActions.Skip(actions));
     }
 
     [Fact]
