@@ -812,7 +812,7 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
 
     /// <summary>
     /// One form of the rail gun crosshair: a sprite that fades, four that move with the spread,
-    /// four charge cells and the part that turns with the charge.
+    /// four secondary ones, four charge cells and the part that turns with the charge.
     /// </summary>
     private static GameObject CrosshairForm(GameObject crosshair, string name, RailGunCrosshairInfo.CrossHairInfo info)
     {
@@ -821,6 +821,7 @@ internal sealed class Main : MonoBehaviour, IEntitySystemContext
         GameObject fading = CrosshairPart(form, "Fading", 1);
         info.transparencyParents = new[] { fading };
         info.moveableSpritesParent = CrosshairPart(form, "Moving", 4);
+        info.secondarySpritesParent = CrosshairPart(form, "Secondary", 4);
         info.chargedCells = CrosshairPart(form, "Cells", 4).GetComponentsInChildren<UISprite>(true);
         info.chargeParent = CrosshairPart(form, "Charge", 0);
         return form;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The rail gun crosshair's parts, as the HUD's inspector sets them: a big and a little form, each
-/// with its sprites that fade, that move with the spread, its charge cells and the part that turns
-/// with the charge; the alphas idle and active, the colours of charged and charging cells, and how
+/// with its sprites that fade, that move with the spread and their secondary set, its charge
+/// cells and the part that turns with the charge; the alphas idle and active, the colours of charged and charging cells, and how
 /// far the sprites move at the least accuracy.
 /// </summary>
 internal sealed class RailGunCrosshairInfo : MonoBehaviour
@@ -23,6 +23,7 @@ internal sealed class RailGunCrosshairInfo : MonoBehaviour
     {
         public GameObject[] transparencyParents = new GameObject[0];
         public GameObject moveableSpritesParent;
+        public GameObject secondarySpritesParent;
         public UISprite[] chargedCells = new UISprite[0];
         public GameObject chargeParent;
     }

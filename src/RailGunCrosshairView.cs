@@ -51,9 +51,7 @@ internal sealed class RailGunCrosshairView : CrosshairViewBase
 			UISprite uISprite = componentsInChildren[i];
 			bigMoveableSprites.Add(new cag(uISprite.transform, uISprite, uISprite.transform.localPosition));
 		}
-		// The secondary lists are read from the same moveableSpritesParent as the moveable lists,
-		// so each holds the same sprites.
-		UISprite[] componentsInChildren2 = info.bigInfo.moveableSpritesParent.GetComponentsInChildren<UISprite>(true);
+		UISprite[] componentsInChildren2 = info.bigInfo.secondarySpritesParent.GetComponentsInChildren<UISprite>(true);
 		for (int j = 0; j < componentsInChildren2.Length; j++)
 		{
 			UISprite uISprite2 = componentsInChildren2[j];
@@ -65,7 +63,7 @@ internal sealed class RailGunCrosshairView : CrosshairViewBase
 			UISprite uISprite3 = componentsInChildren[k];
 			littleMoveableSprites.Add(new cag(uISprite3.transform, uISprite3, uISprite3.transform.localPosition));
 		}
-		componentsInChildren2 = info.littleInfo.moveableSpritesParent.GetComponentsInChildren<UISprite>(true);
+		componentsInChildren2 = info.littleInfo.secondarySpritesParent.GetComponentsInChildren<UISprite>(true);
 		for (int l = 0; l < componentsInChildren2.Length; l++)
 		{
 			UISprite uISprite4 = componentsInChildren2[l];

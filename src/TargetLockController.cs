@@ -444,6 +444,10 @@ internal partial class TargetLockController : ITargetLockController {
                         ResetLock();
                     }
                 }
+                else
+                {
+                    _isSwitchingTarget = false;
+                }
             }
             else
             {

@@ -150,12 +150,18 @@ internal sealed class WeaponTargetTracker : IWaitForFrameworkDestruction, IWaitF
 		if (this.managerObjects != null && this.activeManager != null) {
 			bool needsSwitch = true;
 			UnityEngine.GameObject activeObject;
-			if (this.activeManager != null && this.managerObjects.TryGetValue(this.activeManager, out activeObject) && activeObject.activeInHierarchy) {
+			if (this.activeManager != null && this.managerObjects.TryGetValue(this.activeManager, out activeObject) && activeObject != null && activeObject.activeInHierarchy) {
 				needsSwitch = false;
 			}
 			if (needsSwitch) {
-				foreach (KeyValuePair<IGameStateController, UnityEngine.GameObject> entry in this.managerObjects) {
-					if (entry.Value.activeInHierarchy) {
+				foreach (KeyValuePair<IGameStateController, UnityEngine.GameObject> entry in new List<KeyValuePair<IGameStateController, UnityEngine.GameObject>>(this.managerObjects)) {
+					// A manager whose root was destroyed is dropped before its object is read.
+					if (entry.Value == null) {
+						this.managerObjects.Remove(entry.Key);
+						this.managerWeapons.Remove(entry.Key);
+						this.managerRaycasts.Remove(entry.Key);
+					}
+					else if (entry.Value.activeInHierarchy) {
 						this.activeManager = entry.Key;
 						this.weapons = this.managerWeapons[this.activeManager];
 						this.weaponRaycast = this.managerRaycasts[this.activeManager];
