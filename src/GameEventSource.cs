@@ -3,13 +3,11 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Battle events about the players' machines: a machine was built, and a dead player's respawn
-/// wait started (with its length in seconds) or was cancelled. A front listener of the built
-/// event hears it before the others.
+/// wait started (with its length in seconds) or was cancelled.
 /// </summary>
 internal sealed class GameEventSource
 {
     private Action<EntityBuildArgs> _entityBuilt = delegate { };
-    private Action<EntityBuildArgs> _entityBuiltFront = delegate { };
     private Action<int, int> _waitTimeStarted = delegate { };
     private Action<int> _waitTimeCancelled = delegate { };
     private readonly Dictionary<Type, Delegate> _messages = new Dictionary<Type, Delegate>();
@@ -22,16 +20,6 @@ internal sealed class GameEventSource
     public void RemoveEntityBuiltListener(Action<EntityBuildArgs> listener)
     {
         _entityBuilt -= listener;
-    }
-
-    public void AddFrontListener(Action<EntityBuildArgs> listener)
-    {
-        _entityBuiltFront += listener;
-    }
-
-    public void RemoveFrontListener(Action<EntityBuildArgs> listener)
-    {
-        _entityBuiltFront -= listener;
     }
 
     public void wge(Action<int, int> listener)
@@ -56,7 +44,6 @@ internal sealed class GameEventSource
 
     public void RaiseEntityBuilt(EntityBuildArgs args)
     {
-        _entityBuiltFront(args);
         _entityBuilt(args);
     }
 
